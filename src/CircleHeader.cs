@@ -1,0 +1,7 @@
+using UnityEngine;
+public class CircleHeader : MonoBehaviour
+{
+	public UILabel lblTitle;
+
+	public UILabel lblNumber;
+}

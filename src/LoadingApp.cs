@@ -1,0 +1,57 @@
+using UnityEngine;
+
+/// <summary>
+/// The steps follow load order; values are implicit from 0, so inserting one shifts every later
+/// value.
+/// </summary>
+public enum LoadingStep
+{
+    INIT_SOUND = 0,
+	CONNECT_LINESERVER,
+	VERIFY_LINESERVER,
+	CONNECT_GAMESERVER,
+	VERIFY_GAMESERVER,
+	VERIFY_PLAYER,
+	START_GAME_SERVER,
+	INIT_PLAYER_INFO,
+	INIT_ALLIANCE_INFO,
+	INIT_CITY_INFO,
+	INIT_TROOPS_INFO,
+	INIT_JOB_INFO,
+
+	LOADING_GDS,
+	LOADING_GDS_LOCALIZATION,
+	LOADING_GDS_EVENT_REWARD,
+	LOADING_GDS_ALLIANCE_MISSION,
+	LOADING_GDS_MISSION,
+	LOADING_GDS_REAEARCH_LEVEL,
+	LOADING_GDS_SKILL_LEVEL,
+	LOADING_GDS_BUILDING_LEVEL,
+	LOADING_GDS_EQUIP,
+
+	INIT_BUILDING_INFO,
+	INIT_GDS_ITEM,
+	INIT_PLAYER_ITEM,
+	INIT_GDS_BUFF,
+	INIT_PLAYER_BUFF,
+	INIT_STORE,
+	INIT_GDS_SKILL,
+	INIT_PLAYER_SKILL,
+	INIT_GDS_RESEARCH,
+	INIT_RESEARCH,
+	INIT_HOSPITAL,
+	INIT_TASK,
+
+	LOADING_OK
+}
+
+/// <summary>
+/// Implicit values from 0; reordering changes the numbers.
+/// </summary>
+public enum AllianceHelpTypeConstants
+{
+	BUILDING = 0,
+	RESEARCH,
+	HOSPITAL,
+	CASTLE_FIRE,
+}

@@ -1,0 +1,21 @@
+using System;
+using SELSAVIO.MVC;
+
+/// <summary>
+/// Carries the target slot, the move time and the callback to run when done.
+/// </summary>
+public class MoveSlotNotication : Notification
+{
+    public const string MOVE_SLOT = "MOVE_SLOT";
+    public int slot;
+    public float time;
+    public Action callback;
+
+    public MoveSlotNotication(int _slot, float _time, Action _action)
+        : base(MOVE_SLOT)
+    {
+        slot = _slot;
+        callback = _action;
+        time = _time;
+    }
+}

@@ -1,0 +1,98 @@
+using UnityEngine;
+
+using System.Collections.Generic;
+
+using WelveLia;
+using Game.UI;
+
+using SELSAVIO;
+using GK.MVC;
+using proto;
+
+/// <summary>
+/// Relocation report view: header row at index 0, relocation entries after it at index - 1.
+/// </summary>
+public class ResideTemplate : BaseMessageContentTemplate
+{
+	public GKListView listView;
+	
+	public MessageHeadItem headItemTemplate;
+	
+	public ResideListItem itemTemplate;
+	
+	List<MessageContentVO> resideList;
+	
+	/// <summary>
+	/// Starting row height, replaced by the first height reported by a row.
+	/// </summary>
+	private int itemHeight = 310;
+	
+	public void Awake()
+	{
+		listView.itemForRowAtIndexPath = GetItems;
+		listView.numOfRows = GetTotal;
+		listView.heightForRowAtIndexPath = GetHeight;
+	} 
+	public override void Show(MessageSummaryVO message)
+	{
+		base.Show(message);
+		
+		SetTitle(message.summaryTitle);
+		resideList = message.contentList;
+		
+		listView.ReloadData();
+	} 
+	
+	IListItem GetItems(GKListView listView, int index)
+	{
+		IListItem item = null;
+		
+		if(index == 0)
+		{
+			//head
+			item = listView.DequeueReusableItem(MessageHeadItem.TypeName) as MessageHeadItem;
+			if (item == null)
+			{
+				item = listView.CreateNewItem (headItemTemplate) as MessageHeadItem;
+			}
+			
+			(item as MessageHeadItem).SetData(message.headbg);
+		}
+		else
+		{
+			item = listView.DequeueReusableItem(ResideListItem.TypeName) as ResideListItem;
+			if (item == null)
+			{
+				// Height handler and data are set only when a row is created, not on reuse.
+				item = listView.CreateNewItem (itemTemplate) as ResideListItem;
+				
+				(item as ResideListItem).OnHeightChange += ChangeHeight;
+				
+				(item as ResideListItem).SetData(resideList[index - 1] as ResideContent);
+			}
+		}
+		return item;
+	}
+	
+	int GetTotal(GKListView listView)
+	{
+		return resideList == null ? 1 : resideList.Count + 1;
+	}
+	
+	/// <summary>
+	/// One height applies to every relocation row; the reload picks it up.
+	/// </summary>
+	void ChangeHeight(int height)
+	{
+		itemHeight = height;
+		listView.ReloadData();
+	}
+	
+	float GetHeight(GKListView listView, int index)
+	{
+		if(index == 0)
+			return MessageHeadItem.height;
+		
+		return itemHeight;
+	}
+}

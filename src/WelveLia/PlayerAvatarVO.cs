@@ -1,0 +1,10 @@
+namespace WelveLia
+{
+    /// <summary>
+    /// Holds only an avatar id.
+    /// </summary>
+    public class PlayerAvatarVO : WelveLiaVO
+    {
+        public int avatar { get; set; }
+    }
+}
