@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using SELSAVIO;
-using SELSAVIO.EFTracking;
 using SELSAVIO.I18N;
 using SELSAVIO.MVC;
 using WelveLia;

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using SELSAVIO;
 using SELSAVIO.I18N;
 using SELSAVIO.MVC;
-using SELSAVIO.UI.Login;
 using WelveLia;
 using UnityEngine;
 

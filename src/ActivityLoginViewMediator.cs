@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using SELSAVIO;
-using SELSAVIO.EFTracking;
 using SELSAVIO.I18N;
 using SELSAVIO.MVC;
 using WelveLia;

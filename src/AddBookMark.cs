@@ -2,7 +2,7 @@ using UnityEngine;
 using System;
 using System.Collections.Generic;
 using SELSAVIO;
-using I18N = GK.I18N.I18n;
+using I18N = SELSAVIO.I18N.I18n;
 
 [SELSAVIO.MVC.Register(typeof(AddBookMarkMediator))]
 [ContentID("add_bookmark")]

@@ -1,7 +1,7 @@
 using System.Collections.Generic;
 using System;
-using GK.MVC;
-using I18N = GK.I18N.I18n;
+using SELSAVIO.MVC;
+using I18N = SELSAVIO.I18N.I18n;
 
 public class AddBookMarkMediator : GKContentMediator
 {

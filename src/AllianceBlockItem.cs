@@ -1,5 +1,5 @@
 using UnityEngine;
-using I18N = GK.I18N.I18n;
+using I18N = SELSAVIO.I18N.I18n;
 
 /// <summary>
 /// One entry in a blocked list; a tap asks the enclosing list to unblock that player or alliance.

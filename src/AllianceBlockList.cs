@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using UnityEngine;
 using WelveLia;
-using GK.I18N;
+using SELSAVIO.I18N;
 
 [RequireComponent(typeof(__RegisterMediator))]
 [SELSAVIO.MVC.Register(typeof(AllianceBlockListMediator))]

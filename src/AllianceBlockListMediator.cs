@@ -1,6 +1,6 @@
 using System;
 using KingdomInfo = GKConst.kingdom_type;
-using GK.MVC;
+using SELSAVIO.MVC;
 
 public class AllianceBlockListMediator : GKContentMediator
 {

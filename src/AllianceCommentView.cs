@@ -3,7 +3,7 @@ using System;
 using WelveLia;
 using System.Collections.Generic;
 using System.Xml.Serialization;
-using GK.I18N;
+using SELSAVIO.I18N;
 
 [ContentID("alliance_comment_content")]
 [SELSAVIO.MVC.Register(typeof(AllianceCommentViewMediator))]

@@ -1,7 +1,6 @@
 using UnityEngine;
 using WelveLia;
-using GKConst;
-using GK.I18N;
+using SELSAVIO.I18N;
 
 public class AllianceCommentViewCell : ViewListItem
 {

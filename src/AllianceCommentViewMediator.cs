@@ -1,7 +1,7 @@
 using System.Collections.Generic;
-using GK.MVC;
+using SELSAVIO.MVC;
 using UnityEngine;
-using GK.I18N;
+using SELSAVIO.I18N;
 
 public class AllianceCommentViewMediator : GKContentMediator
 {

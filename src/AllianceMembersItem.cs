@@ -1,6 +1,5 @@
 using System;
 using UnityEngine;
-using Cfg;
 using SELSAVIO;
 using I18N = SELSAVIO.I18N.I18n;
 

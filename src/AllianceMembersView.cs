@@ -2,7 +2,6 @@ using UnityEngine;
 using System.Collections.Generic;
 using GKServer;
 using System;
-using SELSAVIO.Log;
 using SELSAVIO.I18N;
 using WelveLia;
 

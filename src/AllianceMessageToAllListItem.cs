@@ -1,5 +1,4 @@
 using UnityEngine;
-using round_3_support_messages;
 using System;
 using SELSAVIO;
 using SELSAVIO.I18N;

@@ -1,6 +1,5 @@
 using UnityEngine;
 using SELSAVIO.I18N;
-using SELSAVIO.Log;
 using GKServer;
 
 public class AlliancePageOneItem : ViewListItem

@@ -3,7 +3,6 @@ using SELSAVIO.MVC;
 using WelveLia;
 using GKServer;
 using GKView;
-using Share.Logic;
 using System;
 using System.Collections.Generic;
 using UnityEngine;

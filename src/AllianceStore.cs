@@ -1,5 +1,4 @@
 using UnityEngine;
-using RalleZo.Threading;
 using System;
 using SELSAVIO;
 using SELSAVIO.MVC;

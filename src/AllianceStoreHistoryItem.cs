@@ -1,6 +1,5 @@
 using UnityEngine;
 using SELSAVIO;
-using RalleZo.Threading;
 using System;
 
 public class AllianceStoreHistoryItem : ViewListItem

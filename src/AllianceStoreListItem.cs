@@ -1,5 +1,4 @@
 using UnityEngine;
-using RalleZo.Threading;
 using System.Collections.Generic;
 using System;
 using GKServer;

@@ -6,7 +6,6 @@ using System.Collections.Generic;
 using SELSAVIO.I18N;
 using GKServer;
 using WelveLia;
-using RalleZo.Threading;
 using System;
 
 public class AllianceStoreListMediator : GKContentMediator 

@@ -3,8 +3,6 @@ using System.Collections;
 using SELSAVIO;
 using SELSAVIO.MVC;
 using WelveLia;
-using Snapshot;
-using RalleZo.Threading;
 using System.Collections.Generic;
 using System;
 using GKServer;

@@ -4,7 +4,7 @@ using GKView;
 using WelveLia;
 using GKServer;
 using SELSAVIO;
-using GK.I18N;
+using SELSAVIO.I18N;
 
 [ContentID("alliancewarrally_confirm")]
 [MVC.Register(typeof(AllianceWarRallyConfirmMediator))]

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using Galtavel.UI;
 using SELSAVIO;
 using SELSAVIO.I18N;
 using SELSAVIO.MVC;

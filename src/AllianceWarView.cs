@@ -1,6 +1,5 @@
 using SELSAVIO;
 using SELSAVIO.I18N;
-using MiniJSON;
 using System.Collections.Generic;
 using UnityEngine;
 

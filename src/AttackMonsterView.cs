@@ -3,7 +3,6 @@ using UnityEngine;
 using JsonFx.Json;
 using System;
 using SELSAVIO;
-using SELSAVIO.Macros;
 using SELSAVIO.MVC;
 using SELSAVIO.I18N;
 using WelveLia;

@@ -3,7 +3,6 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using SELSAVIO.MVC;
-using SELSAVIO.MVC.Util;
 using SELSAVIO;
 using SELSAVIO.I18N;
 using WelveLia;

@@ -1,6 +1,6 @@
 using UnityEngine;
-using GK.MVC;
-using GK.I18N;
+using SELSAVIO.MVC;
+using SELSAVIO.I18N;
 using System.Diagnostics;
 
 //负责管理手机back button 管理

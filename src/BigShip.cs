@@ -1,7 +1,7 @@
 using UnityEngine;
 using SELSAVIO;
-using GK.MVC;
-using GK.I18N;
+using SELSAVIO.MVC;
+using SELSAVIO.I18N;
 
 /// <summary>
 /// The attributes register BigShipMediator for this building.

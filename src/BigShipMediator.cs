@@ -1,5 +1,5 @@
 using System.Collections.Generic;
-using GK.MVC;
+using SELSAVIO.MVC;
 using SELSAVIO;
 
 /// <summary>

@@ -3,7 +3,7 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using SELSAVIO;
-using GK.MVC;
+using SELSAVIO.MVC;
 using GKView;
 
 public class BookMarkInfoListMediator : GKContentMediator

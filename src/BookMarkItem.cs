@@ -2,7 +2,6 @@ using System;
 using UnityEngine;
 using SELSAVIO;
 using SELSAVIO.I18N;
-using GameDataModel;
 
 /// <summary>
 /// A map bookmark row; in edit mode the name becomes an input field and a delete button appears.

@@ -1,8 +1,8 @@
 using UnityEngine;
 using SELSAVIO;
-using GK.I18N;
+using SELSAVIO.I18N;
 using GKView;
-using GK.MVC;
+using SELSAVIO.MVC;
 
 [ContentID("bookmark_navigation")]
 [Register(typeof(BookMarkNavigationMediator))]

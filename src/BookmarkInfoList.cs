@@ -1,7 +1,7 @@
 using UnityEngine;
 using SELSAVIO;
 using System.Collections.Generic;
-using GK.MVC;
+using SELSAVIO.MVC;
 using GKView;
 using System;
 

@@ -1,7 +1,6 @@
 using UnityEngine;
 using System;
 using SELSAVIO;
-using Kingdoms;
 
 public class Bottom : MonoBehaviour
 {

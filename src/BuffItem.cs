@@ -1,4 +1,3 @@
-using Cross;
 using SELSAVIO;
 using UnityEngine;
 

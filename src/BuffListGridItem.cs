@@ -1,4 +1,3 @@
-using Cross;
 using SELSAVIO;
 using System;
 using System.Collections.Generic;

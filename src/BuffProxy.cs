@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
-using GK.I18N;
-using SA.IosNative.Social;
+using SELSAVIO.I18N;
 
 /// <summary>
 /// Holds the player's active buffs, the buff table grouped by sub type, and a pool of timer workers

@@ -1,12 +1,9 @@
 using System;
 using System.Collections.Generic;
 using SELSAVIO.MVC;
-using GameDataModel;
 using SELSAVIO;
-using SimpleJson;
 using UnityEngine;
 using SELSAVIO.I18N;
-using SELSAVIO.Network.Internal.Actions;
 
 /// <summary>
 /// Feeds item and worker events into the boost list; every handler ignores events while the list is

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using UnityEngine;
-using GameDataModel;
 using SELSAVIO;
 using SELSAVIO.I18N;
 

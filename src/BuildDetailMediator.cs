@@ -1,8 +1,7 @@
 using System;
 using System.Collections.Generic;
-using GK.MVC;
+using SELSAVIO.MVC;
 using SELSAVIO;
-using com.ixrinia.gok;
 
 /// <summary>
 /// Mediator for the upgrade/build detail screen: fills the view with the current level and the next

@@ -2,8 +2,8 @@
  * 建造毒雾塔
  */
 using SELSAVIO;
-using GK.I18N;
-using GK.MVC;
+using SELSAVIO.I18N;
+using SELSAVIO.MVC;
 using GKView;
 using System;
 using UnityEngine;

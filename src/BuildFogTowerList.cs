@@ -3,8 +3,8 @@ using GKView;
 using System.Collections.Generic;
 using System;
 using SELSAVIO;
-using GK.I18N;
-using GK.MVC;
+using SELSAVIO.I18N;
+using SELSAVIO.MVC;
 
 [ContentID("build_fog_tower_list")]
 [RequireComponent(typeof(__RegisterMediator))]

@@ -2,9 +2,9 @@ using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
 using GKView;
-using GK.MVC;
+using SELSAVIO.MVC;
 using SELSAVIO;
-using GK.I18N;
+using SELSAVIO.I18N;
 
 public class BuildFogTowerListMediator : GKContentMediator
 {

@@ -1,11 +1,11 @@
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
-using GK.MVC;
+using SELSAVIO.MVC;
 using WelveLia;
 using GKView;
 using SELSAVIO;
-using GK.I18N;
+using SELSAVIO.I18N;
 
 public class BuildFogTowerMediator : GKContentMediator
 {

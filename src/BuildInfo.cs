@@ -1,8 +1,7 @@
 using System;
 using UnityEngine;
 using SELSAVIO;
-using GK.MVC;
-using com.ixrinia.gok;
+using SELSAVIO.MVC;
 
 /// <summary>
 /// Building info screen: icon, description, tips, effects, destroy button, level bar and, while

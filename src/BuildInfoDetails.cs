@@ -2,8 +2,7 @@ using UnityEngine;
 using System;
 using System.Collections.Generic;
 using SELSAVIO;
-using GK.MVC;
-using com.ixrinia.gok;
+using SELSAVIO.MVC;
 
 [ContentID("buildinginfodetails")]
 [Register(typeof(BuildInfoDetailsMediator))]

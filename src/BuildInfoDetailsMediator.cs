@@ -1,8 +1,7 @@
 using System;
 using System.Collections.Generic;
-using GK.MVC;
+using SELSAVIO.MVC;
 using SELSAVIO;
-using com.ixrinia.gok;
 using UnityEngine;
 
 /// <summary>

@@ -1,8 +1,7 @@
 using UnityEngine;
 using System;
 using SELSAVIO;
-using GK.MVC;
-using com.ixrinia.gok;
+using SELSAVIO.MVC;
 
 [ContentID("buildinglist")]
 [Register(typeof(BuildListMediator))]

@@ -1,6 +1,6 @@
 using System.Collections.Generic;
 using SELSAVIO;
-using GK.I18N;
+using SELSAVIO.I18N;
 using WelveLia;
 using UnityEngine;
 

@@ -1,5 +1,5 @@
 using System.Collections.Generic;
-using GK.I18N;
+using SELSAVIO.I18N;
 
 public class BuildingProxy : SELSAVIO.MVC.Proxy
 {

@@ -1,5 +1,5 @@
 using SELSAVIO;
-using GK.MVC;
+using SELSAVIO.MVC;
 using System;
 using UnityEngine;
 

@@ -1,6 +1,3 @@
-using GameDataEditor;
-using GameDataEditor.DataModel;
-using Kingdom;
 using UnityEngine;
 
 /// <summary>

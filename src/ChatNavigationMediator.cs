@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using SELSAVIO.MVC;
-using Kingdom;
 using UnityEngine;
 
 /// <summary>

@@ -3,7 +3,6 @@ using GKView;
 using System;
 using System.Collections.Generic;
 using UnityEngine;
-using UnityEngine.UI;
 
 /// <summary>
 /// Base for chat panels; subclasses supply sending and paging, this class keeps the row list,

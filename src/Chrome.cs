@@ -3,14 +3,8 @@ using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
 using SELSAVIO;
-using TDView;
-using SELSAVIO.Audio;
 using SELSAVIO.I18N;
 using SELSAVIO.MVC;
-using GoKitEx;
-using GoKit;
-using GoKitPlugins;
-using DG.Tweening;
 using WelveLia;
 
 [RequireComponent(typeof(__RegisterMediator))]

@@ -1,8 +1,6 @@
 using UnityEngine;
-using SELSAVIO.MVC.Patterns;
 using SELSAVIO.MVC;
 using System.Collections.Generic;
-using NGUI.Extensions;
 using WelveLia;
 using GKServer;
 using System;

@@ -2,14 +2,11 @@ using System;
 using System.Collections.Generic;
 using System.Collections;
 using SELSAVIO.MVC;
-using SELSAVIO.Gameanalytics;
-using SELSAVIO.Common;
 using GKView;
 using WelveLia;
 using SELSAVIO.Net.ServerPacket;
 using SELSAVIO.I18N;
 using UnityEngine;
-using ExitGames.Client.Photon;
 
 /// <summary>
 /// Every handler reads the view through the City property, so it only works while the registered

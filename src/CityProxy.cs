@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections.Generic;
-using UnityEngine.UI;
 using System;
 using SELSAVIO;
 using SELSAVIO.MVC;

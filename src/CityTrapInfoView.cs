@@ -2,8 +2,8 @@ using System;
 using UnityEngine;
 using System.Collections.Generic;
 using SELSAVIO;
-using GK.I18N;
-using GK.MVC;
+using SELSAVIO.I18N;
+using SELSAVIO.MVC;
 using WelveLia;
 
 /// <summary>

@@ -1,6 +1,6 @@
 using UnityEngine;
 using SELSAVIO;
-using GK.I18N;
+using SELSAVIO.I18N;
 using WelveLia;
 
 /// <summary>

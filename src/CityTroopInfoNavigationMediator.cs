@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
-using GK.I18N;
-using GK.MVC;
+using SELSAVIO.I18N;
+using SELSAVIO.MVC;
 using WelveLia;
 
 

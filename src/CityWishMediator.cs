@@ -1,9 +1,9 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using GK.MVC;
+using SELSAVIO.MVC;
 using GEventArg = System.EventArgs;
-using I18N = GK.I18N.I18n;
+using I18N = SELSAVIO.I18N.I18n;
 
 public class CityWishMediator : SELSAVIO.MVC.Mediator
 {

@@ -1,8 +1,8 @@
 using GEventArg = System.EventArgs;
 using System;
-using GK.MVC;
+using SELSAVIO.MVC;
 using UnityEngine;
-using I18N = GK.I18N.I18n;
+using I18N = SELSAVIO.I18N.I18n;
 
 [RegisterAttribute(typeof(CityWishMediator))]
 [RequireComponent(typeof(__RegisterMediator))]

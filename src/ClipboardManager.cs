@@ -1,5 +1,4 @@
-using GK.I18N;
-using Stores;
+using SELSAVIO.I18N;
 using UnityEngine;
 
 

@@ -3,7 +3,7 @@ using SELSAVIO;
 using System.Collections.Generic;
 using System;
 using GKServer;
-using I18N = GK.I18N.I18n;
+using I18N = SELSAVIO.I18N.I18n;
 
 
 [RequireComponent(typeof(__RegisterMediator))]

@@ -1,6 +1,6 @@
 using UnityEngine;
 using System;
-using GK.AssetBundles;
+using SELSAVIO.AssetBundles;
 
 /// <summary>
 /// Developer login panel shown only in dev builds; it picks the server, language and test account,

@@ -1,6 +1,5 @@
 using UnityEngine;
 using SELSAVIO;
-using GKConst;
 
 
 /// <summary>

@@ -1,8 +1,8 @@
 using System;
 using UnityEngine;
-using GK.MVC;
+using SELSAVIO.MVC;
 using System.Collections.Generic;
-using GK.I18N;
+using SELSAVIO.I18N;
 using SELSAVIO;
 using WelveLia;
 

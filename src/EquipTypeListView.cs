@@ -2,8 +2,7 @@ using UnityEngine;
 using System;
 using System.Collections.Generic;
 using SELSAVIO;
-using GK.I18N;
-using AssemblyCSharp;
+using SELSAVIO.I18N;
 
 /// <summary>
 /// 可装备装备类型列表界面

@@ -3,7 +3,6 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using SELSAVIO;
-using AssemblyCSharp;
 
 public class EquipTypeListViewMediator : GKContentMediator
 {

@@ -1,7 +1,6 @@
 using UnityEngine;
 using SELSAVIO;
-using GK.I18N;
-using AssemblyCSharp;
+using SELSAVIO.I18N;
 
 public class EquipmentDetailData
 {

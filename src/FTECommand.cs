@@ -2,8 +2,6 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
-using IgnitePanel;
-using GameStateEnum;
 using SELSAVIO.MVC;
 using WelveLia;
 using GKServer;

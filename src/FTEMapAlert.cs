@@ -1,8 +1,6 @@
 using UnityEngine;
 using JsonFx.Json;
 using SELSAVIO.MVC;
-using SELSAVIO.MVC.Interfaces;
-using SELSAVIO.MVC.Util;
 using SELSAVIO;
 using SELSAVIO.I18N;
 using WelveLia;

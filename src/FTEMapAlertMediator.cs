@@ -1,6 +1,5 @@
 using UnityEngine;
 using SELSAVIO.MVC;
-using SELSAVIO.MVC.Util;
 using SELSAVIO;
 using SELSAVIO.I18N;
 using WelveLia;

@@ -2,8 +2,6 @@ using UnityEngine;
 using System.Collections.Generic;
 using JsonFx.Json;
 using SELSAVIO.MVC;
-using SELSAVIO.MVC.Interfaces;
-using SELSAVIO.MVC.Util;
 using SELSAVIO;
 
 /// <summary>

@@ -1,7 +1,6 @@
 using UnityEngine;
 using System;
 using SELSAVIO.MVC;
-using SELSAVIO.MVC.Util;
 using SELSAVIO;
 using SELSAVIO.I18N;
 

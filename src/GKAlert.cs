@@ -1,6 +1,6 @@
 using System;
 using SELSAVIO;
-using GK.MVC;
+using SELSAVIO.MVC;
 using UnityEngine;
 
 [RequireComponent(typeof(__RegisterMediator)), ContentID("alert"), Register(typeof(GKAlertMediator))]

@@ -1,7 +1,7 @@
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
-using GK.MVC;
+using SELSAVIO.MVC;
 using System;
 
 /// <summary>

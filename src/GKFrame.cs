@@ -1,7 +1,7 @@
 using UnityEngine;
 using System.Collections.Generic;
 using System;
-using GK.MVC;
+using SELSAVIO.MVC;
 
 /// <summary>
 /// Owns every open window. windowList keeps opening order, with the topmost window last, and

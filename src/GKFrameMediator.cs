@@ -1,6 +1,6 @@
 using UnityEngine;
 using System.Collections;
-using GK.MVC;
+using SELSAVIO.MVC;
 using System.Collections.Generic;
 using System;
 

@@ -1,5 +1,5 @@
 using UnityEngine;
-using GK.MVC;
+using SELSAVIO.MVC;
 
 [Register(typeof(GKScreenMediator))]
 [RequireComponent(typeof(__RegisterMediator))]

@@ -3,8 +3,8 @@ using System.Collections.Generic;
 using UnityEngine;
 
 using SELSAVIO;
-using GK.I18N;
-using GK.MVC;
+using SELSAVIO.I18N;
+using SELSAVIO.MVC;
 
 [ContentID("getanduse_item_content")]
 [Register(typeof(GetAndUseItemWindowMediator))]

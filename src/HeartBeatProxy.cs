@@ -1,5 +1,4 @@
 using System;
-using BestHTTP.Extensions;
 using SELSAVIO.MVC;
 using UnityEngine;
 

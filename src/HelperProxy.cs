@@ -1,9 +1,7 @@
 using SELSAVIO.MVC;
-using Support.Collection;
 using System;
 using System.Collections.Generic;
 using WelveLia;
-using Support.Time;
 using GKView;
 using SELSAVIO.Net;
 using SELSAVIO.I18N;

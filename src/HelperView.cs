@@ -1,6 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
-using GK.I18N;
+using SELSAVIO.I18N;
 using System;
 
 [RequireComponent(typeof(__RegisterMediator))]

@@ -1,5 +1,5 @@
 using UnityEngine;
-using GK.I18N;
+using SELSAVIO.I18N;
 
 public class HelperViewItem : ViewListItem 
 {

@@ -1,7 +1,6 @@
 using SELSAVIO.MVC;
 using Helpshift;
 using System.Collections.Generic;
-using Support.Config;
 using WelveLia;
 using SELSAVIO.Net;
 

@@ -1,6 +1,6 @@
-using GK.I18N;
+using SELSAVIO.I18N;
 using SELSAVIO;
-using GK.MVC;
+using SELSAVIO.MVC;
 using WelveLia;
 using Hashtable = System.Collections.Hashtable;
 using System;

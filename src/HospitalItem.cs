@@ -1,7 +1,6 @@
 using UnityEngine;
 using System;
 using WelveLia;
-using aura.components.vo;
 
 public class HospitalItem : GridItem {
 	public UILabel lbTroopName;

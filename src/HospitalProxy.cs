@@ -1,8 +1,6 @@
 using System;
 using SELSAVIO.MVC;
 using System.Collections.Generic;
-using Support.Collection;
-using Support.Config;
 using WelveLia;
 using GKServer;
 using System.Timers;

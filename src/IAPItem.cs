@@ -2,7 +2,6 @@ using System;
 using System.Linq;
 using UnityEngine;
 using SELSAVIO;
-using Stores;
 
 //The specific item for goods and bounty, that is where there're different type like special, advance, normal;
 public class IAPItem : ViewListItem

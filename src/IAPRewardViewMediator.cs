@@ -1,9 +1,8 @@
 using System;
 using System.Collections.Generic;
-using GK.MVC;
+using SELSAVIO.MVC;
 using SELSAVIO;
 using UnityEngine;
-using Stores;
 
 public class IAPRewardViewMediator : GKContentMediator
 {

@@ -1,10 +1,9 @@
 using System;
 using System.Collections.Generic;
 using SELSAVIO;
-using GK.MVC;
+using SELSAVIO.MVC;
 using UnityEngine;
 using UnityEngine.Purchasing;
-using Stores;
 
 
 [ContentID("iapview")]

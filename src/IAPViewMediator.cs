@@ -1,9 +1,8 @@
 using System;
 using System.Collections.Generic;
-using GK.MVC;
+using SELSAVIO.MVC;
 using SELSAVIO;
 using UnityEngine;
-using Stores;
 
 /// <summary>
 /// Shop mediator. It rebuilds the shop when the offer list arrives or changes, and requests a new

@@ -2,8 +2,8 @@ using System;
 using UnityEngine;
 
 using SELSAVIO;
-using GK.I18N;
-using GK.MVC;
+using SELSAVIO.I18N;
+using SELSAVIO.MVC;
 
 [ContentID("item_navigation")]
 [Register(typeof(ItemNavigationMediator))]

@@ -3,10 +3,10 @@ using System.Linq;
 using System.Collections.Generic;
 using UnityEngine;
 using SELSAVIO;
-using GK.MVC;
+using SELSAVIO.MVC;
 using WelveLia;
 using GKServer;
-using GK.I18N;
+using SELSAVIO.I18N;
 
 /// <summary>
 /// Item catalogue and player inventory proxy; it also routes buy and use requests to the server and

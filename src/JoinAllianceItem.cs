@@ -1,10 +1,9 @@
 using System;
 using SELSAVIO;
-using GKConst;
 using GKServer;
-using GK.MVC;
+using SELSAVIO.MVC;
 using UnityEngine;
-using I18N = GK.I18N.I18n;
+using I18N = SELSAVIO.I18N.I18n;
 
 
 public class JoinAllianceItem : ViewListItem {

@@ -1,12 +1,10 @@
 using UnityEngine;
 using SELSAVIO;
-using GK.MVC;
+using SELSAVIO.MVC;
 using System.Collections.Generic;
 using System;
 using GKServer;
-using DeviceAuth;
-using GKConst;
-using I18N = GK.I18N.I18n;
+using I18N = SELSAVIO.I18N.I18n;
 
 
 [ContentID("joinallianceview_content")]

@@ -1,8 +1,8 @@
 using SELSAVIO;
 using System;
 using System.Collections.Generic;
-using GK.MVC;
-using I18N = GK.I18N.I18n;
+using SELSAVIO.MVC;
+using I18N = SELSAVIO.I18N.I18n;
 
 public class JoinAllianceViewMediator : GKContentMediator {
 	public const string NAME = "JoinAllianceViewMediator";

@@ -3,10 +3,9 @@ using System.Collections;
 using System.Collections.Generic;
 using SELSAVIO;
 using UnityEngine;
-using GK.MVC;
-using GK.AssetBundles;
+using SELSAVIO.MVC;
+using SELSAVIO.AssetBundles;
 
-using HeroAttackMode;
 using SELSAVIO.Net;
 
 /// <summary>

@@ -1,11 +1,10 @@
 using System;
 using System.Collections.Generic;
 
-using GK.MVC;
+using SELSAVIO.MVC;
 
 using UnityEngine;
 
-using HeroAttackMode;
 
 /// <summary>
 /// Connects MainGame to notifications: scene ready, restart, world and mini map, circle menu and

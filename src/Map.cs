@@ -1,10 +1,8 @@
-using GameEvents;
 using System;
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
 using SELSAVIO;
-using SELSAVIO.Log;
 using SELSAVIO.MVC;
 
 [RegisterAttribute(typeof(MapMediator))]

@@ -1,22 +1,4 @@
 using UnityEngine;
-using GameStructInProtocol.Common.Constant;
-using GameStructInProtocol.Map.ClientRequest;
-using GameStructInProtocol.Map.ClientResponse;
-using GameStructInProtocol.Map.ServerRequest;
-using GameStructInProtocol.Map.ServerResponse;
-using GameStructInProtocol.Message.Content;
-using GameStructInProtocol.Common.Protecting;
-using GameStructInProtocol.Common.MaintainVO;
-using GameStructInProtocol.Common;
-using GameStructInProtocol.Resource;
-using GameStructInProtocol.Monster;
-using GameStructInProtocol.User.Message;
-using Skin.TimerSpace;
-using GameStructInProtocol.Mission.ServerResponse;
-using GameStructInProtocol.Mission;
-using GameStructInProtocol.Mission.ClientResponse;
-using GameStructInProtocol.Mission.ClientRequest;
-using OpenPlayer.Models;
 using WelveLia;
 
 /// <summary>

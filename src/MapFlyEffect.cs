@@ -1,4 +1,3 @@
-using GameEvents;
 using UnityEngine;
 using GKServer;
 using System.Collections.Generic;

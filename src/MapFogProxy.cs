@@ -1,10 +1,10 @@
 using System.Collections.Generic;
 using UnityEngine;
 using SELSAVIO;
-using GK.MVC;
+using SELSAVIO.MVC;
 using GKServer;
-using GK.I18N;
-using GK.Hex;
+using SELSAVIO.I18N;
+using SELSAVIO.Hex;
 using WelveLia;
 
 /// <summary>

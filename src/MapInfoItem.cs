@@ -1,5 +1,5 @@
 using UnityEngine;
-using GK.AssetBundles;
+using SELSAVIO.AssetBundles;
 using SELSAVIO;
 
 public class MapInfoItem : ViewListItem {

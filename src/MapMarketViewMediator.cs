@@ -1,5 +1,5 @@
 using System;using System.Collections;using System.Collections.Generic;using UnityEngine;using System.Linq;
-using GK.MVC;
+using SELSAVIO.MVC;
 using SELSAVIO;
 
 /// <summary>

@@ -1,9 +1,7 @@
 using System;
 using System.Collections.Generic;
-using GK.Blackboard;
 using GKServer;
 using WelveLia;
-using GDS.Core;
 using UnityEngine;
 
 /// <summary>

@@ -1,12 +1,10 @@
 using UnityEngine;
 using System;
 using System.Collections.Generic;
-using GK.MVC;
+using SELSAVIO.MVC;
 using SELSAVIO;
-using GK.I18N;
+using SELSAVIO.I18N;
 using WelveLia;
-using I2.Loc;
-using Facebook.MiniJSON;
 
 using GKServer;
 

@@ -1,9 +1,7 @@
 using UnityEngine;
-using GK.MVC;
+using SELSAVIO.MVC;
 using SELSAVIO;
 using WelveLia;
-using I2.Loc;
-using Facebook.MiniJSON;
 
 using GKServer;
 

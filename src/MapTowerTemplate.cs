@@ -1,6 +1,6 @@
 using System;
 using System.Collections.Generic;
-using GK.I18N;
+using SELSAVIO.I18N;
 using WelveLia;
 using GKView;
 using UnityEngine;

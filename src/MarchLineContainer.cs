@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using System;
 using WelveLia;
-using DG.Tweening;
 using UnityEngine;
 using SELSAVIO;
 

@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 using UnityEngine;
-using GK.MVC;
+using SELSAVIO.MVC;
 using SELSAVIO;
 
 [ContentID("market_content")]

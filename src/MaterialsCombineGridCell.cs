@@ -1,7 +1,6 @@
 using UnityEngine;
 using SELSAVIO;
-using AssemblyCSharp;
-using GK.I18N;
+using SELSAVIO.I18N;
 
 public class MaterialsCombineGridCell : MonoBehaviour {
     public UITexture ico;

@@ -1,6 +1,6 @@
 using System;
 using System.Collections.Generic;
-using GK.MVC;
+using SELSAVIO.MVC;
 
 /// <summary>
 /// Mediator for the circular menu list; it updates titles and the map-explore entry, and closing

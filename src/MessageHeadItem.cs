@@ -1,6 +1,6 @@
 using UnityEngine;
 using WelveLia;
-using GK.AssetBundles;
+using SELSAVIO.AssetBundles;
 using System;
 
 public class MessageHeadItem : ViewListItem {

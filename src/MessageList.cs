@@ -3,7 +3,6 @@ using UnityEngine;
 using System.Collections.Generic;
 using System;
 using SELSAVIO.MVC;
-using CitiesAndVillages;
 using SELSAVIO.I18N;
 using System.Linq;
 using WelveLia;

@@ -2,7 +2,7 @@ using UnityEngine;
 using SELSAVIO;
 using WelveLia;
 using System;
-using GK.AssetBundles;
+using SELSAVIO.AssetBundles;
 
 public class MessageListItem : ViewListItem {
 

@@ -5,7 +5,7 @@ using Mono.Data.Sqlite;
 using System.Data;
 using UnityEngine;
 using System.Collections.Generic;
-using GK.MVC;
+using SELSAVIO.MVC;
 using JsonFx.Json;
 using SELSAVIO.Net.ServerPacket;
 using GKServer;

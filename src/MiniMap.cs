@@ -1,5 +1,5 @@
 using UnityEngine;
-using GK.MVC;
+using SELSAVIO.MVC;
 using System.Collections.Generic;
 
 /// <summary>

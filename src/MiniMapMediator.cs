@@ -1,9 +1,8 @@
 using System;
 using System.Collections.Generic;
-using GK.MVC;
+using SELSAVIO.MVC;
 using WelveLia;
 using UnityEngine;
-using GK.AdvTween;
 
 public class MiniMapMediator : Mediator
 {

@@ -1,11 +1,9 @@
 using System;
 using System.Collections.Generic;
-using GK.MVC;
+using SELSAVIO.MVC;
 using SELSAVIO.Net;
 using SELSAVIO.Net.ServerPacket;
-using GK.Sound;
-using GK.I18N;
-using GK.UI;
+using SELSAVIO.I18N;
 using GKServer;
 using GKView;
 using UnityEngine;

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using DG.Tweening;
 using SELSAVIO.MVC;
 using I18N = SELSAVIO.I18N.I18n;
 

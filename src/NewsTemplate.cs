@@ -1,11 +1,9 @@
 using System;
 using System.Collections.Generic;
-using GK.MVC;
+using SELSAVIO.MVC;
 using WelveLia;
 using GKView;
 using UnityEngine;
-using GKHUD;
-using LuaInterface;
 
 public class NewsTemplate : BaseMessageContentTemplate {
 	public GKListView listView;

@@ -1,6 +1,6 @@
 using UnityEngine;
 using SELSAVIO;
-using GK.MVC;
+using SELSAVIO.MVC;
 
 [ContentID("obtain_content")]
 [RegisterAttribute(typeof(ObtainViewMediator))]

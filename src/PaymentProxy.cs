@@ -6,20 +6,16 @@ using System.Text;
 
 using SELSAVIO;
 using SELSAVIO.MVC;
-using SELSAVIO.MVC.Interfaces;
 using SELSAVIO.Net;
-using SELSAVIO.Net.Handler;
 using SELSAVIO.Net.ServerPacket;
 
 using WelveLia;
 using SELSAVIO.I18N;
-using SELSAVIO.Settings;
 using JsonFx.Json;
 
 using System.Runtime.InteropServices;
 
 using UnityEngine.Purchasing;
-using UnityEngine.Purchasing.Security;
 
 public class PaymentProxy : Proxy, IStoreListener
 {

@@ -3,9 +3,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using SELSAVIO;
 using SELSAVIO.I18N;
-using SELSAVIO.DataAnalytics;
 using SELSAVIO.MVC;
-using SELSAVIO.Common.Extensions;
 
 [ContentID("player_item")]
 [Register(typeof(PlayerItemListMediator))]

@@ -1,7 +1,6 @@
 using UnityEngine;
 using GKServer;
-using GK.MVC;
-using GKGDS;
+using SELSAVIO.MVC;
 
 public partial class PlayerProxy : SELSAVIO.MVC.Proxy {
 

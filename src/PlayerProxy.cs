@@ -2,13 +2,11 @@ using System;
 using UnityEngine;
 using GKServer;
 using System.Collections.Generic;
-using GK.I18N;
-using GK.MVC;
+using SELSAVIO.I18N;
+using SELSAVIO.MVC;
 using System.Collections;
 using System.Linq;
-using GK.JsonFx.Json;
-using GK.AssetBundles;
-using GKGDS;
+using SELSAVIO.AssetBundles;
 using SELSAVIO.Net;
 
 public partial class PlayerProxy : SELSAVIO.MVC.Proxy

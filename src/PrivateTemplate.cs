@@ -4,10 +4,9 @@ using System;
 using System.Collections.Generic;
 
 using WelveLia;
-using Game.UI;
 
 using SELSAVIO;
-using GK.MVC;
+using SELSAVIO.MVC;
 
 /// <summary>
 /// Chat view for one private thread, shown oldest-loaded first, with a trailing "load more" row

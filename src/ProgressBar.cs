@@ -1,5 +1,4 @@
 using UnityEngine;
-using BelnetroTools;
 
 /// <summary>
 /// Progress runs in two stages: a 1.5 s tween fills 75%, then reported percent fills the last 25%.

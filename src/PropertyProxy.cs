@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 
-using GameDataStore;
 using UnityEngine;
 
 /// <summary>

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using SELSAVIO.MVC;
-using SELSAVIO.Settings;
 using UnityEngine;
 
 public abstract class QuestTutorialTask : TutorialTaskVO

@@ -3,11 +3,9 @@ using UnityEngine;
 using System.Collections.Generic;
 
 using WelveLia;
-using Game.UI;
 
 using SELSAVIO;
-using GK.MVC;
-using proto;
+using SELSAVIO.MVC;
 
 /// <summary>
 /// Lists rally-cancellation entries, one row per content item with no header row.

@@ -3,11 +3,9 @@ using UnityEngine;
 using System.Collections.Generic;
 
 using WelveLia;
-using Game.UI;
 
 using SELSAVIO;
-using GK.MVC;
-using proto;
+using SELSAVIO.MVC;
 
 /// <summary>
 /// Battle report view: row 0 is the header and each later row is report index - 1.

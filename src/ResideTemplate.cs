@@ -3,11 +3,9 @@ using UnityEngine;
 using System.Collections.Generic;
 
 using WelveLia;
-using Game.UI;
 
 using SELSAVIO;
-using GK.MVC;
-using proto;
+using SELSAVIO.MVC;
 
 /// <summary>
 /// Relocation report view: header row at index 0, relocation entries after it at index - 1.

@@ -1,8 +1,6 @@
 using System;
-using GameDataStore;
 using SELSAVIO;
 using SELSAVIO.I18N;
-using Can;
 using UnityEngine;
 
 /// <summary>

@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using UnityEngine;
 using WelveLia;
-using UnityEngine.Assertions;
 
 using SELSAVIO.I18N;
 

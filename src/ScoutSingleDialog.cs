@@ -3,8 +3,6 @@ using UnityEngine;
 using WelveLia;
 using SELSAVIO.MVC;
 using SELSAVIO.I18N;
-using UnityEngine.Assertions;
-using CodeStage.AntiCheat.ObscuredTypes;
 
 /// <summary>
 /// Scout report dialog: a list with a head row followed by one row holding the whole scout report.

@@ -3,11 +3,9 @@ using UnityEngine;
 using System.Collections.Generic;
 
 using WelveLia;
-using Game.UI;
 
 using SELSAVIO;
-using GK.MVC;
-using proto;
+using SELSAVIO.MVC;
 
 /// <summary>
 /// Scout report view: header at row 0, scout entries at index - 1.

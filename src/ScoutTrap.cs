@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 using WelveLia;
-using GK.I18N;
+using SELSAVIO.I18N;
 using UnityEngine;
 
 public class ScoutTrap : MonoBehaviour {

@@ -1,8 +1,8 @@
 using UnityEngine;
 using SELSAVIO;
-using GK.I18N;
+using SELSAVIO.I18N;
 using System;
-using GK.MVC;
+using SELSAVIO.MVC;
 
 [ContentID("search_map")]
 [Register(typeof(SearchMapMediator))]

@@ -1,8 +1,8 @@
 using System;
 using System.Collections.Generic;
 using SELSAVIO;
-using GK.I18N;
-using GK.MVC;
+using SELSAVIO.I18N;
+using SELSAVIO.MVC;
 using GKView;
 using UnityEngine;
 

@@ -1,7 +1,5 @@
-using Kopio.JsonContracts;
 using SELSAVIO;
 using UnityEngine;
-using DG.Tweening;
 
 public class SelectCell : MonoBehaviour
 {

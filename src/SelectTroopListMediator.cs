@@ -1,10 +1,9 @@
 using UnityEngine;
 using System.Collections;
-using GK.MVC;
+using SELSAVIO.MVC;
 using SELSAVIO;
 using System.Collections.Generic;
 using System;
-using GK.UI;
 using WelveLia;
 
 /// <summary>

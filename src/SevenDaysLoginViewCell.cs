@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using Object = UnityEngine.Object;
 using SELSAVIO;
-using GK.I18N;
+using SELSAVIO.I18N;
 /// <summary>
 /// One day's slot in the seven-day grid; tag is its 1-based day number, set in the Inspector.
 /// </summary>

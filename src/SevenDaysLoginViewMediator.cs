@@ -1,6 +1,6 @@
 using SELSAVIO;
-using GK.I18N;
-using GK.MVC;
+using SELSAVIO.I18N;
+using SELSAVIO.MVC;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using BestHTTP;
 using SELSAVIO.MVC;
-using BestHTTP.Extensions;
 using UnityEngine;
 
 /// <summary>

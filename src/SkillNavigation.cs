@@ -1,5 +1,5 @@
-using GK.I18N;
-using GK.MVC;
+using SELSAVIO.I18N;
+using SELSAVIO.MVC;
 using System;
 using UnityEngine;
 

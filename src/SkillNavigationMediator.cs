@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
-using GK.MVC;
-using GK.I18N;
+using SELSAVIO.MVC;
+using SELSAVIO.I18N;
 
 public class SkillNavigationMediator : GKContentMediator
 {

@@ -1,4 +1,4 @@
-using GK.MVC;
+using SELSAVIO.MVC;
 using UnityEngine;
 
 [ContentIDAttribute("skilltreeviewdevelop_content")]

@@ -1,7 +1,6 @@
 using SELSAVIO.MVC;
 using System;
 using UnityEngine;
-using UnityEngine.UI;
 
 [RequireComponent(typeof(__RegisterMediator))]
 [Register(typeof(SmallFTEMonitorMediator))]

@@ -5,8 +5,6 @@ using UnityEngine;
 using SELSAVIO;
 using SELSAVIO.MVC;
 using SELSAVIO.I18N;
-using GameConfigData;
-using GameConfig;
 using WelveLia;
 
 /// <summary>

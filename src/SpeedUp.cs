@@ -1,7 +1,6 @@
 using UnityEngine;
 using SELSAVIO;
 using SELSAVIO.MVC;
-using SELSAVIO.GDS;
 using WelveLia;
 
 [ContentID("speedup")]

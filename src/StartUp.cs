@@ -1,8 +1,8 @@
 using UnityEngine;
 using System;
 using System.Diagnostics;
-using GK.MVC;
-using GK.AssetBundles;
+using SELSAVIO.MVC;
+using SELSAVIO.AssetBundles;
 
 [Register(typeof(StartUpMediator))]
 [RequireComponent(typeof(__RegisterMediator))]

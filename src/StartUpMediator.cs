@@ -1,13 +1,11 @@
 using System;
 using System.Collections.Generic;
 
-using GK.MVC;
+using SELSAVIO.MVC;
 
 using GKServer;
-using GKProgress;
 
-using GK.AssetBundles;
-using BelnetroTools;
+using SELSAVIO.AssetBundles;
 using SELSAVIO.Net;
 
 public class StartUpMediator : Mediator

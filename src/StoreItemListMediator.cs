@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System;
 using SELSAVIO;
 using SELSAVIO.MVC;
-using CitiesAndVillages;
 using WelveLia;
 
 public class StoreItemListMediator : GKContentMediator

@@ -1,6 +1,6 @@
 using System;
 using SELSAVIO;
-using GK.I18N;
+using SELSAVIO.I18N;
 using UnityEngine;
 
 /// <summary>

@@ -2,7 +2,6 @@ using UnityEngine;
 using System.Collections.Generic;
 using SELSAVIO.MVC;
 using SELSAVIO.I18N;
-using SELSAVIO.Audio;
 using System;
 
 /// <summary>

@@ -1,5 +1,4 @@
 using UnityEngine;
-using Kingdoms;
 using SELSAVIO;
 
 public class TransferImage : MonoBehaviour

@@ -1,5 +1,4 @@
 using UnityEngine;
-using GameDataService;
 using SELSAVIO;
 using WelveLia;
 

@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections.Generic;
-using GameDataService;
 using SELSAVIO;
 using WelveLia;
 

@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using GKView;
 using SELSAVIO.MVC;
 using SELSAVIO.AssetBundles;
-using GameDataService;
 using SELSAVIO;
 using WelveLia;
 

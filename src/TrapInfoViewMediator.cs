@@ -1,11 +1,9 @@
 using UnityEngine;
 using System.Collections;
 using SELSAVIO.MVC;
-using DeviceBase;
 using GKView;
 using System;
 using System.Collections.Generic;
-using VelrodexSDK;
 using WelveLia;
 using SELSAVIO;
 

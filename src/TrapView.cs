@@ -1,6 +1,5 @@
 using UnityEngine;
 using System;
-using GameDataService;
 using System.Collections.Generic;
 using WelveLia;
 using GKView;

@@ -1,5 +1,5 @@
 using UnityEngine;
-using GK.AssetBundles;
+using SELSAVIO.AssetBundles;
 
 /// <summary>
 /// Shows the artwork for the current troop, fading the old texture out and the new one in.

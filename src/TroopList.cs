@@ -4,7 +4,6 @@ using UnityEngine;
 using SELSAVIO.I18N;
 using WelveLia;
 using SELSAVIO.MVC;
-using SELSAVIO.MVC.Interfaces;
 using GKView;
 
 [ContentID("trooplist"), SELSAVIO.MVC.Register(typeof(TroopListMediator)), RequireComponent(typeof(__RegisterMediator))]

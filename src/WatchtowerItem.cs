@@ -1,7 +1,6 @@
 using System;
 
 using UnityEngine;
-using DG.Tweening;
 
 /// <summary>
 /// One cell of the watchtower list. It shows the march type colour, the target and a live arrival

@@ -5,7 +5,6 @@ using UnityEngine;
 using SELSAVIO;
 using SELSAVIO.I18N;
 using SELSAVIO.MVC;
-using DG.Tweening;
 
 /// <summary>
 /// List of incoming marches, shown two to a row.

@@ -1,6 +1,6 @@
 using System.Collections.Generic;
-using GK.MVC;
-using I18N = GK.I18N.I18n;
+using SELSAVIO.MVC;
+using I18N = SELSAVIO.I18N.I18n;
 using UnityEngine;
 
 [ContentIDAttribute("wishing_tree_detail_content")]

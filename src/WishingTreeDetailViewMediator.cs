@@ -2,7 +2,7 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
-using GK.MVC;
+using SELSAVIO.MVC;
 
 public class WishingTreeDetailViewMediator : GKContentMediator
 {

@@ -1,4 +1,3 @@
-using Stores;
 
 /// <summary>
 /// Wishing tree row keyed by LEVEL. It holds only public data fields.

@@ -1,6 +1,6 @@
 using UnityEngine;
 using SELSAVIO;
-using I18N = GK.I18N.I18n;
+using I18N = SELSAVIO.I18N.I18n;
 
 
 public class WishingTreeItem : MonoBehaviour {

@@ -1,6 +1,5 @@
 using SELSAVIO.MVC;
 using UnityEngine;
-using UnityEngine.UI;
 using SELSAVIO;
 using SELSAVIO.I18N;
 using System;

@@ -1,4 +1,3 @@
-using Stores;
 
 /// <summary>
 /// Banned-word row. STR_CONTENT holds the text of a single entry.

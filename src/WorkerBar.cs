@@ -1,5 +1,4 @@
 using System;
-using GameDataStore;
 using SELSAVIO;
 using SELSAVIO.I18N;
 using WelveLia;

@@ -1,7 +1,7 @@
 using SELSAVIO;
 using UnityEngine;
 using WelveLia;
-using I18N = GK.I18N.I18n;
+using I18N = SELSAVIO.I18N.I18n;
 using System.Collections.Generic;
 
 public class WorkerSpeedAndCancelBar : MonoBehaviour

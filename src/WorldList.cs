@@ -1,5 +1,4 @@
-using GK.MVC;
-using GK.AdvTween;
+using SELSAVIO.MVC;
 using UnityEngine;
 using WelveLia;
 using System;

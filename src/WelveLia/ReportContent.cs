@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using SELSAVIO;
 using SELSAVIO.I18N;
-using StateMachine;
 
 namespace WelveLia
 {
