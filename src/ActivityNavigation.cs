@@ -262,7 +262,7 @@ public class ActivityNavigation : GKContent
 			if (null == this) {
 				return;
 			}
-			IapVO vo = WelveLia.PaymentProxy.Instance.getFirstSpecialIapVO ();
+			IapVO vo = PaymentProxy.Instance.getFirstSpecialIapVO ();
 			if (vo != null) {
 				UpdateTime ();
 				// Cancelling first keeps repeated refreshes from stacking up more than one
@@ -274,7 +274,7 @@ public class ActivityNavigation : GKContent
 				lblBuy.text = I18n.T ("common.buy");
 				iapName.text = vo.Name;
 				lblGold.text = PaymentProxy.Instance.localizedPriceString (PaymentProxy.Instance.getPrefabProductID (vo));
-				WelveLia.PaymentProxy.Instance.setMiddleAssetBundleTexture (this, iapImage, vo.IapGDS.IAP_PIC_P);
+				PaymentProxy.Instance.setMiddleAssetBundleTexture (this, iapImage, vo.IapGDS.IAP_PIC_P);
 
 			}
 

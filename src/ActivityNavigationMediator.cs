@@ -41,7 +41,7 @@ public class ActivityNavigationMediator : GKContentMediator
 		SetTitle (SELSAVIO.I18N.I18n.T ("common.event"));
 		NetIndicatorVO vo = new NetIndicatorVO ();
 		vo.trigger = view.gameObject;
-		vo.POS = SELSAVIO.INDICATOR_POS.DIALOG;
+		vo.POS = INDICATOR_POS.DIALOG;
 		vo.Mask = true;
 		NetProxy.Instance.OnGetActivityList (vo);
 	}
@@ -95,7 +95,7 @@ public class ActivityNavigationMediator : GKContentMediator
             {
                 NetIndicatorVO nivo = new NetIndicatorVO();
                 nivo.trigger = view.gameObject;
-                nivo.POS = SELSAVIO.INDICATOR_POS.DIALOG;
+                nivo.POS = INDICATOR_POS.DIALOG;
                 nivo.Mask = true;
                 NetProxy.Instance.OnGetActivityInfo(vo.id, nivo);
             }

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using UnityEngine;
 using SELSAVIO;
+using I18N = SELSAVIO.I18N;
 
 public class ActivityTabEventView : MonoBehaviour
 {

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using SELSAVIO;
 using SELSAVIO.MVC;
 using UnityEngine;
+using I18N = SELSAVIO.I18N;
 
 [RequireComponent(typeof(__RegisterMediator)), Register(typeof(ActivityTabLogViewMediator))]
 public class ActivityTabLogView : MonoBehaviour

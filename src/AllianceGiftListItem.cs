@@ -3,6 +3,7 @@ using UnityEngine;
 using SELSAVIO;
 using WelveLia;
 using GKView;
+using I18N = SELSAVIO.I18N;
 
 /// <summary>
 /// One row in the alliance gift list. An unopened gift shows a countdown and an open button; an

@@ -3,6 +3,7 @@ using UnityEngine;
 using SELSAVIO;
 using WelveLia;
 using GKView;
+using I18N = SELSAVIO.I18N;
 
 /// <summary>
 /// Mediator for the alliance gift screen; keeps its own copy of the gift list and patches it after

@@ -4,6 +4,7 @@ using System.Collections.Generic;
 using WelveLia;
 using SELSAVIO;
 using SELSAVIO.MVC;
+using I18N = SELSAVIO.I18N;
 
 [ContentID("alliance_help_content")]
 [Register(typeof(AllianceHelpMediator))]

@@ -3,6 +3,7 @@ using UnityEngine;
 using System.Collections.Generic;
 using WelveLia;
 using SELSAVIO;
+using I18N = SELSAVIO.I18N;
 
 /// <summary>
 /// Half of a help row: one member's request with its progress and help button.

@@ -4,6 +4,7 @@ using UnityEngine;
 using WelveLia;
 using SELSAVIO;
 using SELSAVIO.MVC;
+using I18N = SELSAVIO.I18N;
 
 /// <summary>
 /// Mediator for the help screen; after any help action it reloads the whole list from the server.

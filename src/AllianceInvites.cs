@@ -4,6 +4,7 @@ using SELSAVIO;
 using SELSAVIO.MVC;
 using WelveLia;
 using System.Collections.Generic;
+using I18N = SELSAVIO.I18N;
 
 
 /// <summary>

@@ -10,6 +10,7 @@ using UnityEngine;
 
 public class AllianceProxy : Proxy
 {
+	public enum AttackMarchSubType { MERGING_RALLY_WAITING = (int)MarchSubType.RALLY_STARTUP, MERGED_RALLY = (int)MarchSubType.RALLY_ATTACK_MASTER, HALL_OF_WAR_WAR = (int)MarchSubType.RALLY_ATTACK_DONE }
 	public new const string NAME = "AllianceProxy";
 	public const int ALLIANCE_MEMBER_MAX = 50;//联盟成员最大数量
 	public const int MANAGER_POSITION = 3;//达到此职位的玩家 可以申请重建联盟

@@ -5,6 +5,7 @@ using WelveLia;
 using GKServer;
 using SELSAVIO;
 using SELSAVIO.I18N;
+using MVC = SELSAVIO.MVC;
 
 [ContentID("alliancewarrally_confirm")]
 [MVC.Register(typeof(AllianceWarRallyConfirmMediator))]

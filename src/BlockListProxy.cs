@@ -4,7 +4,7 @@ using System.Linq;
 using SELSAVIO.MVC;
 using SELSAVIO.Net;
 using WelveLia;
-using GKServerVO = GKServer.ApiBlackListAlliance;
+using BlackListAllianceVO = GKServer.ApiBlackListAlliance;
 using SELSAVIO.I18N;
 
 /// <summary>
@@ -77,10 +77,10 @@ public class BlockListProxy : Proxy
 		content["allianceid"] = allianceid;	
 
 		NetIndicatorManager.Instance.ShowIndicator(16041, vo);
-		GKNet.Instance.Send<GKServerVO>(NetAPI.GAME_SERVER,  
+		GKNet.Instance.Send<BlackListAllianceVO>(NetAPI.GAME_SERVER,  
 		                                         13145,  
 		                                         content,
-		                                         delegate(GKServerVO receive) 
+		                                         delegate(BlackListAllianceVO receive) 
 		                                         {
 			CityProxy.Instance.SeedAllianceBlackList(receive);
 		});

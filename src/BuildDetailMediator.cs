@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using SELSAVIO.MVC;
 using SELSAVIO;
+using I18N = SELSAVIO.I18N;
 
 /// <summary>
 /// Mediator for the upgrade/build detail screen: fills the view with the current level and the next

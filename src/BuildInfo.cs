@@ -2,6 +2,7 @@ using System;
 using UnityEngine;
 using SELSAVIO;
 using SELSAVIO.MVC;
+using I18N = SELSAVIO.I18N;
 
 /// <summary>
 /// Building info screen: icon, description, tips, effects, destroy button, level bar and, while

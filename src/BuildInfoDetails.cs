@@ -3,6 +3,7 @@ using System;
 using System.Collections.Generic;
 using SELSAVIO;
 using SELSAVIO.MVC;
+using I18N = SELSAVIO.I18N;
 
 [ContentID("buildinginfodetails")]
 [Register(typeof(BuildInfoDetailsMediator))]

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using SELSAVIO.MVC;
 using SELSAVIO;
 using UnityEngine;
+using I18N = SELSAVIO.I18N;
 
 /// <summary>
 /// Title and table for either a building or a research node; other data types are ignored.

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using SELSAVIO.MVC;
 using SELSAVIO;
 using UnityEngine;
+using I18N = SELSAVIO.I18N;
 
 /// <summary>
 /// Info screen mediator: opens the level table and handles demolition.

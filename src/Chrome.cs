@@ -821,7 +821,7 @@ public class Chrome : MonoBehaviour
 	{
 		//地图当前中心点坐标
 		MapCoord nowShowPoint = new MapCoord(wX, wY);
-		Vector2 showPixel = SELSAVIO.MapProxy.Instance.Layout.MapCoordToPixel(nowShowPoint);
+		Vector2 showPixel = MapProxy.Instance.Layout.MapCoordToPixel(nowShowPoint);
 		Vector3 showPos = new Vector3(showPixel.x, 0, showPixel.y);
 		MapViewPoint selViewPoint = null;
 		int minLength = int.MaxValue;
@@ -835,7 +835,7 @@ public class Chrome : MonoBehaviour
 			MapCellVO viewVo = new MapCellVO(vo.x, vo.y, GKGameVO.kid);
 
 			MapCoord point = new MapCoord(viewVo.worldx,viewVo.worldy);
-			Vector2 pixelPoint = SELSAVIO.MapProxy.Instance.Layout.MapCoordToPixel(point);
+			Vector2 pixelPoint = MapProxy.Instance.Layout.MapCoordToPixel(point);
 			Vector3 viewPos = new Vector3(pixelPoint.x, 0, pixelPoint.y);
 
 			// Angle from the current centre to the view point, in degrees within -180..180,

@@ -118,7 +118,7 @@ public class CoroutineSystem : MonoBehaviour
     /// </summary>
     public void AsyncDownload(string url, Action<DownLoadResponse> callback, DownLoadRequest request)
 	{
-        HttpWebRequest request_http = new HttpWebRequest(new Uri(url));
+        HttpWebRequest request_http = (HttpWebRequest)WebRequest.Create(new Uri(url));
         request_http.Method = "GET";
         request_http.ContentType = "application/x-www-form-urlencoded";
 

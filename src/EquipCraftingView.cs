@@ -571,7 +571,7 @@ public class EquipCraftingView : GKContent
 			materialCount[index] = 0;
 		}else{
 			if(materialGDS == null){
-				equipMaterialGDSs[index] = WelveLia.GDSManager.Instance.equipmentMaterialGDS[itemVO.id];
+				equipMaterialGDSs[index] = GDSManager.Instance.equipmentMaterialGDS[itemVO.id];
 			}else{
 				equipMaterialGDSs[index] = materialGDS;
 			}

@@ -706,5 +706,7 @@ public class EquipProxy : Proxy
     public const int CRAFT_SATUS_NORMAL = 0;
     public const int CRAFT_SATUS_CRAFTING = 1;
     public const int CRAFT_SATUS_READY = 2;
+    public const int STATUS_DOING = CRAFT_SATUS_CRAFTING;
+    public const int STATUS_CAN_DO = CRAFT_SATUS_READY;
 
 }

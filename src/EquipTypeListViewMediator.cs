@@ -3,6 +3,7 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using SELSAVIO;
+using I18N = SELSAVIO.I18N;
 
 public class EquipTypeListViewMediator : GKContentMediator
 {

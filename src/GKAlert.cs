@@ -7,6 +7,8 @@ using UnityEngine;
 public class GKAlert : GKContent
 {
 	public const int LINE_3_HEIGHT = 84;
+	public static class BUTTON { public const int RIGHT = WelveLia.AlertVO.CONFIRM_BIT; }
+	public static class AlertType { public const int CONFIRM_CANCEL = WelveLia.AlertVO.CONFIRM_BIT | WelveLia.AlertVO.CANCEL_BIT; }
 
 	public UILabel lblContent;
 

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using SELSAVIO;
 using SELSAVIO.MVC;
+using I18N = SELSAVIO.I18N;
 
 public class GKAlertMediator : GKContentMediator
 {

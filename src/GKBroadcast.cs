@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using SELSAVIO;
 using SELSAVIO.MVC;
 using UnityEngine;
+using I18N = SELSAVIO.I18N;
 
 public class GKBroadcast : MonoBehaviour {
 

@@ -99,7 +99,7 @@ public class GKWindow : GKUI {
 		}
 	}
 
-	public virtual void ShowContent(string contentId, object data)
+	public virtual void ShowContent(string contentId, object data = null)
 	{
 		ShowContent(contentId, data, false);
 	}

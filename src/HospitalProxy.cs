@@ -63,7 +63,7 @@ public class HospitalProxy : Proxy
     /// hold_troops keep their entry. Cure counts apply only to types already in the list, so holds
     /// are processed first.
     /// </summary>
-    public void SeedHospital(Dictionary<string, int> hold_troops, Dictionary<string, int> cure_troops)
+    public void SeedHospital(Dictionary<string, int> hold_troops, Dictionary<string, int> cure_troops = null)
     {
         bool isadd = false;
         if (hold_troops != null)

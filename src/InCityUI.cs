@@ -717,10 +717,10 @@ public class InCityUI : MonoBehaviour
 		
 		// Also hides the collect markers on the resource buildings themselves.
 		List<BuildingVO> l = CityProxy.Instance.City.Buildings.FindAll (delegate(BuildingVO b) {
-			return b.type_id == (int)WelveLia.BuildingConstants.FARM
-				|| b.type_id == (int)WelveLia.BuildingConstants.LOGGINGCAMP
-				|| b.type_id == (int)WelveLia.BuildingConstants.QUARRY
-				|| b.type_id == (int)WelveLia.BuildingConstants.MINE;
+			return b.type_id == (int)BuildingConstants.FARM
+				|| b.type_id == (int)BuildingConstants.LOGGINGCAMP
+				|| b.type_id == (int)BuildingConstants.QUARRY
+				|| b.type_id == (int)BuildingConstants.MINE;
 		});
 
 		foreach (var item in l) {

@@ -136,7 +136,7 @@ public class MapMerchantItemVO
     {
         get
         {
-            return WelveLia.ResourceManager.Instance.GetResourceIco((WelveLia.ResourceConstants)resType);
+            return ResourceManager.Instance.GetResourceIco((WelveLia.ResourceConstants)resType);
         }
     }
 

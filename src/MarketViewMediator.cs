@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using SELSAVIO.MVC;
 using SELSAVIO;
 
-public class MarketViewMediator : SELSAVIO.GKContentMediator
+public class MarketViewMediator : GKContentMediator
 {
 
     public new const string NAME = "MarketViewMediator";

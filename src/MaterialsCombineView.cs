@@ -2,6 +2,7 @@ using UnityEngine;
 using SELSAVIO;
 using SELSAVIO.MVC;
 using System.Collections.Generic;
+using I18N = SELSAVIO.I18N;
 
 [RequireComponent(typeof(__RegisterMediator))]
 [RegisterAttribute( typeof(MaterialsCombineViewMediator) )]

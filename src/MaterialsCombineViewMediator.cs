@@ -3,6 +3,7 @@ using System.Collections;
 using System.Collections.Generic;
 using SELSAVIO;
 using SELSAVIO.MVC;
+using I18N = SELSAVIO.I18N;
 
 public class MaterialsCombineViewMediator : GKContentMediator
 {

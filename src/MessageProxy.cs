@@ -656,7 +656,7 @@ public class MessageProxy : Proxy
 		return flag;
 	}
 	
-	public void SendMessage( int playerId , string message , bool hasToaster , GameObject btnSend = null )
+	public void SendMessage( int playerId , string message , bool hasToaster = true, GameObject btnSend = null )
 	{
 		//if is silence.
 		if( !PlayerProxy.Instance.CheckIsSilence() )

@@ -200,7 +200,7 @@ public class MonsterProxy : Proxy
 			if (updateMapNoti == null)
 			{
 				// The notification object is created once and reused for every refresh.
-				updateMapNoti = new UpdateMapNotication("update_map_monster", null);
+				updateMapNoti = new UpdateMapNotication("update_map_monster", (List<MapCellVO>)null);
 			}
 			SendNotification (updateMapNoti);
 		}

@@ -11,7 +11,7 @@ public class MoveSlotNotication : Notification
     public float time;
     public Action callback;
 
-    public MoveSlotNotication(int _slot, float _time, Action _action)
+    public MoveSlotNotication(int _slot, float _time = 1f, Action _action = null)
         : base(MOVE_SLOT)
     {
         slot = _slot;

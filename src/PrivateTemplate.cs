@@ -85,7 +85,7 @@ public class PrivateTemplate : BaseMessageContentTemplate
 		
 		// The count is read even when the list is empty, so paging starts from the right total on
 		// the next show.
-		totalCount = MessageProxy.Instance.GetMessageCountByCategoryAndType(MessageProxy.MessageCategory.PRIVATE,type);
+		totalCount = MessageProxy.Instance.GetMessageCountByCategoryAndType(MessageCategory.PRIVATE,type);
 		
 		// With no messages the list is not reloaded, so rows from a previously shown thread may
 		// stay until the next reload.
@@ -182,9 +182,9 @@ public class PrivateTemplate : BaseMessageContentTemplate
 	void ListEndHandler(object sender, ViewListItem.ItemEventArgs e)
 	{
 		currentPage++;
-		totalCount = MessageProxy.Instance.GetMessageCountByCategoryAndType(MessageProxy.MessageCategory.PRIVATE,type);
+		totalCount = MessageProxy.Instance.GetMessageCountByCategoryAndType(MessageCategory.PRIVATE,type);
 		
-		var data = MessageProxy.Instance.GetMessageListByType(MessageProxy.MessageCategory.PRIVATE,type,currentPage);
+		var data = MessageProxy.Instance.GetMessageListByType(MessageCategory.PRIVATE,type,currentPage);
 		
 		privateList.AddRange(data);
 		

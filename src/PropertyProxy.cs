@@ -467,7 +467,7 @@ public class PropertyProxy : SELSAVIO.MVC.Proxy
 	/// Total bonus for a property, made of its own stored effects, the premium tier bonus when
 	/// active, and the shared RESOURCE_* group property for single-resource properties.
 	/// </summary>
-	public float GetBuff1(PropertyConstants property, float baseVal)
+	public float GetBuff1(PropertyConstants property, float baseVal = 0)
 	{
 		float unionPercent  = getEffectTotalValue (property, 0);
 		float unionVal = getEffectTotalValue (property, 1);

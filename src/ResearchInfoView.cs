@@ -416,7 +416,7 @@ public class ResearchInfoView : GKContent
 
                     // During the tutorial the research board dialog is hidden once research
                     // starts.
-                    if (!WelveLia.PlayerProxy.Instance.FTEComplete)
+                    if (!PlayerProxy.Instance.FTEComplete)
                         GKFrameManager.Instance.Hide("researchboardview_dialog");
                 }
             });
@@ -443,7 +443,7 @@ public class ResearchInfoView : GKContent
                     }
                 });
 
-                if (!WelveLia.PlayerProxy.Instance.FTEComplete)
+                if (!PlayerProxy.Instance.FTEComplete)
                     GKFrameManager.Instance.Hide("researchboardview_dialog");
             }
         }

@@ -1,3 +1,4 @@
+using UnityEngine;
 using SELSAVIO.I18N;
 using SELSAVIO.MVC;
 using WelveLia;

@@ -63,8 +63,7 @@ public class SettingsSearchPlayerViewMediator : SimpleListViewMediator
         var payLoad = note as SearchPlayerResultNotification;
         if (payLoad.NumSearchTotalResult == 0)
         {
-            GKAlert.Show(I18N.T("alert.notice.search.nothing"), I18N.T("common.notice"), ALERT_LEVEL.NOTICE, leftBtnStr: string.Empty, align: NGUIText.Alignment.Center,
-                         timeOut: 2);
+            GKAlert.Show(I18N.T("alert.notice.search.nothing"), I18N.T("common.notice"), ALERT_LEVEL.NOTICE, alignment: NGUIText.Alignment.Center);
             return;
         }
 

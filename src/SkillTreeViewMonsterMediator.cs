@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using SELSAVIO.MVC;
 
-public class SkillTreeViewMonsterMediator : GKContentMediator
+public partial class SkillTreeViewMonsterMediator : GKContentMediator
 {
     /// <summary>
     /// Mediator that loads the monster tree on open.
@@ -45,5 +45,13 @@ public class SkillTreeViewMonsterMediator : GKContentMediator
     public SkillTreeViewMonster SkillAttackMonsterListView
     {
         get { return ViewComponent as SkillTreeViewMonster; }
+    }
+
+    public SkillTreeViewMonster SkillTreeViewMonster
+    {
+        get
+        {
+            return ViewComponent as SkillTreeViewMonster;
+        }
     }
 }

@@ -1,5 +1,6 @@
 using SELSAVIO;
 using UnityEngine;
+using I18N = SELSAVIO.I18N;
 
 /// <summary>
 /// One storage slot; vo is either an ItemVO (material) or an EquipVO, and the id sentinels mark

@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using SELSAVIO;
 using UnityEngine;
 using SELSAVIO.MVC;
+using I18N = SELSAVIO.I18N;
 
 public class StorageBoxListViewMediator : GKContentMediator
 {

@@ -2,6 +2,7 @@ using SELSAVIO;using I18N=SELSAVIO.I18N;using MVC=SELSAVIO.MVC;using System;usin
 using UnityEngine;
 using WelveLia;
 using SELSAVIO.MVC;
+using I18N = SELSAVIO.I18N;
 
 [RegisterAttribute(typeof(StoreNavigationMediator))]
 [ContentIDAttribute("store_navigation")]

@@ -10,6 +10,7 @@ using SELSAVIO;
 
 public class TaskProxy : Proxy {
     public new const string NAME = "TaskProxy";
+    public const int TYPE_BUILDING = TaskConstRef.MISSION_BUILD_BUILDING;
 
     private List<TaskVO> _taskList;
     private List<AllianceTaskVO> _allianceTaskList;

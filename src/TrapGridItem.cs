@@ -2,6 +2,7 @@ using UnityEngine;
 using System.Collections.Generic;
 using SELSAVIO;
 using WelveLia;
+using I18N = SELSAVIO.I18N;
 
 /// <summary>
 /// One row of the trap list: a level caption plus a four-column grid of trap cells, all traps in a

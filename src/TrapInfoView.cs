@@ -6,6 +6,7 @@ using SELSAVIO.MVC;
 using SELSAVIO.AssetBundles;
 using SELSAVIO;
 using WelveLia;
+using I18N = SELSAVIO.I18N;
 
 [RegisterAttribute(typeof(TrapInfoViewMediator))]
 [ContentIDAttribute("trap_info_content")]

@@ -4,6 +4,7 @@ using System.Collections.Generic;
 using WelveLia;
 using GKView;
 using SELSAVIO;
+using I18N = SELSAVIO.I18N;
 
 [SELSAVIO.MVC.RegisterAttribute(typeof(TrapViewMediator))]
 [ContentIDAttribute("defense_trap_content")]

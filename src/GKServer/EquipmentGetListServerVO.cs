@@ -67,12 +67,12 @@ namespace GKServer {
     /// </summary>
     public class ApiEquipmentEquipVO : GKServerVO {
         public Dictionary<string, Int64> equip_on_list;
-        public WelveLia.ApiPlayerConfig player_config;
+        public ApiPlayerConfig player_config;
     }
 
     public class ApiEquipmentUnequipVO : GKServerVO {
         public Dictionary<string, Int64> equip_on_list;
-        public WelveLia.ApiPlayerConfig player_config;
+        public ApiPlayerConfig player_config;
     }
     
 

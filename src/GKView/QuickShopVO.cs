@@ -46,7 +46,7 @@ namespace GKView
         {
             get
             {
-                int diff = this.needWood - WelveLia.PlayerProxy.Instance.Wood;
+                int diff = this.needWood - PlayerProxy.Instance.Wood;
                 return diff > 0 ? diff : 0;
             }
         }
@@ -55,7 +55,7 @@ namespace GKView
         {
             get
             {
-                int diff = this.needFood - WelveLia.PlayerProxy.Instance.Food;
+                int diff = this.needFood - PlayerProxy.Instance.Food;
                 return diff > 0 ? diff : 0;
             }
         }
@@ -64,7 +64,7 @@ namespace GKView
         {
             get
             {
-                int diff = this.needStone - WelveLia.PlayerProxy.Instance.Stone;
+                int diff = this.needStone - PlayerProxy.Instance.Stone;
                 return diff > 0 ? diff : 0;
             }
         }
@@ -73,7 +73,7 @@ namespace GKView
         {
             get
             {
-                int diff = this.needOre - WelveLia.PlayerProxy.Instance.Ore;
+                int diff = this.needOre - PlayerProxy.Instance.Ore;
                 return diff > 0 ? diff : 0;
             }
         }
@@ -83,7 +83,7 @@ namespace GKView
             get
             {
                 // Item shortfall, clamped at zero the same way: needing 5 while holding 2 gives 3.
-                int diff = this.itemCount - WelveLia.ItemProxy.Instance.getPlayerItemCount(this.itemId);
+                int diff = this.itemCount - ItemProxy.Instance.getPlayerItemCount(this.itemId);
                 return diff > 0 ? diff : 0;
             }
         }
@@ -97,7 +97,7 @@ namespace GKView
             {
                 if (this.itemId != 0)
                 {
-                    return WelveLia.ItemProxy.Instance.getGdsItemVO(this.itemId).getIcoPath();
+                    return ItemProxy.Instance.getGdsItemVO(this.itemId).getIcoPath();
                 }
                 return string.Empty;
             }

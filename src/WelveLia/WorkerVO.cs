@@ -240,22 +240,22 @@ namespace WelveLia
                 case WorkerType.BUILDING:
                     buildingWorker = GetContent<BuildingWorker>(content);
                     break;
-                case global::WorkerType.RESEARCH:
+                case WorkerType.RESEARCH:
                     researchWorker = GetContent<ResearchWorker>(content);
                     break;
-                case global::WorkerType.MARCH:
+                case WorkerType.MARCH:
                     if (content != null)
                         marchWorker = GetContent<MarchWorker>(content);
                     break;
-                case global::WorkerType.BARRACKS:
-                case global::WorkerType.RANGE:
-                case global::WorkerType.STABLES:
-                case global::WorkerType.CHAIOT:
-                case global::WorkerType.TRAP:
+                case WorkerType.BARRACKS:
+                case WorkerType.RANGE:
+                case WorkerType.STABLES:
+                case WorkerType.CHAIOT:
+                case WorkerType.TRAP:
                     if (content != null)
                         troopWorker = GetContent<TroopWorker>(content);
                     break;
-                case global::WorkerType.HOSPITAL:
+                case WorkerType.HOSPITAL:
                     if (content != null)
                     {
                         hospitalWorker = GetContent<HospitalWorker>(content);
@@ -274,7 +274,7 @@ namespace WelveLia
                         allianceTaskWorker = GetContent<ApiAllianceTaskVO>(content);
                     }
                     break;
-                case global::WorkerType.EQUIPMENT:
+                case WorkerType.EQUIPMENT:
 
                     if (content != null)
                         equipWorker = GetContent<EquipWorker>(content);
