@@ -287,7 +287,7 @@ public class ActivityNavigation : GKContent
 	/// </summary>
 	private void UpdateTime ()
 	{
-		int timeStamp = WelveLia.Utils.getToNextHourSeconds ();
+		int timeStamp = Utils.getToNextHourSeconds ();
 		time.text = Formatter.FormatTime (timeStamp, false);
 		if (timeStamp <= 0) {
 			Invoke ("timeRefreshIapList", 1f);

@@ -10,7 +10,7 @@ using UnityEngine;
 /// </summary>
 [ContentID("alliance_gift_content")]
 [RequireComponent(typeof(__RegisterMediator))]
-[Register(typeof(AllianceGiftMediator))]
+[SELSAVIO.MVC.Register(typeof(AllianceGiftMediator))]
 public class AllianceGift : GKContent
 {
 	public Action<AllianceGiftListItem,UIButton> openGiftHandler;

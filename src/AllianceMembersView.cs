@@ -6,7 +6,7 @@ using SELSAVIO.I18N;
 using WelveLia;
 
 [ContentID("alliancemembersview_content")]
-[Register(typeof(AllianceMembersViewMediator))]
+[SELSAVIO.MVC.Register(typeof(AllianceMembersViewMediator))]
 [RequireComponent(typeof(__RegisterMediator))]
 public class AllianceMembersView : GKContent
 {

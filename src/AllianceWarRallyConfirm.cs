@@ -8,7 +8,7 @@ using SELSAVIO.I18N;
 using MVC = SELSAVIO.MVC;
 
 [ContentID("alliancewarrally_confirm")]
-[MVC.Register(typeof(AllianceWarRallyConfirmMediator))]
+[SELSAVIO.MVC.Register(typeof(AllianceWarRallyConfirmMediator))]
 [RequireComponent(typeof(__RegisterMediator))]
 public class AllianceWarRallyConfirm : GKContent
 {

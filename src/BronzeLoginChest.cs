@@ -46,10 +46,10 @@ public class BronzeLoginChest : MonoBehaviour
 			lblBtnOpen.text = I18n.T ("common.claim");
 			// Once claimable, the countdown stops, so PlayChestEffect runs only once per SetData.
 			CancelInvoke ("UpdateUI");
-			WelveLia.Utils.enabledButton (btnOpen);
+			Utils.enabledButton (btnOpen);
 			PlayChestEffect ();
 		} else {
-			WelveLia.Utils.disabledButton (btnOpen);
+			Utils.disabledButton (btnOpen);
 			lblBtnOpen.text = Formatter.FormatTime (chest.LeftTime,true);
 			StopChestEffect ();
 		}

@@ -5,7 +5,7 @@ using System.Linq;
 
 
 [ContentID("player_buff")]
-[Register(typeof(BuffItemListMediator))]
+[SELSAVIO.MVC.Register(typeof(BuffItemListMediator))]
 [UnityEngine.RequireComponent(typeof(__RegisterMediator))]
 public class BuffItemListView : GridItemListView
 {

@@ -1,5 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
+using WelveLia;
 
 /// <summary>
 /// Lists the resource and item costs of an upgrade, marking each one green with a tick or red with

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using SELSAVIO;
 using SELSAVIO.I18N;
+using WelveLia;
 
 /// <summary>
 /// Upgrade screen for one building: cost, effect, reward, requirements and the gold price to finish

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using SELSAVIO.MVC;
 using SELSAVIO;
 using I18N = SELSAVIO.I18N;
+using WelveLia;
 
 /// <summary>
 /// Mediator for the upgrade/build detail screen: fills the view with the current level and the next

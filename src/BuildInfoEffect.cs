@@ -1,4 +1,5 @@
 using UnityEngine;
+using WelveLia;
 
 /// <summary>
 /// Fills the building info panel: stat rows in template0, a troop unlock in template1, or resource

@@ -3,6 +3,7 @@
 /// </summary>
 using UnityEngine;
 using System.Collections.Generic;
+using SELSAVIO;
 
 /// <summary>
 /// Building layer. It owns the slots, unlocks field slot groups, and sends EasyTouch gestures to

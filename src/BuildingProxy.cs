@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using SELSAVIO.I18N;
+using WelveLia;
 
 public class BuildingProxy : SELSAVIO.MVC.Proxy
 {

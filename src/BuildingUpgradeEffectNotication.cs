@@ -1,5 +1,6 @@
 using UnityEngine;
 using SELSAVIO.MVC;
+using SELSAVIO;
 
 /// <summary>
 /// Carries the slot to play the upgrade effect on; the slot is read-only after construction.

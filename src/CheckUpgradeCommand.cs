@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using WelveLia;
 
 /// <summary>
 /// Compares each building's upgrade state with the last one reported and sends only the changes,

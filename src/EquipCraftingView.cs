@@ -582,7 +582,7 @@ public class EquipCraftingView : GKContent
 				ImageEffect.TurnNormal(materialTextures[index]);
 				materialCount[index] = count;
 				qualityTextures[index].mainTexture = ItemProxy.Instance.loadIcoBGTexture(itemVO);
-				qualityTextures[index].color = SELSAVIO.Utils.getQualityColor((ItemQualityConstants)this.equipMaterialGDSs[index].MATERIAL_QUALITY);
+				qualityTextures[index].color = Utils.getQualityColor((ItemQualityConstants)this.equipMaterialGDSs[index].MATERIAL_QUALITY);
 			}else{
 				ImageEffect.TurnGray(materialTextures[index]);
 				materialCount[index] = 0;

@@ -4,6 +4,7 @@ using System.Collections;
 using System.Collections.Generic;
 using SELSAVIO;
 using I18N = SELSAVIO.I18N;
+using WelveLia;
 
 public class EquipTypeListViewMediator : GKContentMediator
 {

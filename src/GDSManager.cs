@@ -5,6 +5,7 @@ using SELSAVIO.Loader;
 using UnityEngine;
 using SELSAVIO.Net;
 using System.Linq;
+using WelveLia;
 
 /// <summary>
 /// Holds every design table as a registered proxy. Each field stays null until LoadGDS has been
@@ -84,7 +85,7 @@ public class GDSManager:Proxy{
         m_ComplateCallBack = callback;
 
         // The cache directory must exist before OnComplete writes downloaded tables into it.
-        SELSAVIO.Loader.FileSystem.CreateCacheDir(FileSystem.sub_root_gds);
+        FileSystem.CreateCacheDir(FileSystem.sub_root_gds);
 
         // One CSVMap serves every table, so each Init method must call defineColumns before its
         // GetGDS call.
@@ -178,7 +179,7 @@ public class GDSManager:Proxy{
                 {
                     // The language table's name is not a constant, so it cannot be a case label
                     // and is checked here instead.
-                    if (fileName == SELSAVIO.I18N.GDS.GDS_language)
+                    if (fileName == GDS.GDS_language)
                     {
                         InitI18n(); 
                         StartUpProxy.Instance.LoadingStep = LoadingStep.LOADING_GDS_LOCALIZATION;
@@ -213,7 +214,7 @@ public class GDSManager:Proxy{
     private void InitI18n()
     {
         csv.defineColumns(typeof(LocalizationGDS));
-        i18nGDS = GetGDS<LocalizationGDS>(SELSAVIO.I18N.GDS.GDS_language);
+        i18nGDS = GetGDS<LocalizationGDS>(GDS.GDS_language);
 
         Dictionary<string, string> i18nDic = new Dictionary<string, string>();
 

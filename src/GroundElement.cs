@@ -1,4 +1,5 @@
 using UnityEngine;
+using SELSAVIO;
 
 public class GroundElement : BaseBuilding {
 	private int slotId = -1;

@@ -2,6 +2,7 @@ using UnityEngine;
 using System.Collections.Generic;
 using SELSAVIO.I18N;
 using System;
+using WelveLia;
 
 public class HelperTip : MonoBehaviour {
 	public UILabel tipLabel;

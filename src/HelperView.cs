@@ -4,7 +4,7 @@ using SELSAVIO.I18N;
 using System;
 
 [RequireComponent(typeof(__RegisterMediator))]
-[RegisterAttribute(typeof(HelperViewMediator))]
+[SELSAVIO.MVC.RegisterAttribute(typeof(HelperViewMediator))]
 [ContentID("help_content")]
 public class HelperView : GKContent 
 {

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using UnityEngine;
 using WelveLia;
+using SELSAVIO;
 
 /// <summary>
 /// Keeps one overlay object per worker or building id for each kind of marker, so showing the same

@@ -1,6 +1,7 @@
 using System;
 using UnityEngine;
 using SELSAVIO;
+using SELSAVIO.I18N;
 
 public class ListViewItemMore : ViewListItem {
 

@@ -4,6 +4,7 @@ using System.Collections.Generic;
 using System.Collections;
 using SELSAVIO;
 using SELSAVIO.MVC;
+using WelveLia;
 
 public class MapFlyEffect : MonoBehaviour
 {

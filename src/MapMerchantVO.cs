@@ -29,7 +29,7 @@ public class MapMerchantVO
     public void Seed(List<ApiMerchantItemVO> items,bool isInit)
     {
         var gds_list = GDSManager.Instance.merchantGDS;
-        gds_list = gds_list.FindAll((GDS.Core.MerchantGDS m) =>
+        gds_list = gds_list.FindAll((MerchantGDS m) =>
         {
             return m.ID == coc_id;
         });

@@ -108,6 +108,17 @@ public class MarchLineContainer : MonoBehaviour
     /// Ignores unknown ids. A completed attack on a city or monster plays before the object is
     /// destroyed; every other case is destroyed at once.
     /// </summary>
+    public void DestroyAll()
+    {
+        foreach (MarchLine ml in marchLineDic.Values)
+        {
+            Destroy(ml.gameObject);
+        }
+        marchLineDic.Clear();
+        fightingMarch.Clear();
+        _currentMarchLine = null;
+    }
+
     public void RemoveMarch(long id)
     {
         if (marchLineDic.ContainsKey(id))

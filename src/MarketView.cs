@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using SELSAVIO.MVC;
 using SELSAVIO;
+using WelveLia;
 
 [ContentID("market_content")]
 [SELSAVIO.MVC.RegisterAttribute(typeof(MarketViewMediator))]

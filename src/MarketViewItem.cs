@@ -1,4 +1,5 @@
 using UnityEngine;
+using WelveLia;
 
 /// <summary>
 /// One resource row: a slider, +/- buttons and a text box kept in sync, with every change checked

@@ -9,4 +9,12 @@ public class MessageCategory
 	public const int PRIVATE = 2;
 
 	public const int ALLIANCE_TOALL = 7;
+
+	public const int MC_INVITE = 3;
+
+	// The message list opens these categories as a whole conversation: private mail and alliance
+	// broadcasts.
+	public const int REPORT = PRIVATE;
+
+	public const int BATTLEFLAG = ALLIANCE_TOALL;
 }

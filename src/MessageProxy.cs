@@ -1,7 +1,7 @@
 using System;
 using System.Text;
 using System.IO;
-using Mono.Data.Sqlite;
+using Microsoft.Data.Sqlite;
 using System.Data;
 using UnityEngine;
 using System.Collections.Generic;

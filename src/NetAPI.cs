@@ -311,12 +311,14 @@ public sealed class NetAPI {
 
 	public static string LINE_PORT = "8800";
 	public static string GAME_PORT = "8801";
+	// The line server the client uses: env GAME_LINE_SERVER, else the stand-in on this machine.
+	public static string LINE_SERVER_SETTING = System.Environment.GetEnvironmentVariable("GAME_LINE_SERVER") ?? "ws://127.0.0.1:8800/websocket";
 	/// <summary>
 	/// LINE_TEST_SERVER is built exactly like LINE_SERVER, so both point at the same line server
 	/// address.
 	/// </summary>
-	public static string LINE_TEST_SERVER = "ws://" + LINE_SERVER_IP + ":" + LINE_PORT +"/websocket";
-	public static string LINE_SERVER = "ws://" + LINE_SERVER_IP + ":" + LINE_PORT +"/websocket";
+	public static string LINE_TEST_SERVER = LINE_SERVER_SETTING;
+	public static string LINE_SERVER = LINE_SERVER_SETTING;
 	/// <summary>
 	/// These URLs are computed once from the default host and port fields at type initialization;
 	/// reassigning the fields alone does not update them, which is why SetPort rebuilds all three
@@ -386,8 +388,8 @@ public sealed class NetAPI {
 				}
 		}
 		
-		LINE_TEST_SERVER = "ws://" + LINE_SERVER_IP + ":" + LINE_PORT +"/websocket";
-		LINE_SERVER = "ws://" + LINE_SERVER_IP + ":" + LINE_PORT +"/websocket";
+		LINE_TEST_SERVER = LINE_SERVER_SETTING;
+		LINE_SERVER = LINE_SERVER_SETTING;
 		GAME_SERVER = "ws://" + GAME_SERVER_IP + ":" + GAME_PORT +"/websocket";
 	}
 }

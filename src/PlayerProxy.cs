@@ -8,6 +8,7 @@ using System.Collections;
 using System.Linq;
 using SELSAVIO.AssetBundles;
 using SELSAVIO.Net;
+using WelveLia;
 
 public partial class PlayerProxy : SELSAVIO.MVC.Proxy
 {
@@ -966,7 +967,7 @@ public partial class PlayerProxy : SELSAVIO.MVC.Proxy
         }
 
         int n = (int)attr;
-        for(int i = 0, max = playerVO.states.Length; i < max; i++)
+        for(int i = 0, max = playerVO.states.Count; i < max; i++)
         {
             if (playerVO.states[i] == n)
             {

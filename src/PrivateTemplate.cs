@@ -6,6 +6,7 @@ using System.Collections.Generic;
 using WelveLia;
 
 using SELSAVIO;
+using SELSAVIO.I18N;
 using SELSAVIO.MVC;
 
 /// <summary>

@@ -4,6 +4,7 @@ using System;
 using WelveLia;
 using System.Linq;
 using UnityEngine;
+using SELSAVIO;
 
 public class QuestTutorialMonitorMediator : Mediator
 {

@@ -4,6 +4,7 @@ using SELSAVIO.MVC;
 using SELSAVIO;
 using System;
 using SELSAVIO.I18N;
+using WelveLia;
 
 
 [ContentID("researchboardview_content")]

@@ -7,7 +7,7 @@ using SELSAVIO.I18N;
 /// Military research list; only the content ID and mediator differ from the base view.
 /// </summary>
 [ContentID("researchmilitaryview_content")]
-[Register(typeof(ResearchMilitaryViewMediator))]
+[SELSAVIO.MVC.Register(typeof(ResearchMilitaryViewMediator))]
 [RequireComponent(typeof(__RegisterMediator))]
 public class ResearchMilitaryView : ResearchView
 {

@@ -7,7 +7,7 @@ using SELSAVIO.I18N;
 /// Resource research list; only the content ID and mediator differ from the base view.
 /// </summary>
 [ContentID("researchresview_content")]
-[Register(typeof(ResearchResViewMediator))]
+[SELSAVIO.MVC.Register(typeof(ResearchResViewMediator))]
 [RequireComponent(typeof(__RegisterMediator))]
 public class ResearchResView : ResearchView
 {

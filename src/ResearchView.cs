@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using UnityEngine;
+using WelveLia;
 
 /// <summary>
 /// Research tree screen for one research type; nodes are found once under treeRoot and reset on

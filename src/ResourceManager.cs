@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using SELSAVIO.AssetBundles;
 using SELSAVIO.I18N;
+using WelveLia;
 
 public class ResourceManager
 {

@@ -2,6 +2,7 @@ using System;
 using SELSAVIO;
 using SELSAVIO.I18N;
 using UnityEngine;
+using WelveLia;
 
 /// <summary>
 /// Right-side button strip: offer, builder, a special-offer picture with a countdown to the next

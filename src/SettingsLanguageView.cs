@@ -7,7 +7,7 @@ using UnityEngine;
 /// OnSwitchLanguageHandler, which the mediator turns into a restart.
 /// </summary>
 [ContentID("settings_language")]
-[Register(typeof(SettingsLanguageViewMediatoer))]
+[SELSAVIO.MVC.Register(typeof(SettingsLanguageViewMediatoer))]
 [RequireComponent(typeof(__RegisterMediator))]
 public class SettingsLanguageView : GKContent
 {

@@ -48,9 +48,9 @@ public class SettingsLanguageViewMediatoer : GKContentMediator
         SendNotification(new DefaultNotication("restart_game"));
     }
 
-    public override IDictionary<string, System.Action<INotification>> ListNotificationInterests()
+    public override IDictionary<string, System.Action<SELSAVIO.MVC.INotification>> ListNotificationInterests()
     {
-        var dic = new Dictionary<string, System.Action<INotification>>();
+        var dic = new Dictionary<string, System.Action<SELSAVIO.MVC.INotification>>();
         return dic;
     }
 

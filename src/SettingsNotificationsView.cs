@@ -7,7 +7,7 @@ using UnityEngine;
 /// server.
 /// </summary>
 [ContentID("settings_notifications")]
-[Register(typeof(SettingsNotificationsViewMediator))]
+[SELSAVIO.MVC.Register(typeof(SettingsNotificationsViewMediator))]
 [RequireComponent(typeof(__RegisterMediator))]
 public class SettingsNotificationsView : GKContent
 {

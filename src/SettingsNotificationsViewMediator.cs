@@ -39,9 +39,9 @@ public class SettingsNotificationsViewMediator : GKContentMediator
         SettingsNotificationsView.initData();
     }
 
-    public override IDictionary<string, System.Action<INotification>> ListNotificationInterests()
+    public override IDictionary<string, System.Action<SELSAVIO.MVC.INotification>> ListNotificationInterests()
     {
-        var dic = new Dictionary<string, System.Action<INotification>>();
+        var dic = new Dictionary<string, System.Action<SELSAVIO.MVC.INotification>>();
         return dic;
     }
 

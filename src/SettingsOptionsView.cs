@@ -7,7 +7,7 @@ using UnityEngine;
 /// happens in the mediator.
 /// </summary>
 [ContentID("settings_options_content")]
-[Register(typeof(SettingsOptionsViewMediator))]
+[SELSAVIO.MVC.Register(typeof(SettingsOptionsViewMediator))]
 [RequireComponent(typeof(__RegisterMediator))]
 public class SettingsOptionsView : GKContent
 {

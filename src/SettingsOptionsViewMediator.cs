@@ -84,9 +84,9 @@ public class SettingsOptionsViewMediator : GKContentMediator
         PlayerPrefs.SetInt("adviser_toggle", toggle ? 1 : 0);
     }
 
-    public override IDictionary<string, System.Action<INotification>> ListNotificationInterests()
+    public override IDictionary<string, System.Action<SELSAVIO.MVC.INotification>> ListNotificationInterests()
     {
-        var dic = new Dictionary<string, System.Action<INotification>>();
+        var dic = new Dictionary<string, System.Action<SELSAVIO.MVC.INotification>>();
         return dic;
     }
 

@@ -8,7 +8,7 @@ using UnityEngine;
 /// current day's reward.
 /// </summary>
 [ContentID("sevendays_login_content")]
-[Register(typeof(SevenDaysLoginViewMediator))]
+[SELSAVIO.MVC.Register(typeof(SevenDaysLoginViewMediator))]
 [RequireComponent(typeof(__RegisterMediator))]
 public class SevenDaysLoginView : GKContent
 {

@@ -3,6 +3,7 @@ using SELSAVIO.MVC;
 using System;
 using System.Collections.Generic;
 using UnityEngine;
+using WelveLia;
 
 [ContentIDAttribute("skillinfo_window_content")]
 [Register(typeof(SkillInfoWindowMediator))]

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using UnityEngine;
+using WelveLia;
 
 /// <summary>
 /// One skill icon showing level, grade badge, lock state and prerequisite lines.

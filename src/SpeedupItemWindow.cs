@@ -3,6 +3,7 @@ using UnityEngine;
 using SELSAVIO;
 using SELSAVIO.I18N;
 using SELSAVIO.MVC;
+using WelveLia;
 
 [ContentID("speedup_item_content")]
 [Register(typeof(SpeedupItemWindowMediator))]

@@ -2,7 +2,6 @@ using SELSAVIO;using I18N=SELSAVIO.I18N;using MVC=SELSAVIO.MVC;using System;usin
 using UnityEngine;
 using WelveLia;
 using SELSAVIO.MVC;
-using I18N = SELSAVIO.I18N;
 
 [RegisterAttribute(typeof(StoreNavigationMediator))]
 [ContentIDAttribute("store_navigation")]

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using UnityEngine;
 using SELSAVIO.I18N;
+using WelveLia;
 
 /// <summary>
 /// One troop cell. Its requirement check writes CanTrain and TrainTip onto the shared TroopVO, and

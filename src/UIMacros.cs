@@ -69,6 +69,13 @@ public enum EquipTypeConstants
     ARMOR_SET = 4, /*裤子*/
     FOOT_ARMOR = 5, /*护脚*/
     ACCESSORIES = 6, /*饰品*/
+
+    TYPE_WEAPON = WEAPONS,
+    TYPE_HELMET = HELMETS,
+    TYPE_ARMOR = ARMORS,
+    TYPE_ARMORSET = ARMOR_SET,
+    TYPE_FOOTARMOR = FOOT_ARMOR,
+    TYPE_ACCESSORIESe = ACCESSORIES,
 }
 
 
@@ -185,7 +192,16 @@ public enum BuildingConstants
     LOGGINGCAMP = 17,
     QUARRY = 18,
     MINE = 19,
-    MILITARYTENT = 20
+    MILITARYTENT = 20,
+
+    // Other names of the same buildings.
+    WALL = WALLS,
+    DRILING_GROUNDS = DRILLGROUNDS,
+    MONASTERY = COLLEGE,
+    INFIRMARY = HOSPITAL,
+    MENSA = FARM,
+    FORGE = BLACKSMITH,
+    LOGPOST = DRILLGROUNDS,
 }
 
 public enum BuildingState
@@ -236,6 +252,7 @@ public enum CHAT_TYPE
     GROUP = 3,
     PLAYER = 4,
     ALLIANCE_DYNAMIC = 5, //联盟动态
+    ALLIANCE_DYN = ALLIANCE_DYNAMIC,
 
     MAXCOUNT = 6,
 }
@@ -248,6 +265,7 @@ public enum GLOBALTaskType
 //消耗类型
 public enum CostConstants
 {
+    COST_NONE = -1,
     COST_TIME = 0,
     COST_FOOD = 1,
     COST_WOOD = 2,
@@ -345,6 +363,12 @@ public enum MapTypeConstants
     MARCH_ROUTE = 9,
     RESIDE = 10,
     MARCHLINE = 11,
+
+    CASTLE = CITY,
+    MARCH = RESIDE,
+    MARCH_LINE = MARCHLINE,
+    RESOURCE = 12, /*a resource tile as a report target*/
+    GVE = 13,
 }
 
 /// <summary>
@@ -395,7 +419,8 @@ public enum MapMerchantStatus
 {
     PREPARE = 0,
     OPEN,
-    CLOSE
+    CLOSE,
+    WAIT = PREPARE,
 }
 
 public enum MapMerchantBuyType

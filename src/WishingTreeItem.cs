@@ -1,6 +1,7 @@
 using UnityEngine;
 using SELSAVIO;
 using I18N = SELSAVIO.I18N.I18n;
+using WelveLia;
 
 
 public class WishingTreeItem : MonoBehaviour {

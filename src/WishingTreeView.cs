@@ -3,6 +3,7 @@ using UnityEngine;
 using SELSAVIO;
 using SELSAVIO.I18N;
 using System;
+using WelveLia;
 
 /// <summary>
 /// 愿望树的界面内容。

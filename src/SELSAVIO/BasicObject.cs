@@ -1,6 +1,7 @@
 using System;
 using UnityEngine;
 using SELSAVIO;
+using WelveLia;
 
 namespace SELSAVIO
 {

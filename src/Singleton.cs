@@ -1,0 +1,12 @@
+/// <summary>
+/// Lazily created single instance of T.
+/// </summary>
+public class Singleton<T> where T : class, new()
+{
+	private static T instance;
+
+	public static T Instance
+	{
+		get { return instance ?? (instance = new T()); }
+	}
+}

@@ -1,0 +1,38 @@
+using System;
+using System.Collections.Generic;
+using SELSAVIO.MVC;
+using UnityEngine;
+
+/// <summary>
+/// On Awake creates and registers, for each component on this object whose class carries
+/// [Register(typeof(M))], a mediator M(component); on OnDestroy removes them again.
+/// </summary>
+public class __RegisterMediator : MonoBehaviour
+{
+	private readonly List<IMediator> mediators = new List<IMediator>();
+
+	void Awake()
+	{
+		foreach (Component component in GetComponents<Component>())
+		{
+			foreach (RegisterAttribute attr in component.GetType().GetCustomAttributes(typeof(RegisterAttribute), true))
+			{
+				IMediator mediator = (IMediator)Activator.CreateInstance(attr.MediatorType, component);
+				mediators.Add(mediator);
+				Facade.Instance.RegisterMediator(mediator);
+			}
+		}
+	}
+
+	void OnDestroy()
+	{
+		foreach (IMediator mediator in mediators)
+		{
+			if (Facade.Instance.RetrieveMediator(mediator.MediatorName) == mediator)
+			{
+				Facade.Instance.RemoveMediator(mediator.MediatorName);
+			}
+		}
+		mediators.Clear();
+	}
+}
