@@ -2,8 +2,9 @@ using UnityEngine;
 using WelveLia;
 
 /// <summary>
-/// A building standing in a city slot: its render quad and material, level and state, night
-/// lights, flags and (for the hospital) heal lights. Derived buildings add their own widgets.
+/// A building standing in a city slot: its render quad and material, its level art (a BaseSlot
+/// child, when the building has one), level and state, night lights, flags and (for the
+/// hospital) heal lights. Derived buildings add their own widgets.
 /// </summary>
 public class BaseBuilding : MonoBehaviour
 {
@@ -16,7 +17,7 @@ public class BaseBuilding : MonoBehaviour
 	protected int level;
 	protected BuildingState state;
 	protected bool upgradable;
-	protected Material material;
+	private Material mat;
 
 	/// <summary>
 	/// The object that draws the building; the hit highlight and texture setup work on it.
@@ -27,32 +28,39 @@ public class BaseBuilding : MonoBehaviour
 	}
 
 	/// <summary>
-	/// The renderer's own material instance; a renderer without one gets a plain material.
+	/// The renderer's own material instance, taken on first use; a renderer without one gets a
+	/// plain material.
 	/// </summary>
 	public Material Material
 	{
 		get
 		{
-			if (material == null)
+			if (mat == null)
 			{
 				Renderer r = renderSlot.GetComponent<Renderer>();
 				if (r == null) return null;
 				if (r.sharedMaterial == null) r.sharedMaterial = new Material(Shader.Find("Unlit/Transparent"));
-				material = r.material;
+				mat = r.material;
 			}
-			return material;
+			return mat;
 		}
+	}
+
+	protected Material material
+	{
+		get { return Material; }
 	}
 
 	protected virtual void Awake()
 	{
-		material = Material;
 	}
 
 	public virtual void UpdateStatus(int level, BuildingState state)
 	{
 		this.level = level;
 		this.state = state;
+		BaseSlot art = GetComponentInChildren<BaseSlot>();
+		if (art != null) art.ShowLevel(level);
 	}
 
 	public virtual void ShowUpgrade(bool show)
@@ -66,6 +74,8 @@ public class BaseBuilding : MonoBehaviour
 	public virtual void UpdateColor(Color color)
 	{
 		if (Material != null) Material.color = color;
+		BaseSlot art = GetComponentInChildren<BaseSlot>();
+		if (art != null) art.UpdateColor(color);
 	}
 
 	public void showLights()

@@ -175,6 +175,7 @@ public enum BuildingConstants
     GROUND = -1,
     CASTLE = 1,
     WALLS = 2,
+    WALL = WALLS, // same building
     WATCHTOWER = 3,
     DEPOT = 4,
     BARRACKS = 5,
@@ -184,24 +185,21 @@ public enum BuildingConstants
     MARKET = 9,
     EMBASSY = 10,
     BLACKSMITH = 11,
+    FORGE = BLACKSMITH, // same building
     HALLOFWAR = 12,
     DRILLGROUNDS = 13,
+    DRILING_GROUNDS = DRILLGROUNDS, // same building
+    LOGPOST = DRILLGROUNDS, // same building
     COLLEGE = 14,
+    MONASTERY = COLLEGE, // same building
     HOSPITAL = 15,
+    INFIRMARY = HOSPITAL, // same building
     FARM = 16,
+    MENSA = FARM, // same building
     LOGGINGCAMP = 17,
     QUARRY = 18,
     MINE = 19,
-    MILITARYTENT = 20,
-
-    // Other names of the same buildings.
-    WALL = WALLS,
-    DRILING_GROUNDS = DRILLGROUNDS,
-    MONASTERY = COLLEGE,
-    INFIRMARY = HOSPITAL,
-    MENSA = FARM,
-    FORGE = BLACKSMITH,
-    LOGPOST = DRILLGROUNDS,
+    MILITARYTENT = 20
 }
 
 public enum BuildingState

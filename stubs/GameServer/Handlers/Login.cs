@@ -1,0 +1,99 @@
+// Stand-in game server: line-server login (10000) and game-server login (11000-11006).
+using System;
+using System.Linq;
+using System.Security.Cryptography;
+using System.Text;
+
+namespace GameServer
+{
+	public static class LoginCmds
+	{
+		public const string LOGIN_KEY = "YOUR_LOGIN_KEY";
+		public const int SERVER_MAINTENANCE = 10005, MAINTENANCE_SECONDS = 3600, BAN_SECONDS = 86400;
+
+		static bool Signed(string text, string v)
+		{
+			string md5 = Convert.ToHexString(MD5.HashData(Encoding.UTF8.GetBytes(text)));
+			return string.Equals(md5, v, StringComparison.OrdinalIgnoreCase);
+		}
+
+		/// <summary>The server-wide modes (Server.Mode) that answer a login step with something else.</summary>
+		static object ByMode(Req r)
+		{
+			switch (r.Server.Mode)
+			{
+				case "maintenance": throw new GameError(SERVER_MAINTENANCE, "common.svr.close");
+				case "upgrade": throw new GameError(0, "alert.warning.forceupgrade", Level.FORCE_UPGRADE);
+				case "error": throw new GameError(500, "alert.server.error.message");
+				case "drop": return r.Drop();
+			}
+			return null;
+		}
+
+		[Cmd(10000, Line = true, Open = true)]
+		static object VerifyLineServer(Req r)
+		{
+			if (r.Server.Mode != "maintenance" && r.Server.Mode != "ban" && r.Server.Mode != "normal") return ByMode(r);
+			int userId = r.Int("user_id"), t = r.Int("t");
+			string mobile = r.Str("mobile_id");
+			if (!Signed(userId + mobile + t + LOGIN_KEY, r.Str("v"))) throw new GameError(10001, "net.error.connect");
+			Player p = r.World.Find(userId) ?? r.World.FindByMobile(mobile) ?? r.World.NewPlayer(mobile, r.Str("org_mobile_id"));
+			p.token = Guid.NewGuid().ToString("N");
+			return new {
+				succ = 1, userid = p.player_id, org_mobile_id = p.org_mobile_id, token = p.token,
+				ip = "127.0.0.1", port = r.Server.GamePort, current_world = World.KINGDOM,
+				gds_url = Http.GdsUrl(r.Server), bundle_url = Http.BundleUrl(r.Server), upgrade_url = Http.UpgradeUrl(r.Server),
+				maintaince_time = r.Server.Mode == "maintenance" ? r.Now + MAINTENANCE_SECONDS : 0
+			};
+		}
+
+		/// <summary>Logs the connection in with the token from 10000; an earlier connection of the player gets push 11004.</summary>
+		[Cmd(11000, Open = true)]
+		static object VerifyGameServer(Req r)
+		{
+			if (r.Server.Mode != "ban" && r.Server.Mode != "normal") return ByMode(r);
+			Player p = r.World.Find(r.Int("user_id"));
+			if (p == null || p.token == null || !Signed(p.player_id.ToString() + r.Int("t") + p.token + LOGIN_KEY, r.Str("v")))
+			{
+				return new { code = -101, server_time = r.Now };
+			}
+			if (p.Conn != null && p.Conn != r.Conn)
+			{
+				r.Server.Push(p, 11004, new { });
+				p.Conn.Player = null;
+			}
+			p.Conn = r.Conn;
+			r.Conn.Player = p;
+			return new { code = 1, server_time = r.Now };
+		}
+
+		[Cmd(11001)]
+		static object CheckPlayer(Req r)
+		{
+			return new { succ = r.Player.City != null ? 1 : 0 };
+		}
+
+		[Cmd(11006)]
+		static object ServerList(Req r)
+		{
+			return new {
+				servers = new[] { new {
+					world_id = World.KINGDOM, ip = "127.0.0.1", port = r.Server.GamePort, x_min = 0, y_min = 0, x_max = World.MAP_SIZE - 1, y_max = World.MAP_SIZE - 1,
+					world_name = "Kingdom " + World.KINGDOM, open_status = 1, population = r.World.Players.Count, age = 0, maintaince_time = 0
+				} }
+			};
+		}
+
+		/// <summary>Starts the session; a banned player (or ban mode) gets succ 0 and the ban's end.</summary>
+		[Cmd(11002)]
+		static object StartGame(Req r)
+		{
+			if (r.Server.Mode != "ban" && r.Server.Mode != "normal") return ByMode(r);
+			Player p = r.Player;
+			p.lang = r.Str("lang"); p.game_lang = r.Str("game_lang"); p.device_model = r.Str("device_model"); p.os_ver = r.Str("os_ver");
+			int end = r.Server.Mode == "ban" ? r.Now + BAN_SECONDS : p.forbid_endtime;
+			if (end > r.Now) return new { succ = 0, forbid_endtime = end };
+			return new { succ = 1, forbid_endtime = 0 };
+		}
+	}
+}

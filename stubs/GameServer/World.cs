@@ -1,0 +1,71 @@
+// Stand-in game server: the world kept in memory (players, cities, alliances) and new players.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+
+namespace GameServer
+{
+	/// <summary>
+	/// All state. Lock the World object around any change (handlers already run under it). Other
+	/// areas add their state in their own <c>partial</c> parts.
+	/// </summary>
+	public partial class World
+	{
+		public const int KINGDOM = 1, MAP_SIZE = 800;
+		public readonly Dictionary<int, Player> Players = new Dictionary<int, Player>();
+		public readonly Dictionary<long, Alliance> Alliances = new Dictionary<long, Alliance>();
+		/// <summary>New players start with the tutorial done (env GAME_SKIP_FTE=1).</summary>
+		public bool SkipFte = Environment.GetEnvironmentVariable("GAME_SKIP_FTE") == "1";
+		/// <summary>Seconds added to the clock, so a test can let time pass.</summary>
+		public int Offset;
+		public readonly Random Random = new Random();
+		int lastId = 1000;
+
+		public int Now { get { return (int)DateTimeOffset.UtcNow.ToUnixTimeSeconds() + Offset; } }
+		public int NextId() { return ++lastId; }
+
+		public Player Find(int id)
+		{
+			Player p;
+			return Players.TryGetValue(id, out p) ? p : null;
+		}
+
+		public Player FindByMobile(string mobileId)
+		{
+			return string.IsNullOrEmpty(mobileId) ? null : Players.Values.FirstOrDefault(p => p.mobile_id == mobileId);
+		}
+
+		public City CityAt(int x, int y)
+		{
+			return Players.Values.Select(p => p.City).FirstOrDefault(c => c != null && c.xCoord == x && c.yCoord == y);
+		}
+
+		/// <summary>A new account with its player, a city on a free cell and the starting buildings.</summary>
+		public Player NewPlayer(string mobileId, string orgMobileId)
+		{
+			int now = Now;
+			Player p = new Player();
+			p.player_id = NextId();
+			p.player_name = "Lord" + p.player_id;
+			p.mobile_id = mobileId ?? "";
+			p.org_mobile_id = string.IsNullOrEmpty(orgMobileId) ? (string.IsNullOrEmpty(mobileId) ? Guid.NewGuid().ToString("N") : mobileId) : orgMobileId;
+			p.fte_step = SkipFte ? 100 : 0;
+			p.stamina_update = p.last_view_update_time = p.created = now;
+			City c = p.City = new City();
+			c.city_id = NextId();
+			c.name = p.player_name;
+			do
+			{
+				c.xCoord = Random.Next(50, MAP_SIZE - 50);
+				c.yCoord = Random.Next(50, MAP_SIZE - 50);
+			} while (CityAt(c.xCoord, c.yCoord) != null);
+			c.update_time = c.durability_update = now;
+			foreach (var b in new[] { (1, 1), (5, 2), (16, 100), (17, 101) })
+			{
+				c.Buildings.Add(new Building { building_id = NextId(), type_id = b.Item1, level = 1, slot = b.Item2, collect_time = now });
+			}
+			Players.Add(p.player_id, p);
+			return p;
+		}
+	}
+}
