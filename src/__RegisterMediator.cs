@@ -17,7 +17,7 @@ public class __RegisterMediator : MonoBehaviour
 		{
 			foreach (RegisterAttribute attr in component.GetType().GetCustomAttributes(typeof(RegisterAttribute), true))
 			{
-				IMediator mediator = (IMediator)Activator.CreateInstance(attr.MediatorType, component);
+				IMediator mediator = (IMediator)Activator.CreateInstance(attr.MediatorType, new object[] { component });
 				mediators.Add(mediator);
 				Facade.Instance.RegisterMediator(mediator);
 			}

@@ -61,7 +61,10 @@ namespace GameServer
 			foreach (Type t in typeof(Server).Assembly.GetTypes())
 				foreach (MethodInfo m in t.GetMethods(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic))
 					foreach (CmdAttribute a in m.GetCustomAttributes<CmdAttribute>())
+					{
+						if (table.ContainsKey(a.Id)) throw new InvalidOperationException("command " + a.Id + " has two handlers: " + t.Name + "." + m.Name);
 						table.Add(a.Id, (a, (Func<Req, object>)m.CreateDelegate(typeof(Func<Req, object>))));
+					}
 			return table;
 		}
 

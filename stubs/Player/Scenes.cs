@@ -10,6 +10,8 @@ namespace Player
 		// Defines the scenes (build order: Loading = 0, Main = 1). Serialized fields are filled by the engine when a scene is built.
 		public static void Define()
 		{
+			// The game's scripts are named only as text here, so their assembly is loaded by name.
+			try { System.Reflection.Assembly.Load("Game"); } catch (System.Exception e) { Debug.LogWarning("Game assembly not loaded: " + e.Message); }
 			SceneManager.DefineScene("Loading", () =>
 			{
 				UICameraUnder(Root("StartUp", "UIRoot", "StartUp", "__RegisterMediator"));

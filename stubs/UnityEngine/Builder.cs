@@ -56,7 +56,7 @@ namespace UnityEngine
 		}
 
 		// Deserialised values are never null: "" for strings, empty arrays and lists, new [Serializable] objects.
-		static object Empty(Type t, int depth)
+		internal static object Empty(Type t, int depth)
 		{
 			if (t == typeof(string)) return "";
 			if (t.IsArray) return Array.CreateInstance(t.GetElementType(), 0);

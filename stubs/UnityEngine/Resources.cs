@@ -43,6 +43,7 @@ namespace UnityEngine
 				o = f == null ? null : new TextAsset(File.ReadAllBytes(f)) { name = Path.GetFileName(path) };
 			}
 			else if (type == typeof(GameObject)) o = Prefabs.Load(path);
+			else if (typeof(ScriptableObject).IsAssignableFrom(type)) o = LoadScriptable(path, type);
 			else o = Placeholder(type, Path.GetFileName(path));
 			if (o != null) lock (cache) cache[key] = o;
 			return o;
@@ -66,6 +67,23 @@ namespace UnityEngine
 			if (!Directory.Exists(dir)) return new Object[0];
 			return Directory.GetFiles(dir).Select(x => Path.GetFileNameWithoutExtension(x)).Distinct().OrderBy(x => x, StringComparer.Ordinal)
 				.Select(n => Load(path.Length == 0 ? n : path + "/" + n, type)).Where(o => o != null && type.IsInstanceOfType(o)).ToArray();
+		}
+
+		// A data asset: "<path>.asset" or "<path>.json" holding a JSON object whose members set the serialized fields by name.
+		static Object LoadScriptable(string path, Type type)
+		{
+			var f = FileFor(path, new[] { ".asset", ".json" });
+			if (f == null) { Debug.LogWarning($"Resources.Load: no asset file for {path} ({type.Name})"); return null; }
+			var o = ScriptableObject.CreateInstance(type);
+			o.name = Path.GetFileName(path);
+			var opts = new System.Text.Json.JsonSerializerOptions { IncludeFields = true, PropertyNameCaseInsensitive = true };
+			using (var doc = System.Text.Json.JsonDocument.Parse(File.ReadAllText(f)))
+				foreach (var fi in Builder.Fields(type, typeof(ScriptableObject)).Where(Builder.Serialized))
+				{
+					if (doc.RootElement.TryGetProperty(fi.Name, out var v)) fi.SetValue(o, System.Text.Json.JsonSerializer.Deserialize(v.GetRawText(), fi.FieldType, opts));
+					else if (fi.GetValue(o) == null && !typeof(Object).IsAssignableFrom(fi.FieldType)) fi.SetValue(o, Builder.Empty(fi.FieldType, 0));
+				}
+			return o;
 		}
 
 		internal static Object Placeholder(Type type, string name)

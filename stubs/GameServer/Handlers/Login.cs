@@ -17,14 +17,18 @@ namespace GameServer
 			return string.Equals(md5, v, StringComparison.OrdinalIgnoreCase);
 		}
 
-		/// <summary>The server-wide modes (Server.Mode) that answer a login step with something else.</summary>
+		/// <summary>
+		/// The server-wide modes (Server.Mode) that answer a login step with something else. 10000
+		/// still answers in maintenance (maintaince_time), ban and upgrade modes, so the client
+		/// learns the game server and the upgrade URL.
+		/// </summary>
 		static object ByMode(Req r)
 		{
 			switch (r.Server.Mode)
 			{
-				case "maintenance": throw new GameError(SERVER_MAINTENANCE, "common.svr.close");
+				case "maintenance": throw new GameError(SERVER_MAINTENANCE, "The server is under maintenance.");
 				case "upgrade": throw new GameError(0, "alert.warning.forceupgrade", Level.FORCE_UPGRADE);
-				case "error": throw new GameError(500, "alert.server.error.message");
+				case "error": throw new GameError(500, "Server error.");
 				case "drop": return r.Drop();
 			}
 			return null;
@@ -33,7 +37,7 @@ namespace GameServer
 		[Cmd(10000, Line = true, Open = true)]
 		static object VerifyLineServer(Req r)
 		{
-			if (r.Server.Mode != "maintenance" && r.Server.Mode != "ban" && r.Server.Mode != "normal") return ByMode(r);
+			if (r.Server.Mode == "error" || r.Server.Mode == "drop") return ByMode(r);
 			int userId = r.Int("user_id"), t = r.Int("t");
 			string mobile = r.Str("mobile_id");
 			if (!Signed(userId + mobile + t + LOGIN_KEY, r.Str("v"))) throw new GameError(10001, "net.error.connect");
