@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using Stopwatch = System.Diagnostics.Stopwatch;
 using System.Globalization;
 using System.Linq;
-using System.Reflection;
 using System.Text;
 using System.Threading;
 using UnityEngine;
@@ -116,7 +115,7 @@ namespace Player
 			return string.Join("/", parts);
 		}
 
-		// A tap as NGUI's camera delivers it (OnPress down/up, OnClick with UICamera.current, hoveredObject and lastHit set), then EasyTouch's touch and tap events.
+		// A tap as NGUI's camera delivers it (OnPress down/up, OnClick with UICamera.current, hoveredObject and lastHit set), then EasyTouch's touch-down and tap.
 		public static void Tap(GameObject go)
 		{
 			var uiCam = UICamera.list.FirstOrDefault(c => c != null && c.enabled && c.gameObject.activeInHierarchy);
@@ -138,34 +137,8 @@ namespace Player
 				go.SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);
 			}
 			finally { UICamera.current = before; }
-			foreach (var evt in new[] { "On_TouchStart", "On_TouchDown", "On_TouchUp", "On_SimpleTap" }) RaiseEasyTouch(evt, go, pos);
-		}
-
-		static Type FindType(string name) => AppDomain.CurrentDomain.GetAssemblies().Select(a => a.GetType(name, false)).FirstOrDefault(t => t != null);
-		static void RaiseEasyTouch(string evt, GameObject go, Vector3 pos)
-		{
-			Type et = FindType("EasyTouch"), gt = FindType("Gesture");
-			if (et == null || gt == null) return;
-			var d = et.GetField(evt, BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic)?.GetValue(null) as Delegate;
-			if (d == null) return;
-			var g = Activator.CreateInstance(gt, true);
-			Set(g, "pickedObject", go);
-			Set(g, "position", (Vector2)pos);
-			Set(g, "startPosition", (Vector2)pos);
-			Set(g, "touchCount", 1);
-			try { d.DynamicInvoke(g); }
-			catch (TargetInvocationException e) { Debug.LogException(e.InnerException ?? e); }
-		}
-		static void Set(object o, string member, object value)
-		{
-			var t = o.GetType();
-			var f = t.GetField(member, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
-			var p = f == null ? t.GetProperty(member, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic) : null;
-			var mt = f?.FieldType ?? p?.PropertyType;
-			if (mt == null || p != null && !p.CanWrite) return;
-			if (mt == typeof(Vector3) && value is Vector2 v) value = (Vector3)v;
-			if (!mt.IsInstanceOfType(value)) return;
-			if (f != null) f.SetValue(o, value); else p.SetValue(o, value);
+			try { EasyTouch.RaiseSimpleTap(new Gesture { pickedObject = go, position = pos }); }
+			catch (Exception e) { Debug.LogException(e); }
 		}
 
 		// Sets a UIInput's value and submits it, as typing and pressing Enter would.

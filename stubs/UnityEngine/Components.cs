@@ -134,11 +134,6 @@ namespace UnityEngine
 		public AnimationClip clip { get; internal set; }
 		public float weight { get; internal set; }
 	}
-	public struct AnimatorStateInfo
-	{
-		public int fullPathHash, shortNameHash; public float normalizedTime, length; public bool loop;
-		public bool IsName(string name) => Animator.StringToHash(name) == shortNameHash || Animator.StringToHash(name) == fullPathHash;
-	}
 	public class Animator : Behaviour
 	{
 		public RuntimeAnimatorController runtimeAnimatorController;
@@ -166,29 +161,6 @@ namespace UnityEngine
 		// Without animation data the current state plays the controller's first clip, or a blank one-second clip.
 		AnimationClip Current => runtimeAnimatorController?.animationClips.FirstOrDefault() ?? (defaultClip ??= new AnimationClip { name = "default", length = 1f });
 		public AnimatorClipInfo[] GetCurrentAnimatorClipInfo(int layerIndex) => new[] { new AnimatorClipInfo { clip = Current, weight = 1f } };
-		public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex)
-		{
-			float len = Current.length;
-			return new AnimatorStateInfo { shortNameHash = StringToHash(state), fullPathHash = StringToHash(state), length = len, normalizedTime = len > 0 ? (Time.time - stateStart) * speed / len : 0 };
-		}
-	}
-
-	public class AudioListener : Behaviour { public static float volume { get; set; } = 1f; public static bool pause { get; set; } }
-	public class AudioSource : Behaviour
-	{
-		public AudioClip clip;
-		public float volume = 1f, pitch = 1f, time;
-		public bool loop, mute, playOnAwake = true;
-		float startedAt = -1f;
-		public bool isPlaying => startedAt >= 0 && (loop || clip == null || Time.time < startedAt + clip.length);
-		public void Play() { startedAt = Time.time; }
-		public void Play(ulong delay) => Play();
-		public void PlayDelayed(float delay) { startedAt = Time.time + delay; }
-		public void PlayOneShot(AudioClip c) { }
-		public void PlayOneShot(AudioClip c, float volumeScale) { }
-		public void Stop() { startedAt = -1f; }
-		public void Pause() { startedAt = -1f; }
-		public void UnPause() { startedAt = Time.time; }
 	}
 
 	public enum CameraClearFlags { Skybox = 1, SolidColor = 2, Depth = 3, Nothing = 4 }
@@ -267,22 +239,13 @@ namespace UnityEngine
 			}
 		}
 	}
-	public class SphereCollider : Collider
-	{
-		[field: SerializeField] public Vector3 center { get; set; }
-		[field: SerializeField] public float radius { get; set; } = 0.5f;
-		public override Bounds bounds { get { float r = radius * Math.Max(Math.Abs(transform.lossyScale.x), Math.Max(Math.Abs(transform.lossyScale.y), Math.Abs(transform.lossyScale.z))); return new Bounds(transform.TransformPoint(center), new Vector3(r, r, r) * 2); } }
-	}
-
 	public struct RaycastHit
 	{
 		public Vector3 point, normal;
 		public float distance;
 		public Collider collider { get; set; }
 		public Transform transform => collider?.transform;
-		public Rigidbody rigidbody => null;
 	}
-	public class Rigidbody : Component { public bool isKinematic, useGravity = true; public Vector3 velocity; }
 
 	public struct LayerMask
 	{

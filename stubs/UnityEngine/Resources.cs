@@ -105,9 +105,6 @@ namespace UnityEngine
 			lock (cache) foreach (var k in cache.Where(kv => ReferenceEquals(kv.Value, assetToUnload)).Select(kv => kv.Key).ToList()) cache.Remove(k);
 		}
 		public static AsyncOperation UnloadUnusedAssets() => new AsyncOperation { isDone = true };
-		public static ResourceRequest LoadAsync(string path) => LoadAsync(path, typeof(Object));
-		public static ResourceRequest LoadAsync<T>(string path) where T : Object => LoadAsync(path, typeof(T));
-		public static ResourceRequest LoadAsync(string path, Type type) => new ResourceRequest { asset = Load(path, type), isDone = true };
 
 		internal static class Prefabs
 		{
@@ -140,6 +137,4 @@ namespace UnityEngine
 			}
 		}
 	}
-
-	public class ResourceRequest : AsyncOperation { public Object asset { get; internal set; } }
 }

@@ -187,8 +187,6 @@ namespace UnityEngine
 		}
 	}
 
-	public enum ScreenOrientation { Unknown = 0, Portrait = 1, PortraitUpsideDown = 2, LandscapeLeft = 3, LandscapeRight = 4, AutoRotation = 5, Landscape = 3 }
-	public struct Resolution { public int width, height, refreshRate; }
 
 	public static class Screen
 	{
@@ -197,12 +195,6 @@ namespace UnityEngine
 		public static float dpi => 160f;
 		public static bool fullScreen { get; set; }
 		public static int sleepTimeout { get; set; }
-		public static ScreenOrientation orientation { get; set; } = ScreenOrientation.LandscapeLeft;
-		public static bool autorotateToPortrait { get; set; }
-		public static bool autorotateToPortraitUpsideDown { get; set; }
-		public static bool autorotateToLandscapeLeft { get; set; } = true;
-		public static bool autorotateToLandscapeRight { get; set; } = true;
-		public static Resolution currentResolution => new Resolution { width = width, height = height, refreshRate = 60 };
 		public static void SetResolution(int w, int h, bool full) { width = w; height = h; fullScreen = full; }
 	}
 
@@ -276,15 +268,11 @@ namespace UnityEngine
 		}
 	}
 
-	public class GUIStyle { public int fontSize; public Color normalColor = Color.white; }
-	public class GUIContent { public string text; public GUIContent() { } public GUIContent(string text) { this.text = text; } }
 	// No rendering here: immediate-mode GUI calls draw nothing.
 	public static class GUI
 	{
 		public static Color color { get; set; } = Color.white;
 		public static void Label(Rect position, string text) { }
-		public static void Label(Rect position, string text, GUIStyle style) { }
-		public static void Label(Rect position, GUIContent content) { }
 		public static bool Button(Rect position, string text) => false;
 	}
 
