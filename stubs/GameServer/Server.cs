@@ -26,6 +26,8 @@ namespace GameServer
 		public string Mode = "normal";
 		public readonly World World = new World();
 		public int LinePort, GamePort, HttpPort;
+		/// <summary>The game server port of the second kingdom (World.KINGDOM2, for visits; 0 picks a free port).</summary>
+		public int Game2Port;
 		public Action<string> Log = Console.WriteLine;
 
 		static readonly Dictionary<int, (CmdAttribute attr, Func<Req, object> fn)> Handlers = FindHandlers();
@@ -46,6 +48,7 @@ namespace GameServer
 			LinePort = Listen(LinePort, "line");
 			GamePort = Listen(GamePort, "game");
 			HttpPort = Listen(HttpPort, "http");
+			Game2Port = Listen(Game2Port, "game");
 			return this;
 		}
 

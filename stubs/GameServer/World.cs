@@ -64,6 +64,9 @@ namespace GameServer
 			{
 				c.Buildings.Add(new Building { building_id = NextId(), type_id = b.Item1, level = 1, slot = b.Item2, collect_time = now });
 			}
+			p.Jobs.Add(new Job { id = NextId(), player_id = p.player_id, type = CityJobs.BUILDER });
+			AddResearcher(p);
+			AddTroopBuildings(p, now);
 			Players.Add(p.player_id, p);
 			return p;
 		}

@@ -1,4 +1,5 @@
-// Stand-in for the Unity project's scene files: the root objects of "Loading" and "Main" with their components, named as types.
+// Stand-in for the Unity project's scene files: the root objects of "Loading" and "Main" with their components, named as types;
+// a root's children and field values come from Resources/Scenes/<Scene>/<Root>.prefab when there is one.
 using System.Linq;
 using UnityEngine;
 using UnityEngine.SceneManagement;
@@ -14,22 +15,24 @@ namespace Player
 			try { System.Reflection.Assembly.Load("Game"); } catch (System.Exception e) { Debug.LogWarning("Game assembly not loaded: " + e.Message); }
 			SceneManager.DefineScene("Loading", () =>
 			{
-				UICameraUnder(Root("StartUp", "UIRoot", "StartUp", "__RegisterMediator"));
-				Root("CoroutineSystem", "CoroutineSystem");
-				Root("SoundManager", "SoundManager");
-				Root("BackButtonManager", "BackButtonManager");
-				Root("FacebookCallbacks", "FacebookCallbacks");
-				Root("AmazonSNSManager", "AmazonSNSManager");
-				Root("UploadSystem", "UploadSystem");
-				Root("AppsFlyerTrackerCallbacks");
+				const string S = "Loading";
+				UICameraUnder(Root(S, "StartUp", "UIRoot", "StartUp", "__RegisterMediator"));
+				Root(S, "CoroutineSystem", "CoroutineSystem");
+				Root(S, "SoundManager", "SoundManager");
+				Root(S, "BackButtonManager", "BackButtonManager");
+				Root(S, "FacebookCallbacks", "FacebookCallbacks");
+				Root(S, "AmazonSNSManager", "AmazonSNSManager");
+				Root(S, "UploadSystem", "UploadSystem");
+				Root(S, "AppsFlyerTrackerCallbacks");
 			});
 			SceneManager.DefineScene("Main", () =>
 			{
-				Root("MainGame", "MainGame");
-				UICameraUnder(Root("UI Root", "UIRoot"));
-				Root("QuestTutorialMonitor", "QuestTutorialMonitor");
-				Root("TutorialView", "TutorialView");
-				Root("SmallFTEMonitor", "SmallFTEMonitor");
+				const string S = "Main";
+				Root(S, "MainGame", "MainGame");
+				UICameraUnder(Root(S, "UI Root", "UIRoot"));
+				Root(S, "QuestTutorialMonitor", "QuestTutorialMonitor");
+				Root(S, "TutorialView", "TutorialView");
+				Root(S, "SmallFTEMonitor", "SmallFTEMonitor");
 			});
 		}
 
@@ -53,7 +56,7 @@ namespace Player
 		}
 
 		// A root object with the named components; a view class marked [Register] also gets __RegisterMediator (once).
-		static GameObject Root(string name, params string[] components)
+		static GameObject Root(string scene, string name, params string[] components)
 		{
 			var go = new GameObject(name);
 			foreach (var c in components)
@@ -64,6 +67,7 @@ namespace Player
 				if (added.GetType().GetCustomAttributes(true).Any(a => a.GetType().Name == "RegisterAttribute") && go.GetComponent("__RegisterMediator") == null)
 					go.AddComponent("__RegisterMediator");
 			}
+			EngineLoop.Describe(go, "Scenes/" + scene + "/" + name);
 			return go;
 		}
 	}

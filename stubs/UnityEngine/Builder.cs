@@ -41,6 +41,13 @@ namespace UnityEngine
 					if (!Serialized(f) || (object)f.GetValue(c) != null) continue;
 					if (!IsRef(ft)) { if (!typeof(Object).IsAssignableFrom(ft)) f.SetValue(c, Empty(ft, 0)); continue; }
 					if (f.IsDefined(typeof(HideInInspector), true)) continue;
+					var named = go.transform.children.FirstOrDefault(x => Object.Alive(x.gameObject) && x.gameObject.name == f.Name)?.gameObject;
+					if ((object)named != null)
+					{
+						object v = ft == typeof(GameObject) ? named : ft == typeof(Transform) ? named.transform : (object)(named.GetComponent(ft) ?? named.AddComponent(ft));
+						if (v != null) { f.SetValue(c, v); Fill(named, depth - 1); }
+						continue;
+					}
 					if (ft != typeof(GameObject) && ft != typeof(Transform))
 					{
 						var near = go.SelfAndAncestors(true).SelectMany(g => g.components).FirstOrDefault(x => !ReferenceEquals(x, c) && ft.IsInstanceOfType(x));
@@ -68,28 +75,135 @@ namespace UnityEngine
 			return o;
 		}
 
-		// "<field>: <prefab path>[, <path>...]" in a prefab description.
-		internal static void SetField(GameObject go, string field, string target)
+		/* A prefab description (Resources/<path>.prefab; also a scene root's Resources/Scenes/<Scene>/<Root>.prefab), one item a line,
+		   '#' or '//' lines are comments:
+		     <Component>                the root's components, added in order (with their [RequireComponent]s)
+		     <field>: <value>           a field of the root's components: GameObject/Component fields (and arrays/lists of them) take
+		                                prefab paths, comma-separated, or "/<path>": that object of this description (a reference
+		                                inside it, taken after the children are made); List<EventDelegate>/EventDelegate take "<Component>.<Method>"
+		                                (the nearest such component on the object or above it); numbers, bools, enums, strings
+		                                (lists/arrays of them comma-separated) take the value
+		     /<path>[: <Component>, ...] the child at <path> ('/'-separated names below the root; missing ones are made) with these
+		                                components; "inactive" among them deactivates it; a value with '/' in it is a prefab path:
+		                                the child is an instance of that prefab
+		       <field>: <value>         (indented, under a child line) a field of that child's components
+		   Order: components, children, reference fields, the field fill (a field whose name matches a child takes that child and its
+		   component), then the other values. */
+		internal static void Describe(GameObject go, string file, string label)
 		{
+			var lines = new List<(GameObject target, string field, string value)>();
+			var made = new List<GameObject>();
+			GameObject current = null;
+			foreach (var raw in System.IO.File.ReadAllLines(file))
+			{
+				var line = raw.Trim();
+				if (line.Length == 0 || line.StartsWith("#") || line.StartsWith("//")) continue;
+				int colon = line.IndexOf(':');
+				if (line.StartsWith("/"))
+				{
+					current = Child(go, line.Substring(1, colon > 0 ? colon - 1 : line.Length - 1).Trim(), colon > 0 ? line.Substring(colon + 1).Trim() : "", label, made);
+					continue;
+				}
+				bool indented = char.IsWhiteSpace(raw[0]) && (object)current != null;
+				if (!indented) current = null;
+				if (colon > 0) { lines.Add((indented ? current : go, line.Substring(0, colon).Trim(), line.Substring(colon + 1).Trim())); continue; }
+				var t = TypeFinder.Find(line);
+				if (t == null || !typeof(Component).IsAssignableFrom(t)) Debug.LogWarning($"Prefab {label}: unknown component type {line}");
+				else if (!indented) go.AddComponent(t);
+			}
+			var late = lines.Where(l => !SetField(go, l.target, l.field, l.value, true)).ToList();
+			Fill(go, Depth);
+			foreach (var g in made) Fill(g, Depth);
+			foreach (var l in late) if (!SetField(go, l.target, l.field, l.value, false)) Debug.LogWarning($"Prefab {label}: {l.target.name} has no field '{l.field}' for '{l.value}'");
+		}
+
+		static GameObject Child(GameObject root, string path, string spec, string label, List<GameObject> made)
+		{
+			var t = root.transform;
+			var parts = path.Split('/', StringSplitOptions.RemoveEmptyEntries);
+			for (int i = 0; i < parts.Length; i++)
+			{
+				var next = t.children.FirstOrDefault(x => Object.Alive(x.gameObject) && x.gameObject.name == parts[i]);
+				if ((object)next == null)
+				{
+					GameObject g;
+					if (i == parts.Length - 1 && spec.Contains('/'))
+					{
+						var asset = Resources.Load(spec, typeof(GameObject)) as GameObject;
+						if ((object)asset == null) { Debug.LogWarning($"Prefab {label}: no prefab {spec} for /{path}"); return null; }
+						g = (GameObject)Cloner.Clone(asset, t, false);
+						g.name = parts[i];
+					}
+					else { g = new GameObject(parts[i], true); g.transform.SetParent(t, false); }
+					made.Add(g);
+					next = g.transform;
+				}
+				t = next;
+			}
+			if (!spec.Contains('/'))
+				foreach (var name in spec.Split(',').Select(x => x.Trim()).Where(x => x.Length > 0))
+				{
+					if (name == "inactive") { t.gameObject.activeSelfField = false; continue; }
+					var ct = TypeFinder.Find(name);
+					if (ct == null || !typeof(Component).IsAssignableFrom(ct)) Debug.LogWarning($"Prefab {label}: unknown component type {name}");
+					else if (t.gameObject.GetComponent(ct) == null || ct == typeof(Transform)) t.gameObject.AddComponent(ct);
+				}
+			return t.gameObject;
+		}
+
+		// "<field>: <value>" on one of go's components; early: only GameObject/Component (prefab path) fields. False when none was set.
+		internal static bool SetField(GameObject root, GameObject go, string field, string value, bool early)
+		{
+			if ((object)go == null) return true;
 			foreach (var c in go.components)
 			{
 				var f = Fields(c.GetType(), typeof(Component)).FirstOrDefault(x => x.Name == field && !x.IsStatic);
 				if (f == null) continue;
-				var paths = target.Split(',').Select(p => p.Trim()).Where(p => p.Length > 0).ToArray();
 				var ft = f.FieldType;
 				var elem = ft.IsArray ? ft.GetElementType() : ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>) ? ft.GetGenericArguments()[0] : null;
-				object Get(string p, Type t)
+				if (early && !IsRef(elem ?? ft)) return false;
+				var parts = elem == null && ft == typeof(string) ? new[] { value } : value.Split(',').Select(p => p.Trim()).Where(p => p.Length > 0).Take(elem == null ? 1 : int.MaxValue).ToArray();
+				var items = parts.Select(p => Value(root, go, p, elem ?? ft, early)).ToArray();
+				if (early && items.Any(x => x == null)) return false;
+				if (elem == null)
 				{
-					var asset = Resources.Load(p, typeof(GameObject)) as GameObject;
-					return asset == null ? null : t == typeof(GameObject) ? asset : t == typeof(Transform) ? asset.transform : (object)asset.GetComponent(t);
+					var old = (f.GetValue(c) as Component)?.gameObject ?? f.GetValue(c) as GameObject;
+					f.SetValue(c, items.FirstOrDefault());
+					if ((object)old != null && old.name == field && (object)old.transform.parent == go.transform) Object.DestroyImmediate(old);
+					return true;
 				}
-				if (elem == null) { f.SetValue(c, Get(paths.FirstOrDefault(), ft)); return; }
-				var items = paths.Select(p => Get(p, elem)).ToArray();
 				if (ft.IsArray) { var a = Array.CreateInstance(elem, items.Length); for (int i = 0; i < items.Length; i++) a.SetValue(items[i], i); f.SetValue(c, a); }
 				else { var l = (IList)Activator.CreateInstance(ft); foreach (var i in items) l.Add(i); f.SetValue(c, l); }
-				return;
+				return true;
 			}
-			Debug.LogWarning($"Prefab {go.name}: no component has a field '{field}'");
+			return false;
+		}
+
+		static object Value(GameObject root, GameObject go, string v, Type t, bool quiet)
+		{
+			if (v == null) return null;
+			if (IsRef(t))
+			{
+				var asset = v.StartsWith("/") ? root.transform.Find(v.Substring(1))?.gameObject : Resources.Load(v, typeof(GameObject)) as GameObject;
+				if ((object)asset == null && !quiet) Debug.LogWarning($"{root.name}: no object {v} for a {t.Name} field");
+				return asset == null ? null : t == typeof(GameObject) ? asset : t == typeof(Transform) ? asset.transform : (object)asset.GetComponent(t);
+			}
+			if (t == typeof(string)) return v;
+			if (t.IsEnum) return Enum.Parse(t, v, true);
+			if (t.IsPrimitive) return Convert.ChangeType(v, t, System.Globalization.CultureInfo.InvariantCulture);
+			if (t.Name == "EventDelegate")
+			{
+				int dot = v.LastIndexOf('.');
+				var ct = TypeFinder.Find(v.Substring(0, dot));
+				var target = go.SelfAndAncestors(true).Select(g => g.GetComponent(ct)).FirstOrDefault(x => (object)x != null);
+				if ((object)target == null) Debug.LogWarning($"{go.name}: no {v.Substring(0, dot)} at or above it for {v}");
+				var d = Activator.CreateInstance(t);
+				t.GetProperty("target").SetValue(d, target);
+				t.GetProperty("methodName").SetValue(d, v.Substring(dot + 1));
+				return d;
+			}
+			Debug.LogWarning($"{go.name}: cannot set a {t.Name} from '{v}'");
+			return null;
 		}
 	}
 

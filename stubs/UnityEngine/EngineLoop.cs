@@ -16,6 +16,14 @@ namespace UnityEngine
 		public static void PressKey(KeyCode key) => Input.Press(key);
 		static string resourcesPath;
 		public static string ResourcesPath { get => resourcesPath ??= FindResources(); set => resourcesPath = value; }
+		// Host side of scene files: applies the description Resources/<path>.prefab (if there is one) to a scene root being built.
+		public static bool Describe(GameObject go, string path)
+		{
+			var f = System.IO.Path.Combine(ResourcesPath, path + ".prefab");
+			if (!System.IO.File.Exists(f)) return false;
+			Builder.Describe(go, f, path);
+			return true;
+		}
 
 		internal static readonly List<GameObject> roots = new List<GameObject>();
 		internal static readonly List<MonoBehaviour> behaviours = new List<MonoBehaviour>();

@@ -108,7 +108,7 @@ namespace UnityEngine
 
 		internal static class Prefabs
 		{
-			// A prefab description: one component type name per line; "<field>: <prefab path>" sets that field to another prefab.
+			// A prefab description (syntax: Builder.Describe).
 			internal static GameObject Load(string path)
 			{
 				var f = FileFor(path, new[] { ".prefab" });
@@ -118,19 +118,7 @@ namespace UnityEngine
 				{
 					var go = new GameObject(Path.GetFileName(path), true);
 					EngineLoop.roots.Remove(go);
-					var fieldLines = new List<(string field, string target)>();
-					foreach (var raw in File.ReadAllLines(f))
-					{
-						var line = raw.Trim();
-						if (line.Length == 0 || line.StartsWith("#") || line.StartsWith("//")) continue;
-						int colon = line.IndexOf(':');
-						if (colon > 0) { fieldLines.Add((line.Substring(0, colon).Trim(), line.Substring(colon + 1).Trim())); continue; }
-						var t = TypeFinder.Find(line);
-						if (t == null || !typeof(Component).IsAssignableFrom(t)) Debug.LogWarning($"Prefab {path}: unknown component type {line}");
-						else go.AddComponent(t);
-					}
-					foreach (var (field, target) in fieldLines) Builder.SetField(go, field, target);
-					Builder.Fill(go, Builder.Depth);
+					Builder.Describe(go, f, path);
 					return go;
 				}
 				finally { lock (cache) loading.Remove(path); }

@@ -81,10 +81,10 @@ namespace GameServer
 		static object ServerList(Req r)
 		{
 			return new {
-				servers = new[] { new {
-					world_id = World.KINGDOM, ip = "127.0.0.1", port = r.Server.GamePort, x_min = 0, y_min = 0, x_max = World.MAP_SIZE - 1, y_max = World.MAP_SIZE - 1,
-					world_name = "Kingdom " + World.KINGDOM, open_status = 1, population = r.World.Players.Count, age = 0, maintaince_time = 0
-				} }
+				servers = new[] { (World.KINGDOM, r.Server.GamePort), (World.KINGDOM2, r.Server.Game2Port) }.Select(k => new {
+					world_id = k.Item1, ip = "127.0.0.1", port = k.Item2, x_min = 0, y_min = 0, x_max = World.MAP_SIZE - 1, y_max = World.MAP_SIZE - 1,
+					world_name = "Kingdom " + k.Item1, open_status = 1, population = k.Item1 == World.KINGDOM ? r.World.Players.Count : 0, age = 0, maintaince_time = 0
+				}).ToList()
 			};
 		}
 

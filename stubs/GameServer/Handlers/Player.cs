@@ -45,7 +45,8 @@ namespace GameServer
 			Building castle = p.City.Buildings.FirstOrDefault(b => b.type_id == 1);
 			int radius = Data.Int(Data.Row("GDS_view_config", ("TYPE", "Castle"), ("LEVEL", castle == null ? 1 : castle.level)), "VIEW", 3);
 			return new {
-				views = new[] { new { op = "add", type = 2, x = p.City.xCoord, y = p.City.yCoord, radius, end_time = 0, player_id = p.player_id, player_name = p.player_name, hp = 0 } }
+				views = new[] { new MapView { op = "add", type = 2, x = p.City.xCoord, y = p.City.yCoord, radius = radius, end_time = 0, player_id = p.player_id, player_name = p.player_name, hp = 0 } }
+					.Concat(p.MapViews.Where(v => v.end_time > r.Now)).ToList()
 			};
 		}
 

@@ -1,4 +1,4 @@
-// Stand-in game server: alliance info and tips (16002, 16071), block list (13141), bookmarks (13403), message ids (13130).
+// Stand-in game server: alliance info and tips (16002, 16071), block list (13141), bookmarks (13403).
 using System.Linq;
 
 namespace GameServer
@@ -29,8 +29,5 @@ namespace GameServer
 		}
 
 		[Cmd(13403)] static object Bookmarks(Req r) { return new { bookmark_list = r.Player.Bookmarks }; }
-
-		/// <summary>Newest message id per channel; mail is not kept yet, so none.</summary>
-		[Cmd(13130)] static object MessageMaxIds(Req r) { return new { channel_max = new System.Collections.Generic.Dictionary<string, long>() }; }
 	}
 }

@@ -1,0 +1,20 @@
+using System;
+using System.Linq;
+using Xunit;
+
+namespace Game.Tests
+{
+	[Collection("Engine")]
+	public class CityJobsTests
+	{
+		[Fact]
+		public void Probe()
+		{
+			using (var h = new GameHarness())
+			{
+				h.ToCity();
+				System.IO.File.WriteAllText("/tmp/city/screen.txt", h.Screen());
+			}
+		}
+	}
+}
