@@ -16,6 +16,8 @@ namespace GameServer
 		public readonly bool Line;
 		/// <summary>The player logged in on this connection (game server, after 11000).</summary>
 		public Player Player;
+		/// <summary>The kingdom whose game server port this connection came in on (a visit to the second one does not take over the player's session).</summary>
+		public int Kingdom = World.KINGDOM;
 		readonly WebSocket ws;
 		readonly Channel<string> outgoing = Channel.CreateUnbounded<string>();
 		string closeReason;

@@ -87,11 +87,11 @@ namespace GameServer
 			if (p.Conn != null) p.Conn.Send(new { cmd = 0, payload = new { update_message = new { m.channel, m.type, max = m.id } } });
 		}
 
-		/// <summary>Sends a chat push (12000-12003) to the players given, or to everyone online.</summary>
+		/// <summary>Sends a chat push (12000-12003) to the players given, or to everyone online; from null = the system (player_id -1).</summary>
 		public ChatMsg Chat(int cmd, Player from, string msg, IEnumerable<Player> to = null, List<ChatMsg> keep = null)
 		{
 			Alliance a;
-			ChatMsg c = new ChatMsg { msg = msg, time = Now, chat_type = cmd - CHAT_SYSTEM };
+			ChatMsg c = new ChatMsg { player_id = -1, msg = msg, time = Now, chat_type = cmd - CHAT_SYSTEM };
 			if (from != null)
 			{
 				c.player_id = from.player_id; c.player_name = from.player_name; c.avatar = from.avatar; c.vip_level = from.vip_level;
@@ -114,7 +114,14 @@ namespace GameServer
 			return l;
 		}
 
-		/// <summary>A line in the alliance's feed (push 12003 to its members).</summary>
+		/// <summary>Silences the player's chat and mail until the time given (push 0 forbid_info, BANTYPE.SILENCE); 0 lifts it.</summary>
+		public void Silence(Player p, int until)
+		{
+			p.forbid_chat_endtime = until;
+			if (p.Conn != null) p.Conn.Send(new { cmd = 0, payload = new { forbid_info = new { type = 2, ornot = until > Now ? 1 : 0, endtime = until } } });
+		}
+
+		/// <summary>A line in the alliance's feed (push 12003 to its members): "&lt;STRING_MSG_TYPE&gt;,&lt;name&gt;[,...]", e.g. "1,Lord1001" joined.</summary>
 		public void AllianceNews(Alliance a, string msg)
 		{
 			Chat(CHAT_ALLIANCE_DYN, null, msg, a.Members.Select(Find).Where(p => p != null), ChatList(AllianceFeed, a.id));

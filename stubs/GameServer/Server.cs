@@ -48,7 +48,7 @@ namespace GameServer
 			LinePort = Listen(LinePort, "line");
 			GamePort = Listen(GamePort, "game");
 			HttpPort = Listen(HttpPort, "http");
-			Game2Port = Listen(Game2Port, "game");
+			Game2Port = Listen(Game2Port, "game2");
 			return this;
 		}
 
@@ -111,7 +111,7 @@ namespace GameServer
 						byte[] ok = Encoding.ASCII.GetBytes("HTTP/1.1 101 Switching Protocols\r\nUpgrade: websocket\r\nConnection: Upgrade\r\nSec-WebSocket-Accept: " + accept + "\r\n\r\n");
 						await stream.WriteAsync(ok);
 						WebSocket ws = WebSocket.CreateFromStream(stream, new WebSocketCreationOptions { IsServer = true, KeepAliveInterval = TimeSpan.FromSeconds(30) });
-						Conn conn = new Conn(this, ws, role == "line");
+						Conn conn = new Conn(this, ws, role == "line") { Kingdom = role == "game2" ? World.KINGDOM2 : World.KINGDOM };
 						lock (conns) conns.Add(conn);
 						await conn.Run();
 						lock (conns) conns.Remove(conn);

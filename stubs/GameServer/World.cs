@@ -60,10 +60,13 @@ namespace GameServer
 				c.yCoord = Random.Next(50, MAP_SIZE - 50);
 			} while (CityAt(c.xCoord, c.yCoord) != null);
 			c.update_time = c.durability_update = now;
-			foreach (var b in new[] { (1, 1), (5, 2), (16, 100), (17, 101) })
+			foreach (var b in new[] { (1, 0), (2, 1), (5, 6), (16, 100), (17, 110) })
 			{
 				c.Buildings.Add(new Building { building_id = NextId(), type_id = b.Item1, level = 1, slot = b.Item2, collect_time = now });
 			}
+			// The three login chests (bronze, silver, gold: 13310), each opening at its end_time.
+			for (int t = 1; t <= 3; t++)
+				p.Chests.Add(new Chest { id = NextId(), player_id = p.player_id, chest_type = t, chest_id = t, start_time = now, end_time = now + new[] { 3600, 14400, 86400 }[t - 1], max_count = t == 3 ? 7 : 0, continu_count = t == 3 ? 1 : 0 });
 			p.Jobs.Add(new Job { id = NextId(), player_id = p.player_id, type = CityJobs.BUILDER });
 			AddResearcher(p);
 			AddTroopBuildings(p, now);

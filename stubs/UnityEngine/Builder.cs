@@ -80,7 +80,8 @@ namespace UnityEngine
 		     <Component>                the root's components, added in order (with their [RequireComponent]s)
 		     <field>: <value>           a field of the root's components: GameObject/Component fields (and arrays/lists of them) take
 		                                prefab paths, comma-separated, or "/<path>": that object of this description (a reference
-		                                inside it, taken after the children are made); List<EventDelegate>/EventDelegate take "<Component>.<Method>"
+		                                inside it, taken after the children are made); other asset fields (Material, Texture...)
+		                                take a Resources path; List<EventDelegate>/EventDelegate take "<Component>.<Method>"
 		                                (the nearest such component on the object or above it); numbers, bools, enums, strings
 		                                (lists/arrays of them comma-separated) take the value
 		     /<path>[: <Component>, ...] the child at <path> ('/'-separated names below the root; missing ones are made) with these
@@ -161,7 +162,7 @@ namespace UnityEngine
 				if (f == null) continue;
 				var ft = f.FieldType;
 				var elem = ft.IsArray ? ft.GetElementType() : ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>) ? ft.GetGenericArguments()[0] : null;
-				if (early && !IsRef(elem ?? ft)) return false;
+				if (early && !typeof(Object).IsAssignableFrom(elem ?? ft)) return false;
 				var parts = elem == null && ft == typeof(string) ? new[] { value } : value.Split(',').Select(p => p.Trim()).Where(p => p.Length > 0).Take(elem == null ? 1 : int.MaxValue).ToArray();
 				var items = parts.Select(p => Value(root, go, p, elem ?? ft, early)).ToArray();
 				if (early && items.Any(x => x == null)) return false;
@@ -188,6 +189,7 @@ namespace UnityEngine
 				if ((object)asset == null && !quiet) Debug.LogWarning($"{root.name}: no object {v} for a {t.Name} field");
 				return asset == null ? null : t == typeof(GameObject) ? asset : t == typeof(Transform) ? asset.transform : (object)asset.GetComponent(t);
 			}
+			if (typeof(Object).IsAssignableFrom(t)) return Resources.Load(v, t);
 			if (t == typeof(string)) return v;
 			if (t.IsEnum) return Enum.Parse(t, v, true);
 			if (t.IsPrimitive) return Convert.ChangeType(v, t, System.Globalization.CultureInfo.InvariantCulture);

@@ -49,7 +49,12 @@ namespace UnityEngine
 		public static void LogError(object message) => Write(LogType.Error, message);
 		public static void LogError(object message, Object context) => Write(LogType.Error, message);
 		public static void LogErrorFormat(string format, params object[] args) => Write(LogType.Error, string.Format(format, args));
-		public static void LogException(Exception exception) => Write(LogType.Exception, exception.GetType().Name + ": " + exception.Message, exception.StackTrace);
+		public static void LogException(Exception exception)
+		{
+			var e = exception;
+			while (e is System.Reflection.TargetInvocationException && e.InnerException != null) e = e.InnerException;
+			Write(LogType.Exception, e.GetType().Name + ": " + e.Message, e == exception ? e.StackTrace : e.StackTrace + "\n" + exception.StackTrace);
+		}
 		public static void LogException(Exception exception, Object context) => LogException(exception);
 		public static void Assert(bool condition) { if (!condition) Write(LogType.Assert, "Assertion failed"); }
 		public static void Assert(bool condition, object message) { if (!condition) Write(LogType.Assert, message); }

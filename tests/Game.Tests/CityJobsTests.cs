@@ -12,7 +12,7 @@ namespace Game.Tests
 		{
 			using (var h = new GameHarness())
 			{
-				h.ToCity();
+				h.RunUntil(() => false, 40);
 				System.IO.File.WriteAllText("/tmp/city/screen.txt", h.Screen());
 			}
 		}

@@ -49,10 +49,47 @@ namespace Game.Tests
 		public string Screen() { return Player.Host.Screen(); }
 		public T Find<T>() where T : Component { return EngineLoop.AllObjects().Select(o => o.GetComponent<T>()).FirstOrDefault(c => c != null && c.gameObject.activeInHierarchy); }
 
-		// Runs until the main scene shows the city (J01's end).
+		// Runs until the main scene shows the city with its buildings (J01's end; a player past the tutorial).
 		public void ToCity()
 		{
-			Assert.True(RunUntil(() => Settings.InitDone && MainGame.Instance != null && StartUp.instance == null && Find<City>() != null, 60), "the city did not show\n" + Screen());
+			ToMain();
+			Assert.True(RunUntil(() => Find<City>() != null && Find<City>().Slots.Any(s => s.Building != null && s.Building.type_id == 1), 30), "the city did not show\n" + Screen());
+		}
+
+		// Runs until the main scene has taken over from the loading screen (the tutorial's start for a new player with skipFte false).
+		public void ToMain()
+		{
+			Assert.True(RunUntil(() => Settings.InitDone && MainGame.Instance != null && StartUp.instance == null, 60), "the main scene did not take over\n" + Screen());
+		}
+
+		// This client's player in the server's state, read under the world's lock.
+		public T Read<T>(Func<GameServer.Player, T> read) { lock (Server.World) return read(Server.World.Find(AccountProxy.UserID)); }
+
+		// Taps an active object by path or name as the player would (Player.Host.Find), failing when it is not on the screen.
+		public GameObject Tap(string pathOrName)
+		{
+			GameObject go = Player.Host.Find(pathOrName);
+			Assert.True(go != null, "nothing to tap: " + pathOrName + "\n" + Screen());
+			Player.Host.Tap(go);
+			return go;
+		}
+
+		// Runs frames (at the wall clock's pace, so server replies come in) for that much game time.
+		public void Wait(float seconds) { Player.Host.Wait(seconds); }
+
+		// Runs until the condition holds, failing with the screen when it does not within the time.
+		public void WaitFor(Func<bool> condition, string what, float seconds = 10) { Assert.True(RunUntil(condition, seconds), what + " did not happen\n" + Screen()); }
+
+		// Whether a window content (a prefab named by its content id, e.g. "buildinglist") is on the screen.
+		public bool Shows(string contentId) { return EngineLoop.AllObjects().Any(o => o.name == contentId + "(Clone)" && o.activeInHierarchy && o.GetComponent<GKContent>() != null); }
+		public void WaitForContent(string contentId, float seconds = 10) { WaitFor(() => Shows(contentId), "content " + contentId, seconds); }
+
+		// The text of an active label by path or name.
+		public string Label(string pathOrName)
+		{
+			GameObject go = Player.Host.Find(pathOrName);
+			Assert.True(go != null && go.GetComponent<UILabel>() != null, "no label " + pathOrName + "\n" + Screen());
+			return go.GetComponent<UILabel>().text;
 		}
 
 		public void Dispose()

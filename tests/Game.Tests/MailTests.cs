@@ -1,32 +1,458 @@
+using System;
+using System.Collections.Generic;
 using System.Linq;
+using SELSAVIO.I18N;
+using UnityEngine;
+using WelveLia;
 using Xunit;
-using Xunit.Abstractions;
+using SrvPlayer = GameServer.Player;
 
 namespace Game.Tests
 {
+	// J72-J81: mailbox, reports, private messages, rewards, chat, translation and the block list.
 	[Collection("Engine")]
 	public class MailTests
 	{
-		readonly ITestOutputHelper output;
-		public MailTests(ITestOutputHelper o) { output = o; }
+		// ---- helpers ----
+
+		static SrvPlayer Me(GameHarness h) { lock (h.Server.World) return h.Server.World.Players.Values.First(p => p.Conn != null); }
+
+		static T Srv<T>(GameHarness h, Func<GameServer.World, T> f) { lock (h.Server.World) return f(h.Server.World); }
+
+		static SrvPlayer Other(GameHarness h, string name = "Other")
+		{
+			return Srv(h, w => { var o = w.NewPlayer("device-" + name, null); o.player_name = name; return o; });
+		}
+
+		static GameServer.Mail Mail(GameHarness h, SrvPlayer to, int category, long type, object content, string title = "", Dictionary<string, int> reward = null, SrvPlayer from = null)
+		{
+			var m = Srv(h, w => w.AddMail(to, category, type, content, title, reward, from));
+			Assert.True(h.RunUntil(() => MessageProxy.Instance.GetMessageCountByCategoryAndType(category, type) > 0 && MessageProxy.Instance.GetMessageListByType(category, type).Any(c => c.id == m.id)), "mail " + m.id + " did not arrive");
+			return m;
+		}
+
+		static GameHarness City()
+		{
+			var h = new GameHarness();
+			h.ToCity();
+			return h;
+		}
+
+		static IEnumerable<T> Live<T>() where T : Component { return EngineLoop.AllObjects().Where(g => g.activeInHierarchy).Select(g => g.GetComponent<T>()).Where(c => c != null); }
+
+		static void Tap(GameHarness h, GameObject go) { Assert.NotNull(go); h.Do("tap \"" + Player.Host.PathOf(go) + "\""); }
+
+		static void Tap(GameHarness h, Component c) { Tap(h, c.gameObject); }
+
+		// The button whose onClick calls the method (as the prefab wires it).
+		static GameObject Button(string method)
+		{
+			return Live<UIButton>().Where(b => b.onClick.Any(d => d.methodName == method)).Select(b => b.gameObject).LastOrDefault();
+		}
+
+		static MessageList OpenMailbox(GameHarness h)
+		{
+			Tap(h, Button("OnMail"));
+			Assert.True(h.RunUntil(() => h.Find<MessageList>() != null, 5), h.Screen());
+			return h.Find<MessageList>();
+		}
+
+		static ChatNavigation OpenChat(GameHarness h)
+		{
+			Tap(h, Button("OnChat") ?? h.Find<BottomChatView>().gameObject);
+			Assert.True(h.RunUntil(() => h.Find<ChatNavigation>() != null && h.Find<ChatNavigation>().currentIndex >= 0, 5), h.Screen());
+			h.Do("wait 0.5");
+			return h.Find<ChatNavigation>();
+		}
+
+		static MessageListItem Row(string summary) { return Live<MessageListItem>().FirstOrDefault(i => i.lblSummary.text == summary || i.lblTitle.text == summary); }
+
+		static ChatMessageListItem ChatRow(string text) { return Live<ChatMessageListItem>().FirstOrDefault(i => i.lblContent.text.Contains(text)); }
+
+		static string Text(GameServer.Mail m) { return System.Text.Encoding.UTF8.GetString(Convert.FromBase64String(m.content)); }
+
+		// A battle report as the map's march results send it: the player attacked `defender`'s city and won.
+		static object Battle(SrvPlayer attacker, SrvPlayer defender)
+		{
+			var none = new Dictionary<string, int>();
+			return new {
+				succ = 1, winner = 0, grade = 1, target_objid = defender.City.city_id, target_objtype = 1, x = defender.City.xCoord, y = defender.City.yCoord, done_time = 0,
+				a_player_id = new[] { attacker.player_id }, a_player_name = new[] { attacker.player_name }, a_player_avatar = new[] { 1 },
+				a_alliance_tag = "", a_alliance_name = "", a_city_x = attacker.City.xCoord, a_city_y = attacker.City.yCoord,
+				d_player_id = new[] { defender.player_id }, d_player_name = new[] { defender.player_name }, d_player_avatar = new[] { 1 },
+				d_alliance_tag = "", d_guild_name = "", d_city_x = defender.City.xCoord, d_city_y = defender.City.yCoord,
+				a_troops_before = new Dictionary<string, int> { { "1", 100 } }, a_troops_after = new Dictionary<string, int> { { "1", 90 } },
+				a_troops_wounded = none, a_troop_boost = none, a_troop_bonus = none,
+				d_troops_before = new Dictionary<string, int> { { "1", 50 } }, d_troops_after = none, d_troops_wounded = none, d_troop_boost = none, d_troop_bonus = none,
+				food_looted = new[] { 100 }, wood_looted = new[] { 0 }, stone_looted = new[] { 0 }, ore_looted = new[] { 0 },
+				a_detail_troops_rest = new object[0], a_detail_troops_dead = new object[0], d_detail_troops_rest = new object[0], d_detail_troops_dead = new object[0],
+				detail_food_looted = new object[0], detail_wood_looted = new object[0], detail_stone_looted = new object[0], detail_ore_looted = new object[0]
+			};
+		}
+
+		// ---- one test per job ----
 
 		[Fact]
-		public void Probe()
+		public void J72_OpenTheMailboxAndReadNewsAndAReport()
+		{
+			using (var h = City())
+			{
+				var me = Me(h);
+				var enemy = Other(h, "Enemy");
+				Mail(h, me, 0, 0, "Welcome to the kingdom", "Welcome");
+				Mail(h, me, 1, 7, Battle(me, enemy));
+				var list = OpenMailbox(h);
+				Assert.Equal("1", list.lblNewsCount.text);
+				Assert.Equal("1", list.lblReportCount.text);
+				Tap(h, Row("Welcome"));
+				Assert.Contains("Welcome to the kingdom", h.Find<NewsListItem>().lblContent.text);
+				Assert.Equal("0", list.lblNewsCount.text);
+				Tap(h, list.btnBack);
+				Tap(h, list.tabReports);
+				Assert.Equal(MessageViewTab.REPORTS, list.CurrentTab);
+				Tap(h, Live<MessageListItem>().Single());
+				Assert.True(h.RunUntil(() => h.Find<ReportListItem>() != null, 3), h.Screen());
+				Assert.Contains("Enemy", h.Find<ReportListItem>().lblTitle.text);
+				Assert.Equal("0", list.lblReportCount.text);
+			}
+		}
+
+		[Fact]
+		public void J73_DeleteMail()
+		{
+			using (var h = City())
+			{
+				Mail(h, Me(h), 0, 0, "old news", "Old");
+				OpenMailbox(h);
+				var row = Row("Old");
+				row.DragSwipMenu(new Vector2(-1, 0));   // the swipe GKListView hands to the row
+				h.Do("wait 1");
+				Tap(h, row.deleteButton);
+				Assert.Equal(0, MessageProxy.Instance.GetMessageCountByViewTab(MessageViewTab.NEWS));
+				Assert.True(h.Find<MessageList>().noMessage.activeSelf);
+			}
+		}
+
+		[Fact]
+		public void J74_ReplyToAPrivateMessage()
+		{
+			using (var h = City())
+			{
+				var me = Me(h);
+				var friend = Other(h, "Friend");
+				Mail(h, me, 2, 6, "Hello neighbour", "o", null, friend);
+				var list = OpenMailbox(h);
+				Tap(h, list.tabMail);
+				Tap(h, Row("Friend"));
+				var thread = h.Find<PrivateTemplate>();
+				Assert.NotNull(ChatRow("Hello neighbour"));
+				h.Do("type \"" + Player.Host.PathOf(thread.txtContent.gameObject) + "\" Thanks, see you");
+				Tap(h, thread.btnSend);
+				Assert.True(h.RunUntil(() => ChatRow("Thanks, see you") != null, 5), h.Screen());
+				Assert.Equal("Thanks, see you", Srv(h, w => Text(friend.Mails.Last())));
+				Assert.Equal(me.player_id, Srv(h, w => friend.Mails.Last().from_id));
+				Assert.True(ChatRow("Thanks, see you").type == 1, "own message on the right");
+			}
+		}
+
+		[Fact]
+		public void J75_ClaimTheRewardOfSystemMail()
+		{
+			using (var h = City())
+			{
+				var m = Mail(h, Me(h), 0, 0, "A gift", "Gift", new Dictionary<string, int> { { "10001", 2 } });
+				OpenMailbox(h);
+				Tap(h, Row("Gift"));
+				var news = h.Find<NewsListItem>();
+				Assert.Equal(I18n.T("common.claim"), news.lblCollect.text);
+				Tap(h, news.btnCollect);
+				Assert.True(h.RunUntil(() => ItemProxy.Instance.getPlayerItemVO(10001) != null, 5), h.Screen());
+				Assert.Equal(2, Srv(h, w => Me(h).Inventory["10001"]));
+				Assert.Equal(2, Srv(h, w => m.reward_status));
+				Assert.True(MessageProxy.Instance.GetMessageListByType(0, 0).Single().reward_time > 0, "claim stored in the DB");
+				Assert.Equal(I18n.T("common.claimed"), h.Find<NewsListItem>().lblCollect.text);
+			}
+		}
+
+		[Fact]
+		public void J76_OpenABattleReportSharedInChat()
+		{
+			using (var h = City())
+			{
+				var me = Me(h);
+				var ally = Other(h, "Ally");
+				var report = Srv(h, w => w.AddMail(ally, 1, 7, Battle(ally, me)));
+				OpenChat(h);
+				Srv(h, w => w.Chat(12001, ally, "[url=" + report.id + "*7*1][u]Battle[/u][/url]", null, w.KingdomChat));
+				Assert.True(h.RunUntil(() => ChatRow("Battle") != null, 5), h.Screen());
+				Tap(h, ChatRow("Battle").lblContent);
+				Assert.True(h.RunUntil(() => h.Find<ReportSingleDialog>() != null && h.Find<ReportListItem>() != null, 5), h.Screen());
+				Assert.Contains("Ally", h.Find<ReportListItem>().lblTitle.text);
+			}
+		}
+
+		static GameServer.Alliance JoinAlliance(GameHarness h, SrvPlayer p, params SrvPlayer[] others)
+		{
+			var a = Srv(h, w =>
+			{
+				var al = new GameServer.Alliance { id = w.NextId(), name = "Mailers", tag = "MLR", leader_id = p.player_id };
+				w.Alliances[al.id] = al;
+				foreach (var m in new[] { p }.Concat(others)) { al.Members.Add(m.player_id); m.alliance_id = al.id; m.alliance_pos = 1; }
+				h.Server.Push(p, 0, new { alliance = al, player_config = p.Config() });
+				return al;
+			});
+			Assert.True(h.RunUntil(() => AllianceProxy.Instance.HasAlliance, 5));
+			return a;
+		}
+
+		[Fact]
+		public void J77_ShareAReportToAllianceChat()
+		{
+			using (var h = City())
+			{
+				var me = Me(h);
+				var mate = Other(h, "Mate");
+				var a = JoinAlliance(h, me, mate);
+				var m = Mail(h, me, 1, 7, Battle(me, Other(h, "Foe")));
+				OpenMailbox(h);
+				Tap(h, h.Find<MessageList>().tabReports);
+				Tap(h, Live<MessageListItem>().Single());
+				Assert.True(h.RunUntil(() => h.Find<ReportListItem>() != null, 3), h.Screen());
+				Tap(h, h.Find<ReportListItem>().shardBtn);
+				Tap(h, h.Find<GKAlert>().btnOk);
+				Assert.True(h.RunUntil(() => Srv(h, w => w.ChatList(w.AllianceChat, a.id).Count) == 1, 5), h.Screen());
+				Assert.StartsWith("[url=" + m.id + "*7*1]", Srv(h, w => w.AllianceChat[a.id][0].msg));
+				Assert.True(h.RunUntil(() => ChatProxy.Instance.GetChatCacheList(ChatProxy.Instance.alliance).Any(c => c.isUrl), 5));
+			}
+		}
+
+		[Fact]
+		public void J78_ReadKingdomChat()
+		{
+			using (var h = City())
+			{
+				var other = Other(h, "Herald");
+				Srv(h, w => w.Chat(12001, other, "Market opens at dawn", null, w.KingdomChat));
+				Assert.True(h.RunUntil(() => ChatProxy.Instance.GetMsgCount(ChatProxy.Instance.kingdom) == 1, 5));
+				OpenChat(h);
+				var row = ChatRow("Market opens at dawn");
+				Assert.NotNull(row);
+				Assert.Equal("Herald", row.lblName.text);
+			}
+		}
+
+		[Fact]
+		public void J79_SendAKingdomChatMessage()
+		{
+			using (var h = City())
+			{
+				var chat = OpenChat(h);
+				h.Do("type \"" + Player.Host.PathOf(chat.kingdomView.chat.inputTxt.gameObject) + "\" Hello kingdom");
+				Tap(h, chat.kingdomView.chat.sendButton);
+				Assert.True(h.RunUntil(() => ChatRow("Hello kingdom") != null, 5), h.Screen());
+				Assert.Equal("Hello kingdom", Srv(h, w => w.KingdomChat.Single().msg));
+				Assert.Equal("", chat.kingdomView.chat.inputTxt.value);
+			}
+		}
+
+		[Fact]
+		public void J80_TranslateAChatMessage()
+		{
+			using (var h = City())
+			{
+				var other = Other(h, "Stranger");
+				OpenChat(h);
+				Srv(h, w => w.Chat(12001, other, "Bonjour a tous", null, w.KingdomChat));
+				Assert.True(h.RunUntil(() => ChatRow("Bonjour a tous") != null, 5), h.Screen());
+				Tap(h, ChatRow("Bonjour a tous").btnTranslator);
+				var vo = ChatProxy.Instance.GetChatCacheList(ChatProxy.Instance.kingdom).Single();
+				Assert.True(h.RunUntil(() => vo.hasTranslation, 5), h.Screen());
+				Assert.Equal("Bonjour a tous", vo.translation_msg);   // no translation service: the text as it is
+				Assert.True(vo.isShowTranslation && !vo.isTranslating);
+			}
+		}
+
+		[Fact]
+		public void J81_BlockAndUnblockAPlayerFromChat()
+		{
+			using (var h = City())
+			{
+				var me = Me(h);
+				var troll = Other(h, "Troll");
+				OpenChat(h);
+				Srv(h, w => w.Chat(12001, troll, "spam spam", null, w.KingdomChat));
+				Assert.True(h.RunUntil(() => ChatRow("spam spam") != null, 5), h.Screen());
+				var row = ChatRow("spam spam");
+				Tap(h, row.chatBg);
+				Assert.Equal("Block", row.Tooltip.BlockButton.GetComponentInChildren<UILabel>().text);
+				Tap(h, row.Tooltip.BlockButton);
+				Assert.True(h.RunUntil(() => BlockListProxy.Instance.IsPlayerBlocked(troll.player_id), 5));
+				Assert.Contains(troll.player_id, Srv(h, w => me.Blocked.ToList()));
+				Assert.True(h.RunUntil(() => ChatRow("spam spam") == null, 3), "the blocked player's messages are hidden");
+				Srv(h, w => w.Chat(12001, troll, "more spam", null, w.KingdomChat));
+				h.Do("wait 1");
+				Assert.Null(ChatRow("more spam"));
+				// Unblock from the private thread's tooltip (PrivateTemplateMediator.OnBlockPlayer).
+				Mail(h, me, 2, 6, "let me explain", "o", null, troll);
+				GKFrameManager.Instance.Hide("chat_navigation_dialog");
+				var list = OpenMailbox(h);
+				Tap(h, list.tabMail);
+				Tap(h, Row("Troll"));
+				var pm = ChatRow("let me explain");
+				Tap(h, pm.chatBg);
+				Assert.Equal("Unblock", pm.Tooltip.BlockButton.GetComponentInChildren<UILabel>().text);
+				Tap(h, pm.Tooltip.BlockButton);
+				Assert.True(h.RunUntil(() => !BlockListProxy.Instance.IsPlayerBlocked(troll.player_id), 5));
+				Assert.DoesNotContain(troll.player_id, Srv(h, w => me.Blocked.ToList()));
+			}
+		}
+
+		// ---- the rules and error paths these jobs rest on ----
+
+		[Fact]
+		public void ChatIsNotSentWhenBlankOrSilenced()
+		{
+			using (var h = City())
+			{
+				var chat = OpenChat(h);
+				var input = "\"" + Player.Host.PathOf(chat.kingdomView.chat.inputTxt.gameObject) + "\" ";
+				h.Do("type " + input + "   ");
+				Tap(h, chat.kingdomView.chat.sendButton);
+				Srv(h, w => { w.Silence(Me(h), w.Now + 3600); return 0; });
+				Assert.True(h.RunUntil(() => PlayerProxy.Instance.IsSilence(), 5));
+				h.Do("type " + input + "let me speak");
+				Tap(h, chat.kingdomView.chat.sendButton);
+				h.Do("wait 1");
+				Assert.Empty(Srv(h, w => w.KingdomChat.ToList()));
+				Assert.True(chat.kingdomView.chat.sendButton.isEnabled, "the send button is given back");
+			}
+		}
+
+		[Fact]
+		public void PrivateReplyIsNotSentWhenBlankOrSilenced()
+		{
+			using (var h = City())
+			{
+				var friend = Other(h, "Pen");
+				Mail(h, Me(h), 2, 6, "write back", "o", null, friend);
+				Tap(h, OpenMailbox(h).tabMail);
+				Tap(h, Row("Pen"));
+				var thread = h.Find<PrivateTemplate>();
+				var input = "\"" + Player.Host.PathOf(thread.txtContent.gameObject) + "\" ";
+				h.Do("type " + input + "  ");
+				Tap(h, thread.btnSend);
+				Assert.True(thread.btnSend.isEnabled);
+				Srv(h, w => { w.Silence(Me(h), w.Now + 3600); return 0; });
+				Assert.True(h.RunUntil(() => PlayerProxy.Instance.IsSilence(), 5));
+				h.Do("type " + input + "hello?");
+				Tap(h, thread.btnSend);
+				h.Do("wait 1");
+				Assert.True(thread.btnSend.isEnabled, "CANCEL_SEND_MESSAGE gives the button back");
+				Assert.Single(Srv(h, w => friend.Mails.ToList()));
+			}
+		}
+
+		[Fact]
+		public void AClaimTheServerRefusesShowsItsMessageAndMarksTheRewardTaken()
+		{
+			using (var h = City())
+			{
+				var m = Mail(h, Me(h), 0, 0, "A gift", "Gift", new Dictionary<string, int> { { "10001", 2 } });
+				Srv(h, w => m.reward_status = 2);   // taken on another device
+				OpenMailbox(h);
+				Tap(h, Row("Gift"));
+				Tap(h, h.Find<NewsListItem>().btnCollect);
+				Assert.True(h.RunUntil(() => h.Find<GKAlert>() != null, 5), h.Screen());
+				Assert.Equal(I18n.T("message.reward.collected"), h.Find<GKAlert>().lblContent.text);
+				Assert.False(Srv(h, w => Me(h).Inventory.ContainsKey("10001")));
+				Assert.True(MessageProxy.Instance.GetMessageListByType(0, 0).Single().reward_time > 0);
+				Assert.False(h.Find<NewsListItem>().btnCollect.isEnabled);
+			}
+		}
+
+		[Fact]
+		public void WithoutAnAllianceTheAllianceChatAndSharingOpenTheAllianceTutorial()
+		{
+			using (var h = City())
+			{
+				var me = Me(h);
+				Mail(h, me, 1, 7, Battle(me, Other(h, "Foe")));
+				OpenMailbox(h);
+				Tap(h, h.Find<MessageList>().tabReports);
+				Tap(h, Live<MessageListItem>().Single());
+				Assert.True(h.RunUntil(() => h.Find<ReportListItem>() != null, 3), h.Screen());
+				Tap(h, h.Find<ReportListItem>().shardBtn);
+				Tap(h, h.Find<GKAlert>().btnOk);
+				Assert.True(h.RunUntil(() => h.Find<AllianceTutorialView>() != null, 3), h.Screen());
+				Assert.Null(h.Find<MessageList>());
+				GKFrameManager.Instance.Hide("alliance_tutorial_dialog");
+				var chat = OpenChat(h);
+				Tap(h, Live<TabButton>().Single(t => t.lblTitle.text == I18n.T("chat.tab.alliance")));
+				Assert.True(h.RunUntil(() => h.Find<AllianceTutorialView>() != null, 3), h.Screen());
+				Assert.Empty(Srv(h, w => w.AllianceChat.Values.SelectMany(l => l).ToList()));
+			}
+		}
+
+		[Fact]
+		public void MailArrivesOnceAcrossPagesAndRepeatedNotices()
+		{
+			using (var h = City())
+			{
+				var me = Me(h);
+				GameServer.Mail last = null;
+				Srv(h, w => { for (int i = 0; i < 25; i++) last = w.AddMail(me, 0, 0, "news " + i, "N" + i); return 0; });
+				Assert.True(h.RunUntil(() => MessageProxy.Instance.GetMessageCountByViewTab(MessageViewTab.NEWS) == 25, 10));
+				Srv(h, w => { w.Deliver(me, last); me.Mails.Remove(last); return 0; });   // the same notice again
+				MessageProxy.Instance.ReloadMessage();   // and a reconnect's reload
+				h.Do("wait 2");
+				Assert.Equal(25, MessageProxy.Instance.GetMessageCountByViewTab(MessageViewTab.NEWS));
+				Assert.Equal(last.id.ToString(), PlayerPrefs.GetString(MessageProxy.Instance.MessageIdNameInPlayerPrefs("max_id_sys")));
+			}
+		}
+
+		[Fact]
+		public void OlderChatLoadsFromTheHistoryWhenTheListEnds()
+		{
+			using (var h = City())
+			{
+				var other = Other(h, "Talker");
+				Srv(h, w => { for (int i = 1; i <= 25; i++) w.Chat(12001, other, "line " + i, null, w.KingdomChat); return 0; });
+				Assert.True(h.RunUntil(() => ChatProxy.Instance.GetMsgCount(ChatProxy.Instance.kingdom) == 25, 5));
+				OpenChat(h);
+				Assert.NotNull(ChatRow("line 25"));
+				var more = Live<ListViewItemMoreLoading>().FirstOrDefault();   // the list's last row loads the rest when it shows or is tapped
+				if (more != null) Tap(h, more);
+				Assert.True(h.RunUntil(() => ChatRow("line 1[") != null, 10), "the five oldest lines load through 12010\n" + h.Screen());
+				Assert.Equal(25, Live<ChatMessageListItem>().Count(i => i.lblContent.text.Contains("line ")));
+			}
+		}
+
+		[Fact]
+		public void ZProbe()
 		{
 			using (var h = new GameHarness())
 			{
-				var log = new System.Collections.Concurrent.ConcurrentQueue<string>();
-				h.Server.Log = s => log.Enqueue(s);
-				bool ok = h.RunUntil(() => PlayerProxy.Instance != null && PlayerProxy.Instance.playerId > 0 && SELSAVIO.Net.GKWebSocketManager.Instance.IsExist(NetAPI.GAME_SERVER), 30);
-				output.WriteLine("connected " + ok);
-				NetProxy.Instance.InitMessageMaxId();
-				GameServer.Player p;
-				lock (h.Server.World) { p = h.Server.World.Players.Values.Single(); h.Server.World.AddMail(p, 0, 0, "Body text", "Welcome", new System.Collections.Generic.Dictionary<string, int> { { "10001", 2 } }); }
-				h.RunUntil(() => false, 3);
-				output.WriteLine("news count " + MessageProxy.Instance.GetMessageCountByViewTab(MessageViewTab.NEWS) + " unread " + MessageProxy.Instance.GetUnReadMessageCountByViewTab(MessageViewTab.NEWS));
-				foreach (var l in log) output.WriteLine(l);
-				output.WriteLine("city " + ok + " initdone=" + Settings.InitDone + " main=" + (MainGame.Instance != null));
-				output.WriteLine(h.Screen());
+				Assert.True(h.RunUntil(() => PlayerProxy.Instance != null && PlayerProxy.Instance.playerId > 0 && SELSAVIO.Net.GKWebSocketManager.Instance.IsExist(NetAPI.GAME_SERVER) && BlockListProxy.Instance != null, 30));
+				h.RunUntil(() => false, 2);
+				var other = Other(h, "X");
+				NetProxy.Instance.OnSendChatMessage(12001, "hi all");
+				Assert.True(h.RunUntil(() => ChatProxy.Instance.GetMsgCount(1) == 1, 5));
+				string got = null;
+				SELSAVIO.Net.GKNet.Instance.Send<GKServer.TranslationServerVO>(NetAPI.GAME_SERVER, 12100, new Dictionary<string, object> { { "msg", "hi all" }, { "tolang", "en" }, { "source", "" }, { "type", 1 }, { "tag", "t1" }, { "v", Utils.Md5Sum("hi all" + "YOUR_SIGN_SALT") } }, r => got = r.msg + "|" + r.tag + "|" + r.type, e => got = "err " + e.error_no);
+				Assert.True(h.RunUntil(() => got != null, 5)); Assert.Equal("hi all|t1|1", got);
+				got = null;
+				SELSAVIO.Net.GKNet.Instance.Send<GKServer.ChatListVO>(NetAPI.GAME_SERVER, 12010, new Dictionary<string, object> { { "chat_type", 0 }, { "page", 0 }, { "chat_id", 0 } }, r => got = r.world.Count + "|" + r.world_max_count + "|" + (r.alliance == null), e => got = "err " + e.error_no);
+				Assert.True(h.RunUntil(() => got != null, 5)); Assert.Equal("1|1|True", got);
+				if (BlockListProxy.Instance.PlayerBlockList != null) {
+				BlockListProxy.Instance.BlockPlayer(other.player_id, "X");
+				Assert.True(h.RunUntil(() => BlockListProxy.Instance.IsPlayerBlocked(other.player_id), 5));
+				BlockListProxy.Instance.UnBlockPlayer(other.player_id, "X");
+				Assert.True(h.RunUntil(() => !BlockListProxy.Instance.IsPlayerBlocked(other.player_id), 5)); }
+				var rep = Srv(h, w => w.AddMail(other, 1, 7, "{}"));
+				MessageContentVO vo = null;
+				NetProxy.Instance.GetReportById(rep.id.ToString(), c => vo = c);
+				Assert.True(h.RunUntil(() => vo != null, 5)); Assert.Equal(rep.id, vo.id);
+				Assert.IsType<ReportContent>(vo);
 			}
 		}
 	}

@@ -1,6 +1,7 @@
 using System.Linq;
 using SELSAVIO.I18N;
 using SELSAVIO.Net;
+using UnityEngine;
 using Xunit;
 
 namespace Game.Tests
@@ -18,6 +19,69 @@ namespace Game.Tests
 				lock (h.Server.World) p = h.Server.World.Players.Values.Single();
 				Assert.Equal(p.player_id, AccountProxy.UserID);
 				Assert.Equal(p.token, AccountProxy.LOGIN_TOKEN);
+			}
+		}
+
+		[Fact]
+		public void J01_ANewPlayerReachesTheCityWithItsBuildingsAndHud()
+		{
+			using (var h = new GameHarness())
+			{
+				h.ToCity();
+				Assert.True(Settings.InitDone);
+				BuildingLayer layer = h.Find<City>().buildings;
+				foreach (var b in h.Read(p => p.City.Buildings.Select(x => new { x.slot, x.type_id, x.level }).ToList()))
+				{
+					BaseBuilding shown = layer.FindBuilding(b.slot);
+					Assert.True(shown != null && shown.type_id == b.type_id && shown.gameObject.activeInHierarchy, "slot " + b.slot);
+				}
+				Assert.Equal(h.Read(p => p.food).FormatWithSimlify(), h.Label("resource/food/lblFood"));
+				Assert.Equal(h.Read(p => p.gold).FormatWithComma(), h.Label("gold/lblGold"));
+			}
+		}
+
+		[Fact]
+		public void J02_DevLoginGoesOnToTheCityAgainstThisMachine()
+		{
+			using (var h = new GameHarness())
+			{
+				PlayerPrefs.SetInt("game_dev", 1);
+				h.WaitFor(() => Player.Host.Find("devLogin/btnLogin") != null, "the developer login");
+				StartUp.instance.devLogin.popServer.value = DevLogin.DEV;
+				h.Tap("devLogin/btnLogin");
+				h.ToCity();
+				Assert.Equal(DevLogin.DEV, PlayerPrefs.GetString("port"));
+				Assert.Equal(h.Server.LineUrl, NetAPI.LINE_SERVER);
+				Assert.Equal(h.Server.GameUrl, NetAPI.GAME_SERVER);
+				Assert.StartsWith(h.Server.HttpUrl, NetAPI.GDS_SERVER);
+				Assert.StartsWith(h.Server.HttpUrl, NetAPI.BUNDLE_SERVER);
+			}
+		}
+
+		[Fact]
+		public void J03_AfterADropTheClientReconnectsAndReloadsThePlayer()
+		{
+			using (var h = new GameHarness())
+			{
+				h.ToCity();
+				h.Server.Mode = "drop";
+				h.Read(p => { p.food = 123456; p.Conn.Close(); return 0; });
+				h.Wait(3);
+				h.Server.Mode = "normal";
+				h.WaitFor(() => h.Label("resource/food/lblFood") == 123456.FormatWithSimlify(), "the player info after the reconnect", 20);
+				Assert.NotNull(h.Read(p => p.Conn));
+			}
+		}
+
+		[Fact]
+		public void J03_ABanShowsItsAlertWithTheEnd()
+		{
+			using (var h = new GameHarness(mode: "ban"))
+			{
+				h.WaitFor(() => StartUp.instance != null && StartUp.instance.alert.gameObject.activeInHierarchy, "the ban alert", 30);
+				string text = I18n.T("common.ban.msg", new System.Collections.Generic.Dictionary<string, object> { { "time", "\u0001" } });
+				Assert.StartsWith(text.Split('\u0001')[0], StartUp.instance.alert.lblContent.text);
+				Assert.False(Settings.InitDone);
 			}
 		}
 

@@ -61,6 +61,11 @@ namespace GameServer
 			{
 				return new { code = -101, server_time = r.Now };
 			}
+			if (r.Conn.Kingdom != World.KINGDOM)
+			{
+				r.Conn.Player = p;
+				return new { code = 1, server_time = r.Now };
+			}
 			if (p.Conn != null && p.Conn != r.Conn)
 			{
 				r.Server.Push(p, 11004, new { });
@@ -82,7 +87,7 @@ namespace GameServer
 		{
 			return new {
 				servers = new[] { (World.KINGDOM, r.Server.GamePort), (World.KINGDOM2, r.Server.Game2Port) }.Select(k => new {
-					world_id = k.Item1, ip = "127.0.0.1", port = k.Item2, x_min = 0, y_min = 0, x_max = World.MAP_SIZE - 1, y_max = World.MAP_SIZE - 1,
+					world_id = k.Item1, ip = "127.0.0.1", port = k.Item2, x_min = (k.Item1 - 1) * World.MAP_SIZE, y_min = 0, x_max = k.Item1 * World.MAP_SIZE - 1, y_max = World.MAP_SIZE - 1,
 					world_name = "Kingdom " + k.Item1, open_status = 1, population = k.Item1 == World.KINGDOM ? r.World.Players.Count : 0, age = 0, maintaince_time = 0
 				}).ToList()
 			};

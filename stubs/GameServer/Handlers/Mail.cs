@@ -10,6 +10,8 @@ namespace GameServer
 	public static class MailCmds
 	{
 		public const string SIGN_SALT = "YOUR_SIGN_SALT";
+		/// <summary>The error the client answers with its "silenced" toaster (NetRTS.HandleSvrCode).</summary>
+		public const int SILENCED = 10004;
 		const int MAIL_PAGE = 20, CHAT_PAGE = 10;
 
 		static Player Other(Req r, int id)
@@ -46,7 +48,7 @@ namespace GameServer
 			string text = r.Str("content");
 			if (to == r.Player) throw new GameError(13132, "message.self");
 			if (text.Trim().Length == 0) throw new GameError(13132, "message.empty");
-			if (r.Player.forbid_chat_endtime > r.Now) throw new GameError(13132, "chat.forbid");
+			if (r.Player.forbid_chat_endtime > r.Now) throw new GameError(SILENCED, "chat.forbid");
 			Mail m = r.World.NewMail(to, World.CH_PLAYER, World.MSG_PERSONAL, text, r.Str("title"), null, r.Player);
 			r.Player.Mails.Add(m);
 			if (!to.Blocked.Contains(r.Player.player_id)) r.World.Deliver(to, m);
@@ -99,7 +101,7 @@ namespace GameServer
 		{
 			string msg = r.Str("msg");
 			if (msg.Trim().Length == 0) throw new GameError(r.Cmd, "chat.empty");
-			if (r.Player.forbid_chat_endtime > r.Now) throw new GameError(r.Cmd, "chat.forbid");
+			if (r.Player.forbid_chat_endtime > r.Now) throw new GameError(SILENCED, "chat.forbid");
 			return msg;
 		}
 

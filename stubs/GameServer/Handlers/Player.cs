@@ -30,7 +30,6 @@ namespace GameServer
 
 		[Cmd(13310)] static object LoginChests(Req r)
 		{
-			r.Player.Chests.RemoveAll(c => c.end_time > 0 && c.end_time <= r.Now);
 			return new { chest_list = r.Player.Chests };
 		}
 

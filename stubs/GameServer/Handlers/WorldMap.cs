@@ -161,6 +161,11 @@ namespace GameServer
 				throw new GameError(13031, "alert.notice.gather.occupied");
 			if ((type == REINFORCE || type == TRANSPORT) && (targetPlayer == null || targetPlayer == p || targetPlayer.alliance_id == 0 || targetPlayer.alliance_id != p.alliance_id))
 				throw new GameError(13031, "alert.notice.not.ally");
+			if (type == REINFORCE)
+			{
+				var c = Capacity(w, targetPlayer);
+				if (troops.Values.Sum() > c.total - c.used) throw new GameError(13031, "alert.notice.reinforce.full");
+			}
 			if (type == SPY)
 			{
 				int cost = Data.Int(Data.Row("GDS_scoutCost", ("LEVEL", targetPlayer == null ? 1 : targetPlayer.City.level)), "FOOD", 100);
@@ -266,19 +271,32 @@ namespace GameServer
 							w.MapObjs.Add(camp.obj_id, camp);
 							server.PushAll(15002, new { scene_obj = camp });
 						}
-						if (enemy != null) Report(server, enemy, "reinforce", new { from = p.player_name, troops });
 						server.Push(p, 0, new { job = j });
 						return;
 					}
 					break;
 				case TRANSPORT:
-					if (enemy != null) foreach (var g in (Dictionary<string, int>)j.content["resources"]) AddRes(enemy, g.Key, g.Value);
-					if (enemy != null) server.Push(enemy, 0, new { player_resource = enemy.Resource() });
+					if (enemy != null)
+					{
+						var sent = (Dictionary<string, int>)j.content["resources"];
+						foreach (var g in sent) AddRes(enemy, g.Key, g.Value);
+						server.Push(enemy, 0, new { player_resource = enemy.Resource() });
+						int n(string k) { return sent.TryGetValue(k, out int v) ? v : 0; }
+						var report = new { sender_id = p.player_id, s_name = p.player_name, s_avatar = p.avatar, s_alliance_id = p.alliance_id, receiver_id = enemy.player_id, r_name = enemy.player_name, r_avatar = enemy.avatar, r_alliance_id = enemy.alliance_id, x, y, food = n("food"), wood = n("wood"), stone = n("stone"), ore = n("ore"), done_time = w.Now };
+						w.AddMail(p, World.CH_REPORT, World.MSG_TRANSPORT, report);
+						w.AddMail(enemy, World.CH_REPORT, World.MSG_TRANSPORT, report);
+					}
 					j.content["resources"] = carry;
 					break;
 				case SPY:
 					p.scout_count++;
-					Report(server, p, "scout", new { x, y, target = enemy == null ? (object)target : new { enemy.player_name, enemy.power, troops = enemy.Troops, resource = enemy.Resource() } });
+					w.AddMail(p, World.CH_REPORT, World.MSG_SCOUT, new {
+						succ = 1, x, y, done_time = w.Now, info = enemy == null ? null : new {
+							target_objid = enemy.City.city_id, target_objtype = MapObj.CITY, enemy.player_id, enemy.player_name, player_avatar = enemy.avatar, player_level = enemy.level, enemy.alliance_id,
+							enemy.food, enemy.wood, enemy.stone, enemy.ore, enemy.gold, defense_troops = enemy.Troops, defense_troops_rough_num = enemy.Troops.Values.Sum(),
+							defense_buildings = new Dictionary<string, int>(), reinforce_players = new object[0], reinforce_troops_list = new object[0], troops_bonus = new Dictionary<string, int>(), self_troops_bonus = new Dictionary<string, int>()
+						}
+					});
 					break;
 				case TOWER:
 					if (target == null)
@@ -309,16 +327,23 @@ namespace GameServer
 			{
 				var m = Data.Row("GDS_monster", ("ID", target.obj_typeid));
 				int blow = troops.Count > 0 ? (int)attack : Data.Int(m, "HP_MAX") * Data.Int(m, "HP_PERCENT_H", 20) / 100;
-				int blows = 1, cost = Data.Int(m, "STAMINA_COST", 1);
+				int blows = 1, hp = target.hp, cost = Data.Int(m, "STAMINA_COST", 1);
 				if (troops.Count == 0 && Get(j, "is_loop") == 1) for (; blows * blow < target.hp && p.stamina >= cost; blows++) p.stamina -= cost;
 				target.hp = (int)Math.Max(0, target.hp - (long)blow * blows);
 				win = target.hp == 0;
 				if (win) { w.MapObjs.Remove(target.obj_id); server.PushAll(15003, new { scene_obj = target }); p.monsters_killed++; }
 				else server.PushAll(15004, new { target.obj_id, target.x, target.y, target.hp });
-				Report(server, p, "monster", new { target.x, target.y, monster = target.obj_typeid, win, hp = target.hp });
+				w.AddMail(p, World.CH_REPORT, World.MSG_MONSTER, new {
+					target.x, target.y, typeid = target.obj_typeid, p.player_name, monster_level = target.level, monster_hp_max = Data.Int(m, "HP_MAX"), monster_hp_delta = hp - target.hp,
+					monster_hp_current = target.hp, normal_hits = blows, critical_hits = 0, streak_level = 0, exp = 0, done_time = w.Now, looted_items = new Dictionary<string, int>()
+				});
 			}
 			else
 			{
+				var before = new Dictionary<string, int>(troops);
+				Player defender = enemy ?? (target != null && target.March != null ? Owner(w, target.March) : null);
+				var dTroops = enemy != null ? enemy.Troops : target != null && target.March != null ? (Dictionary<string, int>)target.March.content["troops"] : new Dictionary<string, int>();
+				var dBefore = new Dictionary<string, int>(dTroops);
 				long defence = enemy != null ? Sum(enemy.Troops, "DEFENSE") : target != null && target.March != null ? Sum((Dictionary<string, int>)target.March.content["troops"], "DEFENSE") : 0;
 				win = attack > defence;
 				if (enemy != null)
@@ -328,7 +353,6 @@ namespace GameServer
 					if (win) foreach (string k in Res) { int n = Math.Min(CityJobsRes(enemy, k) / 4, load / 4); if (n > 0) { AddRes(enemy, k, -n); carry[k] = n; } }
 					if (win) { p.attacks_won++; enemy.defenses_lost++; } else { p.attacks_lost++; enemy.defenses_won++; }
 					server.Push(enemy, 0, new { troops = enemy.Troops, player_resource = enemy.Resource() });
-					Report(server, enemy, "defence", new { from = p.player_name, win = !win });
 				}
 				else if (target != null && target.March != null && win)
 				{
@@ -336,7 +360,18 @@ namespace GameServer
 					Lose((Dictionary<string, int>)loser.content["troops"], 2);
 					Gathered(server, w, target, loser);
 				}
-				Report(server, p, "attack", new { x = Get(j, "end_x"), y = Get(j, "end_y"), win });
+				Lose(troops, win ? 10 : 2);
+				var report = new {
+					succ = 1, winner = win ? 0 : 1, grade = 1, target_objid = Convert.ToInt64(j.content["target_objid"]), target_objtype = Get(j, "target_objtype"), x = Get(j, "end_x"), y = Get(j, "end_y"), done_time = w.Now,
+					a_player_id = new[] { p.player_id }, a_player_name = new[] { p.player_name }, a_player_avatar = new[] { p.avatar }, a_alliance_id = p.alliance_id, a_city_x = p.City.xCoord, a_city_y = p.City.yCoord,
+					a_troops_before = before, a_troops_after = troops, a_troops_wounded = new Dictionary<string, int>(), a_troop_boost = new Dictionary<string, int>(), a_troop_bonus = new Dictionary<string, int>(),
+					d_player_id = new[] { defender == null ? 0 : defender.player_id }, d_player_name = new[] { defender == null ? "" : defender.player_name }, d_player_avatar = new[] { defender == null ? 0 : defender.avatar },
+					d_troops_before = dBefore, d_troops_after = dTroops, d_troops_wounded = new Dictionary<string, int>(), d_troop_boost = new Dictionary<string, int>(), d_troop_bonus = new Dictionary<string, int>(),
+					resources = carry
+				};
+				w.AddMail(p, World.CH_REPORT, World.MSG_BATTLE, report);
+				if (defender != null) w.AddMail(defender, World.CH_REPORT, World.MSG_BATTLE, report);
+				return;
 			}
 			Lose(troops, win ? 10 : 2);
 		}
@@ -354,6 +389,8 @@ namespace GameServer
 			tile.Amount -= got; tile.Got = 0;
 			tile.March = null; tile.player_id = 0; tile.player_name = null;
 			var carry = new Dictionary<string, int> { { Res[tile.obj_type - MapObj.FOOD], got } };
+			Player owner = Owner(w, j);
+			if (owner != null) w.AddMail(owner, World.CH_REPORT, World.MSG_GATHER, new { tile.x, tile.y, resource_type = tile.obj_type, resource_level = tile.level, gathered_amount = got, done_time = w.Now });
 			if (tile.Amount <= 0) { w.MapObjs.Remove(tile.obj_id); server.PushAll(15003, new { scene_obj = tile }); }
 			else server.PushAll(15002, new { scene_obj = tile });
 			if (j.status == 1 && Get(j, "march_type") == GATHER && j.end_time > w.Now) Return(server, w, j, carry);
@@ -381,12 +418,6 @@ namespace GameServer
 			MapObj line = LineOf(w, j);
 			if (line != null) { SyncLine(w, line); server.Push(p, 15002, new { scene_obj = line }); }
 			server.Push(p, 0, new { job = j });
-		}
-
-		/// <summary>A battle, scout, monster or reinforce report for the player's mail (kept; shown by the mail area).</summary>
-		static void Report(Server server, Player p, string kind, object content)
-		{
-			p.MapReports.Add(new MapReport { kind = kind, time = server.World.Now, content = content });
 		}
 
 		/// <summary>Recall: a gathering, residing or reinforcing march comes home (no item); a moving one turns round with a recall item.</summary>
@@ -505,20 +536,19 @@ namespace GameServer
 		static object ReinforceCapacity(Req r)
 		{
 			Player t = Ally(r, "target_player_id");
-			var emb = t.City.Buildings.FirstOrDefault(b => b.type_id == 9);
-			int capacity = emb == null ? 0 : Data.Int(Data.Row("GDS_building_levels", ("TYPE", "Embassy"), ("LEVEL", emb.level)), "EFFECT_1_VALUE", 1000 * emb.level);
-			int used = r.World.Players.Values.SelectMany(q => q.Jobs).Where(j => j.type == MARCH && j.status == 1 && Get(j, "march_type") == REINFORCE && Get(j, "end_x") == t.City.xCoord && Get(j, "end_y") == t.City.yCoord)
-				.Sum(j => ((Dictionary<string, int>)j.content["troops"]).Values.Sum());
-			return new { capacity, used_capacity = used, x = t.City.xCoord, y = t.City.yCoord, city_id = t.City.city_id };
+			var c = Capacity(r.World, t);
+			return new { capacity = c.total, used_capacity = c.used, x = t.City.xCoord, y = t.City.yCoord, city_id = t.City.city_id };
 		}
-	}
 
-	/// <summary>A report a march left (kind: attack, defence, scout, monster, reinforce).</summary>
-	public class MapReport
-	{
-		public string kind;
-		public int time;
-		public object content;
+		/// <summary>An embassy holds its level's EFFECT_1_VALUE troops (none without one); used = troops of reinforce marches to it.</summary>
+		static (int total, int used) Capacity(World w, Player t)
+		{
+			var emb = t.City.Buildings.FirstOrDefault(b => b.type_id == 10);
+			int total = emb == null ? 0 : Data.Int(Data.Row("GDS_building_levels", ("TYPE", "EMBASSY"), ("LEVEL", emb.level)), "EFFECT_1_VALUE", 1000 * emb.level);
+			int used = w.Players.Values.SelectMany(q => q.Jobs).Where(j => j.type == MARCH && j.status == 1 && Get(j, "last_march_type") == REINFORCE && Get(j, "march_type") != BACK && Get(j, "end_x") == t.City.xCoord && Get(j, "end_y") == t.City.yCoord)
+				.Sum(j => ((Dictionary<string, int>)j.content["troops"]).Values.Sum());
+			return (total, used);
+		}
 	}
 
 	/// <summary>ApiMapViewPoint: a cleared patch of fog (type 2 castle, 3 explore, 4 tower).</summary>
@@ -532,7 +562,6 @@ namespace GameServer
 	public partial class Player
 	{
 		[Newtonsoft.Json.JsonIgnore] public List<MapView> MapViews = new List<MapView>();
-		[Newtonsoft.Json.JsonIgnore] public List<MapReport> MapReports = new List<MapReport>();
 		[Newtonsoft.Json.JsonIgnore] public Dictionary<string, int> MerchantBought = new Dictionary<string, int>();
 	}
 }
