@@ -426,34 +426,5 @@ namespace Game.Tests
 				Assert.Equal(25, Live<ChatMessageListItem>().Count(i => i.lblContent.text.Contains("line ")));
 			}
 		}
-
-		[Fact]
-		public void ZProbe()
-		{
-			using (var h = new GameHarness())
-			{
-				Assert.True(h.RunUntil(() => PlayerProxy.Instance != null && PlayerProxy.Instance.playerId > 0 && SELSAVIO.Net.GKWebSocketManager.Instance.IsExist(NetAPI.GAME_SERVER) && BlockListProxy.Instance != null, 30));
-				h.RunUntil(() => false, 2);
-				var other = Other(h, "X");
-				NetProxy.Instance.OnSendChatMessage(12001, "hi all");
-				Assert.True(h.RunUntil(() => ChatProxy.Instance.GetMsgCount(1) == 1, 5));
-				string got = null;
-				SELSAVIO.Net.GKNet.Instance.Send<GKServer.TranslationServerVO>(NetAPI.GAME_SERVER, 12100, new Dictionary<string, object> { { "msg", "hi all" }, { "tolang", "en" }, { "source", "" }, { "type", 1 }, { "tag", "t1" }, { "v", Utils.Md5Sum("hi all" + "YOUR_SIGN_SALT") } }, r => got = r.msg + "|" + r.tag + "|" + r.type, e => got = "err " + e.error_no);
-				Assert.True(h.RunUntil(() => got != null, 5)); Assert.Equal("hi all|t1|1", got);
-				got = null;
-				SELSAVIO.Net.GKNet.Instance.Send<GKServer.ChatListVO>(NetAPI.GAME_SERVER, 12010, new Dictionary<string, object> { { "chat_type", 0 }, { "page", 0 }, { "chat_id", 0 } }, r => got = r.world.Count + "|" + r.world_max_count + "|" + (r.alliance == null), e => got = "err " + e.error_no);
-				Assert.True(h.RunUntil(() => got != null, 5)); Assert.Equal("1|1|True", got);
-				if (BlockListProxy.Instance.PlayerBlockList != null) {
-				BlockListProxy.Instance.BlockPlayer(other.player_id, "X");
-				Assert.True(h.RunUntil(() => BlockListProxy.Instance.IsPlayerBlocked(other.player_id), 5));
-				BlockListProxy.Instance.UnBlockPlayer(other.player_id, "X");
-				Assert.True(h.RunUntil(() => !BlockListProxy.Instance.IsPlayerBlocked(other.player_id), 5)); }
-				var rep = Srv(h, w => w.AddMail(other, 1, 7, "{}"));
-				MessageContentVO vo = null;
-				NetProxy.Instance.GetReportById(rep.id.ToString(), c => vo = c);
-				Assert.True(h.RunUntil(() => vo != null, 5)); Assert.Equal(rep.id, vo.id);
-				Assert.IsType<ReportContent>(vo);
-			}
-		}
 	}
 }
