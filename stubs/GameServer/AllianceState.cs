@@ -52,6 +52,8 @@ namespace GameServer
 	public partial class World
 	{
 		public const int NEED_CREATE_LEVEL = 5, MAX_MEMBERS_DEFAULT = 50;
+		/// <summary>Alliance feed lines (STRING_MSG_TYPE): "type,name[,args]".</summary>
+		public const int NEWS_JOIN = 1, NEWS_LEAVE = 2, NEWS_KICK = 3, NEWS_DEMOTE = 4;
 		public const int MAIL_ALLIANCE_CH = 8, MAIL_ALLIANCE = 8, INVITE_TYPE = 9, REJECT_TYPE = 10, KICK_OUT_TYPE = 11;
 		/// <summary>Push notice ids and positions (NoticeTypeConstants / NoticePositionConstants).</summary>
 		public const int NOTICE_REFRESH = 10, NOTICE_MEMBER = 1010106, NOTICE_COMMENT = 1010105, NOTICE_KICK = 2110101;
@@ -83,12 +85,12 @@ namespace GameServer
 			p.alliance_pos = rank;
 			foreach (AllianceApply x in Applies.Where(x => x.player_id == p.player_id && x.status == 0)) { x.status = x.alliance_id == a.id ? 1 : 3; x.reply_time = Now; }
 			a.Refresh(this);
-			AllianceNews(a, p.player_name + " joined the alliance.");
+			AllianceNews(a, NEWS_JOIN + "," + p.player_name);
 			PushMembers(a, p, NOTICE_MEMBER);
 		}
 
-		/// <summary>Takes the player out; the last member leaving disbands the alliance.</summary>
-		public void Leave(Alliance a, Player p, string news)
+		/// <summary>Takes the player out (news: NEWS_LEAVE or NEWS_KICK); the last member leaving disbands the alliance.</summary>
+		public void Leave(Alliance a, Player p, int news)
 		{
 			a.Members.Remove(p.player_id);
 			p.alliance_id = 0;
@@ -101,7 +103,7 @@ namespace GameServer
 				return;
 			}
 			a.Refresh(this);
-			AllianceNews(a, p.player_name + news);
+			AllianceNews(a, news + "," + p.player_name);
 			PushMembers(a, null, NOTICE_MEMBER);
 		}
 

@@ -75,7 +75,7 @@ namespace Game.Tests
 		static T Shown<T>(GameHarness h, float seconds = 10) where T : Component
 		{
 			T view = null;
-			Assert.True(h.RunUntil(() => (view = h.Find<T>()) != null, seconds), typeof(T).Name + " did not show\n" + h.Screen());
+			Assert.True(h.RunUntil(() => (view = h.Find<T>()) != null, seconds), typeof(T).Name + " did not show\n" + Errors + "\n" + h.Screen());
 			return view;
 		}
 
@@ -87,9 +87,12 @@ namespace Game.Tests
 			return d;
 		}
 
+		static readonly System.Text.StringBuilder Errors = new System.Text.StringBuilder();
+		static bool listening;
+
 		static void Wait(GameHarness h, Func<bool> condition, string what)
 		{
-			Assert.True(h.RunUntil(condition, 10), what + "\n" + h.Screen());
+			Assert.True(h.RunUntil(condition, 10), what + "\n" + Errors + "\n" + h.Screen());
 		}
 
 		static void Confirm(GameHarness h)
@@ -101,7 +104,12 @@ namespace Game.Tests
 		static GameHarness City()
 		{
 			GameHarness h = new GameHarness();
+			Errors.Clear();
+			if (!listening) Application.logMessageReceived += (m, st, t) => { if (t == LogType.Exception || t == LogType.Error) Errors.AppendLine(m + "\n" + st); };
+			listening = true;
 			h.ToCity();
+			// The pushes are listened to a moment after the city shows.
+			Assert.True(h.RunUntil(() => !MainGame.Instance.IsInvoking("MainSceneLoadedCommandReceiveServerBroadCast"), 10));
 			return h;
 		}
 
@@ -203,8 +211,7 @@ namespace Game.Tests
 				Wait(h, () => d.lblNotice.text == "Rally at noon", "notice shown");
 				Assert.Equal("Rally at noon", a.notice);
 				h.Do("type pageThree/input Shields up");
-				Wait(h, () => a.desc == "Shields up", "description saved");
-				Assert.Equal("Shields up", AllianceProxy.Instance.alliance.desc);
+				Wait(h, () => a.desc == "Shields up" && AllianceProxy.Instance.alliance.desc == "Shields up", "description saved");
 			}
 		}
 
@@ -242,7 +249,7 @@ namespace Game.Tests
 				h.Do("tap btnMembers");
 				AllianceMembersView view = Shown<AllianceMembersView>(h);
 				Wait(h, () => view.rankNew.members != null && view.rankNew.members.Count == 1, "application listed");
-				h.Do("tap rankNew");
+				h.Do("tap rankNew/titleSprite");
 				h.Do("tap rankNew/grid/0/menuButton");
 				h.Do("tap btnAccept");
 				Wait(h, () => bob.alliance_id == a.id, "accepted");
@@ -475,7 +482,7 @@ namespace Game.Tests
 				ServerPlayer boss = W(h).Find(a.leader_id), me = Me(h);
 				lock (W(h))
 				{
-					W(h).Leave(a, me, " was removed.");
+					W(h).Leave(a, me, World.NEWS_KICK);
 					me.Conn.Send(new { cmd = 0, payload = new { player_config = me.Config(), notice = new { id = World.NOTICE_KICK.ToString(), type = World.NOTICE_REFRESH } } });
 				}
 				Wait(h, () => PlayerProxy.Instance.allianceID == 0 && h.Find<AllianceDialog>() == null, "home page closed");
@@ -496,7 +503,7 @@ namespace Game.Tests
 				h.Do("tap btnMembers");
 				AllianceMembersView view = Shown<AllianceMembersView>(h);
 				Wait(h, () => view.ranks[2].members != null && view.ranks[2].members.Count == 1, "rank 3 listed");
-				view.ranks[2].onClickTitle(0);
+				h.Do("tap rank3/titleSprite");
 				AllianceMembersItem item = view.ranks[2].grid.transform.FindChild("0").GetComponent<AllianceMembersItem>();
 				item.showMenu(4);
 				Assert.True(item.allianceMemeberEditPage.btnKick.gameObject.activeSelf);

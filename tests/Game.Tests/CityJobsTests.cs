@@ -1,19 +1,408 @@
 using System;
 using System.Linq;
+using SELSAVIO;
+using UnityEngine;
+using WelveLia;
 using Xunit;
+using S = GameServer;
 
 namespace Game.Tests
 {
+	// City jobs J07-J22: from the city through the player's taps, checked on screen and on the server.
 	[Collection("Engine")]
 	public class CityJobsTests
 	{
-		[Fact]
-		public void Probe()
+		const int CASTLE_SLOT = 1, FARM_SLOT = 100, EMPTY_FIELD = 104;
+
+		static S.Player Me(GameHarness h) { lock (h.Server.World) return h.Server.World.Players.Values.Single(); }
+		static T Srv<T>(GameHarness h, Func<S.Player, T> f) { lock (h.Server.World) return f(Me(h)); }
+		static void Change(GameHarness h, Action<S.Player> f, Func<S.Player, object> push = null)
 		{
-			using (var h = new GameHarness())
+			lock (h.Server.World) { var p = Me(h); f(p); if (push != null) h.Server.Push(p, 0, push(p)); }
+		}
+		static S.Job Builder(GameHarness h) { return Srv(h, p => p.Jobs.First(j => j.type == S.CityJobs.BUILDER)); }
+		static S.Building Of(GameHarness h, int type) { return Srv(h, p => p.City.Buildings.FirstOrDefault(b => b.type_id == type)); }
+		static void Until(GameHarness h, Func<bool> c, string what) { Assert.True(h.RunUntil(c, 20), what + "\n" + h.Screen()); }
+		static void Tap(GameHarness h, string name) { Assert.StartsWith("tapped", h.Do("tap " + name)); }
+		static void Tap(Component c) { Player.Host.Tap(c.gameObject); }
+		static T Shown<T>(GameHarness h, Func<T, bool> match = null) where T : Component
+		{
+			T found = null;
+			Until(h, () => (found = UnityEngine.EngineLoop.AllObjects().Select(o => o.GetComponent<T>()).LastOrDefault(c => c != null && c.gameObject.activeInHierarchy && (match == null || match(c)))) != null, typeof(T).Name + " not shown");
+			return found;
+		}
+		static CityVO City { get { return CityProxy.Instance.City; } }
+
+		static GameHarness Start()
+		{
+			var h = new GameHarness();
+			h.ToCity();
+			return h;
+		}
+
+		// Taps the building (or ground) standing on a slot, as the city's touch layer receives it.
+		static void TapSlot(GameHarness h, int slot)
+		{
+			var s = Shown<Slot>(h, x => x.Id == slot);
+			Player.Host.Tap(s.Building != null ? s.Building.gameObject : s.gameObject);
+		}
+
+		static void TapMenu(GameHarness h, int slot, string ico)
+		{
+			TapSlot(h, slot);
+			MenuListItem item = null;
+			Until(h, () => MainGame.Instance.currentMenuList != null && (item = MainGame.Instance.currentMenuList.GetMenuItemByIcoName(ico)) != null && item.gameObject.activeInHierarchy, "menu item " + ico);
+			Tap(item);
+		}
+
+		// Upgrades the castle to level 2 through its circle menu and the build button; returns the builder job on the server.
+		static S.Job UpgradeCastle(GameHarness h)
+		{
+			TapMenu(h, CASTLE_SLOT, "ico_upgrade");
+			Shown<BuildDetail>(h);
+			Tap(h, "btnBuild");
+			Until(h, () => Builder(h).status == 1 && City.IsWorkersBusy(WorkerType.BUILDING) != null, "castle upgrade started");
+			return Builder(h);
+		}
+
+		[Fact]
+		public void J07_ConstructAFarmOnAnEmptyField()
+		{
+			using (var h = Start())
 			{
-				h.RunUntil(() => false, 40);
-				System.IO.File.WriteAllText("/tmp/city/screen.txt", h.Screen());
+				TapSlot(h, EMPTY_FIELD);
+				Tap(Shown<BuildListItem>(h, i => i._BuildingVO != null && i._BuildingVO.type_id == 16));
+				Shown<BuildDetail>(h);
+				Tap(h, "btnBuild");
+				Until(h, () => Srv(h, p => p.City.Buildings.Any(b => b.slot == EMPTY_FIELD && b.type_id == 16)) && City.FindBuildingBySlot(EMPTY_FIELD) != null, "farm under construction");
+				Assert.Equal(1, Builder(h).sub_type);
+				Assert.Equal(4900, PlayerProxy.Instance.Food);
+			}
+		}
+
+		[Fact]
+		public void J08_UpgradeTheCastle()
+		{
+			using (var h = Start())
+			{
+				var job = UpgradeCastle(h);
+				Assert.Equal(2, job.sub_type);
+				Assert.Equal(2, Convert.ToInt32(job.content["to_level"]));
+				Assert.Equal(1, Of(h, 1).level);
+			}
+		}
+
+		[Fact]
+		public void J09_BuildNowWithGold()
+		{
+			using (var h = Start())
+			{
+				TapMenu(h, CASTLE_SLOT, "ico_upgrade");
+				int gold = Shown<BuildDetail>(h).instantBuildingGold;
+				Tap(h, "btnBuildNow");
+				Until(h, () => City.getCastleBuilding().level == 2, "castle at level 2");
+				Assert.Equal(2, Of(h, 1).level);
+				Assert.Equal(500 - gold, Me(h).gold);
+				Assert.Contains("is finished", h.Screen());
+			}
+		}
+
+		[Fact]
+		public void J10_InfoAndDemolish()
+		{
+			using (var h = Start())
+			{
+				TapMenu(h, FARM_SLOT, "ico_building_info");
+				Shown<BuildInfo>(h);
+				Tap(h, "btnDestory");
+				Tap(Shown<GKAlert>(h).btnOk);
+				Until(h, () => Builder(h).status == 1 && Builder(h).sub_type == 3, "demolition started");
+				Change(h, p => h.Server.World.Offset += 3600);
+				Until(h, () => City.FindBuildingBySlot(FARM_SLOT) == null, "farm gone");
+				Assert.Null(Of(h, 16));
+			}
+		}
+
+		[Fact]
+		public void J11_CancelABuildRefundsAndFreesTheBuilder()
+		{
+			using (var h = Start())
+			{
+				UpgradeCastle(h);
+				Assert.Equal(4800, Me(h).food);
+				TapMenu(h, CASTLE_SLOT, "ico_building_info");
+				Tap(Shown<WorkerSpeedAndCancelBar>(h).btnCancel);
+				Tap(Shown<GKAlert>(h).btnOk);
+				Until(h, () => Builder(h).status == 0 && City.IsWorkersBusy(WorkerType.BUILDING) == null, "builder free");
+				Assert.Equal(5000, Me(h).food);
+				Assert.Equal(5000, PlayerProxy.Instance.Food);
+			}
+		}
+
+		[Fact]
+		public void J12_SpeedUpForFreeWithinTheFreeTime()
+		{
+			using (var h = Start())
+			{
+				UpgradeCastle(h);
+				TapMenu(h, CASTLE_SLOT, "ico_speedup");
+				Tap(Shown<SpeedupItemWindow>(h).free);
+				Until(h, () => City.getCastleBuilding().level == 2, "castle finished");
+				Assert.Equal(0, Builder(h).status);
+				Assert.Equal(500, Me(h).gold);
+			}
+		}
+
+		[Fact]
+		public void J13_CollectAFarm()
+		{
+			using (var h = Start())
+			{
+				Change(h, p => p.City.Buildings.First(b => b.type_id == 16).collect_time -= 7200, p => new { building = p.City.Buildings.First(b => b.type_id == 16) });
+				Tap(Shown<CollectionFlag>(h, f => f.buildVO != null && f.buildVO.type_id == 16));
+				Until(h, () => Me(h).food == 5100 && PlayerProxy.Instance.Food == 5100, "100 food collected");
+			}
+		}
+
+		[Fact]
+		public void J14_CollectTrainedTroops()
+		{
+			using (var h = Start())
+			{
+				int troop = GDSManager.Instance.unitsGDS.First(u => u.TYPE == 1).ID;
+				Change(h, p =>
+				{
+					var j = p.Jobs.First(x => x.type == 31);
+					j.status = 1; j.start_time = h.Server.World.Now - 100; j.end_time = h.Server.World.Now - 1;
+					j.content = new System.Collections.Generic.Dictionary<string, object> { { "t_type", troop }, { "t_count", 10 } };
+				}, p => new { job = p.Jobs.First(x => x.type == 31) });
+				Tap(Shown<CollectionFlag>(h, f => f.buildVO != null && f.buildVO.type_id == 5));
+				Until(h, () => City.FindTroopById(troop) != null && City.FindTroopById(troop).count == 10, "10 troops in the city");
+				Assert.Equal(10, Srv(h, p => p.Troops[troop.ToString()]));
+			}
+		}
+
+		[Fact]
+		public void J15_AskTheAllianceForHelp()
+		{
+			using (var h = Start())
+			{
+				Change(h, p =>
+				{
+					var a = new S.Alliance { id = 77, name = "Allies", tag = "ALY", leader_id = p.player_id };
+					a.Members.Add(p.player_id);
+					h.Server.World.Alliances[a.id] = a;
+					p.alliance_id = a.id;
+				}, p => new { player_config = p.Config() });
+				Until(h, () => PlayerProxy.Instance.allianceID == 77, "in the alliance");
+				UpgradeCastle(h);
+				Tap(Shown<CollectionFlag>(h, f => f.name.Contains("help") || f.name.Contains("Help")));
+				Until(h, () => Builder(h).for_help == 1, "help asked");
+				Until(h, () => h.Screen().Contains(SELSAVIO.I18N.I18n.T("toaster.alliancehelp.requesthelp")), "help toaster");
+			}
+		}
+
+		[Fact]
+		public void J16_UnlockAFieldAtCastleLevelTwo()
+		{
+			using (var h = Start())
+			{
+				Assert.Null(Player.Host.Find("unlockFlag4"));
+				Change(h, p => p.City.Buildings.First(b => b.type_id == 1).level = 2, p => new { building = p.City.Buildings.First(b => b.type_id == 1) });
+				Until(h, () => Player.Host.Find("unlockFlag4") != null, "unlock flag");
+				Tap(h, "unlockFlag4");
+				Until(h, () => City.lockSlots["4"] == 1, "field 4 open");
+				Assert.Equal(1, Srv(h, p => p.City.lock_slot["4"]));
+			}
+		}
+
+		[Fact]
+		public void J17_QuickGetFoodFromTheResourceBar()
+		{
+			using (var h = Start())
+			{
+				Tap(MainGame.Instance.chrome.resource.lblFood);
+				var view = Shown<ResQuickGetListView>(h);
+				Tap(Shown<ResQuickGetItem>(h, i => i.gameObject.name != "listItem"));
+				Tap(h, "getuseButton");
+				Until(h, () => PlayerProxy.Instance.Food > 5000, "food bought and used");
+				Assert.True(Me(h).food > 5000 && Me(h).gold < 500);
+			}
+		}
+
+		[Fact]
+		public void J18_CityResourceOverview()
+		{
+			using (var h = Start())
+			{
+				GKFrameManager.Instance.Show("cityrssnavigationdialog", "cityrss_navigation", null, "popwindow");
+				var nav = Shown<CityRssNavigation>(h);
+				Assert.Contains("100/h", nav.lblFood.text);
+				Tap(nav.btnFood);
+				var info = Shown<CityRssInfoList>(h);
+				Assert.Contains("Lv.1", h.Screen());
+				Assert.Equal("100/h", info.lblBase.text);
+				Assert.Equal("100/h", info.lblTotal.text);
+			}
+		}
+
+		[Fact]
+		public void J19_FillUpCastleDurability()
+		{
+			using (var h = Start())
+			{
+				Change(h, p => p.City.durability = 10, p => new { city = p.City });
+				Until(h, () => CastleFireProxy.Instance.currDurability == 10, "durability 10");
+				GKFrameManager.Instance.Show("durabilityview_dialog", "durabilityview_content", null, "popwindow");
+				var view = Shown<DurabilityView>(h);
+				Assert.StartsWith("10/", view.lblDurability.text);
+				Tap(view.btnFillUp);
+				Tap(Shown<GetAndUseItemWindow>(h).getUse);
+				Until(h, () => CastleFireProxy.Instance.currDurability == 1000, "durability full");
+				Assert.Equal(400, Me(h).gold);
+			}
+		}
+
+		[Fact]
+		public void J20_RepairTheWall()
+		{
+			using (var h = Start())
+			{
+				Change(h, p =>
+				{
+					p.City.Buildings.Add(new S.Building { building_id = h.Server.World.NextId(), type_id = 2, level = 1, slot = 0 });
+					p.City.update_time -= 7200;
+				}, p => new { building = p.City.Buildings.First(b => b.type_id == 2), city = p.City });
+				TapMenu(h, 0, "ico_defense");
+				Tap(Shown<TrapView>(h).repairButton);
+				Until(h, () => City.defence == 1, "defence repaired");
+				Assert.Equal(1, Srv(h, p => p.City.defence));
+			}
+		}
+
+		[Fact]
+		public void J21_WishForFood()
+		{
+			using (var h = Start())
+			{
+				Tap(Shown<CityWishTree>(h));
+				Shown<WishingTreeView>(h);
+				Until(h, () => WishingTreeProxy.Instance.wishVO.free_count == 3, "wishes loaded");
+				Tap(h, "items/food");
+				Until(h, () => PlayerProxy.Instance.Food == 6000, "1000 food wished");
+				Assert.Equal(2, Srv(h, p => p.Wish.free_count));
+			}
+		}
+
+		[Fact]
+		public void J22_ActivateVip()
+		{
+			using (var h = Start())
+			{
+				// Nothing in the client opens the VIP window (jobs.md J22), so the test opens it.
+				GKFrameManager.Instance.Show("vipview_dialog", "vipview_content", null, "popwindow");
+				Tap(Shown<VIPView>(h).activeVIPBtn);
+				Tap(Shown<GetAndUseItemWindow>(h).getUse);
+				Until(h, () => VIPProxy.Instance.isVipActive(), "VIP active");
+				Assert.Equal(1, Srv(h, p => p.Jobs.Single(j => j.type == S.CityJobs.VIP).status));
+			}
+		}
+
+		// The build button with too little food opens the quick shop (no 13011); buying there pays the shortfall in gold.
+		[Fact]
+		public void ShortResourcesOpenTheQuickShopWhichPaysTheShortfall()
+		{
+			using (var h = Start())
+			{
+				Change(h, p => p.food = 100, p => new { player_resource = p.Resource() });
+				Until(h, () => PlayerProxy.Instance.Food == 100, "food 100");
+				TapMenu(h, CASTLE_SLOT, "ico_upgrade");
+				Shown<BuildDetail>(h);
+				Tap(h, "btnBuild");
+				Shown<QuickShop>(h);
+				h.RunUntil(() => false, 1);
+				Assert.Equal(0, Builder(h).status);
+				Tap(h, "btnBuy");
+				Until(h, () => Builder(h).status == 1, "upgrade started");
+				Assert.Equal(0, Me(h).food);
+				Assert.True(Me(h).gold < 500);
+			}
+		}
+
+		// Above the free time the speed-up window offers gold instead; the server refuses a free finish then.
+		[Fact]
+		public void FreeFinishOnlyWithinTheFreeTime()
+		{
+			using (var h = Start())
+			{
+				Change(h, p => p.City.Buildings.First(b => b.type_id == 1).level = 7, p => new { building = p.City.Buildings.First(b => b.type_id == 1) });
+				Change(h, p => p.City.Buildings.Add(new S.Building { building_id = h.Server.World.NextId(), type_id = 2, level = 7, slot = 0 }), p => new { building = p.City.Buildings.First(b => b.type_id == 2) });
+				Change(h, p => { p.food = p.wood = p.stone = p.ore = 100000; }, p => new { player_resource = p.Resource() });
+				Until(h, () => City.getCastleBuilding().level == 7, "castle 7");
+				TapMenu(h, CASTLE_SLOT, "ico_upgrade");
+				Shown<BuildDetail>(h);
+				Tap(h, "btnBuild");
+				Until(h, () => Builder(h).status == 1, "upgrade started");
+				TapMenu(h, CASTLE_SLOT, "ico_speedup");
+				var w = Shown<SpeedupItemWindow>(h);
+				Assert.False(w.free.gameObject.activeSelf);
+				Assert.True(w.instantFinish.gameObject.activeSelf);
+				var err = Assert.Throws<S.GameError>(() => Srv<object>(h, p => typeof(S.CityJobs).GetMethod("InstantJob", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static)
+					.Invoke(null, new object[] { new S.Req { World = h.Server.World, Server = h.Server, Player = p, Args = Newtonsoft.Json.Linq.JObject.FromObject(new { jw_id = Builder(h).id, gems = 0 }) } })));
+			}
+		}
+
+		// A building with a worker on it cannot be demolished: the button does nothing.
+		[Fact]
+		public void DemolishIsRefusedWhileTheBuildingIsBusy()
+		{
+			using (var h = Start())
+			{
+				UpgradeCastle(h);
+				TapMenu(h, CASTLE_SLOT, "ico_building_info");
+				Shown<BuildInfo>(h);
+				Tap(h, "btnDestory");
+				h.RunUntil(() => false, 1);
+				Assert.Null(EngineLoop.AllObjects().Select(o => o.GetComponent<GKAlert>()).FirstOrDefault(a => a != null && a.gameObject.activeInHierarchy));
+			}
+		}
+
+		// An error reply (the slot taken meanwhile) shows the server's message in an alert and starts no job.
+		[Fact]
+		public void AServerErrorShowsAnAlertAndNoJob()
+		{
+			using (var h = Start())
+			{
+				TapSlot(h, EMPTY_FIELD);
+				Tap(Shown<BuildListItem>(h, i => i._BuildingVO != null && i._BuildingVO.type_id == 16));
+				Shown<BuildDetail>(h);
+				Change(h, p => p.City.Buildings.Add(new S.Building { building_id = h.Server.World.NextId(), type_id = 17, level = 1, slot = EMPTY_FIELD }));
+				Tap(h, "btnBuild");
+				var alert = Shown<GKAlert>(h);
+				Assert.Contains("13011", alert.lblContent.text);
+				Assert.Equal(0, Builder(h).status);
+			}
+		}
+
+		// With no free wish left, a wish first asks to confirm paying gold.
+		[Fact]
+		public void AWishWithoutFreeWishesAsksBeforePaying()
+		{
+			using (var h = Start())
+			{
+				Change(h, p => { });
+				Tap(Shown<CityWishTree>(h));
+				Shown<WishingTreeView>(h);
+				Until(h, () => WishingTreeProxy.Instance.wishVO.free_count == 3, "wishes loaded");
+				for (int i = 0; i < 3; i++)
+				{
+					int food = PlayerProxy.Instance.Food;
+					Tap(h, "items/food");
+					Until(h, () => PlayerProxy.Instance.Food > food, "wish " + i);
+				}
+				Tap(h, "items/food");
+				Tap(Shown<GKAlert>(h).btnOk);
+				Until(h, () => Me(h).gold == 498, "2 gold paid");
 			}
 		}
 	}

@@ -24,6 +24,7 @@ namespace Game.Tests
 			Reset();
 			DataPath = Path.Combine(Path.GetTempPath(), "game-tests", Guid.NewGuid().ToString("N"));
 			Application.persistentDataPath = DataPath;
+			if (Environment.GetEnvironmentVariable("UNITY_RESOURCES_PATH") == null) EngineLoop.ResourcesPath = GameServer.Data.Resources;
 			Server = new GameServer.Server(0, 0, 0) { Log = s => { } };
 			Server.World.SkipFte = skipFte;
 			Server.Mode = mode;

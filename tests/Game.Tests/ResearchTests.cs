@@ -1,24 +1,243 @@
 using System;
 using System.Linq;
+using SELSAVIO.I18N;
+using UnityEngine;
+using WelveLia;
 using Xunit;
-using Xunit.Abstractions;
 
 namespace Game.Tests
 {
+	// Research (J31-J33, cancel, the finish push) and skills (J88, J89).
 	[Collection("Engine")]
 	public class ResearchTests
 	{
-		readonly ITestOutputHelper o;
-		public ResearchTests(ITestOutputHelper o) { this.o = o; }
+		static GameServer.Player P(GameHarness h) { lock (h.Server.World) return h.Server.World.Players.Values.Single(); }
+
+		// Changes the player on the server and pushes it (cmd 0) as the server does when that state changes.
+		static void Grant(GameHarness h, Action<GameServer.Player> change)
+		{
+			var p = P(h);
+			lock (h.Server.World)
+			{
+				change(p);
+				h.Server.Push(p, 0, new { player_config = p.Config(), player_resource = p.Resource(), item = p.Inventory });
+			}
+			int gold = p.gold;
+			Assert.True(h.RunUntil(() => PlayerProxy.Instance.Gold == gold), "push not applied");
+		}
+
+		static T Shown<T>(GameHarness h) where T : Component
+		{
+			T c = null;
+			Assert.True(h.RunUntil(() => (c = h.Find<T>()) != null, 10), typeof(T).Name + " not shown\n" + h.Screen());
+			return c;
+		}
+
+		static void Tap(GameHarness h, string name)
+		{
+			Assert.NotNull(Player.Host.Find(name));
+			h.Do("tap " + name);
+			h.RunUntil(() => false, 0.2f);
+		}
+
+		// [CM] college -> "Research" -> the research board.
+		static ResearchBoardView OpenBoard(GameHarness h)
+		{
+			h.ToCity();
+			var slot = EngineLoop.AllObjects().Select(o => o.GetComponent<SELSAVIO.Slot>()).First(s => s != null && s.Id == GameServer.World.COLLEGE_SLOT);
+			Player.Host.Tap(slot.Building != null ? slot.Building.gameObject : slot.gameObject);
+			MenuListItem item = null;
+			Assert.True(h.RunUntil(() => (item = EngineLoop.AllObjects().Select(o => o.GetComponent<MenuListItem>())
+				.FirstOrDefault(m => m != null && m.gameObject.activeInHierarchy && m.label.text == I18n.T("common.research"))) != null, 10), h.Screen());
+			Player.Host.Tap(item.gameObject);
+			return Shown<ResearchBoardView>(h);
+		}
+
+		// The board's resources branch -> the info panel of one research.
+		static ResearchInfoView OpenInfo(GameHarness h, string id)
+		{
+			OpenBoard(h);
+			Tap(h, "resource");
+			Assert.Equal("0/3", Shown<ResearchResView>(h).treeRoot.Find(id).GetComponent<ResearchNode>().level.text);
+			Tap(h, id);
+			return Shown<ResearchInfoView>(h);
+		}
+
 		[Fact]
-		public void Probe()
+		public void J31_BrowseTheResearchTree()
 		{
 			using (var h = new GameHarness())
 			{
-				try { h.ToCity(); } finally { System.IO.File.WriteAllText("/tmp/rsx/screen.txt", h.Screen()); }
-				GKFrameManager.Instance.Show("researchboardview_dialog", "researchboardview_content", null, "popwindow");
-				h.RunUntil(() => false, 1);
-				System.IO.File.WriteAllText("/tmp/rsx/screen2.txt", h.Screen());
+				var board = OpenBoard(h);
+				Assert.Equal(I18n.T("common.resource"), board.resource.text);
+				Assert.False(board.workerGroup.activeSelf);
+				Tap(h, "fog");
+				var fog = Shown<ResearchFogView>(h);
+				Assert.Equal(new[] { "60101", "60102" }, fog.treeRoot.GetComponentsInChildren<ResearchNode>().Select(n => n.ID));
+				Assert.Equal(ResearchProxy.RESEARCHSTATE_LOCK, fog.treeRoot.Find("60102").GetComponent<ResearchNode>().researchState);
+				Tap(h, "60101");
+				var info = Shown<ResearchInfoView>(h);
+				Assert.True(info.buttonsGO.activeSelf);
+				Assert.Equal("0/3", info.mainResearch.level.text);
+			}
+		}
+
+		[Fact]
+		public void J32_StartResearchAndTheFinishPush()
+		{
+			using (var h = new GameHarness())
+			{
+				OpenInfo(h, "10101");
+				Tap(h, "timeContainer");
+				var job = P(h).Jobs.First(j => j.type == 20);
+				Assert.True(h.RunUntil(() => CityProxy.Instance.GetCollegeWorker().isBusy), h.Screen());
+				Assert.Equal(1, job.status);
+				Assert.Equal(4800, PlayerProxy.Instance.Food);
+				lock (h.Server.World) h.Server.World.Offset += 30;
+				Assert.True(h.RunUntil(() => ResearchProxy.Instance.getPlayerResearchLevel("10101") == 1, 10), h.Screen());
+				Assert.False(CityProxy.Instance.GetCollegeWorker().isBusy);
+				Assert.Equal(1, P(h).Techs["10101"]);
+			}
+		}
+
+		[Fact]
+		public void J33_ResearchInstantlyWithGold()
+		{
+			using (var h = new GameHarness())
+			{
+				var info = OpenInfo(h, "10101");
+				int gold = info.instantResearchGold, before = PlayerProxy.Instance.Gold;
+				Assert.True(gold > 0);
+				Tap(h, "goldContainer");
+				Assert.True(h.RunUntil(() => ResearchProxy.Instance.getPlayerResearchLevel("10101") == 1, 10), h.Screen());
+				Assert.Equal(before - gold, PlayerProxy.Instance.Gold);
+				Assert.Equal("1/3", info.mainResearch.level.text);
+			}
+		}
+
+		[Fact]
+		public void CancelResearchGivesTheResourcesBack()
+		{
+			using (var h = new GameHarness())
+			{
+				var info = OpenInfo(h, "10101");
+				Tap(h, "timeContainer");
+				Assert.True(h.RunUntil(() => info.workerGroup.activeSelf), h.Screen());
+				Tap(h, "btnCancel");
+				Tap(h, "btnOk");
+				Assert.True(h.RunUntil(() => !CityProxy.Instance.GetCollegeWorker().isBusy && PlayerProxy.Instance.Food == 5000), h.Screen());
+				Assert.Equal(0, P(h).Jobs.First(j => j.type == 20).status);
+			}
+		}
+
+		[Fact]
+		public void UnmetRequirementsShowInsteadOfTheButtons()
+		{
+			using (var h = new GameHarness())
+			{
+				var info = OpenInfo(h, "10102");
+				Assert.False(info.buttonsGO.activeSelf);
+				Assert.True(info.requirementGO.activeSelf);
+				Assert.Contains("[ce8100]" + I18n.T("college.requirement.tech", new System.Collections.Generic.Dictionary<string, object> { { "name", "Research 10101" }, { "level", 1 } }), info.requirementLabel.text);
+				// Level 2 of 10101 needs a level 2 college: blocked once level 1 is reached.
+				Assert.Equal(ResearchProxy.RESEARCHSTATE_BLOCK, ResearchProxy.Instance.researchState("10101", 1));
+			}
+		}
+
+		[Fact]
+		public void ShortOfResourcesTheQuickShopBuysTheRestWithGold()
+		{
+			using (var h = new GameHarness())
+			{
+				var info = OpenInfo(h, "10101");
+				Grant(h, p => { p.food = 50; p.gold = 1000; });
+				Tap(h, "timeContainer");
+				var shop = Shown<QuickShop>(h);
+				Assert.Equal(I18n.T("quickshop.rss.missing"), shop.lblDesc.text);
+				int price = int.Parse(shop.lblGold.text.Replace(",", ""));
+				Assert.True(price > 0);
+				Tap(h, "goldContainer");
+				Assert.True(h.RunUntil(() => CityProxy.Instance.GetCollegeWorker().isBusy), h.Screen());
+				Assert.Equal(0, P(h).food);
+				Assert.Equal(1000 - price, P(h).gold);
+			}
+		}
+
+		[Fact]
+		public void AnErrorReplyShowsItsMessage()
+		{
+			using (var h = new GameHarness())
+			{
+				OpenInfo(h, "10101");
+				lock (h.Server.World) P(h).City.Buildings.RemoveAll(b => b.type_id == GameServer.World.COLLEGE);
+				Tap(h, "timeContainer");
+				var alert = Shown<GKAlert>(h);
+				Assert.Equal(I18n.T("research.requirement.unmet"), alert.lblContent.text);
+				Assert.False(CityProxy.Instance.GetCollegeWorker().isBusy);
+			}
+		}
+
+		// Avatar -> player info -> skills.
+		static SkillNavigation OpenSkills(GameHarness h)
+		{
+			h.ToCity();
+			Player.Host.Tap(h.Find<GKAvatar>().gameObject);
+			Shown<PlayerInfoView>(h).onClickSkills();
+			return Shown<SkillNavigation>(h);
+		}
+
+		[Fact]
+		public void J88_LearnASkill()
+		{
+			using (var h = new GameHarness())
+			{
+				OpenSkills(h);
+				Grant(h, p => p.hero_skill_point = 2);
+				Tap(h, "1001");
+				var info = Shown<SkillInfoWindow>(h);
+				Assert.True(info.researchButton.enabled);
+				Tap(h, "researchButton");
+				Assert.True(h.RunUntil(() => SkillProxy.Instance.getPlayerSkillLevel("1001") == 1), h.Screen());
+				Assert.Equal(1, PlayerProxy.Instance.skillPointNormal);
+				Assert.Equal("1/5", info.mainSkill.level.text);
+				Assert.Equal(1, P(h).Skills["1001"]);
+			}
+		}
+
+		[Fact]
+		public void LockedSkillShowsItsRequirementAndNoPointsDisableLearning()
+		{
+			using (var h = new GameHarness())
+			{
+				OpenSkills(h);
+				Tap(h, "1002");
+				var info = Shown<SkillInfoWindow>(h);
+				Assert.True(info.mainSkill.isSkillLock);
+				Assert.True(info.requirementGO.activeSelf);
+				Assert.False(info.infoGO.activeSelf);
+				Tap(h, "1001");
+				info = Shown<SkillInfoWindow>(h);
+				Assert.False(info.researchButton.enabled);
+				Assert.False(info.researchButton.GetComponent<BoxCollider>().enabled);
+			}
+		}
+
+		[Fact]
+		public void J89_ResetSkillsWithTheResetItem()
+		{
+			using (var h = new GameHarness())
+			{
+				var nav = OpenSkills(h);
+				Grant(h, p => { p.hero_skill_point = 1; p.Inventory["20401"] = 1; });
+				Tap(h, "1001");
+				Tap(h, "researchButton");
+				Assert.True(h.RunUntil(() => SkillProxy.Instance.getPlayerSkillLevel("1001") == 1 && PlayerProxy.Instance.skillPointNormal == 0), h.Screen());
+				Player.Host.Tap(nav.gameObject);
+				Shown<GetAndUseItemWindow>(h);
+				Tap(h, "use");
+				Assert.True(h.RunUntil(() => SkillProxy.Instance.getPlayerNormalSkills().Count == 0), h.Screen());
+				Assert.Equal(1, PlayerProxy.Instance.skillPointNormal);
+				Assert.False(P(h).Inventory.ContainsKey("20401"));
 			}
 		}
 	}

@@ -86,6 +86,35 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void J05_TheSceneSwitchGoesToTheWorldMapWithItsTilesAndBack()
+		{
+			using (var h = new GameHarness())
+			{
+				h.ToCity();
+				h.Tap("sceneSwitch/btnCity");
+				string cell = h.Read(p => "hexLayer/" + p.City.xCoord + "_" + p.City.yCoord);
+				h.WaitFor(() => Player.Host.Find(cell) != null && Player.Host.Find(cell).GetComponent<HexCell>().VO != null, "the map tiles around the city");
+				Assert.Equal(h.Read(p => p.player_id), Player.Host.Find(cell).GetComponent<HexCell>().VO.playerId);
+				Assert.False(MainGame.Instance.city.gameObject.activeSelf);
+				h.Tap("sceneSwitch/btnMap");
+				h.WaitFor(() => MainGame.Instance.city.gameObject.activeInHierarchy && !MainGame.Instance.map.gameObject.activeSelf, "the city again");
+			}
+		}
+
+		[Fact]
+		public void J06_TheBackKeyClosesTheTopWindow()
+		{
+			using (var h = new GameHarness())
+			{
+				h.ToCity();
+				h.Tap("btnSettings");
+				h.WaitForContent("settings_content");
+				EngineLoop.PressKey(KeyCode.Escape);
+				h.WaitFor(() => !h.Shows("settings_content") && !MainGame.Instance.frame.HaveOpenWindows, "the window closing");
+			}
+		}
+
+		[Fact]
 		public void MaintenanceOnTheLineServerShowsTheAlertInstead()
 		{
 			using (var h = new GameHarness(mode: "maintenance"))

@@ -174,7 +174,7 @@ namespace GameServer
 		{
 			Alliance a = Own(r, Alliance.RANK_R4);
 			Player t = Member(r, a);
-			r.World.Leave(a, t, " was removed from the alliance.");
+			r.World.Leave(a, t, World.NEWS_KICK);
 			r.World.AllianceMail(t, r.Player, a, World.KICK_OUT_TYPE);
 			PushConfig(r, t, new { id = World.NOTICE_KICK.ToString(), type = World.NOTICE_REFRESH, args = new Dictionary<string, object>() });
 			return new { alliance = a };
@@ -197,6 +197,7 @@ namespace GameServer
 			if (t.alliance_pos <= Alliance.RANK_NEW) throw new GameError(r.Cmd, "alert.notice.alliance.no.right");
 			t.alliance_pos--;
 			PushConfig(r, t);
+			r.World.AllianceNews(a, World.NEWS_DEMOTE + "," + t.player_name + "," + (t.alliance_pos + 1) + "," + t.alliance_pos);
 			return new { alliance = a.Refresh(r.World) };
 		}
 
@@ -205,7 +206,7 @@ namespace GameServer
 		{
 			Alliance a = Own(r);
 			if (r.Player.alliance_pos == Alliance.RANK_LEADER && a.Members.Count > 1) throw new GameError(r.Cmd, "alert.notice.alliance.disband");
-			r.World.Leave(a, r.Player, " left the alliance.");
+			r.World.Leave(a, r.Player, World.NEWS_LEAVE);
 			return new { alliance = a };
 		}
 
@@ -218,7 +219,6 @@ namespace GameServer
 			a.leader_id = t.player_id;
 			a.Refresh(r.World);
 			PushConfig(r, t);
-			r.World.AllianceNews(a, t.player_name + " leads the alliance now.");
 			return new { alliance = a, player_config = r.Player.Config() };
 		}
 

@@ -334,10 +334,12 @@ namespace GameServer
 		}
 
 		/// <summary>Uses resource (type 1) and stamina items.</summary>
-		static object Use(Player p, int item, int count)
+		static object Use(Player p, int item, int count, int now = 0)
 		{
 			var row = Item(item);
 			if (row == null || count <= 0 || Count(p, item) < count) throw new GameError(13041, "alert.item.notenough");
+			object buff = PlayerItems.UseBuff(p, item, count, now);
+			if (buff != null) return buff;
 			string[] name = row["NAME"].Split('.');
 			if (Data.Int(row, "TYPE") == 1 && Res.Contains(name[1])) AddRes(p, name[1], Data.Int(row, "VALUE") * count);
 			else if (name[1] == "stamina") p.stamina += Data.Int(row, "VALUE") * count;
@@ -345,7 +347,7 @@ namespace GameServer
 			return new { player_resource = p.Resource(), player_config = p.Config(), item = SetCount(p, item, Count(p, item) - count) };
 		}
 
-		[Cmd(13041)] static object UseItem(Req r) { return Use(r.Player, r.Int("item_id"), r.Int("item_count")); }
+		[Cmd(13041)] static object UseItem(Req r) { return Use(r.Player, r.Int("item_id"), r.Int("item_count"), r.Now); }
 
 		[Cmd(13042)]
 		static object BuyAndUse(Req r)
@@ -355,7 +357,7 @@ namespace GameServer
 			if (Item(item) == null) throw new GameError(13042, "alert.item.notexist");
 			PayGold(p, StorePrice(item) * count);
 			SetCount(p, item, Count(p, item) + count);
-			return Use(p, item, count);
+			return Use(p, item, count, r.Now);
 		}
 
 		// ---- castle and walls ----
