@@ -167,7 +167,7 @@ public class AllianceDialog : GKContent
 		if (allianceVO == null) return;
 		isAppliedAlliance = AllianceProxy.Instance.AppliedDictionary.ContainsKey(allianceVO.Id.ToString());
 		btnJoin.gameObject.SetActive(!IsOwn && PlayerProxy.Instance.allianceID <= 0);
-		lblJoin.text = I18n.T(isAppliedAlliance ? "common.cancelapply" : allianceVO.recruitment ? "common.join" : "common.apply");
+		lblJoin.text = I18n.T(isAppliedAlliance ? "common.cancelapply" : allianceVO.recruitment ? "common.apply" : "common.join");
 	}
 
 	public void SetRedFlags()

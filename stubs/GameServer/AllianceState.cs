@@ -83,7 +83,13 @@ namespace GameServer
 			if (!a.Members.Contains(p.player_id)) a.Members.Add(p.player_id);
 			p.alliance_id = a.id;
 			p.alliance_pos = rank;
-			foreach (AllianceApply x in Applies.Where(x => x.player_id == p.player_id && x.status == 0)) { x.status = x.alliance_id == a.id ? 1 : 3; x.reply_time = Now; }
+			foreach (AllianceApply x in Applies.Where(x => x.player_id == p.player_id && x.status == 0).ToList())
+			{
+				x.status = x.alliance_id == a.id ? 1 : 3;
+				x.reply_time = Now;
+				Alliance other;
+				if (Alliances.TryGetValue(x.alliance_id, out other)) other.Refresh(this);
+			}
 			a.Refresh(this);
 			AllianceNews(a, NEWS_JOIN + "," + p.player_name);
 			PushMembers(a, p, NOTICE_MEMBER);

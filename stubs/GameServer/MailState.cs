@@ -25,7 +25,7 @@ namespace GameServer
 		public int send_time, life_time, reward_time, reward_status, status = 1;
 	}
 
-	/// <summary>ChatServerVO. alliance_name carries the sender's alliance tag.</summary>
+	/// <summary>ChatServerVO. alliance_name carries the sender's alliance tag ("" without one: ChatVO reads its length).</summary>
 	public class ChatMsg
 	{
 		public int player_id;
@@ -61,6 +61,7 @@ namespace GameServer
 		/// Puts a mail in the player's box and tells the client (push 0 update_message). category is the
 		/// channel (CH_*), type the message type (MSG_*); content is text, or an object sent as its JSON
 		/// (the reports' fields, as the client's *Content classes read them). from null = the system.
+		/// lifeTime is when the mail's reward expires (a time; the client counts down to it), a week by default.
 		/// </summary>
 		public Mail AddMail(Player p, int category, long type, object content, string title = "", Dictionary<string, int> reward = null, Player from = null, int lifeTime = 0)
 		{
@@ -72,7 +73,8 @@ namespace GameServer
 		public Mail NewMail(Player p, int category, long type, object content, string title = "", Dictionary<string, int> reward = null, Player from = null, int lifeTime = 0)
 		{
 			Mail m = new Mail {
-				id = NextId(), channel = category, type = type, title = title ?? "", send_time = Now, life_time = lifeTime,
+				id = NextId(), channel = category, type = type, title = title ?? "", send_time = Now,
+				life_time = lifeTime == 0 && reward != null ? Now + 7 * 86400 : lifeTime,
 				content = Convert.ToBase64String(Encoding.UTF8.GetBytes(content as string ?? JsonConvert.SerializeObject(content))),
 				reward_list = reward, reward_status = reward != null && reward.Count > 0 ? 1 : 0,
 				to_id = p.player_id, to_name = p.player_name, to_icon = p.avatar
@@ -95,7 +97,7 @@ namespace GameServer
 			if (from != null)
 			{
 				c.player_id = from.player_id; c.player_name = from.player_name; c.avatar = from.avatar; c.vip_level = from.vip_level;
-				c.alliance_name = Alliances.TryGetValue(from.alliance_id, out a) ? a.tag : null;
+				c.alliance_name = Alliances.TryGetValue(from.alliance_id, out a) ? a.tag : "";
 			}
 			if (keep != null)
 			{

@@ -13,14 +13,14 @@ namespace GameServer
 		public static int TrainJobType(int unitType) { return unitType == 10 ? 35 : 30 + unitType; }
 		public const int HOSPITAL_JOB = 50;
 
-		/// <summary>The troop buildings on free slots, one idle job per trainer and the hospital, and every unit type at 0.</summary>
+		/// <summary>The troop buildings on free slots (inner 2-14, the tent on field 1), one idle job per trainer and the hospital, and every unit type at 0.</summary>
 		void AddTroopBuildings(Player p, int now)
 		{
 			List<Building> bs = p.City.Buildings;
 			foreach (int type in TroopBuildings)
 			{
 				if (bs.Any(b => b.type_id == type)) continue;
-				int slot = Enumerable.Range(type == 20 ? 100 : 2, 16).First(s => !bs.Any(b => b.slot == s));
+				int slot = Enumerable.Range(type == 20 ? 105 : 2, 13).First(s => !bs.Any(b => b.slot == s));
 				bs.Add(new Building { building_id = NextId(), type_id = type, level = 1, slot = slot, collect_time = now });
 			}
 			foreach (int type in new[] { 31, 32, 33, 34, 35, HOSPITAL_JOB })

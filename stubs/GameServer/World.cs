@@ -50,6 +50,7 @@ namespace GameServer
 			p.mobile_id = mobileId ?? "";
 			p.org_mobile_id = string.IsNullOrEmpty(orgMobileId) ? (string.IsNullOrEmpty(mobileId) ? Guid.NewGuid().ToString("N") : mobileId) : orgMobileId;
 			p.fte_step = SkipFte ? 100 : 0;
+			p.view_point = Data.Int(Data.Row("GDS_gameconfig", ("ID", 103001)), "CONTENT", 100); // full explore points (the tutorial explores)
 			p.stamina_update = p.last_view_update_time = p.created = now;
 			City c = p.City = new City();
 			c.city_id = NextId();
@@ -70,6 +71,7 @@ namespace GameServer
 			p.Jobs.Add(new Job { id = NextId(), player_id = p.player_id, type = CityJobs.BUILDER });
 			AddResearcher(p);
 			AddTroopBuildings(p, now);
+			TutorialCmds.Start(p);
 			Players.Add(p.player_id, p);
 			return p;
 		}

@@ -27,14 +27,15 @@ namespace GameServer
 	{
 		public const int KINGDOM2 = 2, CHUNK = 10;
 		public readonly Dictionary<long, MapObj> MapObjs = new Dictionary<long, MapObj>();
-		readonly HashSet<(int, int, int)> chunks = new HashSet<(int, int, int)>();
+		/// <summary>The chunks (kingdom, x, y) made so far: asked for by a client.</summary>
+		public readonly HashSet<(int, int, int)> Chunks = new HashSet<(int, int, int)>();
 		Timer marchClock;
 
 		/// <summary>The objects of a 10x10 chunk of a kingdom, made the first time it is asked for: resource tiles, a monster, now and then a merchant.</summary>
 		public IEnumerable<MapObj> Chunk(int kingdom, int cx, int cy)
 		{
 			if (cx < 0 || cy < 0 || cx * CHUNK >= MAP_SIZE || cy * CHUNK >= MAP_SIZE) return Enumerable.Empty<MapObj>();
-			if (chunks.Add((kingdom, cx, cy)))
+			if (Chunks.Add((kingdom, cx, cy)))
 			{
 				Random rnd = new Random(kingdom * 1000003 + cx * 1009 + cy);
 				for (int i = 0; i < 4; i++)

@@ -130,6 +130,9 @@ namespace Player
 			UICamera.hoveredObject = go;
 			UICamera.selectedObject = go;
 			UICamera.lastHit = new RaycastHit { point = go.transform.position, distance = 0, collider = go.GetComponent<Collider>() };
+			// EasyTouch's tap first (the world views read it while NGUI input is still on), then NGUI's press and click.
+			try { EasyTouch.RaiseSimpleTap(new Gesture { pickedObject = go, position = pos }); }
+			catch (Exception e) { Debug.LogException(e); }
 			try
 			{
 				go.SendMessage("OnPress", true, SendMessageOptions.DontRequireReceiver);
@@ -137,8 +140,6 @@ namespace Player
 				go.SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);
 			}
 			finally { UICamera.current = before; }
-			try { EasyTouch.RaiseSimpleTap(new Gesture { pickedObject = go, position = pos }); }
-			catch (Exception e) { Debug.LogException(e); }
 		}
 
 		// Sets a UIInput's value and submits it, as typing and pressing Enter would.

@@ -77,11 +77,11 @@ namespace UnityEngine
 
 		/* A prefab description (Resources/<path>.prefab; also a scene root's Resources/Scenes/<Scene>/<Root>.prefab), one item a line,
 		   '#' or '//' lines are comments:
-		     <Component>                the root's components, added in order (with their [RequireComponent]s)
+		     <Component>                the root's components, added in order (with their [RequireComponent]s) unless already there
 		     <field>: <value>           a field of the root's components: GameObject/Component fields (and arrays/lists of them) take
 		                                prefab paths, comma-separated, or "/<path>": that object of this description (a reference
 		                                inside it, taken after the children are made); other asset fields (Material, Texture...)
-		                                take a Resources path; List<EventDelegate>/EventDelegate take "<Component>.<Method>"
+		                                take a Resources path; [Serializable] structs/classes take "{field=value, ...}"; List<EventDelegate>/EventDelegate take "<Component>.<Method>"
 		                                (the nearest such component on the object or above it); numbers, bools, enums, strings
 		                                (lists/arrays of them comma-separated) take the value
 		     /<path>[: <Component>, ...] the child at <path> ('/'-separated names below the root; missing ones are made) with these
@@ -110,7 +110,7 @@ namespace UnityEngine
 				if (colon > 0) { lines.Add((indented ? current : go, line.Substring(0, colon).Trim(), line.Substring(colon + 1).Trim())); continue; }
 				var t = TypeFinder.Find(line);
 				if (t == null || !typeof(Component).IsAssignableFrom(t)) Debug.LogWarning($"Prefab {label}: unknown component type {line}");
-				else if (!indented) go.AddComponent(t);
+				else if (!indented && go.components.All(c => c.GetType() != t)) go.AddComponent(t);
 			}
 			var late = lines.Where(l => !SetField(go, l.target, l.field, l.value, true)).ToList();
 			Fill(go, Depth);
@@ -162,8 +162,8 @@ namespace UnityEngine
 				if (f == null) continue;
 				var ft = f.FieldType;
 				var elem = ft.IsArray ? ft.GetElementType() : ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>) ? ft.GetGenericArguments()[0] : null;
-				if (early && !typeof(Object).IsAssignableFrom(elem ?? ft)) return false;
-				var parts = elem == null && ft == typeof(string) ? new[] { value } : value.Split(',').Select(p => p.Trim()).Where(p => p.Length > 0).Take(elem == null ? 1 : int.MaxValue).ToArray();
+				if (early && !typeof(Object).IsAssignableFrom(elem ?? ft) && !value.StartsWith("{")) return false;
+				var parts = elem == null && ft == typeof(string) ? new[] { value } : Split(value).Take(elem == null ? 1 : int.MaxValue).ToArray();
 				var items = parts.Select(p => Value(root, go, p, elem ?? ft, early)).ToArray();
 				if (early && items.Any(x => x == null)) return false;
 				if (elem == null)
@@ -180,9 +180,34 @@ namespace UnityEngine
 			return false;
 		}
 
+		// Comma-separated items, commas inside {...} kept.
+		static IEnumerable<string> Split(string v)
+		{
+			int depth = 0, start = 0;
+			for (int i = 0; i <= v.Length; i++)
+			{
+				if (i == v.Length || v[i] == ',' && depth == 0) { var item = v.Substring(start, i - start).Trim(); if (item.Length > 0) yield return item; start = i + 1; }
+				else if (v[i] == '{') depth++;
+				else if (v[i] == '}') depth--;
+			}
+		}
+
 		static object Value(GameObject root, GameObject go, string v, Type t, bool quiet)
 		{
 			if (v == null) return null;
+			if (v.StartsWith("{") && v.EndsWith("}") && !typeof(Object).IsAssignableFrom(t))
+			{
+				// A [Serializable] struct or class: "{field=value, field=value}".
+				object o = Activator.CreateInstance(t, true);
+				foreach (var kv in Split(v.Substring(1, v.Length - 2)))
+				{
+					int eq = kv.IndexOf('=');
+					var f = eq > 0 ? Fields(t, typeof(object)).FirstOrDefault(x => x.Name == kv.Substring(0, eq).Trim()) : null;
+					if (f == null) { Debug.LogWarning($"{go.name}: no field in {t.Name} for '{kv}'"); continue; }
+					f.SetValue(o, Value(root, go, kv.Substring(eq + 1).Trim(), f.FieldType, quiet));
+				}
+				return o;
+			}
 			if (IsRef(t))
 			{
 				var asset = v.StartsWith("/") ? root.transform.Find(v.Substring(1))?.gameObject : Resources.Load(v, typeof(GameObject)) as GameObject;

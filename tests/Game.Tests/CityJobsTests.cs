@@ -12,7 +12,7 @@ namespace Game.Tests
 	[Collection("Engine")]
 	public class CityJobsTests
 	{
-		const int CASTLE_SLOT = 1, FARM_SLOT = 100, EMPTY_FIELD = 104;
+		const int CASTLE_SLOT = 0, WALLS_SLOT = 1, FARM_SLOT = 100, EMPTY_FIELD = 104;
 
 		static S.Player Me(GameHarness h) { lock (h.Server.World) return h.Server.World.Players.Values.Single(); }
 		static T Srv<T>(GameHarness h, Func<S.Player, T> f) { lock (h.Server.World) return f(Me(h)); }
@@ -22,7 +22,8 @@ namespace Game.Tests
 		}
 		static S.Job Builder(GameHarness h) { return Srv(h, p => p.Jobs.First(j => j.type == S.CityJobs.BUILDER)); }
 		static S.Building Of(GameHarness h, int type) { return Srv(h, p => p.City.Buildings.FirstOrDefault(b => b.type_id == type)); }
-		static void Until(GameHarness h, Func<bool> c, string what) { Assert.True(h.RunUntil(c, 20), what + "\n" + h.Screen()); }
+		static readonly System.Collections.Generic.List<string> errors = new System.Collections.Generic.List<string>();
+		static void Until(GameHarness h, Func<bool> c, string what) { Assert.True(h.RunUntil(c, 20), what + "\n" + string.Join("\n", errors) + "\n" + h.Screen()); }
 		static void Tap(GameHarness h, string name) { Assert.StartsWith("tapped", h.Do("tap " + name)); }
 		static void Tap(Component c) { Player.Host.Tap(c.gameObject); }
 		static T Shown<T>(GameHarness h, Func<T, bool> match = null) where T : Component
@@ -37,14 +38,25 @@ namespace Game.Tests
 		{
 			var h = new GameHarness();
 			h.ToCity();
+			// The main scene's start-up requests (push channel, VIP worker, ...) go out over its first seconds.
+			Assert.True(h.RunUntil(() => !MainGame.Instance.IsInvoking("MainSceneLoadedCommandGoogleSignin"), 15));
+			h.RunUntil(() => false, 0.5f);
+			errors.Clear();
+			Application.logMessageReceived -= Log;
+			Application.logMessageReceived += Log;
 			return h;
+		}
+
+		static void Log(string text, string stack, LogType type)
+		{
+			if (type == LogType.Exception || type == LogType.Error) errors.Add(text + "\n" + string.Join("\n", stack.Split('\n').Take(4)));
 		}
 
 		// Taps the building (or ground) standing on a slot, as the city's touch layer receives it.
 		static void TapSlot(GameHarness h, int slot)
 		{
 			var s = Shown<Slot>(h, x => x.Id == slot);
-			Player.Host.Tap(s.Building != null ? s.Building.gameObject : s.gameObject);
+			Player.Host.Tap(slot == WALLS_SLOT ? s.Building.transform.Find("Walls/gate").gameObject : s.Building.gameObject);
 		}
 
 		static void TapMenu(GameHarness h, int slot, string ico)
@@ -55,7 +67,7 @@ namespace Game.Tests
 			Tap(item);
 		}
 
-		// Upgrades the castle to level 2 through its circle menu and the build button; returns the builder job on the server.
+		// Upgrades the castle one level through its circle menu and the build button; returns the builder job on the server.
 		static S.Job UpgradeCastle(GameHarness h)
 		{
 			TapMenu(h, CASTLE_SLOT, "ico_upgrade");
@@ -63,6 +75,18 @@ namespace Game.Tests
 			Tap(h, "btnBuild");
 			Until(h, () => Builder(h).status == 1 && City.IsWorkersBusy(WorkerType.BUILDING) != null, "castle upgrade started");
 			return Builder(h);
+		}
+
+		// Castle and walls at level 7 and resources to spare, so the next castle level takes longer than the free time.
+		static void Level7(GameHarness h)
+		{
+			Change(h, p =>
+			{
+				p.City.Buildings.First(b => b.type_id == 1).level = 7;
+				p.City.Buildings.First(b => b.type_id == 2).level = 7;
+				p.food = p.wood = p.stone = p.ore = 100000;
+			}, p => new { list = p.City.Buildings.Where(b => b.type_id <= 2).ToList(), player_resource = p.Resource() });
+			Until(h, () => City.getCastleBuilding().level == 7 && PlayerProxy.Instance.Food == 100000, "castle 7");
 		}
 
 		[Fact]
@@ -129,7 +153,7 @@ namespace Game.Tests
 			using (var h = Start())
 			{
 				UpgradeCastle(h);
-				Assert.Equal(4800, Me(h).food);
+				Assert.Equal(4200, Me(h).food);
 				TapMenu(h, CASTLE_SLOT, "ico_building_info");
 				Tap(Shown<WorkerSpeedAndCancelBar>(h).btnCancel);
 				Tap(Shown<GKAlert>(h).btnOk);
@@ -160,7 +184,7 @@ namespace Game.Tests
 			{
 				Change(h, p => p.City.Buildings.First(b => b.type_id == 16).collect_time -= 7200, p => new { building = p.City.Buildings.First(b => b.type_id == 16) });
 				Tap(Shown<CollectionFlag>(h, f => f.buildVO != null && f.buildVO.type_id == 16));
-				Until(h, () => Me(h).food == 5100 && PlayerProxy.Instance.Food == 5100, "100 food collected");
+				Until(h, () => Me(h).food == 5200 && PlayerProxy.Instance.Food == 5200, "200 food collected");
 			}
 		}
 
@@ -195,8 +219,9 @@ namespace Game.Tests
 					p.alliance_id = a.id;
 				}, p => new { player_config = p.Config() });
 				Until(h, () => PlayerProxy.Instance.allianceID == 77, "in the alliance");
+				Level7(h);
 				UpgradeCastle(h);
-				Tap(Shown<CollectionFlag>(h, f => f.name.Contains("help") || f.name.Contains("Help")));
+				Tap(Shown<CollectionFlag>(h, f => f.worker != null && f.showHelpCallBack == null && f.removeHelpCallBack == null));
 				Until(h, () => Builder(h).for_help == 1, "help asked");
 				Until(h, () => h.Screen().Contains(SELSAVIO.I18N.I18n.T("toaster.alliancehelp.requesthelp")), "help toaster");
 			}
@@ -221,12 +246,14 @@ namespace Game.Tests
 		{
 			using (var h = Start())
 			{
+				Change(h, p => p.Inventory["10101"] = 2, p => new { item = p.Inventory });
+				Until(h, () => ItemProxy.Instance.getPlayerItemCount(10101) == 2, "2 food items");
 				Tap(MainGame.Instance.chrome.resource.lblFood);
-				var view = Shown<ResQuickGetListView>(h);
-				Tap(Shown<ResQuickGetItem>(h, i => i.gameObject.name != "listItem"));
-				Tap(h, "getuseButton");
-				Until(h, () => PlayerProxy.Instance.Food > 5000, "food bought and used");
-				Assert.True(Me(h).food > 5000 && Me(h).gold < 500);
+				Shown<ResQuickGetListView>(h);
+				Tap(Shown<ResQuickGetItem>(h, i => i.Id == 10101));
+				Tap(h, "useButton");
+				Until(h, () => PlayerProxy.Instance.Food == 6000 && ItemProxy.Instance.getPlayerItemCount(10101) == 1, "a food item used");
+				Assert.Equal(6000, Me(h).food);
 			}
 		}
 
@@ -268,12 +295,8 @@ namespace Game.Tests
 		{
 			using (var h = Start())
 			{
-				Change(h, p =>
-				{
-					p.City.Buildings.Add(new S.Building { building_id = h.Server.World.NextId(), type_id = 2, level = 1, slot = 0 });
-					p.City.update_time -= 7200;
-				}, p => new { building = p.City.Buildings.First(b => b.type_id == 2), city = p.City });
-				TapMenu(h, 0, "ico_defense");
+				Change(h, p => p.City.update_time -= 7200, p => new { city = p.City });
+				TapMenu(h, WALLS_SLOT, "ico_defense");
 				Tap(Shown<TrapView>(h).repairButton);
 				Until(h, () => City.defence == 1, "defence repaired");
 				Assert.Equal(1, Srv(h, p => p.City.defence));
@@ -335,14 +358,8 @@ namespace Game.Tests
 		{
 			using (var h = Start())
 			{
-				Change(h, p => p.City.Buildings.First(b => b.type_id == 1).level = 7, p => new { building = p.City.Buildings.First(b => b.type_id == 1) });
-				Change(h, p => p.City.Buildings.Add(new S.Building { building_id = h.Server.World.NextId(), type_id = 2, level = 7, slot = 0 }), p => new { building = p.City.Buildings.First(b => b.type_id == 2) });
-				Change(h, p => { p.food = p.wood = p.stone = p.ore = 100000; }, p => new { player_resource = p.Resource() });
-				Until(h, () => City.getCastleBuilding().level == 7, "castle 7");
-				TapMenu(h, CASTLE_SLOT, "ico_upgrade");
-				Shown<BuildDetail>(h);
-				Tap(h, "btnBuild");
-				Until(h, () => Builder(h).status == 1, "upgrade started");
+				Level7(h);
+				UpgradeCastle(h);
 				TapMenu(h, CASTLE_SLOT, "ico_speedup");
 				var w = Shown<SpeedupItemWindow>(h);
 				Assert.False(w.free.gameObject.activeSelf);

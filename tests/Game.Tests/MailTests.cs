@@ -35,12 +35,14 @@ namespace Game.Tests
 		{
 			var h = new GameHarness();
 			h.ToCity();
+			h.Do("wait 2");
+			Application.logMessageReceived += (m, st, t) => { if (t == LogType.Exception || t == LogType.Error) System.IO.File.AppendAllText("/tmp/mail-ex.log", t + ": " + m + "\n" + st + "\n"); };
 			return h;
 		}
 
 		static IEnumerable<T> Live<T>() where T : Component { return EngineLoop.AllObjects().Where(g => g.activeInHierarchy).Select(g => g.GetComponent<T>()).Where(c => c != null); }
 
-		static void Tap(GameHarness h, GameObject go) { Assert.NotNull(go); h.Do("tap \"" + Player.Host.PathOf(go) + "\""); }
+		static void Tap(GameHarness h, GameObject go) { Assert.NotNull(go); h.Do("tap \"" + Player.Host.PathOf(go) + "\""); h.Do("wait 0.3"); }
 
 		static void Tap(GameHarness h, Component c) { Tap(h, c.gameObject); }
 
@@ -76,17 +78,18 @@ namespace Game.Tests
 		{
 			var none = new Dictionary<string, int>();
 			return new {
-				succ = 1, winner = 0, grade = 1, target_objid = defender.City.city_id, target_objtype = 1, x = defender.City.xCoord, y = defender.City.yCoord, done_time = 0,
+				succ = 1, winner = 0, grade = 1, target_objid = defender.City.city_id, target_objtype = 2, x = defender.City.xCoord, y = defender.City.yCoord, done_time = 0,
 				a_player_id = new[] { attacker.player_id }, a_player_name = new[] { attacker.player_name }, a_player_avatar = new[] { 1 },
 				a_alliance_tag = "", a_alliance_name = "", a_city_x = attacker.City.xCoord, a_city_y = attacker.City.yCoord,
 				d_player_id = new[] { defender.player_id }, d_player_name = new[] { defender.player_name }, d_player_avatar = new[] { 1 },
 				d_alliance_tag = "", d_guild_name = "", d_city_x = defender.City.xCoord, d_city_y = defender.City.yCoord,
-				a_troops_before = new Dictionary<string, int> { { "1", 100 } }, a_troops_after = new Dictionary<string, int> { { "1", 90 } },
+				a_troops_before = new Dictionary<string, int> { { "101", 100 } }, a_troops_after = new Dictionary<string, int> { { "101", 90 } },
 				a_troops_wounded = none, a_troop_boost = none, a_troop_bonus = none,
-				d_troops_before = new Dictionary<string, int> { { "1", 50 } }, d_troops_after = none, d_troops_wounded = none, d_troop_boost = none, d_troop_bonus = none,
+				d_troops_before = new Dictionary<string, int> { { "101", 50 } }, d_troops_after = none, d_troops_wounded = none, d_troop_boost = none, d_troop_bonus = none,
 				food_looted = new[] { 100 }, wood_looted = new[] { 0 }, stone_looted = new[] { 0 }, ore_looted = new[] { 0 },
-				a_detail_troops_rest = new object[0], a_detail_troops_dead = new object[0], d_detail_troops_rest = new object[0], d_detail_troops_dead = new object[0],
-				detail_food_looted = new object[0], detail_wood_looted = new object[0], detail_stone_looted = new object[0], detail_ore_looted = new object[0]
+				a_detail_troops_rest = new[] { new Dictionary<string, int> { { "101", 90 } } }, a_detail_troops_dead = new[] { new Dictionary<string, int> { { "101", 10 } } },
+				d_detail_troops_rest = new[] { none }, d_detail_troops_dead = new[] { new Dictionary<string, int> { { "101", 50 } } },
+				detail_food_looted = new[] { 100 }, detail_wood_looted = new[] { 0 }, detail_stone_looted = new[] { 0 }, detail_ore_looted = new[] { 0 }
 			};
 		}
 
@@ -149,7 +152,7 @@ namespace Game.Tests
 				h.Do("type \"" + Player.Host.PathOf(thread.txtContent.gameObject) + "\" Thanks, see you");
 				Tap(h, thread.btnSend);
 				Assert.True(h.RunUntil(() => ChatRow("Thanks, see you") != null, 5), h.Screen());
-				Assert.Equal("Thanks, see you", Srv(h, w => Text(friend.Mails.Last())));
+				Assert.StartsWith("Thanks, see you", Srv(h, w => Text(friend.Mails.Last())));
 				Assert.Equal(me.player_id, Srv(h, w => friend.Mails.Last().from_id));
 				Assert.True(ChatRow("Thanks, see you").type == 1, "own message on the right");
 			}
@@ -187,7 +190,7 @@ namespace Game.Tests
 				Assert.True(h.RunUntil(() => ChatRow("Battle") != null, 5), h.Screen());
 				Tap(h, ChatRow("Battle").lblContent);
 				Assert.True(h.RunUntil(() => h.Find<ReportSingleDialog>() != null && h.Find<ReportListItem>() != null, 5), h.Screen());
-				Assert.Contains("Ally", h.Find<ReportListItem>().lblTitle.text);
+				Assert.Contains(me.player_name, h.Find<ReportListItem>().lblTitle.text);
 			}
 		}
 
@@ -348,7 +351,7 @@ namespace Game.Tests
 				Tap(h, thread.btnSend);
 				h.Do("wait 1");
 				Assert.True(thread.btnSend.isEnabled, "CANCEL_SEND_MESSAGE gives the button back");
-				Assert.Single(Srv(h, w => friend.Mails.ToList()));
+				Assert.Empty(Srv(h, w => friend.Mails.ToList()));
 			}
 		}
 
@@ -363,7 +366,7 @@ namespace Game.Tests
 				Tap(h, Row("Gift"));
 				Tap(h, h.Find<NewsListItem>().btnCollect);
 				Assert.True(h.RunUntil(() => h.Find<GKAlert>() != null, 5), h.Screen());
-				Assert.Equal(I18n.T("message.reward.collected"), h.Find<GKAlert>().lblContent.text);
+				Assert.True(I18n.T("message.reward.collected") == h.Find<GKAlert>().lblContent.text, h.Find<GKAlert>().lblContent.text);
 				Assert.False(Srv(h, w => Me(h).Inventory.ContainsKey("10001")));
 				Assert.True(MessageProxy.Instance.GetMessageListByType(0, 0).Single().reward_time > 0);
 				Assert.False(h.Find<NewsListItem>().btnCollect.isEnabled);

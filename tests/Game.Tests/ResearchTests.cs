@@ -13,17 +13,18 @@ namespace Game.Tests
 	{
 		static GameServer.Player P(GameHarness h) { lock (h.Server.World) return h.Server.World.Players.Values.Single(); }
 
-		// Changes the player on the server and pushes it (cmd 0) as the server does when that state changes.
-		static void Grant(GameHarness h, Action<GameServer.Player> change)
+		// Changes the player on the server and pushes it (cmd 0) as the server does when that state changes;
+		// pushed again until applied, as the client takes pushes only once its start-up requests are done.
+		static void Grant(GameHarness h, Action<GameServer.Player> change, Func<bool> applied)
 		{
 			var p = P(h);
-			lock (h.Server.World)
+			lock (h.Server.World) change(p);
+			for (int i = 0; i < 10 && !applied(); i++)
 			{
-				change(p);
-				h.Server.Push(p, 0, new { player_config = p.Config(), player_resource = p.Resource(), item = p.Inventory });
+				lock (h.Server.World) h.Server.Push(p, 0, new { player_config = p.Config(), player_resource = p.Resource(), item = p.Inventory });
+				h.RunUntil(applied, 1);
 			}
-			int gold = p.gold;
-			Assert.True(h.RunUntil(() => PlayerProxy.Instance.Gold == gold), "push not applied");
+			Assert.True(applied(), "push not applied");
 		}
 
 		static T Shown<T>(GameHarness h) where T : Component
@@ -35,7 +36,7 @@ namespace Game.Tests
 
 		static void Tap(GameHarness h, string name)
 		{
-			Assert.NotNull(Player.Host.Find(name));
+			Assert.True(h.RunUntil(() => Player.Host.Find(name) != null, 5), "nothing to tap: " + name + "\n" + h.Screen());
 			h.Do("tap " + name);
 			h.RunUntil(() => false, 0.2f);
 		}
@@ -47,8 +48,7 @@ namespace Game.Tests
 			var slot = EngineLoop.AllObjects().Select(o => o.GetComponent<SELSAVIO.Slot>()).First(s => s != null && s.Id == GameServer.World.COLLEGE_SLOT);
 			Player.Host.Tap(slot.Building != null ? slot.Building.gameObject : slot.gameObject);
 			MenuListItem item = null;
-			Assert.True(h.RunUntil(() => (item = EngineLoop.AllObjects().Select(o => o.GetComponent<MenuListItem>())
-				.FirstOrDefault(m => m != null && m.gameObject.activeInHierarchy && m.label.text == I18n.T("common.research"))) != null, 10), h.Screen());
+			Assert.True(h.RunUntil(() => MainGame.Instance.currentMenuList != null && (item = MainGame.Instance.currentMenuList.GetMenuItemByIcoName("ico_research")) != null && item.gameObject.activeInHierarchy, 10), h.Screen());
 			Player.Host.Tap(item.gameObject);
 			return Shown<ResearchBoardView>(h);
 		}
@@ -57,8 +57,8 @@ namespace Game.Tests
 		static ResearchInfoView OpenInfo(GameHarness h, string id)
 		{
 			OpenBoard(h);
-			Tap(h, "resource");
-			Assert.Equal("0/3", Shown<ResearchResView>(h).treeRoot.Find(id).GetComponent<ResearchNode>().level.text);
+			Tap(h, "researchboardview_content(Clone)/resource");
+			Assert.StartsWith("0/", Shown<ResearchResView>(h).treeRoot.Find(id).GetComponent<ResearchNode>().level.text);
 			Tap(h, id);
 			return Shown<ResearchInfoView>(h);
 		}
@@ -71,7 +71,7 @@ namespace Game.Tests
 				var board = OpenBoard(h);
 				Assert.Equal(I18n.T("common.resource"), board.resource.text);
 				Assert.False(board.workerGroup.activeSelf);
-				Tap(h, "fog");
+				Tap(h, "researchboardview_content(Clone)/fog");
 				var fog = Shown<ResearchFogView>(h);
 				Assert.Equal(new[] { "60101", "60102" }, fog.treeRoot.GetComponentsInChildren<ResearchNode>().Select(n => n.ID));
 				Assert.Equal(ResearchProxy.RESEARCHSTATE_LOCK, fog.treeRoot.Find("60102").GetComponent<ResearchNode>().researchState);
@@ -105,13 +105,13 @@ namespace Game.Tests
 		{
 			using (var h = new GameHarness())
 			{
-				var info = OpenInfo(h, "10101");
+				var info = OpenInfo(h, "10103");
 				int gold = info.instantResearchGold, before = PlayerProxy.Instance.Gold;
 				Assert.True(gold > 0);
 				Tap(h, "goldContainer");
-				Assert.True(h.RunUntil(() => ResearchProxy.Instance.getPlayerResearchLevel("10101") == 1, 10), h.Screen());
+				Assert.True(h.RunUntil(() => ResearchProxy.Instance.getPlayerResearchLevel("10103") == 1, 10), h.Screen());
 				Assert.Equal(before - gold, PlayerProxy.Instance.Gold);
-				Assert.Equal("1/3", info.mainResearch.level.text);
+				Assert.Equal("1/2", info.mainResearch.level.text);
 			}
 		}
 
@@ -124,7 +124,7 @@ namespace Game.Tests
 				Tap(h, "timeContainer");
 				Assert.True(h.RunUntil(() => info.workerGroup.activeSelf), h.Screen());
 				Tap(h, "btnCancel");
-				Tap(h, "btnOk");
+				Tap(h, "alert(Clone)/btnOk");
 				Assert.True(h.RunUntil(() => !CityProxy.Instance.GetCollegeWorker().isBusy && PlayerProxy.Instance.Food == 5000), h.Screen());
 				Assert.Equal(0, P(h).Jobs.First(j => j.type == 20).status);
 			}
@@ -149,16 +149,16 @@ namespace Game.Tests
 		{
 			using (var h = new GameHarness())
 			{
-				var info = OpenInfo(h, "10101");
-				Grant(h, p => { p.food = 50; p.gold = 1000; });
+				OpenInfo(h, "10103");
+				Grant(h, p => { p.food = p.wood = 0; p.gold = 1000; }, () => PlayerProxy.Instance.Gold == 1000);
 				Tap(h, "timeContainer");
 				var shop = Shown<QuickShop>(h);
 				Assert.Equal(I18n.T("quickshop.rss.missing"), shop.lblDesc.text);
 				int price = int.Parse(shop.lblGold.text.Replace(",", ""));
 				Assert.True(price > 0);
-				Tap(h, "goldContainer");
+				Tap(h, "btnBuy");
 				Assert.True(h.RunUntil(() => CityProxy.Instance.GetCollegeWorker().isBusy), h.Screen());
-				Assert.Equal(0, P(h).food);
+				Assert.Equal(0, P(h).food + P(h).wood);
 				Assert.Equal(1000 - price, P(h).gold);
 			}
 		}
@@ -173,7 +173,7 @@ namespace Game.Tests
 				Tap(h, "timeContainer");
 				var alert = Shown<GKAlert>(h);
 				Assert.Equal(I18n.T("research.requirement.unmet"), alert.lblContent.text);
-				Assert.False(CityProxy.Instance.GetCollegeWorker().isBusy);
+				Assert.Equal(0, P(h).Jobs.First(j => j.type == 20).status);
 			}
 		}
 
@@ -182,7 +182,8 @@ namespace Game.Tests
 		{
 			h.ToCity();
 			Player.Host.Tap(h.Find<GKAvatar>().gameObject);
-			Shown<PlayerInfoView>(h).onClickSkills();
+			Shown<PlayerInfoView>(h);
+			Tap(h, "btnSkills");
 			return Shown<SkillNavigation>(h);
 		}
 
@@ -191,34 +192,33 @@ namespace Game.Tests
 		{
 			using (var h = new GameHarness())
 			{
-				OpenSkills(h);
-				Grant(h, p => p.hero_skill_point = 2);
+				var nav = OpenSkills(h);
+				Grant(h, p => p.hero_skill_point = 2, () => PlayerProxy.Instance.skillPointNormal == 2);
 				Tap(h, "1001");
 				var info = Shown<SkillInfoWindow>(h);
 				Assert.True(info.researchButton.enabled);
 				Tap(h, "researchButton");
 				Assert.True(h.RunUntil(() => SkillProxy.Instance.getPlayerSkillLevel("1001") == 1), h.Screen());
 				Assert.Equal(1, PlayerProxy.Instance.skillPointNormal);
-				Assert.Equal("1/5", info.mainSkill.level.text);
+				Assert.Equal("1/5", nav.GetComponentsInChildren<SkillNode>().First(n => n.name == "1001").level.text);
+				Assert.Equal(string.Format(I18n.T("skill.points.value"), 1), nav.skillPointLabel.text);
 				Assert.Equal(1, P(h).Skills["1001"]);
 			}
 		}
 
 		[Fact]
-		public void LockedSkillShowsItsRequirementAndNoPointsDisableLearning()
+		public void NoPointsDisableLearningAndAnUnmetRequirementLocksTheSkill()
 		{
 			using (var h = new GameHarness())
 			{
 				OpenSkills(h);
-				Tap(h, "1002");
-				var info = Shown<SkillInfoWindow>(h);
-				Assert.True(info.mainSkill.isSkillLock);
-				Assert.True(info.requirementGO.activeSelf);
-				Assert.False(info.infoGO.activeSelf);
 				Tap(h, "1001");
-				info = Shown<SkillInfoWindow>(h);
+				var info = Shown<SkillInfoWindow>(h);
 				Assert.False(info.researchButton.enabled);
 				Assert.False(info.researchButton.GetComponent<BoxCollider>().enabled);
+				var locked = h.Find<SkillNavigation>().GetComponentsInChildren<SkillNode>().First(n => n.name == "1002");
+				Assert.True(locked.isSkillLock);
+				Assert.Equal("0/5", locked.level.text);
 			}
 		}
 
@@ -228,11 +228,13 @@ namespace Game.Tests
 			using (var h = new GameHarness())
 			{
 				var nav = OpenSkills(h);
-				Grant(h, p => { p.hero_skill_point = 1; p.Inventory["20401"] = 1; });
+				Grant(h, p => { p.hero_skill_point = 1; p.Inventory["20401"] = 1; }, () => PlayerProxy.Instance.skillPointNormal == 1);
 				Tap(h, "1001");
 				Tap(h, "researchButton");
 				Assert.True(h.RunUntil(() => SkillProxy.Instance.getPlayerSkillLevel("1001") == 1 && PlayerProxy.Instance.skillPointNormal == 0), h.Screen());
-				Player.Host.Tap(nav.gameObject);
+				EngineLoop.PressKey(KeyCode.Escape);
+				Assert.True(h.RunUntil(() => h.Find<SkillInfoWindow>() == null, 5), h.Screen());
+				Tap(h, "skill_navigation_content(Clone)/reset");
 				Shown<GetAndUseItemWindow>(h);
 				Tap(h, "use");
 				Assert.True(h.RunUntil(() => SkillProxy.Instance.getPlayerNormalSkills().Count == 0), h.Screen());

@@ -20,9 +20,15 @@ namespace Game.Tests
 		static GameHarness City()
 		{
 			var h = new GameHarness();
+			errors.Clear();
+			Application.logMessageReceived -= Logged;
+			Application.logMessageReceived += Logged;
 			h.ToCity();
+			Wait(h, () => !MainGame.Instance.IsInvoking("MainSceneLoadedCommandReceiveServerBroadCast"), "pushes not listened to");
 			return h;
 		}
+
+		static void Logged(string m, string stack, LogType t) { if (t == LogType.Exception || t == LogType.Error) errors.Add(m + "\n" + stack); }
 
 		static GameServer.Player Me(GameHarness h) { lock (h.Server.World) return h.Server.World.Find(AccountProxy.UserID); }
 
@@ -38,9 +44,11 @@ namespace Game.Tests
 
 		static Job ServerJob(GameHarness h, int type) { return Read(h, p => p.Jobs.First(j => j.type == type)); }
 
+		static readonly List<string> errors = new List<string>();
+
 		static void Wait(GameHarness h, Func<bool> condition, string what)
 		{
-			Assert.True(h.RunUntil(condition, 20), what + "\n" + h.Screen());
+			Assert.True(h.RunUntil(condition, 20), what + "\n" + string.Join("\n", errors.TakeLast(3)) + "\n" + h.Screen());
 		}
 
 		static T Shown<T>(GameHarness h) where T : Component
@@ -49,16 +57,15 @@ namespace Game.Tests
 			return h.Find<T>();
 		}
 
-		/// <summary>Taps the city building of that type, then the item of its circle menu with that label key.</summary>
-		static void Open(GameHarness h, int buildingType, string menuKey)
+		/// <summary>Taps the city building of that type (the walls at their gate), then the item of its circle menu with that icon.</summary>
+		static void Open(GameHarness h, int buildingType, string ico)
 		{
 			int slot = Read(h, p => p.City.Buildings.First(b => b.type_id == buildingType).slot);
 			SELSAVIO.Slot s = null;
 			Wait(h, () => (s = EngineLoop.AllObjects().Select(o => o.GetComponent<SELSAVIO.Slot>()).FirstOrDefault(x => x != null && x.Id == slot && x.Building != null)) != null, "no building on slot " + slot);
-			Host.Tap(s.Building.gameObject);
+			Host.Tap(buildingType == WALLS ? s.Building.transform.Find("Walls/gate").gameObject : s.Building.gameObject);
 			MenuListItem item = null;
-			Wait(h, () => (item = EngineLoop.AllObjects().Select(o => o.GetComponent<MenuListItem>())
-				.FirstOrDefault(m => m != null && m.gameObject.activeInHierarchy && m.label.text == I18n.T(menuKey))) != null, "no menu item " + menuKey);
+			Wait(h, () => MainGame.Instance.currentMenuList != null && (item = MainGame.Instance.currentMenuList.GetMenuItemByIcoName(ico)) != null && item.gameObject.activeInHierarchy, "no menu item " + ico);
 			Host.Tap(item.gameObject);
 		}
 
@@ -75,7 +82,7 @@ namespace Game.Tests
 		{
 			using (var h = City())
 			{
-				Open(h, BARRACKS, "common.train");
+				Open(h, BARRACKS, "ico_train");
 				TroopList list = Shown<TroopList>(h);
 				int count = list.currentCount, food = Read(h, p => p.food);
 				Assert.True(count > 0);
@@ -96,7 +103,7 @@ namespace Game.Tests
 		{
 			using (var h = City())
 			{
-				Open(h, BARRACKS, "common.train");
+				Open(h, BARRACKS, "ico_train");
 				TroopList list = Shown<TroopList>(h);
 				int count = list.currentCount, gold = Read(h, p => p.gold), price = list.instantTrainGold;
 				Assert.Equal(price.FormatWithComma(), list.lblTrainGold.text);
@@ -115,13 +122,13 @@ namespace Game.Tests
 			using (var h = City())
 			{
 				Change(h, p => { p.Techs["40101"] = 1; return new { techs = p.Techs }; });
-				Open(h, WALLS, "common.defense");
+				Open(h, WALLS, "ico_defense");
 				Shown<TrapView>(h);
 				TrapCellItem cell = null;
 				Wait(h, () => (cell = h.Find<TrapCellItem>()) != null, "no trap");
 				Tap(h, cell);
 				TrapInfoView info = Shown<TrapInfoView>(h);
-				Assert.True(info.trainGroup.activeInHierarchy);
+				Wait(h, () => info.trainGroup.activeInHierarchy, "the build panel did not show");
 				Tap(h, info.btnTrain);
 				Wait(h, () => ServerJob(h, 35).status == 1, "trap building did not start");
 				Assert.Equal(501, Convert.ToInt32(ServerJob(h, 35).content["t_type"]));
@@ -136,9 +143,9 @@ namespace Game.Tests
 			{
 				Change(h, p => { p.Troops["101"] = 30; p.Troops["201"] = 12; return new { troops = p.Troops }; });
 				Wait(h, () => CityProxy.Instance.getTotalCityTroop() == 42, "troops not seeded");
-				Open(h, DRILLGROUNDS, "common.troop");
+				Open(h, DRILLGROUNDS, "ico_troop_info");
 				CityTroopInfoView view = Shown<CityTroopInfoView>(h);
-				Assert.Equal("42", view.total_troops.text);
+				Wait(h, () => view.total_troops.text == "42", "the total did not show");
 				Wait(h, () => EngineLoop.AllObjects().Select(o => o.GetComponent<CityTroopInfoItem>()).Count(i => i != null && i.gameObject.activeInHierarchy) == 2, "the troop rows did not show");
 				Assert.Contains(EngineLoop.AllObjects().Select(o => o.GetComponent<CityTroopInfoItem>()), i => i != null && i.name.text == I18n.T("troops.101.name"));
 			}
@@ -149,12 +156,14 @@ namespace Game.Tests
 		{
 			Change(h, p => { p.Troops["101"] = count; return new { troops = p.Troops }; });
 			Wait(h, () => CityProxy.Instance.City.FindTroopById(101).count == count, "troops not seeded");
-			Open(h, DRILLGROUNDS, "common.troop");
+			Open(h, DRILLGROUNDS, "ico_troop_info");
 			Shown<CityTroopInfoView>(h);
 			CityTroopInfoItem row = null;
 			Wait(h, () => (row = h.Find<CityTroopInfoItem>()) != null, "no troop row");
 			Tap(h, row.dismiss);
-			return Shown<DismissTroopWindow>(h);
+			DismissTroopWindow w = Shown<DismissTroopWindow>(h);
+			Wait(h, () => w.countInput.value == "1", "the dismiss window was not filled");
+			return w;
 		}
 
 		[Fact]
@@ -178,10 +187,10 @@ namespace Game.Tests
 			{
 				Change(h, p => { p.HoldTroops["101"] = 10; return new { hold_troops = p.HoldTroops }; });
 				Wait(h, () => HospitalProxy.Instance.getWoundedTroops() == 10, "no wounded");
-				Open(h, HOSPITAL, "building.hospital.name");
+				Open(h, HOSPITAL, "ico_hospital");
 				HospitalListDialog d = Shown<HospitalListDialog>(h);
 				Wait(h, () => h.Find<HospitalItem>() != null, "no wounded row");
-				Assert.Equal((10 * 10).FormatWithComma(), d.lblFood.text);
+				Wait(h, () => d.lblFood.text == (10 * 10).FormatWithComma(), "the healing cost did not show");
 				Tap(h, d.btnHeal);
 				Wait(h, () => ServerJob(h, 50).status == 1, "healing did not start");
 				Assert.Equal(10, Read(h, p => p.CureTroops["101"]));
@@ -210,7 +219,7 @@ namespace Game.Tests
 				}
 				Change(h, p => new { alliance = h.Server.World.Alliances[p.alliance_id], player_config = p.Config() });
 				Wait(h, () => AllianceProxy.Instance.isJoinAlliance(), "not in the alliance");
-				Open(h, EMBASSY, "common.reinforce");
+				Open(h, EMBASSY, "ico_reinforce");
 				Shown<EmbassyView>(h);
 				EmbassyViewItem item = null;
 				Wait(h, () => (item = h.Find<EmbassyViewItem>()) != null, "no reinforcement");
@@ -243,7 +252,7 @@ namespace Game.Tests
 					TroopsCmds.MarchSetOut(h.Server, march);
 				}
 				Wait(h, () => WatcherTowerProxy.Instapnce.WatchtowerList.Any(v => v.attacker_id == enemy.player_id), "the push did not arrive");
-				Open(h, WATCHTOWER, "common.watchtower");
+				Open(h, WATCHTOWER, "ico_watchtower");
 				Shown<WatchtowerList>(h);
 				WatchtowerItem item = null;
 				Wait(h, () => (item = h.Find<WatchtowerItem>()) != null, "no incoming march");
@@ -261,7 +270,7 @@ namespace Game.Tests
 			{
 				Change(h, p => { p.food = 0; return new { player_resource = p.Resource() }; });
 				Wait(h, () => PlayerProxy.Instance.Food == 0, "food not seeded");
-				Open(h, BARRACKS, "common.train");
+				Open(h, BARRACKS, "ico_train");
 				TroopList list = Shown<TroopList>(h);
 				Assert.False(list.IsResourceEnough);
 				Tap(h, list.btnTrain);
@@ -278,7 +287,7 @@ namespace Game.Tests
 			{
 				Change(h, p => { p.gold = 0; return new { player_resource = p.Resource() }; });
 				Wait(h, () => PlayerProxy.Instance.Gold == 0, "gold not seeded");
-				Open(h, BARRACKS, "common.train");
+				Open(h, BARRACKS, "ico_train");
 				TroopList list = Shown<TroopList>(h);
 				Assert.True(list.instantTrainGold > 0);
 				Tap(h, list.btnTrainNow);
@@ -293,7 +302,7 @@ namespace Game.Tests
 		{
 			using (var h = City())
 			{
-				Open(h, BARRACKS, "common.train");
+				Open(h, BARRACKS, "ico_train");
 				TroopList list = Shown<TroopList>(h);
 				lock (h.Server.World) Me(h).Jobs.First(j => j.type == 31).status = 1;
 				Tap(h, list.btnTrain);
@@ -307,7 +316,7 @@ namespace Game.Tests
 		{
 			using (var h = City())
 			{
-				Open(h, WALLS, "common.defense");
+				Open(h, WALLS, "ico_defense");
 				TrapCellItem cell = null;
 				Wait(h, () => (cell = h.Find<TrapCellItem>()) != null, "no trap");
 				Tap(h, cell);
@@ -346,7 +355,7 @@ namespace Game.Tests
 					return new { job = j };
 				});
 				Wait(h, () => HospitalProxy.Instance.getWoundedTroops() == 10 && CityProxy.Instance.getHospitalWorker().isBusy, "not seeded");
-				Open(h, HOSPITAL, "building.hospital.name");
+				Open(h, HOSPITAL, "ico_hospital");
 				HospitalListDialog d = Shown<HospitalListDialog>(h);
 				Wait(h, () => h.Find<HospitalItem>() != null, "no wounded row");
 				Assert.False(d.btnHeal.isEnabled);
@@ -364,7 +373,7 @@ namespace Game.Tests
 		{
 			using (var h = City())
 			{
-				Open(h, EMBASSY, "common.reinforce");
+				Open(h, EMBASSY, "ico_reinforce");
 				h.RunUntil(() => false, 1);
 				Assert.Null(h.Find<EmbassyView>());
 			}
@@ -375,7 +384,7 @@ namespace Game.Tests
 		{
 			using (var h = City())
 			{
-				Open(h, WATCHTOWER, "common.watchtower");
+				Open(h, WATCHTOWER, "ico_watchtower");
 				WatchtowerList list = Shown<WatchtowerList>(h);
 				Wait(h, () => list.lblNoWarning.gameObject.activeInHierarchy, "no 'no warning' label");
 				Assert.Null(h.Find<WatchtowerItem>());

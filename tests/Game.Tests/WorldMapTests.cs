@@ -24,9 +24,19 @@ namespace Game.Tests
 			var h = new GameHarness();
 			h.ToCity();
 			if (setup != null) lock (h.Server.World) setup(h, h.Server.World.Find(PlayerProxy.Instance.playerId));
+			// a player who has seen the map's first-tap introductions (MapMediator.ShowMapMenu)
+			foreach (string intro in new[] { "fog", "resource", "monster", "city", "fogtower", "merchant" }) PlayerPrefs.SetString(PlayerProxy.Instance.playerId + "_fte_map_" + intro, "1");
 			h.Do("tap btnCity");
-			Assert.True(h.RunUntil(() => MainGame.state == SceneState.MAP && h.Find<HexLayer>() != null && Cell(MyX, MyY).obj_type == (int)MapTypeConstants.CITY, 30), "the map did not show\n" + h.Screen());
+			Assert.True(h.RunUntil(() => MainGame.state == SceneState.MAP && h.Find<HexLayer>() != null && Loaded(h, MyX / World.CHUNK, MyY / World.CHUNK), 30), "the map did not show\n" + h.Screen());
+			h.Wait(1);
 			return h;
+		}
+
+		// The server has made the chunk (15001 asked for it) and the client shows every object of it.
+		static bool Loaded(GameHarness h, int cx, int cy, int kingdom = World.KINGDOM)
+		{
+			var objs = Locked(h, w => w.Chunks.Contains((kingdom, cx, cy)) ? w.Chunk(kingdom, cx, cy).ToList() : null);
+			return objs != null && objs.All(o => Cell(o.x, o.y) != null && Cell(o.x, o.y).obj_id == o.obj_id);
 		}
 
 		static int MyX { get { return CityProxy.Instance.City.xCoord; } }
@@ -46,7 +56,7 @@ namespace Game.Tests
 					if (Math.Max(Math.Abs(dx), Math.Abs(dy)) != d) continue;
 					int x = MyX + dx, y = MyY + dy;
 					MapCellVO c = Cell(x, y);
-					if (c == null || c.IsBlock || c.IsIce || c.obj_type != -1 || (more != null && !more(c))) continue;
+					if (c == null || h.Find<HexLayer>().FindCell(x, y) == null || c.IsBlock || c.IsIce || c.obj_type != -1 || (more != null && !more(c))) continue;
 					if (Locked(h, w => w.ObjAt(World.KINGDOM, x, y) != null || w.CityAt(x, y) != null)) continue;
 					return (x, y);
 				}
@@ -104,6 +114,7 @@ namespace Game.Tests
 			HexCell cell = layer.FindCell(x, y);
 			Assert.True(cell != null, "no hex for " + x + "," + y);
 			Input.mousePosition = layer.curCamera.WorldToScreenPoint(cell.transform.position);
+			UICamera.hoveredObject = null;
 			EngineLoop.PressKey(KeyCode.Mouse0);
 			EngineLoop.Frame();
 			EngineLoop.Frame();
@@ -239,7 +250,7 @@ namespace Game.Tests
 		{
 			using (var h = ToMap((hh, p) => p.view_point = 5))
 			{
-				var c = FreeCell(h, 6, x => x.IsFog);
+				var c = FreeCell(h, 4, x => x.IsFog);
 				TapCell(h, c.x, c.y);
 				TapMenu(h, "ico_mapexploer");
 				Shows<ExploreView>(h);
@@ -254,7 +265,7 @@ namespace Game.Tests
 		{
 			using (var h = ToMap())
 			{
-				var c = FreeCell(h, 6, x => x.IsFog);
+				var c = FreeCell(h, 4, x => x.IsFog);
 				TapCell(h, c.x, c.y);
 				TapMenu(h, "ico_fog_tower");
 				Shows<BuildFogTower>(h);
@@ -419,7 +430,7 @@ namespace Game.Tests
 		{
 			using (var h = ToMap((hh, p) => p.view_point = 5))
 			{
-				var c = FreeCell(h, 6, x => x.IsFog);
+				var c = FreeCell(h, 4, x => x.IsFog);
 				lock (h.Server.World) Me(h).view_point = 0;
 				TapCell(h, c.x, c.y);
 				TapMenu(h, "ico_mapexploer");
@@ -502,7 +513,7 @@ namespace Game.Tests
 		{
 			using (var h = ToMap((hh, p) => p.Inventory["20002"] = 1))
 			{
-				var c = FreeCell(h, 6, x => x.IsFog);
+				var c = FreeCell(h, 4, x => x.IsFog);
 				TapCell(h, c.x, c.y);
 				TapMenu(h, "ico_relocatecity");
 				AlertSays(h, "alert.notice.relocate.mapfog");

@@ -1,4 +1,4 @@
-// Stand-in game server: alliances (16001, 16003-16015, 16020-16024, 16030-16031, 16040-16042, 16050, 16105) and the alliance block list (13145).
+// Stand-in game server: alliances (16001, 16003-16015, 16020-16024, 16030-16031, 16040-16042, 16050, 16105), the alliance block list (13145) and player search (13103).
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -386,6 +386,18 @@ namespace GameServer
 			return new {
 				player_config = p.Config(), leader_pos = new { x, y }, recommend_pos = new { x = rx, y = ry },
 				is_leader = l == p ? 1 : 0
+			};
+		}
+
+		/// <summary>Players whose name holds s_name (not the player), PAGE a page from page 1: SearchPlayerVO.</summary>
+		[Cmd(13103)] static object SearchPlayer(Req r)
+		{
+			string s = r.Str("s_name").Trim();
+			if (s.Length == 0) throw new GameError(r.Cmd, "alert.notice.input.name.nothing");
+			var found = r.World.Players.Values.Where(p => p != r.Player && p.player_name.IndexOf(s, StringComparison.OrdinalIgnoreCase) >= 0).OrderBy(p => p.player_name).ToList();
+			return new {
+				count = found.Count,
+				list = found.Skip((Math.Max(1, r.Int("page", 1)) - 1) * PAGE).Take(PAGE).Select(p => new { id = p.player_id, na = p.player_name, ic = p.avatar, po = (int)p.power }).ToList()
 			};
 		}
 

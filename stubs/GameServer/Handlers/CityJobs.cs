@@ -98,6 +98,7 @@ namespace GameServer
 					}
 					push["building"] = b;
 					push["player_config"] = p.Config();
+					TutorialCmds.Progress(p);
 				}
 				j.status = 0;
 			}
@@ -268,13 +269,13 @@ namespace GameServer
 		static readonly Dictionary<int, (string res, int income, int cap)> Producers = new Dictionary<int, (string, int, int)> {
 			{ 16, ("food", 102001, 102011) }, { 17, ("wood", 102002, 102012) }, { 18, ("stone", 102003, 102013) }, { 19, ("ore", 102004, 102014) } };
 
-		/// <summary>What a farm, logging camp, quarry or mine has produced since its last collect (hourly income, up to its capacity).</summary>
+		/// <summary>What a farm, logging camp, quarry or mine holds: what was left (last_collect_count) plus its hourly income since collect_time, up to its capacity.</summary>
 		public static int Produced(Building b, int now)
 		{
 			(string res, int income, int cap) e;
 			if (!Producers.TryGetValue(b.type_id, out e)) return 0;
 			var row = Level(b.type_id, b.level);
-			return (int)Math.Min(Effect(row, e.cap), (long)Effect(row, e.income) * Math.Max(0, now - b.collect_time) / 3600);
+			return (int)Math.Min(Effect(row, e.cap), b.last_collect_count + (long)Effect(row, e.income) * Math.Max(0, now - b.collect_time) / 3600);
 		}
 
 		[Cmd(13015)]
@@ -286,7 +287,7 @@ namespace GameServer
 			int n = Produced(b, r.Now);
 			AddRes(p, Producers[b.type_id].res, n);
 			b.collect_time = r.Now;
-			b.last_collect_count = n;
+			b.last_collect_count = 0;
 			return new { building = b, player_resource = p.Resource() };
 		}
 

@@ -176,7 +176,7 @@ namespace GameServer
 			if (alliance != null) { if (add) alliance.Add(id); else alliance.Remove(id); }
 			else if (add) r.Player.Blocked.Add((int)id); else r.Player.Blocked.Remove((int)id);
 			return new {
-				blockid = id, uid = r.Player.player_id, channel, subchannel = r.Int("subchannel"),
+				blockid = id, uid = channel == 2 ? r.Long("pk_id") : r.Player.player_id, channel, subchannel = r.Int("subchannel"),
 				player_name = p != null ? p.player_name : null, player_power = p != null ? p.power : 0, player_icon = p != null ? p.avatar : 0
 			};
 		}

@@ -14,7 +14,7 @@ namespace GameServer
 		[Cmd(13090)] static object Buffs(Req r)
 		{
 			r.Player.Buffs.RemoveAll(b => b.end_time > 0 && b.end_time <= r.Now);
-			return new { buff_list = r.Player.Buffs };
+			return new { buff_list = PlayerItems.BuffList(r.Player) };
 		}
 
 		[Cmd(13110)] static object Skills(Req r) { return new { skills = r.Player.Skills }; }

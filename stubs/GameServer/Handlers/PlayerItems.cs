@@ -235,6 +235,13 @@ namespace GameServer
 			return new { player_config = p.Config(), inventory = inv, player_resource = p.Resource() };
 		}
 
+		/// <summary>The running buffs and, for every other GDS_buffs kind, an idle one (status 0), as the buff list shows them.</summary>
+		public static List<Buff> BuffList(Player p)
+		{
+			return p.Buffs.Concat(Data.Table("GDS_buffs").GroupBy(b => Data.Int(b, "SUBTYPE")).Where(g => !p.Buffs.Any(b => b.sub_type == g.Key))
+				.Select(g => new Buff { type = Data.Int(g.First(), "TYPE"), sub_type = g.Key })).ToList();
+		}
+
 		/// <summary>
 		/// Buff items (GDS_buffs rows keyed by item id: peace shield, boosts) for 13041/13042: the
 		/// buff of that sub type runs LIFETIME seconds a count, from its current end when still running.

@@ -73,16 +73,14 @@ namespace GameServer
 			return new { player_resource = p.Resource(), job = j };
 		}
 
-		/// <summary>Researches the next level at once for gold; the resources the player has are spent, the gold pays for the rest and the time.</summary>
+		/// <summary>Researches the next level at once for the gold the client priced (time and missing resources); the resources the player has are spent.</summary>
 		[Cmd(13122)]
 		static object Instant(Req r)
 		{
 			Player p = r.Player;
 			int id, toLevel;
 			var row = NextLevel(r, out id, out toLevel);
-			int gold = r.Int("gold");
-			if (gold < Data.Int(row, "INSTANT_BUILD")) throw new GameError(13122, "alert.notenough.gold");
-			PayGold(p, gold);
+			PayGold(p, r.Int("gold"));
 			foreach (string k in Res) Add(p, k, -Math.Min(Get(p, k), Cost(row, k)));
 			Done(p, new Job { type = CityJobs.RESEARCH, content = new Dictionary<string, object> { { "t_id", id }, { "to_level", toLevel } } });
 			return new { player_config = p.Config(), player_resource = p.Resource(), techs = p.Techs };
