@@ -121,16 +121,129 @@ namespace Game.Tests
 				Home(h);
 				h.Do("tap btnGift");
 				AllianceGift view = Shown<AllianceGift>(h);
-				Wait(h, () => view.listView.gameObject.activeSelf && !view.btnClear.gameObject.activeSelf, "gift listed");
+				Wait(h, () => h.Screen().Contains("lblName label=\"" + I18N("item.alliancegift.1") + "\"") && !view.btnClear.gameObject.activeSelf, "gift listed");
 				Assert.Equal("0/100", view.lblGiftPoint.text);
 				h.Do("tap left/btnOpen");
-				Wait(h, () => me.Gifts[0].status == 2 && view.btnClear.gameObject.activeSelf, "opened " + me.Gifts[0].status);
+				Wait(h, () => me.Gifts[0].status == 2 && view.btnClear.gameObject.activeSelf, "opened");
 				Assert.Equal(food + 1000, me.food);
 				Assert.Equal(items + 1, me.Inventory["40001"]);
 				Assert.Equal(10, a.gift_exp);
 				Wait(h, () => view.lblGiftPoint.text == "10/100", "gift points");
 				h.Do("tap left/btnOpen");
 				Wait(h, () => me.Gifts.Count == 0 && view.empty.gameObject.activeSelf, "cleared");
+			}
+		}
+
+		// Taps the store cell showing the item.
+		static void TapStoreItem(GameHarness h, int item)
+		{
+			string name = I18N("item.speedup." + (item % 100));
+			AllianceStoreGridItem cell = null;
+			Wait(h, () => (cell = UnityEngine.Object.FindObjectsOfType<AllianceStoreGridItem>().FirstOrDefault(c => c.gameObject.activeInHierarchy && c.lblName.text == name)) != null, name + " shown");
+			Player.Host.Tap(cell.gameObject);
+		}
+
+		static void Loyalty(GameHarness h, ServerPlayer me, int loyalty)
+		{
+			lock (W(h)) { me.clan_point = loyalty; me.Conn.Send(new { cmd = 0, payload = new { player_config = me.Config() } }); }
+			Wait(h, () => PlayerProxy.Instance.Loyalty == loyalty, "loyalty");
+		}
+
+		[Fact]
+		public void J67_BuyFromTheStoreWithLoyalty()
+		{
+			using (GameHarness h = City())
+			{
+				Alliance a = InAlliance(h);
+				ServerPlayer me = Me(h);
+				lock (W(h)) a.Stock[40004] = 2;
+				Loyalty(h, me, 500);
+				Home(h);
+				h.Do("tap pageOne/lblStore");
+				Shown<AllianceStore>(h);
+				h.Do("tap lblStore");
+				AllianceStoreList list = Shown<AllianceStoreList>(h);
+				TapStoreItem(h, 40004);
+				Shown<BuyItemWindow>(h);
+				h.Do("tap btnBuy");
+				Wait(h, () => a.Stock[40004] == 1 && PlayerProxy.Instance.Loyalty == 200, "bought");
+				Assert.Equal(1, me.Inventory["40004"]);
+				Assert.Equal(40004, a.ShopBuys.Single().item_id);
+				Wait(h, () => h.Screen().Contains("lblNumber label=\"1\""), "stock shown");
+			}
+		}
+
+		[Fact]
+		public void J70_StartAndCollectAnAllianceQuest()
+		{
+			using (GameHarness h = City())
+			{
+				Alliance a = InAlliance(h);
+				ServerPlayer me = Me(h);
+				h.Do("tap chrome/leftLayout/btnQuest");
+				Shown<TaskView>(h);
+				h.Do("tap allianceLabel");
+				AllianceTaskItem item = null;
+				Wait(h, () => (item = h.Find<AllianceTaskItem>()) != null && item.buttonText.text == I18N("common.begin"), "quests listed");
+				Player.Host.Tap(item.button.gameObject);
+				Job j = null;
+				Wait(h, () => (j = me.Jobs.FirstOrDefault(x => x.type == GameServer.Alliance2Cmds.QUEST_JOB && x.status == 1)) != null, "quest started");
+				GameServer.AllianceQuest q = me.Quests.Single(x => x.status == 1);
+				lock (W(h)) { j.end_time = W(h).Now - 1; me.Conn.Send(new { cmd = 0, payload = new { job = j } }); }
+				Wait(h, () => item.buttonText.text == I18N("common.collect"), "quest done");
+				int loyalty = me.clan_point;
+				Player.Host.Tap(item.button.gameObject);
+				Wait(h, () => j.status == 0, "collected");
+				var row = GameServer.Data.Row("GDS_alliance_mission", ("ALLIANCE_QUEST_ID", q.mid));
+				Assert.Equal(loyalty + GameServer.Data.Int(row, "ALLIANCE_LOYALTY"), me.clan_point);
+				Assert.Equal(GameServer.Data.Int(row, "ALLIANCE_FUND"), a.alliance_point);
+				Assert.NotEmpty(me.Gifts);
+				Assert.DoesNotContain(me.Quests, x => x.status != 0);
+			}
+		}
+
+		[Fact]
+		public void J71_ADefenceRallyAlertShowsAToasterAndIsCleared()
+		{
+			using (GameHarness h = City())
+			{
+				ServerPlayer me = Me(h);
+				lock (W(h)) W(h).Notify(h.Server, me, "rally_defend_start,EVL,Raider");
+				Wait(h, () => h.Screen().Contains("(EVL)Raider"), "defence toaster");
+				Wait(h, () => me.Notifies.Count == 0, "alert cleared");
+			}
+		}
+
+		// A rally of the alliance's leader against a lone city, gathering for ten minutes.
+		static GameServer.Rally BossRally(GameHarness h, Alliance a)
+		{
+			lock (W(h))
+			{
+				ServerPlayer boss = W(h).Find(a.leader_id), foe = W(h).NewPlayer(null, null);
+				foe.player_name = "Raider";
+				int now = W(h).Now;
+				var rally = new GameServer.Rally {
+					a_player_id = boss.player_id, a_player_name = boss.player_name, a_alliance_id = a.id, a_alliance_tag = a.tag, a_member_count = 1, a_slots_num = 4,
+					d_player_id = foe.player_id, d_player_name = foe.player_name, d_city_id = foe.City.city_id, d_city_level = 1, d_x = foe.City.xCoord, d_y = foe.City.yCoord,
+					a_march_type = 9, a_rally_start = now, a_rally_end = now + 600, a_hallofwar_capacity = 1000
+				};
+				rally.rally_members.Add(new GameServer.RallyMember { job_id = W(h).NextId(), march_id = W(h).NextId(), player_id = boss.player_id, player_name = boss.player_name, start_time = now, end_time = now + 600, troops = { { "1", 100 } } });
+				W(h).Rallies.Add(rally);
+				return rally;
+			}
+		}
+
+		[Fact]
+		public void J68_TheWarViewListsTheAlliancesRallies()
+		{
+			using (GameHarness h = City())
+			{
+				Alliance a = InAlliance(h);
+				BossRally(h, a);
+				Home(h);
+				h.Do("tap pageOne/lblBattle");
+				Shown<AllianceWarView>(h);
+				Wait(h, () => h.Find<AllianceWarItem>() != null && h.Find<AllianceWarItem>().attackName.text.Contains("Boss") && h.Find<AllianceWarItem>().defenseName.text.Contains("Raider"), "rally listed");
 			}
 		}
 	}

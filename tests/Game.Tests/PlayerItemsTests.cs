@@ -211,19 +211,16 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void Probe()
+		public void J90_TheBlacksmithOpensTheEquipmentBoard()
 		{
-			var log = new System.Collections.Generic.List<string>();
-			Application.logMessageReceived += (c, st, t) => { if (t != LogType.Log) log.Add(t + ": " + c + "\n" + st); };
-			using (var h = City(p => { p.gold = 1000; p.AddItem(50101, 5); p.AddItem(50102, 5); p.silver = 5000; p.City.Buildings.Add(new GameServer.Building { building_id = 99, type_id = 11, level = 1, slot = 3 }); h0 = p; }))
+			GameServer.Building smith = null;
+			using (var h = City(p => { p.silver = 5000; p.City.Buildings.Add(smith = new GameServer.Building { building_id = 99, type_id = 11, level = 1, slot = 12 }); }))
 			{
-				lock (h.Server.World) h.Server.Push(h0, 0, new { building = h0.City.Buildings.Last() });
-				h.Wait(1);
+				lock (h.Server.World) h.Server.Push(h.Server.World.Find(AccountProxy.UserID), 0, new { building = smith });
 				BlacksmithMenu(h, "ico_forge");
-				foreach (string step in System.IO.File.ReadAllLines("/tmp/pi/steps.txt")) { if (step.StartsWith("tap ")) h.Tap(step.Substring(4)); else h.Do(step); h.Wait(1); }
-				System.IO.File.WriteAllText("/tmp/pi/screen.txt", h.Screen() + "\n-----\n" + string.Join("\n", log));
+				h.WaitForContent("equip_type_board_content");
+				Assert.Equal("5,001", h.Label("lblSliverValue"));
 			}
 		}
-		static GameServer.Player h0;
 	}
 }

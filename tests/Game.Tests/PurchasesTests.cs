@@ -31,11 +31,22 @@ namespace Game.Tests
 		{
 			using (var h = new GameHarness())
 			{
+				Application.logMessageReceived += (m, st, t) => { if (t == LogType.Exception || t == LogType.Error) Console.WriteLine("LOG " + m + "\n" + st); };
 				h.ToCity();
+				h.Wait(5);
 				Tap(h, "btnIap");
 				Shown<IAPView>(h);
+				Assert.True(h.RunUntil(() => Player.Host.Find("btnBuy") != null, 5), h.Screen());
+				int gold = h.Read(p => p.gold);
+				foreach (var f in new[]{"controller","builder"}) Console.WriteLine("DBG " + f + "=" + typeof(PaymentProxy).GetField(f, System.Reflection.BindingFlags.NonPublic|System.Reflection.BindingFlags.Instance).GetValue(PaymentProxy.Instance));
+				// unpaid: the store declines, nothing reaches the server
+				Tap(h, "btnBuy");
 				h.Wait(1);
-				Console.WriteLine(h.Screen());
+				Assert.Equal(gold, h.Read(p => p.gold));
+				UnityPurchasing.TestPurchaseSucceeds = true;
+				Tap(h, "btnBuy");
+				h.WaitFor(() => h.Read(p => p.gold) == gold + 100, "gold from the receipt");
+				h.WaitFor(() => PlayerProxy.Instance.Gold == gold + 100, "gold shown");
 			}
 		}
 	}

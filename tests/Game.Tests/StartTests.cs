@@ -86,6 +86,46 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void J04_ANewPlayerTapsThroughTheTutorialToItsEnd()
+		{
+			using (var h = new GameHarness(skipFte: false))
+			{
+				h.ToMain();
+				for (int i = 0; i < 60 && h.Read(p => p.fte_step) != 100; i++) TapTutorialStep(h);
+				h.WaitFor(() => PlayerProxy.Instance.FTEComplete && !TutorialView.Instance.gameObject.activeSelf, "the tutorial's end");
+				Assert.Equal(100, h.Read(p => p.fte_step));
+				Assert.Equal(2, h.Read(p => p.City.Buildings.Single(b => b.type_id == 1).level));
+				Assert.True(h.Read(p => p.City.Buildings.Any(b => b.slot == 101 && b.type_id == 16)), "the tutorial's farm");
+				Assert.DoesNotContain(h.Read(p => p.Missions.Select(m => m.id).ToList()), id => id == 1001);
+			}
+		}
+
+		// Taps what the tutorial's current step shows: its highlighted target (a map cell as the map reads a tap), else its speech box.
+		static void TapTutorialStep(GameHarness h)
+		{
+			TutorialStepVO step = null;
+			if (!h.RunUntil(() => (step = TutorialView.Instance.CurrentStep) != null && (!string.IsNullOrEmpty(step.SpeechText) || step.Highlights != null), 20)) return;
+			TutorialStepVO.HighlightVO target = step.Highlights == null ? null : step.Highlights.FirstOrDefault(x => x.Clickable);
+			if (target == null) h.Tap("tutorialSpeechBox(Clone)/Button");
+			else
+			{
+				TutorialHighlightTargetMarker marker = Object.FindObjectsOfType<TutorialHighlightTargetMarker>().FirstOrDefault(m => m.ID == target.TargetID);
+				Assert.True(marker != null, "no tutorial target " + target.TargetID + "\n" + h.Screen());
+				HexCell cell = marker.GetComponent<HexCell>();
+				if (cell == null) Player.Host.Tap(marker.Collider.gameObject);
+				else
+				{
+					Input.mousePosition = cell.GetComponentInParent<HexLayer>().curCamera.WorldToScreenPoint(cell.transform.position);
+					UICamera.hoveredObject = null;
+					EngineLoop.PressKey(KeyCode.Mouse0);
+					EngineLoop.Frame();
+					EngineLoop.Frame();
+				}
+			}
+			h.Wait(0.1f);
+		}
+
+		[Fact]
 		public void J05_TheSceneSwitchGoesToTheWorldMapWithItsTilesAndBack()
 		{
 			using (var h = new GameHarness())

@@ -1,4 +1,4 @@
-// Stand-in game server: alliance part two: the help list (16062, 16064, 16065), gifts (16100-16103).
+// Stand-in game server: alliance part two: the help list (16062, 16064, 16065), gifts (16100-16103), the store (16080-16084), quests (16090-16093), the war view (13035), rally alerts (13104).
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -110,6 +110,182 @@ namespace GameServer
 			long[] ids = r.Player.Gifts.Where(g => Clearable(r.World, g)).Select(g => g.id).ToArray();
 			r.Player.Gifts.RemoveAll(g => ids.Contains(g.id));
 			return new { del_list = new[] { ids } };
+		}
+
+		/// <summary>Always-stocked rows (CATALOG_TAB 10) are bought without stock.</summary>
+		public const int ALWAYS_TAB = 10;
+
+		static Dictionary<string, string> StoreRow(Req r, int item)
+		{
+			var row = Data.Row("GDS_alliance_store", ("ID", item));
+			if (row == null) throw new GameError(r.Cmd, "alliance.store.item.not.exist");
+			return row;
+		}
+
+		static object ShopItem(Alliance a, int item) { int n; a.Stock.TryGetValue(item, out n); return new { id = (long)item, item_id = item, count = n }; }
+
+		[Cmd(16080)] static object StoreList(Req r)
+		{
+			Alliance a = Own(r);
+			return new { list = a.Stock.Keys.Select(i => ShopItem(a, i)).ToList() };
+		}
+
+		/// <summary>A member buys with loyalty (LOYALTY_PRICE a piece) from the stock.</summary>
+		[Cmd(16081)] static object StoreBuy(Req r)
+		{
+			Alliance a = Own(r);
+			Player p = r.Player;
+			int item = r.Int("item"), count = r.Int("count"), stock;
+			var row = StoreRow(r, item);
+			int cost = Data.Int(row, "LOYALTY_PRICE") * count;
+			bool always = Data.Int(row, "CATALOG_TAB") == ALWAYS_TAB;
+			a.Stock.TryGetValue(item, out stock);
+			if (count <= 0 || (!always && stock < count)) throw new GameError(r.Cmd, "alliance.store.stock.notenough");
+			if (p.clan_point < cost) throw new GameError(r.Cmd, "alliance.loyalty.notenough");
+			p.clan_point -= cost;
+			if (!always) a.Stock[item] = stock - count;
+			int n;
+			p.Inventory.TryGetValue(item.ToString(), out n);
+			p.Inventory[item.ToString()] = n + count;
+			a.ShopBuys.Insert(0, new AllianceShopBuy { id = r.World.NextId(), player_id = p.player_id, player_name = p.player_name, avatar = p.avatar, item_id = item, item_count = count, time = r.Now });
+			return new { player_config = p.Config(), item = new Dictionary<string, int> { { item.ToString(), n + count } }, shop_item = ShopItem(a, item) };
+		}
+
+		/// <summary>An officer (R4+) stocks the store from the catalogue with alliance funds (FUNDS_PRICE a piece).</summary>
+		[Cmd(16082)] static object CatalogBuy(Req r)
+		{
+			Alliance a = Own(r);
+			if (r.Player.alliance_pos < Alliance.RANK_R4) throw new GameError(r.Cmd, "alert.notice.alliance.no.right");
+			int item = r.Int("item"), count = r.Int("count"), stock;
+			int cost = Data.Int(StoreRow(r, item), "FUNDS_PRICE") * count;
+			if (count <= 0) throw new GameError(r.Cmd, "alliance.store.count.invalid");
+			if (a.alliance_point < cost) throw new GameError(r.Cmd, "alliance.funds.notenough");
+			a.alliance_point -= cost;
+			a.Stock.TryGetValue(item, out stock);
+			a.Stock[item] = stock + count;
+			r.World.PushMembers(a, r.Player, World.NOTICE_MEMBER);
+			return new { alliance = a.Refresh(r.World), shop_item = ShopItem(a, item) };
+		}
+
+		[Cmd(16083)] static object StorePoints(Req r)
+		{
+			Alliance a = Own(r);
+			return new {
+				list = a.MemberPlayers(r.World).Select(p => new {
+					p.player_id, p.player_name, p.avatar, alliance_id = a.id, alliance_point = a.Funds.TryGetValue(p.player_id, out int f) ? f : 0, p.clan_point, last_update = r.Now
+				}).ToList()
+			};
+		}
+
+		[Cmd(16084)] static object StoreBuys(Req r) { return new { list = Own(r).ShopBuys }; }
+
+		public const int QUEST_JOB = 80, QUEST_SLOTS = 3, QUEST_REFRESH_SECONDS = 3600, QUEST_REFRESH_GOLD = 100;
+		static readonly Random rnd = new Random();
+
+		static int[][] Cells(string cell) { return Newtonsoft.Json.JsonConvert.DeserializeObject<int[][]>((cell ?? "").Replace('{', '[').Replace('}', ']')) ?? new int[0][]; }
+
+		/// <summary>A quest drawn from GDS_alliance_mission by PROBABLITY, among rows whose gifts ([_, gift item, count]) are items.</summary>
+		static AllianceQuest Draw(int pos)
+		{
+			var rows = Data.Table("GDS_alliance_mission").Where(x => Cells(x["ALLIANCE_GIFT"]).All(g => Data.Row("GDS_items", ("ID", g[1])) != null)).ToList();
+			int roll = rnd.Next(Math.Max(1, rows.Sum(x => Data.Int(x, "PROBABLITY")))), sum = 0;
+			var row = rows.FirstOrDefault(x => (sum += Data.Int(x, "PROBABLITY")) > roll) ?? rows.First();
+			return new AllianceQuest { pos = pos, mid = Data.Int(row, "ALLIANCE_QUEST_ID"), time = rnd.Next(Data.Int(row, "TIME_MIN"), Data.Int(row, "TIME_MAX") + 1) };
+		}
+
+		static Job QuestJob(Req r)
+		{
+			Job j = r.Player.Jobs.FirstOrDefault(x => x.type == QUEST_JOB);
+			if (j == null) r.Player.Jobs.Add(j = new Job { id = r.World.NextId(), player_id = r.Player.player_id, type = QUEST_JOB });
+			return j;
+		}
+
+		static List<AllianceQuest> Quests(Req r)
+		{
+			Own(r);
+			QuestJob(r);
+			if (r.Player.Quests == null) r.Player.Quests = Enumerable.Range(0, QUEST_SLOTS).Select(Draw).ToList();
+			return r.Player.Quests;
+		}
+
+		static AllianceQuest Quest(Req r, int status)
+		{
+			AllianceQuest q = Quests(r).FirstOrDefault(x => x.pos == r.Int("pos_id"));
+			if (q == null || q.status != status) throw new GameError(r.Cmd, "alliance.quest.status");
+			return q;
+		}
+
+		[Cmd(16090)] static object QuestList(Req r) { return new { refresh = r.Player.QuestRefresh, list = Quests(r) }; }
+
+		/// <summary>Starts a waiting quest on the quest job (one at a time) for the quest's time.</summary>
+		[Cmd(16091)] static object QuestStart(Req r)
+		{
+			AllianceQuest q = Quest(r, 0);
+			Job j = QuestJob(r);
+			if (j.status == 1) throw new GameError(r.Cmd, "alliance.quest.running");
+			q.status = 1;
+			j.status = 1; j.start_time = r.Now; j.end_time = r.Now + q.time; j.for_help = j.help_count = 0;
+			j.content = new Dictionary<string, object> { { "mid", q.mid }, { "pos", q.pos } };
+			return new { refresh = r.Player.QuestRefresh, list = r.Player.Quests, job = j };
+		}
+
+		/// <summary>Collects a finished quest: loyalty, funds, resources, item and gifts for every member; a new quest takes its place.</summary>
+		[Cmd(16092)] static object QuestCollect(Req r)
+		{
+			AllianceQuest q = Quest(r, 1);
+			Job j = QuestJob(r);
+			if (j.status != 1 || j.end_time > r.Now) throw new GameError(r.Cmd, "alliance.quest.notfinish");
+			Alliance a = r.World.AllianceOf(r.Player);
+			Player p = r.Player;
+			var row = Data.Row("GDS_alliance_mission", ("ALLIANCE_QUEST_ID", q.mid));
+			p.clan_point += Data.Int(row, "ALLIANCE_LOYALTY");
+			int funds = Data.Int(row, "ALLIANCE_FUND"), f;
+			a.alliance_point += funds;
+			a.Funds.TryGetValue(p.player_id, out f);
+			a.Funds[p.player_id] = f + funds;
+			p.food += Data.Int(row, "REWARD_FOOD"); p.wood += Data.Int(row, "REWARD_WOOD"); p.stone += Data.Int(row, "REWARD_STONE"); p.ore += Data.Int(row, "REWARD_ORE");
+			string item = Data.Int(row, "ITEM_ID").ToString();
+			if (item != "0") { int n; p.Inventory.TryGetValue(item, out n); p.Inventory[item] = n + Data.Int(row, "ITEM_COUNT"); }
+			foreach (int[] g in Cells(row["ALLIANCE_GIFT"])) r.World.GiveGifts(a, g[1], g[2]);
+			j.status = 0; j.start_time = j.end_time = 0; j.for_help = j.help_count = 0;
+			r.World.Helpers.Remove(j.id);
+			p.Quests[p.Quests.IndexOf(q)] = Draw(q.pos);
+			if (item != "0") r.Server.Push(p, 0, new { inventory = new Dictionary<string, int> { { item, p.Inventory[item] } } });
+			return new { refresh = p.QuestRefresh, list = p.Quests, alliance = a.Refresh(r.World), player_config = p.Config(), job = j, player_resource = p.Resource() };
+		}
+
+		/// <summary>Redraws the waiting quests: free once the refresh time is reached, else for gold (gameconfig 101010).</summary>
+		[Cmd(16093)] static object QuestRefresh(Req r)
+		{
+			Player p = r.Player;
+			var quests = Quests(r);
+			if (r.Now < p.QuestRefresh)
+			{
+				int gold = Data.Int(Data.Row("GDS_gameconfig", ("ID", 101010)), "CONTENT", QUEST_REFRESH_GOLD);
+				if (p.gold < gold) throw new GameError(r.Cmd, "alert.notice.gold.notenough");
+				p.gold -= gold;
+			}
+			else p.QuestRefresh = r.Now + QUEST_REFRESH_SECONDS;
+			for (int i = 0; i < quests.Count; i++) if (quests[i].status == 0) quests[i] = Draw(quests[i].pos);
+			return new { refresh = p.QuestRefresh, list = quests, player_resource = p.Resource() };
+		}
+
+		[Cmd(13104)] static object ClearNotify(Req r)
+		{
+			r.Player.Notifies.Remove(r.Str("notify_id"));
+			return new { };
+		}
+
+		/// <summary>The rallies the player's alliance leads (rally_attack) and those against its members (rally_defend).</summary>
+		[Cmd(13035)] static object RallyList(Req r)
+		{
+			Alliance a = Own(r);
+			r.World.Rallies.RemoveAll(x => x.a_rally_end > 0 && x.a_rally_end <= r.Now);
+			return new {
+				rally_attack = r.World.Rallies.Where(x => x.a_alliance_id == a.id).ToList(),
+				rally_defend = r.World.Rallies.Where(x => x.d_alliance_id == a.id).ToList(),
+				reinforce = new List<object>()
+			};
 		}
 	}
 }

@@ -172,7 +172,7 @@ namespace GameServer
 			else if (id == r.Player.player_id) throw new GameError(r.Cmd, "block.self");
 			bool has = alliance != null ? alliance.Contains(id) : r.Player.Blocked.Contains((int)id);
 			if (add == has) throw new GameError(r.Cmd, add ? "block.already" : "block.not.blocked");
-			Player p = channel == 2 ? null : Other(r, (int)id);
+			Player p = channel == 2 ? r.World.Find((int)id) : Other(r, (int)id);
 			if (alliance != null) { if (add) alliance.Add(id); else alliance.Remove(id); }
 			else if (add) r.Player.Blocked.Add((int)id); else r.Player.Blocked.Remove((int)id);
 			return new {

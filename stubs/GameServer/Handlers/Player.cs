@@ -54,7 +54,7 @@ namespace GameServer
 		{
 			Player p = r.Player;
 			return new {
-				product_ids = Data.Table("GDS_iap").Select(row => Data.Int(row, "ID")).Where(id => id > 0).ToList(),
+				product_ids = Data.Table("GDS_iap").Select(row => Data.Int(row, "IAP_ID")).Where(id => id > 0).ToList(),
 				weekly_card_draw_time = p.WeeklyCardDraw, weekly_card_end_time = p.WeeklyCardEnd,
 				monthly_card_draw_time = p.MonthlyCardDraw, monthly_card_end_time = p.MonthlyCardEnd
 			};

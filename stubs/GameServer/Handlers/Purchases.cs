@@ -32,14 +32,14 @@ namespace GameServer
 			string tid = r.Str("transaction_id");
 			if (string.IsNullOrEmpty(r.Str("receipt_data")) || string.IsNullOrEmpty(tid)) throw new GameError(10002, "no receipt");
 			if (!p.Transactions.Add(tid)) throw new GameError(10003, "receipt already used");
-			p.gold += Data.Int(row, "IAP_GOLD");
 			int type = Data.Int(row, "IAP_TYPE");
+			if (type != WEEK && type != MONTH) p.gold += Data.Int(row, "IAP_GOLD");
 			if (type == WEEK) p.WeeklyCardEnd = System.Math.Max(p.WeeklyCardEnd, r.Now) + 7 * DAY;
 			if (type == MONTH) p.MonthlyCardEnd = System.Math.Max(p.MonthlyCardEnd, r.Now) + 30 * DAY;
 			return Cards(p);
 		}
 
-		/// <summary>The card's daily gold: once a day while the card runs.</summary>
+		/// <summary>The card's daily gold (IAP_GOLD, as the card view shows it): once a day while the card runs.</summary>
 		[Cmd(13202)] static object DrawGoldByCard(Req r)
 		{
 			Player p = r.Player;
@@ -48,7 +48,7 @@ namespace GameServer
 			int end = week ? p.WeeklyCardEnd : p.MonthlyCardEnd, draw = week ? p.WeeklyCardDraw : p.MonthlyCardDraw;
 			if (end <= r.Now) throw new GameError(10004, "no card");
 			if (draw / DAY == r.Now / DAY) throw new GameError(10005, "already claimed today");
-			p.gold += Data.Int(row, "IAP_GOLD") / (week ? 7 : 30);
+			p.gold += Data.Int(row, "IAP_GOLD");
 			if (week) p.WeeklyCardDraw = r.Now; else p.MonthlyCardDraw = r.Now;
 			return Cards(p);
 		}

@@ -1,0 +1,94 @@
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+namespace Game.Tests
+{
+	// Settings, account and search (J106-J114).
+	[Collection("Engine")]
+	public class SettingsTests
+	{
+		static T Shown<T>(GameHarness h) where T : Component
+		{
+			T c = null;
+			Assert.True(h.RunUntil(() => (c = h.Find<T>()) != null, 10), typeof(T).Name + " not shown\n" + h.Screen());
+			return c;
+		}
+
+		static void Tap(GameHarness h, string name)
+		{
+			Assert.True(h.RunUntil(() => Player.Host.Find(name) != null, 5), "nothing to tap: " + name + "\n" + h.Screen());
+			h.Do("tap " + name);
+			h.RunUntil(() => false, 0.2f);
+		}
+
+		// Chrome settings -> the settings menu -> one entry.
+		static void Open(GameHarness h, string entry)
+		{
+			h.ToCity();
+			Tap(h, "btnSettings");
+			Shown<SettingsDialog>(h);
+			Tap(h, entry);
+		}
+
+		[Fact]
+		public void J106_OptionsMusicSoundAdviser()
+		{
+			using (var h = new GameHarness())
+			{
+				Open(h, "btnOptions");
+				var v = Shown<SettingsOptionsView>(h);
+				Assert.True(v.music.value && v.sound.value && v.adviser.value);
+				Tap(h, "settings_options_content(Clone)/music");
+				Tap(h, "settings_options_content(Clone)/adviser");
+				Assert.False(v.music.value);
+				Assert.False(v.musicOn.gameObject.activeSelf);
+				Assert.True(v.musicOff.gameObject.activeSelf);
+				Assert.Equal(0, PlayerPrefs.GetInt("music_toggle", 1));
+				Assert.Equal(0, PlayerPrefs.GetInt("adviser_toggle", 1));
+				Assert.Equal(1, PlayerPrefs.GetInt("sound_toggle", 1));
+			}
+		}
+
+		[Fact]
+		public void J107_LanguageRestartsInFrench()
+		{
+			using (var h = new GameHarness())
+			{
+				Open(h, "btnLanguage");
+				var v = Shown<SettingsLanguageView>(h);
+				Assert.False(v.btnSave.isEnabled);
+				// NGUI hands the tapped language button to OnClickLanguage (a message with the button as parameter).
+				v.OnClickLanguage(Player.Host.Find("buttons/fr"));
+				Assert.True(v.btnSave.isEnabled);
+				Tap(h, "settings_language(Clone)/btnSave");
+				h.WaitFor(() => SELSAVIO.I18N.I18n.T("common.yes") == "Oui", "French table", 30);
+				Assert.Equal(LanguageConstants.fr, LanguageManager.currentLanguage);
+				h.ToCity();
+			}
+		}
+
+		static GameServer.Player Srv(GameHarness h) { lock (h.Server.World) return h.Server.World.Players.Values.First(p => p.Conn != null); }
+
+		[Fact]
+		public void J108_UnblockAPlayerFromTheBlockedList()
+		{
+			using (var h = new GameHarness())
+			{
+				h.ToCity();
+				GameServer.Player troll;
+				lock (h.Server.World) { troll = h.Server.World.NewPlayer("device-Troll", null); troll.player_name = "Troll"; }
+				BlockListProxy.Instance.OnAddBlackList(troll.player_id, 1, 0, PlayerProxy.Instance.UserId);
+				h.WaitFor(() => BlockListProxy.Instance.IsPlayerBlocked(troll.player_id), "block");
+				Open(h, "btnBlockedUsers");
+				var v = Shown<SettingsBlockedPlayersView>(h);
+				var item = v.GetComponentsInChildren<SettingsBlockedPlayersViewListItem>().Single();
+				Assert.Equal("Troll", item.PlayerNameLabel.text);
+				Player.Host.Tap(item.transform.Find("btnUnblock").gameObject);
+				h.WaitFor(() => !BlockListProxy.Instance.IsPlayerBlocked(troll.player_id), "unblock");
+				Assert.Empty(h.Read(p => p.Blocked));
+				h.WaitFor(() => v.GetComponentsInChildren<SettingsBlockedPlayersViewListItem>().Length == 0, "list emptied");
+			}
+		}
+	}
+}
