@@ -26,8 +26,6 @@ public class SettingsBlockedPlayersMediator : SimpleListViewMediator
         base.OnRegister();
 
         BlockedPlayersView.OnClickUnblock += HandleOnClickUnblock;
-
-        ReloadList();
 	}
 
     public override void OnRemove ()
@@ -40,6 +38,7 @@ public class SettingsBlockedPlayersMediator : SimpleListViewMediator
     protected override void OnCreate(object data)
     {
         SetTitle(I18N.T("common.manage.block.list"));
+        ReloadList();
     }
 
     public override IDictionary<string, Action<SELSAVIO.MVC.INotification>> ListNotificationInterests()

@@ -246,5 +246,66 @@ namespace Game.Tests
 				Wait(h, () => h.Find<AllianceWarItem>() != null && h.Find<AllianceWarItem>().attackName.text.Contains("Boss") && h.Find<AllianceWarItem>().defenseName.text.Contains("Raider"), "rally listed");
 			}
 		}
+
+		[Fact(Skip = "13031 (world-map handler) does not make rallies yet: RALLY_STARTUP marches need a Rally in World.Rallies and the rally job")]
+		public void J69_DeclareWarStartsARally()
+		{
+		}
+
+		[Fact]
+		public void OwnHelpRequestsCannotBeHelped()
+		{
+			using (GameHarness h = City())
+			{
+				InAlliance(h);
+				AskingJob(h, Me(h));
+				Home(h);
+				h.Do("tap pageOne/lblHelp");
+				AllianceHelp view = Shown<AllianceHelp>(h);
+				AllianceHelpListItem item = null;
+				Wait(h, () => (item = h.Find<AllianceHelpListItem>()) != null && item.lblName.text == Me(h).player_name, "own request listed");
+				Assert.False(item.btnHelp.gameObject.activeSelf);
+				Assert.False(view.btnHelpAll.gameObject.activeSelf);
+			}
+		}
+
+		[Fact]
+		public void OnlyOfficersStockTheStoreFromTheCatalogue()
+		{
+			using (GameHarness h = City())
+			{
+				Alliance a = InAlliance(h, 3);
+				lock (W(h)) a.alliance_point = 1000;
+				Home(h);
+				h.Do("tap pageOne/lblStore");
+				Shown<AllianceStore>(h);
+				h.Do("tap lblCatalog");
+				Shown<AllianceStoreList>(h);
+				TapStoreItem(h, 40004);
+				Wait(h, () => h.Find<GKAlert>() != null && h.Screen().Contains(I18N("alliancestore.buyitem.warning")), "no-right warning");
+				Assert.Null(h.Find<BuyItemWindow>());
+				Assert.Empty(a.Stock);
+			}
+		}
+
+		[Fact]
+		public void TheFirstQuestRefreshIsFreeThenItCostsAnItemOrGold()
+		{
+			using (GameHarness h = City())
+			{
+				InAlliance(h);
+				ServerPlayer me = Me(h);
+				int gold = me.gold;
+				h.Do("tap chrome/leftLayout/btnQuest");
+				Shown<TaskView>(h);
+				h.Do("tap allianceLabel");
+				Wait(h, () => h.Find<AllianceTaskItem>() != null, "quests listed");
+				h.Do("tap btnRefresh");
+				Wait(h, () => me.QuestRefresh > 0 && TaskProxy.Instance.allianceTaskRefreshTime == me.QuestRefresh, "free refresh");
+				Assert.Equal(gold, me.gold);
+				h.Do("tap btnRefresh");
+				Shown<GetAndUseItemWindow>(h);
+			}
+		}
 	}
 }

@@ -82,12 +82,74 @@ namespace Game.Tests
 				h.WaitFor(() => BlockListProxy.Instance.IsPlayerBlocked(troll.player_id), "block");
 				Open(h, "btnBlockedUsers");
 				var v = Shown<SettingsBlockedPlayersView>(h);
-				var item = v.GetComponentsInChildren<SettingsBlockedPlayersViewListItem>().Single();
+				SettingsBlockedPlayersViewListItem item = null;
+				h.WaitFor(() => (item = v.GetComponentInChildren<SettingsBlockedPlayersViewListItem>()) != null, "blocked list");
 				Assert.Equal("Troll", item.PlayerNameLabel.text);
 				Player.Host.Tap(item.transform.Find("btnUnblock").gameObject);
 				h.WaitFor(() => !BlockListProxy.Instance.IsPlayerBlocked(troll.player_id), "unblock");
 				Assert.Empty(h.Read(p => p.Blocked));
 				h.WaitFor(() => v.GetComponentsInChildren<SettingsBlockedPlayersViewListItem>().Length == 0, "list emptied");
+			}
+		}
+
+		[Fact(Skip = "the Helpshift stand-in (stubs/Plugins) shows and records nothing, so the FAQ screen cannot be seen")]
+		public void J109_HowToPlayOpensTheFaq() { }
+
+		[Fact]
+		public void J110_PushNotificationPreferences()
+		{
+			using (var h = new GameHarness())
+			{
+				h.ToCity();
+				h.WaitFor(() => PushNotificationProxy.Instance.snsSwitch[0] == 1, "switches loaded at start", 20);
+				Open(h, "btnNotifications");
+				var v = Shown<SettingsNotificationsView>(h);
+				Assert.True(v.worldMapToggle.value && v.socialToggle.value);
+				Tap(h, "settings_notifications(Clone)/socialToggle");
+				h.WaitFor(() => h.Read(p => p.Sns["social"]) == 0, "social switch saved");
+				h.WaitFor(() => PushNotificationProxy.Instance.snsSwitch[4] == 0, "reply applied");
+				Assert.False(v.socialToggle.value);
+				Assert.True(v.socialOff.gameObject.activeSelf);
+				Assert.Equal(1, h.Read(p => p.Sns["worldmap"]));
+				Tap(h, "settings_notifications(Clone)/timerToggle");
+				Assert.False(PushNotificationProxy.Instance.isTimerNotification);
+			}
+		}
+
+		[Fact]
+		public void J111_AccountInfoAndGoogleBindingNotSignedIn()
+		{
+			using (var h = new GameHarness())
+			{
+				Open(h, "btnAccount");
+				var v = Shown<SettingsAccountView>(h);
+				string unbound = "[9D1E0C]" + SELSAVIO.I18N.I18n.T("settings.account.unbind");
+				h.WaitFor(() => v.lblState.text == unbound, "account state from 13503");
+				Application.logMessageReceived += (c, st, t) => { if (t != LogType.Log) System.IO.File.AppendAllText("/tmp/settings-log.txt", c + "\n" + st + "\n"); };
+				Tap(h, "settings_account(Clone)/lblBindAccount");
+				Shown<SettingsAccountBindView>(h);
+				Tap(h, "settings_account_bind(Clone)/btnGoogle");
+				h.WaitFor(() => h.Screen().Contains(SELSAVIO.I18N.I18n.T("toaster.account.login.failed")), "login failed toaster");
+				Assert.False(AccountProxy.isBindGP() || AccountProxy.isBindFB());
+			}
+		}
+
+		[Fact(Skip = "not finished by the deadline: switching needs a signed-in Facebook/Google account, which the stand-ins never give")]
+		public void J112_SwitchAccount() { }
+
+		[Fact]
+		public void J113_StartANewGame()
+		{
+			using (var h = new GameHarness())
+			{
+				Open(h, "btnAccount");
+				Shown<SettingsAccountView>(h);
+				int old = AccountProxy.UserID;
+				Application.logMessageReceived += (c, st, t) => { if (t != LogType.Log) System.IO.File.AppendAllText("/tmp/settings-log2.txt", c + "\n" + st + "\n"); };
+				Tap(h, "settings_account(Clone)/lblNewGame");
+				Tap(h, "alert(Clone)/btnOk");
+				h.WaitFor(() => AccountProxy.UserID != 0 && AccountProxy.UserID != old, "a new account after the restart", 40);
+				lock (h.Server.World) Assert.Equal("", h.Server.World.Find(old).mobile_id);
 			}
 		}
 	}

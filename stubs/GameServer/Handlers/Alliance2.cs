@@ -32,8 +32,9 @@ namespace GameServer
 			j.help_count++;
 			j.end_time -= Math.Max(World.HELP_MIN_SECONDS, (j.end_time - j.start_time) / 100);
 			r.Player.HelpPoints = Math.Min(World.HELP_POINT_MAX, r.Player.HelpPoints + World.HELP_POINT);
-			if (j.end_time <= r.Now) { j.end_time = r.Now; r.Server.Push(owner, 0, CityJobs.Finish(owner, j)); }
-			else r.Server.Push(owner, 0, new { job = j });
+			if (j.end_time <= r.Now) j.end_time = r.Now;
+			// A quest job stays running, done, until its quest is collected.
+			r.Server.Push(owner, 0, j.end_time <= r.Now && j.type != QUEST_JOB ? CityJobs.Finish(owner, j) : (object)new { job = j });
 		}
 
 		[Cmd(16064)] static object HelpList(Req r)
@@ -179,7 +180,7 @@ namespace GameServer
 
 		[Cmd(16084)] static object StoreBuys(Req r) { return new { list = Own(r).ShopBuys }; }
 
-		public const int QUEST_JOB = 80, QUEST_SLOTS = 3, QUEST_REFRESH_SECONDS = 3600, QUEST_REFRESH_GOLD = 100;
+		public const int QUEST_JOB = 80, QUEST_SLOTS = 3, QUEST_REFRESH_SECONDS = 3600, REFRESH_ITEM = 41102;
 		static readonly Random rnd = new Random();
 
 		static int[][] Cells(string cell) { return Newtonsoft.Json.JsonConvert.DeserializeObject<int[][]>((cell ?? "").Replace('{', '[').Replace('}', ']')) ?? new int[0][]; }
@@ -215,7 +216,11 @@ namespace GameServer
 			return q;
 		}
 
-		[Cmd(16090)] static object QuestList(Req r) { return new { refresh = r.Player.QuestRefresh, list = Quests(r) }; }
+		/// <summary>The quest list (empty outside an alliance: the client asks at start-up too).</summary>
+		[Cmd(16090)] static object QuestList(Req r)
+		{
+			return new { refresh = r.Player.QuestRefresh, list = r.World.AllianceOf(r.Player) != null ? Quests(r) : new List<AllianceQuest>() };
+		}
 
 		/// <summary>Starts a waiting quest on the quest job (one at a time) for the quest's time.</summary>
 		[Cmd(16091)] static object QuestStart(Req r)
@@ -254,16 +259,23 @@ namespace GameServer
 			return new { refresh = p.QuestRefresh, list = p.Quests, alliance = a.Refresh(r.World), player_config = p.Config(), job = j, player_resource = p.Resource() };
 		}
 
-		/// <summary>Redraws the waiting quests: free once the refresh time is reached, else for gold (gameconfig 101010).</summary>
+		/// <summary>Redraws the waiting quests: free once the refresh time is reached, else with the refresh item 41102 or its store price in gold.</summary>
 		[Cmd(16093)] static object QuestRefresh(Req r)
 		{
 			Player p = r.Player;
 			var quests = Quests(r);
-			if (r.Now < p.QuestRefresh)
+			int n;
+			if (r.Now < p.QuestRefresh && r.Int("gold") > 0)
 			{
-				int gold = Data.Int(Data.Row("GDS_gameconfig", ("ID", 101010)), "CONTENT", QUEST_REFRESH_GOLD);
+				int gold = Data.Int(Data.Row("GDS_store", ("ID", REFRESH_ITEM)), "STORE_PRICE");
 				if (p.gold < gold) throw new GameError(r.Cmd, "alert.notice.gold.notenough");
 				p.gold -= gold;
+			}
+			else if (r.Now < p.QuestRefresh)
+			{
+				if (!p.Inventory.TryGetValue(REFRESH_ITEM.ToString(), out n) || n <= 0) throw new GameError(r.Cmd, "alert.notice.item.notenough");
+				p.Inventory[REFRESH_ITEM.ToString()] = n - 1;
+				r.Server.Push(p, 0, new { inventory = new Dictionary<string, int> { { REFRESH_ITEM.ToString(), n - 1 } } });
 			}
 			else p.QuestRefresh = r.Now + QUEST_REFRESH_SECONDS;
 			for (int i = 0; i < quests.Count; i++) if (quests[i].status == 0) quests[i] = Draw(quests[i].pos);

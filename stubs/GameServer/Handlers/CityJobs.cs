@@ -190,6 +190,20 @@ namespace GameServer
 			return Result(p, b, j);
 		}
 
+		/// <summary>Cancels training (jobs 31-35): the units' costs come back and the trainer is free.</summary>
+		[Cmd(13023)]
+		static object CancelTrain(Req r)
+		{
+			Player p = r.Player;
+			Job j = FindJob(p, r.Long("jw_id"));
+			if (j == null || j.type < 31 || j.type > 35 || j.status != 1) throw new GameError(13023, "worker.notbusy");
+			var unit = Data.Row("GDS_units_levels", ("ID", Content(j, "t_type")));
+			foreach (string k in Res) AddRes(p, k, Data.Int(unit, "COST_" + k.ToUpper()) * Content(j, "t_count"));
+			j.status = 0; j.start_time = j.end_time = 0; j.for_help = j.help_count = 0;
+			j.content = new Dictionary<string, object>();
+			return new { player_resource = p.Resource(), player_config = p.Config(), job = j };
+		}
+
 		/// <summary>Builds to_level at once: the resources held go, gems gold pays the rest and the time (new building when building_id is 0).</summary>
 		[Cmd(13016)]
 		static object Instant(Req r)

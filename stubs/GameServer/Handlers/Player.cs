@@ -26,7 +26,12 @@ namespace GameServer
 		/// <summary>The VIP builder job, if the player has one running (job type 70).</summary>
 		[Cmd(13170)] static object VipWorker(Req r) { return new { job = r.Player.Jobs.FirstOrDefault(j => j.type == 70) }; }
 
-		[Cmd(13180)] static object SnsSettings(Req r) { return r.Player.Sns; }
+		[Cmd(13180)] static object SnsSettings(Req r)
+		{
+			// the same call sets any switch it carries (0/1)
+			foreach (var k in r.Player.Sns.Keys.ToList()) if (r.Args != null && r.Args[k] != null) r.Player.Sns[k] = r.Args[k].ToObject<int>() == 0 ? 0 : 1;
+			return r.Player.Sns;
+		}
 
 		[Cmd(13310)] static object LoginChests(Req r)
 		{

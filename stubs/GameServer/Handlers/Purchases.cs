@@ -52,5 +52,55 @@ namespace GameServer
 			if (week) p.WeeklyCardDraw = r.Now; else p.MonthlyCardDraw = r.Now;
 			return Cards(p);
 		}
+
+		/// <summary>The seven-day rewards (type 1 item, id, count; the view shows items), one a day in order.</summary>
+		static readonly int[][] SevenDays = { new[] { 1, 40003, 2 }, new[] { 1, 10001, 5 }, new[] { 1, 10101, 5 }, new[] { 1, 20001, 3 }, new[] { 1, 40003, 10 }, new[] { 1, 10201, 10 }, new[] { 1, 40003, 20 } };
+
+		static bool CanClaimSevenDay(Req r) { return r.Player.SevenDaysClaimed < 7 && r.Player.SevenDaysLast / DAY != r.Now / DAY; }
+
+		[Cmd(13800)] static object SevenDaysList(Req r)
+		{
+			return new { itemlist = SevenDays.Select(d => new { type = d[0], id = d[1], count = d[2] }).ToList(), day = r.Player.SevenDaysClaimed, can_cliam = CanClaimSevenDay(r) ? 1 : 0 };
+		}
+
+		/// <summary>Claims the reward of <c>day</c> (the count claimed so far), once a day.</summary>
+		[Cmd(13801)] static object ClaimSevenDays(Req r)
+		{
+			Player p = r.Player;
+			if (r.Int("day", -1) != p.SevenDaysClaimed || !CanClaimSevenDay(r)) throw new GameError(10006, "nothing to claim today");
+			int[] d = SevenDays[p.SevenDaysClaimed];
+			p.Inventory.TryGetValue(d[1].ToString(), out int n);
+			p.Inventory[d[1].ToString()] = n + d[2];
+			p.SevenDaysClaimed++;
+			p.SevenDaysLast = r.Now;
+			return new { rewards = new { inventory = p.Inventory, player_config = p.Config(), player_resource = p.Resource() } };
+		}
+
+		/// <summary>Leaderboards: kingdom 1 power, 2 monsters killed, 3 castle level, 4 lord level (players); 5 power, 6 monsters killed (alliances).</summary>
+		[Cmd(14001)] static object RankList(Req r)
+		{
+			int type = r.Int("type");
+			if (type < 1 || type > 6) throw new GameError(10007, "no such ranking");
+			List<(long id, long score, object vo)> rows;
+			if (type <= 4)
+				rows = r.World.Players.Values.Select(p =>
+				{
+					Alliance a = p.alliance_id > 0 && r.World.Alliances.TryGetValue(p.alliance_id, out var x) ? x : null;
+					long score = type == 1 ? p.power : type == 2 ? p.monsters_killed : type == 3 ? p.City.Buildings.Where(b => b.type_id == 1).Select(b => b.level).DefaultIfEmpty().Max() : p.level;
+					return ((long)p.player_id, score, (object)new { p.player_id, p.player_name, p.alliance_id, alliance_name = a?.name, alliance_tag = a?.tag, p.avatar });
+				}).ToList();
+			else
+				rows = r.World.Alliances.Values.Select(a => (a.id, type == 5 ? a.alliance_power : a.Members.Sum(m => (long)r.World.Find(m).monsters_killed),
+					(object)new { player_id = a.leader_id, player_name = a.leader_name, alliance_id = a.id, alliance_name = a.name, alliance_tag = a.tag, avatar = a.leader_avatar })).ToList();
+			var top = rows.OrderByDescending(x => x.score).ThenBy(x => x.id).Take(100).Select((x, i) => (x, rank: i + 1)).ToList();
+			long mine = type <= 4 ? r.Player.player_id : r.Player.alliance_id;
+			var me = top.FirstOrDefault(t => t.x.id == mine);
+			return new {
+				type, my_rank = me.x.vo == null ? 0 : me.rank,
+				top_list = top.Select(t => Newtonsoft.Json.Linq.JObject.FromObject(t.x.vo).Merge2(t.x.score, t.rank)).ToList()
+			};
+		}
+
+		static Newtonsoft.Json.Linq.JObject Merge2(this Newtonsoft.Json.Linq.JObject o, long score, int rank) { o["score"] = score; o["rank"] = rank; return o; }
 	}
 }
