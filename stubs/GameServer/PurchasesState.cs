@@ -1,4 +1,4 @@
-// Stand-in game server: purchase state of a player (store transactions already credited, seven-day rewards).
+// Stand-in game server: purchase state of a player (store transactions already credited).
 using System.Collections.Generic;
 using Newtonsoft.Json;
 
@@ -7,7 +7,5 @@ namespace GameServer
 	public partial class Player
 	{
 		[JsonIgnore] public HashSet<string> Transactions = new HashSet<string>();
-		/// <summary>Seven-day rewards claimed so far and the time of the last claim.</summary>
-		[JsonIgnore] public int SevenDaysClaimed, SevenDaysLast;
 	}
 }

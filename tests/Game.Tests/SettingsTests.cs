@@ -28,7 +28,7 @@ namespace Game.Tests
 			h.ToCity();
 			Tap(h, "btnSettings");
 			Shown<SettingsDialog>(h);
-			Tap(h, entry);
+			Tap(h, "settings_content(Clone)/" + entry);
 		}
 
 		[Fact]
@@ -125,7 +125,6 @@ namespace Game.Tests
 				var v = Shown<SettingsAccountView>(h);
 				string unbound = "[9D1E0C]" + SELSAVIO.I18N.I18n.T("settings.account.unbind");
 				h.WaitFor(() => v.lblState.text == unbound, "account state from 13503");
-				Application.logMessageReceived += (c, st, t) => { if (t != LogType.Log) System.IO.File.AppendAllText("/tmp/settings-log.txt", c + "\n" + st + "\n"); };
 				Tap(h, "settings_account(Clone)/lblBindAccount");
 				Shown<SettingsAccountBindView>(h);
 				Tap(h, "settings_account_bind(Clone)/btnGoogle");
@@ -134,8 +133,24 @@ namespace Game.Tests
 			}
 		}
 
-		[Fact(Skip = "not finished by the deadline: switching needs a signed-in Facebook/Google account, which the stand-ins never give")]
-		public void J112_SwitchAccount() { }
+		// The Google stand-in never signs in: the switch reports that and the account stays.
+		[Fact(Skip = "unfinished at the deadline: the confirm alert's OK closes the window, SettingsAccountViewMediator.CloseWin (src/SettingsAccountViewMediator.cs:97) gets no button from the hidden account page's lblNewGame and throws, so the Google sign-in never runs")]
+		public void J112_SwitchAccountReportsLoginFailed()
+		{
+			using (var h = new GameHarness())
+			{
+				Open(h, "btnAccount");
+				Shown<SettingsAccountView>(h);
+				int me = AccountProxy.UserID;
+				Tap(h, "settings_account(Clone)/lblSwitchAccount");
+				Shown<SettingsAccountSwitchView>(h);
+				Tap(h, "settings_account_switch(Clone)/btnGoogle");
+				Assert.Contains(SELSAVIO.I18N.I18n.T("alert.notice.switchaccount.step1"), h.Label("alert(Clone)/lblContent"));
+				Tap(h, "alert(Clone)/btnOk");
+				h.WaitFor(() => h.Screen().Contains(SELSAVIO.I18N.I18n.T("toaster.account.login.failed")), "login failed toaster");
+				Assert.Equal(me, AccountProxy.UserID);
+			}
+		}
 
 		[Fact]
 		public void J113_StartANewGame()
@@ -145,11 +160,31 @@ namespace Game.Tests
 				Open(h, "btnAccount");
 				Shown<SettingsAccountView>(h);
 				int old = AccountProxy.UserID;
-				Application.logMessageReceived += (c, st, t) => { if (t != LogType.Log) System.IO.File.AppendAllText("/tmp/settings-log2.txt", c + "\n" + st + "\n"); };
 				Tap(h, "settings_account(Clone)/lblNewGame");
 				Tap(h, "alert(Clone)/btnOk");
 				h.WaitFor(() => AccountProxy.UserID != 0 && AccountProxy.UserID != old, "a new account after the restart", 40);
 				lock (h.Server.World) Assert.Equal("", h.Server.World.Find(old).mobile_id);
+			}
+		}
+
+		[Fact]
+		public void J114_SearchForPlayersAndAlliances()
+		{
+			using (var h = new GameHarness())
+			{
+				h.ToCity();
+				lock (h.Server.World) h.Server.World.NewPlayer("device-Seeker", null).player_name = "Seeker";
+				Open(h, "btnSearch");
+				var v = Shown<SettingsSearchPlayerView>(h);
+				h.Do("type settings_search_player_content(Clone)/InputLabel Seek");
+				Tap(h, "settings_search_player_content(Clone)/btnSearch");
+				SettingsSearchPlayerListItem item = null;
+				h.WaitFor(() => (item = v.GetComponentInChildren<SettingsSearchPlayerListItem>()) != null, "player results");
+				Assert.Equal("Seeker", item.PlayerNameLabel.text);
+				var a = EngineLoop.AllObjects().Select(o => o.GetComponent<SettingsSearchAllianceView>()).First(c => c != null);
+				a.input.value = "";
+				a.OnClickSearch();
+				Assert.Equal(SELSAVIO.I18N.I18n.T("alert.notice.input.name.nothing"), a.lblResult.text);
 			}
 		}
 	}

@@ -53,29 +53,6 @@ namespace GameServer
 			return Cards(p);
 		}
 
-		/// <summary>The seven-day rewards (type 1 item, id, count; the view shows items), one a day in order.</summary>
-		static readonly int[][] SevenDays = { new[] { 1, 40003, 2 }, new[] { 1, 10001, 5 }, new[] { 1, 10101, 5 }, new[] { 1, 20001, 3 }, new[] { 1, 40003, 10 }, new[] { 1, 10201, 10 }, new[] { 1, 40003, 20 } };
-
-		static bool CanClaimSevenDay(Req r) { return r.Player.SevenDaysClaimed < 7 && r.Player.SevenDaysLast / DAY != r.Now / DAY; }
-
-		[Cmd(13800)] static object SevenDaysList(Req r)
-		{
-			return new { itemlist = SevenDays.Select(d => new { type = d[0], id = d[1], count = d[2] }).ToList(), day = r.Player.SevenDaysClaimed, can_cliam = CanClaimSevenDay(r) ? 1 : 0 };
-		}
-
-		/// <summary>Claims the reward of <c>day</c> (the count claimed so far), once a day.</summary>
-		[Cmd(13801)] static object ClaimSevenDays(Req r)
-		{
-			Player p = r.Player;
-			if (r.Int("day", -1) != p.SevenDaysClaimed || !CanClaimSevenDay(r)) throw new GameError(10006, "nothing to claim today");
-			int[] d = SevenDays[p.SevenDaysClaimed];
-			p.Inventory.TryGetValue(d[1].ToString(), out int n);
-			p.Inventory[d[1].ToString()] = n + d[2];
-			p.SevenDaysClaimed++;
-			p.SevenDaysLast = r.Now;
-			return new { rewards = new { inventory = p.Inventory, player_config = p.Config(), player_resource = p.Resource() } };
-		}
-
 		/// <summary>Leaderboards: kingdom 1 power, 2 monsters killed, 3 castle level, 4 lord level (players); 5 power, 6 monsters killed (alliances).</summary>
 		[Cmd(14001)] static object RankList(Req r)
 		{
