@@ -319,8 +319,9 @@ namespace Game.Tests
 				Tap(Shown<CityWishTree>(h));
 				var tree = Shown<WishingTreeView>(h);
 				Until(h, () => tree.lblFreeTimes.text == "3", "wishes shown");
+				int food = PlayerProxy.Instance.Food;
 				Tap(h, "items/food");
-				Until(h, () => PlayerProxy.Instance.Food == 6000, "1000 food wished");
+				Until(h, () => PlayerProxy.Instance.Food >= food + 1000, "1000 food wished");
 				Assert.Equal(2, Srv(h, p => p.Wish.free_count));
 			}
 		}

@@ -100,4 +100,22 @@ namespace Game.Tests
 			try { Directory.Delete(DataPath, true); } catch (Exception) { }
 		}
 	}
+
+	// Steps the job tests share: wait for a view to show, tap an object by name.
+	public static class Steps
+	{
+		public static T Shown<T>(GameHarness h) where T : Component
+		{
+			T c = null;
+			Assert.True(h.RunUntil(() => (c = h.Find<T>()) != null, 10), typeof(T).Name + " not shown\n" + h.Screen());
+			return c;
+		}
+
+		public static void Tap(GameHarness h, string name)
+		{
+			Assert.True(h.RunUntil(() => Player.Host.Find(name) != null, 5), "nothing to tap: " + name + "\n" + h.Screen());
+			h.Do("tap " + name);
+			h.RunUntil(() => false, 0.2f);
+		}
+	}
 }

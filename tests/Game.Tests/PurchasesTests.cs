@@ -1,3 +1,4 @@
+using static Game.Tests.Steps;
 using System;
 using System.Linq;
 using SELSAVIO.I18N;
@@ -12,19 +13,6 @@ namespace Game.Tests
 	[Collection("Engine")]
 	public class PurchasesTests
 	{
-		static T Shown<T>(GameHarness h) where T : Component
-		{
-			T c = null;
-			Assert.True(h.RunUntil(() => (c = h.Find<T>()) != null, 10), typeof(T).Name + " not shown\n" + h.Screen());
-			return c;
-		}
-
-		static void Tap(GameHarness h, string name)
-		{
-			Assert.True(h.RunUntil(() => Player.Host.Find(name) != null, 5), "nothing to tap: " + name + "\n" + h.Screen());
-			h.Do("tap " + name);
-			h.RunUntil(() => false, 0.2f);
-		}
 
 		// Chrome IAP -> the store: an unpaid purchase changes nothing; a paid one sends its receipt (13200) and the gold arrives.
 		[Fact]

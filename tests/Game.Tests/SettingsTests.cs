@@ -1,3 +1,4 @@
+using static Game.Tests.Steps;
 using System.Linq;
 using UnityEngine;
 using Xunit;
@@ -8,19 +9,6 @@ namespace Game.Tests
 	[Collection("Engine")]
 	public class SettingsTests
 	{
-		static T Shown<T>(GameHarness h) where T : Component
-		{
-			T c = null;
-			Assert.True(h.RunUntil(() => (c = h.Find<T>()) != null, 10), typeof(T).Name + " not shown\n" + h.Screen());
-			return c;
-		}
-
-		static void Tap(GameHarness h, string name)
-		{
-			Assert.True(h.RunUntil(() => Player.Host.Find(name) != null, 5), "nothing to tap: " + name + "\n" + h.Screen());
-			h.Do("tap " + name);
-			h.RunUntil(() => false, 0.2f);
-		}
 
 		// Chrome settings -> the settings menu -> one entry.
 		static void Open(GameHarness h, string entry)
