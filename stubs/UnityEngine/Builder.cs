@@ -187,8 +187,8 @@ namespace UnityEngine
 			for (int i = 0; i <= v.Length; i++)
 			{
 				if (i == v.Length || v[i] == ',' && depth == 0) { var item = v.Substring(start, i - start).Trim(); if (item.Length > 0) yield return item; start = i + 1; }
-				else if (v[i] == '{') depth++;
-				else if (v[i] == '}') depth--;
+				else if (v[i] == '{' || v[i] == '(') depth++;
+				else if (v[i] == '}' || v[i] == ')') depth--;
 			}
 		}
 
@@ -220,6 +220,11 @@ namespace UnityEngine
 			if (t.IsPrimitive) return Convert.ChangeType(v, t, System.Globalization.CultureInfo.InvariantCulture);
 			if (t.Name == "EventDelegate")
 			{
+				// "<Component>.<Method>(argument)": "/path" gives an object of this description, other text is a value;
+				// without one the argument is the object holding the delegate (NGUI buttons pass themselves).
+				string arg = null;
+				int open = v.IndexOf('(');
+				if (open > 0 && v.EndsWith(")")) { arg = v.Substring(open + 1, v.Length - open - 2).Trim(); v = v.Substring(0, open).Trim(); }
 				int dot = v.LastIndexOf('.');
 				var ct = TypeFinder.Find(v.Substring(0, dot));
 				var target = go.SelfAndAncestors(true).Select(g => g.GetComponent(ct)).FirstOrDefault(x => (object)x != null);
@@ -227,6 +232,8 @@ namespace UnityEngine
 				var d = Activator.CreateInstance(t);
 				t.GetProperty("target").SetValue(d, target);
 				t.GetProperty("methodName").SetValue(d, v.Substring(dot + 1));
+				if (arg != null && !arg.StartsWith("/")) t.GetProperty("arg").SetValue(d, arg);
+				else t.GetProperty("argObject").SetValue(d, arg == null ? go : (object)root.transform.Find(arg.Substring(1))?.gameObject);
 				return d;
 			}
 			Debug.LogWarning($"{go.name}: cannot set a {t.Name} from '{v}'");

@@ -1,4 +1,6 @@
 // Stand-in for NGUI's EventDelegate: a target method called by name, or a callback.
+// A method with one parameter gets the delegate's argument: an object (GameObject, or its component of the
+// parameter's type) or a text (string, number or enum), as NGUI's inspector parameters give it.
 using System.Collections.Generic;
 using System.Reflection;
 using UnityEngine;
@@ -10,6 +12,8 @@ public class EventDelegate
 
 	[SerializeField] MonoBehaviour mTarget;
 	[SerializeField] string mMethodName;
+	[SerializeField] Object mArgObject;
+	[SerializeField] string mArg;
 	Callback mCallback;
 
 	public EventDelegate() { }
@@ -17,6 +21,8 @@ public class EventDelegate
 
 	public MonoBehaviour target { get { return mTarget; } set { mTarget = value; mCallback = null; } }
 	public string methodName { get { return mMethodName; } set { mMethodName = value; mCallback = null; } }
+	public Object argObject { get { return mArgObject; } set { mArgObject = value; mCallback = null; } }
+	public string arg { get { return mArg; } set { mArg = value; mCallback = null; } }
 
 	public bool Execute()
 	{
@@ -27,12 +33,27 @@ public class EventDelegate
 				MethodInfo m = t.GetMethod(mMethodName, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly, null, System.Type.EmptyTypes, null);
 				MonoBehaviour tg = mTarget;
 				if (m != null) mCallback = m.ReturnType == typeof(void) ? (Callback)m.CreateDelegate(typeof(Callback), tg) : () => m.Invoke(tg, null);
+				else if ((m = System.Array.Find(t.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly), x => x.Name == mMethodName && x.GetParameters().Length == 1)) != null)
+				{
+					MethodInfo one = m;
+					mCallback = () => one.Invoke(tg, new object[] { Argument(one.GetParameters()[0].ParameterType) });
+				}
 			}
 		}
 		if (mCallback == null) return false;
 		if ((object)mTarget != null && !mTarget) return false;
 		mCallback();
 		return true;
+	}
+
+	object Argument(System.Type type)
+	{
+		GameObject go = mArgObject as GameObject ?? (mArgObject is Component c ? c.gameObject : null);
+		if (type == typeof(GameObject)) return go;
+		if (typeof(Component).IsAssignableFrom(type)) return go != null ? go.GetComponent(type) : null;
+		if (type == typeof(string)) return mArg;
+		if (type.IsEnum) return System.Enum.Parse(type, mArg, true);
+		return System.Convert.ChangeType(mArg, type, System.Globalization.CultureInfo.InvariantCulture);
 	}
 
 	public static void Execute(List<EventDelegate> list)
