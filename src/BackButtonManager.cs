@@ -15,6 +15,7 @@ public class BackButtonManager: MonoBehaviour{
 	public void Start(){
 		// for google play game service
 		GooglePlayGames.PlayGamesPlatform.Activate();
+		HelpshiftProxy.Instance.initHelpshift();
 	}	
 	
 			

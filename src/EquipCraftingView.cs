@@ -648,7 +648,7 @@ public class EquipCraftingView : GKContent
 	public void stopCaraftingAnimation(){
 		animation.SetActive(false);
 		
-		UI2DSpriteAnimation flame = animation.transform.FindChild("equipment_fire").GetComponentInChildren<UI2DSpriteAnimation>();
+		UI2DSpriteAnimation flame = animation.transform.FindChild("equipment_fire").GetComponentInChildren<UI2DSpriteAnimation>(true);
 		flame.Pause();
 		
 		var tweenAlphas = animation.GetComponentsInChildren<TweenAlpha>();

@@ -93,7 +93,7 @@ public class SettingsAccountViewMediator : GKContentMediator
         CloseWindowNotication closeObj = obj as CloseWindowNotication;
         if(closeObj.ID == "alert")
         {    
-            UIButton newGameBtn = View.lblNewGame.GetComponentInParent<UIButton>();
+            UIButton newGameBtn = View.lblNewGame.GetComponentInParent<UIButton>(true);
             Utils.enabledButton(newGameBtn);
            
         }

@@ -54,7 +54,8 @@ namespace GameServer
 		public const int NEED_CREATE_LEVEL = 5, MAX_MEMBERS_DEFAULT = 50;
 		/// <summary>Alliance feed lines (STRING_MSG_TYPE): "type,name[,args]".</summary>
 		public const int NEWS_JOIN = 1, NEWS_LEAVE = 2, NEWS_KICK = 3, NEWS_DEMOTE = 4;
-		public const int MAIL_ALLIANCE_CH = 8, MAIL_ALLIANCE = 8, INVITE_TYPE = 9, REJECT_TYPE = 10, KICK_OUT_TYPE = 11;
+		/// <summary>Alliance mail (type 8) goes in the system channel: the client lists category 0 under News and opens type 8 with its AllianceTemplate.</summary>
+		public const int MAIL_ALLIANCE_CH = 0, MAIL_ALLIANCE = 8, INVITE_TYPE = 9, REJECT_TYPE = 10, KICK_OUT_TYPE = 11;
 		/// <summary>Push notice ids and positions (NoticeTypeConstants / NoticePositionConstants).</summary>
 		public const int NOTICE_REFRESH = 10, NOTICE_MEMBER = 1010106, NOTICE_COMMENT = 1010105, NOTICE_KICK = 2110101;
 		public readonly List<AllianceApply> Applies = new List<AllianceApply>();

@@ -214,42 +214,228 @@ namespace Game.Tests
 			}
 		}
 
-		// A rally of the alliance's leader against a lone city, gathering for ten minutes.
-		static GameServer.Rally BossRally(GameHarness h, Alliance a)
+		// Gives the player a hall of war and troops, as server and client both know them.
+		static void ReadyForWar(GameHarness h, ServerPlayer p)
 		{
 			lock (W(h))
 			{
-				ServerPlayer boss = W(h).Find(a.leader_id), foe = W(h).NewPlayer(null, null);
+				int slot = Enumerable.Range(1, 14).First(s => !p.City.Buildings.Any(b => b.slot == s));
+				var hall = new GameServer.Building { building_id = W(h).NextId(), type_id = GameServer.RallyCmds.HALL_OF_WAR, level = 1, slot = slot };
+				p.City.Buildings.Add(hall);
+				p.Troops["101"] = 100;
+				if (p.Conn != null) p.Conn.Send(new { cmd = 0, payload = new { building = hall, troops = p.Troops } });
+			}
+			if (p.Conn != null) Wait(h, () => CityProxy.Instance.City.FindBuildingByType(GameServer.RallyCmds.HALL_OF_WAR), "hall of war");
+		}
+
+		// A rally the player (through 13031 RALLY_STARTUP) starts against a lone city, gathering for ten minutes.
+		static GameServer.Rally StartRally(GameHarness h, ServerPlayer p)
+		{
+			ReadyForWar(h, p);
+			lock (W(h))
+			{
+				ServerPlayer foe = W(h).NewPlayer(null, null);
 				foe.player_name = "Raider";
-				int now = W(h).Now;
-				var rally = new GameServer.Rally {
-					a_player_id = boss.player_id, a_player_name = boss.player_name, a_alliance_id = a.id, a_alliance_tag = a.tag, a_member_count = 1, a_slots_num = 4,
-					d_player_id = foe.player_id, d_player_name = foe.player_name, d_city_id = foe.City.city_id, d_city_level = 1, d_x = foe.City.xCoord, d_y = foe.City.yCoord,
-					a_march_type = 9, a_rally_start = now, a_rally_end = now + 600, a_hallofwar_capacity = 1000
-				};
-				rally.rally_members.Add(new GameServer.RallyMember { job_id = W(h).NextId(), march_id = W(h).NextId(), player_id = boss.player_id, player_name = boss.player_name, start_time = now, end_time = now + 600, troops = { { "1", 100 } } });
-				W(h).Rallies.Add(rally);
-				return rally;
+				var args = Newtonsoft.Json.Linq.JObject.FromObject(new { end_x = foe.City.xCoord, end_y = foe.City.yCoord, rally_time = 10 });
+				var reply = GameServer.RallyCmds.March(new GameServer.Req { Server = h.Server, World = W(h), Player = p, Args = args }, GameServer.RallyCmds.STARTUP, new System.Collections.Generic.Dictionary<string, int> { { "101", 50 } });
+				if (p.Conn != null) p.Conn.Send(new { cmd = 0, payload = reply });
+				return W(h).Rallies.Single(x => x.a_player_id == p.player_id);
 			}
 		}
 
+		static AllianceWarRallyView OpenRally(GameHarness h)
+		{
+			Home(h);
+			h.Do("tap pageOne/lblBattle");
+			Shown<AllianceWarView>(h);
+			Wait(h, () => h.Find<AllianceWarItem>() != null && h.Find<AllianceWarItem>().defenseName.text.Contains("Raider"), "rally listed");
+			h.Do("tap AllianceWarItem(Clone)");
+			AllianceWarRallyView view = Shown<AllianceWarRallyView>(h);
+			Wait(h, () => Slots(h).Any(), "slots shown");
+			return view;
+		}
+
+		static AllianceWarRallyItem[] Slots(GameHarness h, string text = null)
+		{
+			return UnityEngine.Object.FindObjectsOfType<AllianceWarRallyItem>().Where(i => i.gameObject.activeInHierarchy && (text == null || i.unlockedText.gameObject.activeInHierarchy && i.unlockedText.text == text || i.lockedText.gameObject.activeInHierarchy && i.lockedText.text == text)).ToArray();
+		}
+
 		[Fact]
-		public void J68_TheWarViewListsTheAlliancesRallies()
+		public void J68_JoinARallyFromTheWarViewAndSpeedUpTheMarch()
 		{
 			using (GameHarness h = City())
 			{
 				Alliance a = InAlliance(h);
-				BossRally(h, a);
-				Home(h);
-				h.Do("tap pageOne/lblBattle");
-				Shown<AllianceWarView>(h);
-				Wait(h, () => h.Find<AllianceWarItem>() != null && h.Find<AllianceWarItem>().attackName.text.Contains("Boss") && h.Find<AllianceWarItem>().defenseName.text.Contains("Raider"), "rally listed");
+				ServerPlayer me = Me(h);
+				GameServer.Rally rally = StartRally(h, Boss(h, a));
+				lock (W(h)) { me.Troops["101"] = 100; me.Inventory["20101"] = 1; me.Conn.Send(new { cmd = 0, payload = new { troops = me.Troops, inventory = me.Inventory } }); }
+				OpenRally(h);
+				Player.Host.Tap(Slots(h, I18N("tap.to.join")).First().gameObject);
+				Shown<GKAlert>(h);
+				h.Do("tap alert(Clone)/btnOk");
+				Shown<SelectTroopList>(h);
+				h.Do("tap btnMarch");
+				Job j = null;
+				Wait(h, () => (j = me.Jobs.FirstOrDefault(x => x.sub_type == GameServer.RallyCmds.JOIN)) != null && rally.rally_members.Any(m => m.player_id == me.player_id), "joined");
+				Assert.Equal(2, rally.a_member_count);
+				int end = j.end_time;
+				OpenRally(h);
+				AllianceWarRallyItem mine = null;
+				Wait(h, () => (mine = Slots(h).FirstOrDefault(i => i.joinedName.text == me.player_name && i.joinedRallingSpeed.gameObject.activeInHierarchy)) != null, "own march shown");
+				Player.Host.Tap(mine.joinedRallingSpeed.gameObject);
+				Shown<GetAndUseItemWindow>(h);
+				h.Do("tap use");
+				Wait(h, () => j.end_time < end, "march sped up");
 			}
 		}
 
-		[Fact(Skip = "13031 (world-map handler) does not make rallies yet: RALLY_STARTUP marches need a Rally in World.Rallies and the rally job")]
+		[Fact]
+		public void J68_AMemberUnlocksASlotForThemselvesWithAWarrant()
+		{
+			using (GameHarness h = City())
+			{
+				Alliance a = InAlliance(h);
+				ServerPlayer me = Me(h);
+				GameServer.Rally rally = StartRally(h, Boss(h, a));
+				lock (W(h)) { me.Inventory[GameServer.RallyCmds.WARRANT.ToString()] = 1; me.Conn.Send(new { cmd = 0, payload = new { inventory = me.Inventory } }); }
+				OpenRally(h);
+				Player.Host.Tap(Slots(h, I18N("tap.unlock.war.slot")).First().gameObject);
+				Shown<GetAndUseItemWindow>(h);
+				h.Do("tap use");
+				Wait(h, () => rally.a_slots_special.ContainsKey(me.player_id.ToString()), "slot kept for me");
+				Assert.Equal(0, me.Inventory[GameServer.RallyCmds.WARRANT.ToString()]);
+				Wait(h, () => Slots(h, string.Format(I18N("tap.to.join.for"), me.player_name)).Any(), "reserved slot shown");
+			}
+		}
+
+		[Fact]
+		public void J68_TheLeaderCancelsTheRallyAndTheTroopsComeHome()
+		{
+			using (GameHarness h = City())
+			{
+				InAlliance(h);
+				ServerPlayer me = Me(h);
+				GameServer.Rally rally = StartRally(h, me);
+				Assert.Equal(50, me.Troops["101"]);
+				AllianceWarRallyView view = OpenRally(h);
+				Assert.True(view.controlButton.gameObject.activeSelf);
+				Player.Host.Tap(view.controlButton.gameObject);
+				Shown<GKAlert>(h);
+				h.Do("tap alert(Clone)/btnOk");
+				Wait(h, () => !W(h).Rallies.Contains(rally) && me.Troops["101"] == 100, "rally cancelled");
+				Assert.Contains("rally_attack_cancel", me.Notifies);
+			}
+		}
+
+		[Fact]
 		public void J69_DeclareWarStartsARally()
 		{
+			using (GameHarness h = City())
+			{
+				InAlliance(h);
+				ServerPlayer me = Me(h), foe;
+				ReadyForWar(h, me);
+				PlayerPrefs.SetString(PlayerProxy.Instance.playerId + "_fte_map_city", "1");
+				h.Do("tap btnCity");
+				Wait(h, () => MainGame.state == SceneState.MAP && h.Find<HexLayer>() != null && Cell(MyX, MyY) != null && Cell(MyX, MyY).playerId == me.player_id, "map shown");
+				var c = FreeCell(h, 2);
+				lock (W(h))
+				{
+					foe = W(h).NewPlayer(null, null);
+					foe.player_name = "Raider";
+					foe.City.xCoord = c.x; foe.City.yCoord = c.y;
+					ServerPlayer boss = W(h).NewPlayer(null, null);
+					W(h).NewAlliance(boss, "Evil", "EVL", "en", "1_2_3");
+					W(h).Join(W(h).AllianceOf(boss), foe);
+					h.Server.PushAll(15002, new { scene_obj = W(h).CityObj(foe) });
+				}
+				Wait(h, () => Cell(c.x, c.y).playerId == foe.player_id && Cell(c.x, c.y).HaveAlliance, "enemy city shown");
+				TapCell(h, c.x, c.y);
+				TapMenu(h, "ico_declare_war");
+				Shown<AllianceWarRallyConfirm>(h);
+				h.Do("wait 0.1");
+				h.Do("tap times/t10");
+				h.Do("tap btnSet");
+				Shown<SelectTroopList>(h);
+				h.Do("tap btnMarch");
+				GameServer.Rally rally = null;
+				Wait(h, () => (rally = W(h).Rallies.FirstOrDefault(x => x.a_player_id == me.player_id)) != null, "rally started");
+				Assert.Equal(foe.player_id, rally.d_player_id);
+				Assert.Equal(rally.a_rally_start + 600, rally.a_rally_end);
+				Assert.Contains("rally_defend_start,IWF," + me.player_name, foe.Notifies);
+				Wait(h, () => CityProxy.Instance.City.FindWorker(rally.rally_members[0].job_id) != null, "rally worker");
+			}
+		}
+
+		// The gathering ends: the leader's march (and the members who reached the city) set out for the target;
+		// a member who did not arrive turns home.
+		[Fact]
+		public void AfterTheGatheringTheRallyMarchesOnTheTarget()
+		{
+			using (GameHarness h = City())
+			{
+				Alliance a = InAlliance(h);
+				ServerPlayer me = Me(h), late;
+				GameServer.Rally rally = StartRally(h, me);
+				lock (W(h))
+				{
+					late = W(h).NewPlayer(null, null);
+					W(h).Join(a, late);
+					late.Troops["101"] = 10;
+					var args = Newtonsoft.Json.Linq.JObject.FromObject(new { target_job_id = rally.rally_members[0].job_id });
+					GameServer.RallyCmds.March(new GameServer.Req { Server = h.Server, World = W(h), Player = late, Args = args }, GameServer.RallyCmds.JOIN, new System.Collections.Generic.Dictionary<string, int> { { "101", 10 } });
+					Job lead = me.Jobs.Single(x => x.id == rally.rally_members[0].job_id);
+					lead.end_time = W(h).Now - 1;
+				}
+				Wait(h, () => rally.a_march_type == GameServer.RallyCmds.MASTER, "rally marching");
+				Assert.Single(rally.rally_members);
+				Job march = me.Jobs.Single(x => x.id == rally.rally_members[0].job_id);
+				Assert.Equal(GameServer.RallyCmds.MASTER, Convert.ToInt32(march.content["march_type"]));
+				Assert.Equal(rally.d_x, Convert.ToInt32(march.content["end_x"]));
+				Assert.Equal(GameServer.WorldMapCmds.BACK, Convert.ToInt32(late.Jobs.Single(x => x.sub_type == GameServer.RallyCmds.JOIN).content["march_type"]));
+			}
+		}
+
+		static int MyX { get { return CityProxy.Instance.City.xCoord; } }
+		static int MyY { get { return CityProxy.Instance.City.yCoord; } }
+
+		static WelveLia.MapCellVO Cell(int x, int y)
+		{
+			var c = new WelveLia.MapCellVO(x, y, GKGameVO.CurrentKid);
+			return MapProxy.Instance.MapVO.GetCell(c.worldx, c.worldy);
+		}
+
+		// A cell at distance d from the city that nothing stands on and that is not water or rock.
+		static (int x, int y) FreeCell(GameHarness h, int d)
+		{
+			for (int dx = -d; dx <= d; dx++)
+				for (int dy = -d; dy <= d; dy++)
+				{
+					int x = MyX + dx, y = MyY + dy;
+					WelveLia.MapCellVO c = Cell(x, y);
+					if (Math.Max(Math.Abs(dx), Math.Abs(dy)) != d || c == null || h.Find<HexLayer>().FindCell(x, y) == null || c.IsBlock || c.IsIce || c.obj_type != -1) continue;
+					lock (W(h)) if (W(h).ObjAt(World.KINGDOM, x, y) != null || W(h).CityAt(x, y) != null) continue;
+					return (x, y);
+				}
+			throw new Exception("no free cell at distance " + d);
+		}
+
+		// A press and release of the mouse over the cell's hex, as MapViewGesture reads a tap.
+		static void TapCell(GameHarness h, int x, int y)
+		{
+			HexLayer layer = h.Find<HexLayer>();
+			Input.mousePosition = layer.curCamera.WorldToScreenPoint(layer.FindCell(x, y).transform.position);
+			UICamera.hoveredObject = null;
+			EngineLoop.PressKey(KeyCode.Mouse0);
+			EngineLoop.Frame();
+			EngineLoop.Frame();
+		}
+
+		static void TapMenu(GameHarness h, string sprite)
+		{
+			MenuListItem item = null;
+			Wait(h, () => (item = EngineLoop.AllObjects().Select(o => o.GetComponent<MenuListItem>()).LastOrDefault(m => m != null && m.gameObject.activeInHierarchy && m.ico.spriteName == sprite)) != null, "menu item " + sprite);
+			Player.Host.Tap(item.gameObject);
 		}
 
 		[Fact]

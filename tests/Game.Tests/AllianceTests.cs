@@ -311,7 +311,7 @@ namespace Game.Tests
 			}
 		}
 
-		[Fact(Skip = "the mailbox (mail area) does not list the alliance mail yet: a tap on tabMail leaves the news tab on")]
+		[Fact]
 		public void J60_AcceptingAnInvitationFromTheMailJoins()
 		{
 			using (GameHarness h = City())
@@ -326,8 +326,10 @@ namespace Game.Tests
 				}
 				h.Do("tap chrome/leftLayout/btnMail");
 				Shown<MessageList>(h);
-				h.Do("tap tabMail");
-				Wait(h, () => h.Screen().Contains("btnAccept"), "invitation listed");
+				// alliance mail is listed under News (the first tab)
+				Wait(h, () => h.Find<MessageListItem>() != null, "invitation listed");
+				h.Do("tap MessageListItem(Clone)");
+				Wait(h, () => h.Screen().Contains("btnAccept"), "invitation shown");
 				h.Do("tap btnGroup/btnAccept");
 				Wait(h, () => PlayerProxy.Instance.allianceID == a.id, "joined by invitation");
 				Assert.Contains(Me(h).player_id, a.Members);

@@ -200,16 +200,17 @@ namespace Game.Tests
 		{
 			using (var h = Start())
 			{
-				int troop = GDSManager.Instance.unitsGDS.First(u => u.TYPE == 1).ID;
-				Change(h, p =>
-				{
-					var j = p.Jobs.First(x => x.type == 31);
-					j.status = 1; j.start_time = h.Server.World.Now - 100; j.end_time = h.Server.World.Now - 1;
-					j.content = new System.Collections.Generic.Dictionary<string, object> { { "t_type", troop }, { "t_count", 10 } };
-				}, p => new { job = p.Jobs.First(x => x.type == 31) });
+				TapMenu(h, Of(h, 5).slot, "ico_train");
+				var list = Shown<TroopList>(h);
+				int count = list.currentCount;
+				Tap(list.btnTrain);
+				Until(h, () => Srv(h, p => p.Jobs.First(x => x.type == 31).status) == 1 && CityProxy.Instance.GetWorkers(WorkerType.BARRACKS).Single().isBusy, "training started");
+				int troop = Srv(h, p => Convert.ToInt32(p.Jobs.First(x => x.type == 31).content["t_type"]));
+				// The training time passes.
+				Change(h, p => p.Jobs.First(x => x.type == 31).end_time = h.Server.World.Now - 1, p => new { job = p.Jobs.First(x => x.type == 31) });
 				Tap(Shown<CollectionFlag>(h, f => f.buildVO != null && f.buildVO.type_id == 5));
-				Until(h, () => City.FindTroopById(troop) != null && City.FindTroopById(troop).count == 10, "10 troops in the city");
-				Assert.Equal(10, Srv(h, p => p.Troops[troop.ToString()]));
+				Until(h, () => City.FindTroopById(troop) != null && City.FindTroopById(troop).count == count, count + " troops in the city");
+				Assert.Equal(count, Srv(h, p => p.Troops[troop.ToString()]));
 			}
 		}
 
@@ -248,7 +249,7 @@ namespace Game.Tests
 			}
 		}
 
-		[Fact(Skip = "the chrome's resource tap does not open the quick-get list yet (ResQuickGetListView stays hidden)")]
+		[Fact]
 		public void J17_QuickGetFoodFromTheResourceBar()
 		{
 			using (var h = Start())
@@ -269,7 +270,7 @@ namespace Game.Tests
 		{
 			using (var h = Start())
 			{
-				GKFrameManager.Instance.Show("cityrssnavigationdialog", "cityrss_navigation", null, "popwindow");
+				Tap(Shown<WindmillBuilding>(h));
 				var nav = Shown<CityRssNavigation>(h);
 				Assert.Contains("100/h", nav.lblFood.text);
 				Tap(nav.btnFood);
@@ -287,6 +288,7 @@ namespace Game.Tests
 			{
 				Change(h, p => p.City.durability = 10, p => new { city = p.City });
 				Until(h, () => CastleFireProxy.Instance.currDurability == 10, "durability 10");
+				// Its openers (the castle's fire flag, the castle menu's "durability") show only with CityProxy.isShowCastleFire, which nothing sets.
 				GKFrameManager.Instance.Show("durabilityview_dialog", "durabilityview_content", null, "popwindow");
 				var view = Shown<DurabilityView>(h);
 				Assert.StartsWith("10/", view.lblDurability.text);
@@ -297,15 +299,20 @@ namespace Game.Tests
 			}
 		}
 
-		[Fact(Skip = "the repair button does not reach 13082 yet (TrapView repair state after the city push)")]
+		[Fact]
 		public void J20_RepairTheWall()
 		{
 			using (var h = Start())
 			{
-				Change(h, p => p.City.update_time -= 7200, p => new { city = p.City });
+				// The new city's repair time is still running: no repair offered.
 				TapMenu(h, WALLS_SLOT, "ico_defense");
-				Tap(Shown<TrapView>(h).repairButton);
+				var view = Shown<TrapView>(h);
+				Assert.False(view.repairButton.isEnabled);
+				Change(h, p => p.City.update_time -= 7200, p => new { city = p.City });
+				Until(h, () => view.repairButton.isEnabled, "repair offered when the repair time is over");
+				Tap(view.repairButton);
 				Until(h, () => City.defence == 1, "defence repaired");
+				Assert.False(view.repairButton.isEnabled);
 				Assert.Equal(1, Srv(h, p => p.City.defence));
 			}
 		}
@@ -326,17 +333,53 @@ namespace Game.Tests
 			}
 		}
 
-		[Fact(Skip = "vipview_content's VIPItem lacks its children (VIPItem.initData NullReferenceException)")]
+		[Fact]
 		public void J22_ActivateVip()
 		{
 			using (var h = Start())
 			{
 				// Nothing in the client opens the VIP window (jobs.md J22), so the test opens it.
 				GKFrameManager.Instance.Show("vipview_dialog", "vipview_content", null, "popwindow");
-				Tap(Shown<VIPView>(h).activeVIPBtn);
+				var vip = Shown<VIPView>(h);
+				Assert.False(vip.remainTime.gameObject.activeSelf);
+				Tap(vip.activeVIPBtn);
 				Tap(Shown<GetAndUseItemWindow>(h).getUse);
-				Until(h, () => VIPProxy.Instance.isVipActive(), "VIP active");
+				Until(h, () => VIPProxy.Instance.isVipActive() && vip.remainTime.gameObject.activeSelf, "VIP active, its time left shown");
 				Assert.Equal(1, Srv(h, p => p.Jobs.Single(j => j.type == S.CityJobs.VIP).status));
+			}
+		}
+
+		// VIP points bought from the VIP window fill its points bar (13172).
+		[Fact]
+		public void VipPointsFillThePointsBar()
+		{
+			using (var h = Start())
+			{
+				GKFrameManager.Instance.Show("vipview_dialog", "vipview_content", null, "popwindow");
+				var vip = Shown<VIPView>(h);
+				Assert.Equal("0/100", vip.percentText.text);
+				Tap(h, "btnAddVIP");
+				Tap(Shown<GetAndUseItemWindow>(h).getUse);
+				Until(h, () => vip.percentText.text != "0/100", "points added");
+				Assert.Equal(Srv(h, p => p.vip_exp) + "/100", vip.percentText.text);
+			}
+		}
+
+		// An item the player lacks is offered as buy-and-use at its store price (13042).
+		[Fact]
+		public void QuickGetBuysAndUsesAnItemNotOwned()
+		{
+			using (var h = Start())
+			{
+				Tap(MainGame.Instance.chrome.resource.lblFood);
+				var list = Shown<ResQuickGetListView>(h);
+				Tap(Shown<ResQuickGetItem>(h, i => i.Id == 10102));
+				Assert.False(list.useButton.activeSelf);
+				Assert.Equal("40", list.price.text);
+				Tap(list.getuseButton.GetComponent<UIButton>());
+				Until(h, () => PlayerProxy.Instance.Food == 15000, "10000 food bought and used");
+				Assert.Equal(460, Me(h).gold);
+				Assert.Equal(0, ItemProxy.Instance.getPlayerItemCount(10102));
 			}
 		}
 

@@ -55,6 +55,10 @@ namespace Game.Tests
 		{
 			ToMain();
 			Assert.True(RunUntil(() => Find<City>() != null && Find<City>().Slots.Any(s => s.Building != null && s.Building.type_id == 1), 30), "the city did not show\n" + Screen());
+			// the pop-up after login (seven-day reward, week/month card or store), closed as a player does
+			string[] pops = { "sevendays_login_content", "weekmonthcardview_content", "iapview" };
+			if (RunUntil(() => pops.Any(Shows), 10)) Tap("closeButton");
+			Assert.True(RunUntil(() => !pops.Any(Shows), 5), "the login pop-up did not close\n" + Screen());
 		}
 
 		// Runs until the main scene has taken over from the loading screen (the tutorial's start for a new player with skipFte false).

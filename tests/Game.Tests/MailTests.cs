@@ -41,7 +41,7 @@ namespace Game.Tests
 
 		static IEnumerable<T> Live<T>() where T : Component { return EngineLoop.AllObjects().Where(g => g.activeInHierarchy).Select(g => g.GetComponent<T>()).Where(c => c != null); }
 
-		static void Tap(GameHarness h, GameObject go) { Assert.NotNull(go); h.Do("tap \"" + Player.Host.PathOf(go) + "\""); h.Do("wait 0.3"); }
+		static void Tap(GameHarness h, GameObject go) { Assert.True(go != null && go.activeInHierarchy); Player.Host.Tap(go); h.Do("wait 0.3"); }   // by object: rows and tabs share names
 
 		static void Tap(GameHarness h, Component c) { Tap(h, c.gameObject); }
 
@@ -69,6 +69,9 @@ namespace Game.Tests
 		static MessageListItem Row(string summary) { return Live<MessageListItem>().FirstOrDefault(i => i.lblSummary.text == summary || i.lblTitle.text == summary); }
 
 		static ChatMessageListItem ChatRow(string text) { return Live<ChatMessageListItem>().FirstOrDefault(i => i.lblContent.text.Contains(text)); }
+
+		// A player's drag up through the whole list, in steps the list follows.
+		static void DragToEnd(GKListView lv) { for (float y = 0; y < lv.getTotalHeight(); y += 50) lv.dragPanel.MoveRelative(new Vector3(0, 50)); }
 
 		static string Text(GameServer.Mail m) { return System.Text.Encoding.UTF8.GetString(Convert.FromBase64String(m.content)); }
 
@@ -167,7 +170,8 @@ namespace Game.Tests
 				Tap(h, Row("Gift"));
 				var news = h.Find<NewsListItem>();
 				Assert.Equal(I18n.T("common.claim"), news.lblCollect.text);
-				Tap(h, news.btnCollect);
+				Player.Host.Tap(news.btnCollect.gameObject);
+				Assert.True(Live<FlyIcon>().Any(i => i.texture.gameObject.activeSelf), "the reward icon flies to the store");
 				Assert.True(h.RunUntil(() => ItemProxy.Instance.getPlayerItemVO(10001) != null, 5), h.Screen());
 				Assert.Equal(2, Srv(h, w => Me(h).Inventory["10001"]));
 				Assert.Equal(2, Srv(h, w => m.reward_status));
@@ -207,7 +211,7 @@ namespace Game.Tests
 			return a;
 		}
 
-		[Fact(Skip = "the share confirm cannot show: the fatal 'Client fatalerror' alert from a start-up exception (Cloud.Awake) holds the 'alert' window")]
+		[Fact]
 		public void J77_ShareAReportToAllianceChat()
 		{
 			using (var h = City())
@@ -354,7 +358,7 @@ namespace Game.Tests
 			}
 		}
 
-		[Fact(Skip = "NewsListItem.OnCollect's fly-in (Chrome collectItemEffect, LevelUpCollectEffect.collectionItems) throws, and the fatal alert covers the server's message")]
+		[Fact]
 		public void AClaimTheServerRefusesShowsItsMessageAndMarksTheRewardTaken()
 		{
 			using (var h = City())
@@ -372,7 +376,7 @@ namespace Game.Tests
 			}
 		}
 
-		[Fact(Skip = "the share confirm cannot show: the fatal 'Client fatalerror' alert from a start-up exception (Cloud.Awake) holds the 'alert' window")]
+		[Fact]
 		public void WithoutAnAllianceTheAllianceChatAndSharingOpenTheAllianceTutorial()
 		{
 			using (var h = City())
@@ -412,7 +416,7 @@ namespace Game.Tests
 			}
 		}
 
-		[Fact(Skip = "the chat list's load-more row does not fire its 12010 request yet")]
+		[Fact]
 		public void OlderChatLoadsFromTheHistoryWhenTheListEnds()
 		{
 			using (var h = City())
@@ -420,12 +424,12 @@ namespace Game.Tests
 				var other = Other(h, "Talker");
 				Srv(h, w => { for (int i = 1; i <= 25; i++) w.Chat(12001, other, "line " + i, null, w.KingdomChat); return 0; });
 				Assert.True(h.RunUntil(() => ChatProxy.Instance.GetMsgCount(ChatProxy.Instance.kingdom) == 25, 5));
-				OpenChat(h);
+				var lv = OpenChat(h).kingdomView.chat.listview;
 				Assert.NotNull(ChatRow("line 25"));
-				var more = Live<ListViewItemMoreLoading>().FirstOrDefault();   // the list's last row loads the rest when it shows or is tapped
-				if (more != null) Tap(h, more);
-				Assert.True(h.RunUntil(() => ChatRow("line 1[") != null, 10), "the five oldest lines load through 12010\n" + h.Screen());
-				Assert.Equal(25, Live<ChatMessageListItem>().Count(i => i.lblContent.text.Contains("line ")));
+				DragToEnd(lv);   // the last row ("load more") asks for the rest when it shows
+				Assert.True(h.RunUntil(() => lv.numOfRows(lv) == 25, 10), "the five oldest lines load through 12010\n" + h.Screen());
+				DragToEnd(lv);
+				Assert.NotNull(ChatRow("line 1["));
 			}
 		}
 	}

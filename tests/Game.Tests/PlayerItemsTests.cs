@@ -13,6 +13,7 @@ namespace Game.Tests
 		static GameHarness City(Action<GameServer.Player> setup = null)
 		{
 			var h = new GameHarness();
+			Application.logMessageReceived += (m, st, t) => { if (t != LogType.Log) System.IO.File.AppendAllText("/tmp/player-log.txt", t + " " + m + "\n" + st + "\n"); }; //TMP
 			h.ToCity();
 			h.Wait(5);
 			if (setup != null)
@@ -50,6 +51,42 @@ namespace Game.Tests
 				h.WaitFor(() => h.Label("Info_power_value") == "1,234", "the power");
 				Assert.Contains(PlayerProxy.Instance.Name, h.Label("popbigwindow(Clone)/head/lblTitle"));
 				Assert.True(Player.Host.Find("Title_changename_btn") != null);
+			}
+		}
+
+		[Fact]
+		public void J83_ASearchResultOpensThatPlayersProfile()
+		{
+			using (var h = City())
+			{
+				lock (h.Server.World) { var o = h.Server.World.NewPlayer("device-Seeker", null); o.player_name = "Seeker"; o.power = 777; }
+				Steps.Tap(h, "btnSettings");
+				Steps.Tap(h, "settings_content(Clone)/btnSearch");
+				h.WaitForContent("settings_search_player_content");
+				h.Do("type settings_search_player_content(Clone)/InputLabel Seek");
+				Steps.Tap(h, "settings_search_player_content(Clone)/btnSearch");
+				h.WaitFor(() => Player.Host.Find("SettingsSearchPlayerListItem(Clone)") != null, "the result");
+				Steps.Tap(h, "SettingsSearchPlayerListItem(Clone)");
+				h.WaitFor(() => h.Label("Info_power_value") == "777", "the other profile");
+				Assert.Contains("Seeker", h.Label("popbigwindow(Clone)/head/lblTitle"));
+				Assert.True(Player.Host.Find("Title_changename_btn") == null && Player.Host.Find("btnMessage") != null);
+			}
+		}
+
+		[Fact]
+		public void J85_ChangeAvatarBuyingTheItem()
+		{
+			using (var h = City())
+			{
+				Steps.Tap(h, "avatar");
+				Steps.Tap(h, "Avatar_changeavatar_btn");
+				Steps.Tap(h, "changeAvatarView/icos/3");
+				h.WaitFor(() => Player.Host.Find("icos/3/select") != null, "the mark");
+				Steps.Tap(h, "changeAvatarView/okButton");
+				h.WaitForContent("getanduse_item_content");
+				Steps.Tap(h, "getUse");
+				h.WaitFor(() => PlayerProxy.Instance.Avatar == 3, "the new avatar");
+				Assert.Equal((3, 300), Me(h, p => (p.avatar, p.gold)));
 			}
 		}
 
@@ -210,16 +247,177 @@ namespace Game.Tests
 			}
 		}
 
-		[Fact]
-		public void J90_TheBlacksmithOpensTheEquipmentBoard()
+		// A blacksmith (building 99 on slot 12) and the setup, pushed.
+		static GameHarness Smith(Action<GameServer.Player> setup = null)
 		{
 			GameServer.Building smith = null;
-			using (var h = City(p => { p.silver = 5000; p.City.Buildings.Add(smith = new GameServer.Building { building_id = 99, type_id = 11, level = 1, slot = 12 }); }))
+			var h = City(p => { p.silver = 5000; p.City.Buildings.Add(smith = new GameServer.Building { building_id = 99, type_id = 11, level = 1, slot = 12 }); setup?.Invoke(p); });
+			lock (h.Server.World) h.Server.Push(h.Server.World.Find(AccountProxy.UserID), 0, new { building = smith });
+			return h;
+		}
+
+		// Blacksmith -> forge -> weapons -> the sword's craft window.
+		static void CraftWindow(GameHarness h)
+		{
+			BlacksmithMenu(h, "ico_forge");
+			h.WaitForContent("equip_type_board_content");
+			Steps.Tap(h, "btnWeapons");
+			h.WaitForContent("equip_type_list_content");
+			Steps.Tap(h, "1016/btnCraft");
+			h.WaitForContent("equip_crafting_content");
+		}
+
+		[Fact]
+		public void J90_InstantCraftAtTheBlacksmith()
+		{
+			using (var h = Smith(p => { p.AddItem(11, 2); p.AddItem(21, 1); }))
 			{
-				lock (h.Server.World) h.Server.Push(h.Server.World.Find(AccountProxy.UserID), 0, new { building = smith });
-				BlacksmithMenu(h, "ico_forge");
-				h.WaitForContent("equip_type_board_content");
-				Assert.Equal("5,001", h.Label("lblSliverValue"));
+				CraftWindow(h);
+				Assert.Equal("2/1", h.Label("materials/0/number"));
+				Steps.Tap(h, "btnInstant");
+				h.WaitForContent("equip_detail_content");
+				var e = Me(h, p => p.Equips.Single());
+				Assert.Equal((101, 1, 0), (e.e_type_id / 10, Me(h, p => p.Has(11)), Me(h, p => p.Has(21))));
+				Assert.True(Me(h, p => p.gold) < 500);
+			}
+		}
+
+		[Fact]
+		public void J90_CraftWithSilverThenCollectAtTheBlacksmith()
+		{
+			using (var h = Smith(p => { p.AddItem(11, 1); p.AddItem(21, 1); }))
+			{
+				CraftWindow(h);
+				Steps.Tap(h, "craftButtons/btnCraft");
+				h.WaitFor(() => Player.Host.Find("equip_crafting_content(Clone)/workerGroup") != null, "the craft timer");
+				Assert.Equal((1, 4001, 0), Me(h, p => (p.CraftJob(h.Server.World).status, p.silver, p.Has(11) + p.Has(21))));
+				lock (h.Server.World)
+				{
+					var p = h.Server.World.Find(AccountProxy.UserID);
+					var j = p.CraftJob(h.Server.World);
+					j.start_time = h.Server.World.Now - 61; j.end_time = h.Server.World.Now - 1;
+					h.Server.Push(p, 0, new { job = j });
+				}
+				h.Tap("closeButton");
+				CollectionFlag flag = null;
+				h.WaitFor(() => (flag = EngineLoop.AllObjects().Select(o => o.GetComponent<CollectionFlag>()).FirstOrDefault(f => f != null && f.gameObject.activeInHierarchy && f.buildVO != null && f.buildVO.type_id == 11)) != null, "the collect flag");
+				Player.Host.Tap(flag.gameObject);
+				h.WaitForContent("equip_detail_content");
+				Assert.Equal((1011L, 0), Me(h, p => ((long)p.Equips.Single().e_type_id, p.CraftJob(h.Server.World).status)));
+			}
+		}
+
+		// An instant-crafted sword (1011), its detail window closed.
+		static GameHarness WithSword(Action<GameServer.Player> setup = null)
+		{
+			var h = Smith(p => { p.AddItem(11, 1); p.AddItem(21, 1); setup?.Invoke(p); });
+			CraftWindow(h);
+			Steps.Tap(h, "btnInstant");
+			h.WaitForContent("equip_detail_content");
+			h.Wait(0.5f);
+			h.Tap("transformwindow(Clone)/head/closeButton");
+			h.WaitFor(() => !h.Shows("equip_detail_content"), "the detail closed");
+			return h;
+		}
+
+		[Fact]
+		public void J91_EquipAndUnequipFromTheProfileSlot()
+		{
+			using (var h = WithSword())
+			{
+				long power = Me(h, p => p.power);
+				Steps.Tap(h, "avatar");
+				Steps.Tap(h, "equip/1");
+				h.WaitForContent("equip_type_list_content");
+				Steps.Tap(h, "1011/btnCraft");
+				h.WaitFor(() => EquipProxy.Instance.getPlayerEquiped(EquipTypeConstants.WEAPONS) != null, "the sword worn");
+				Assert.Equal(power + 10, Me(h, p => p.power));
+				Assert.Equal(I18n("common.unequip"), h.Label("1011/btnCraft/lblCraft"));
+				Steps.Tap(h, "1011/btnCraft");
+				h.WaitFor(() => EquipProxy.Instance.getPlayerEquiped(EquipTypeConstants.WEAPONS) == null, "the sword off");
+				Assert.Equal((power, 0), Me(h, p => (p.power, p.EquipOn.Count)));
+			}
+		}
+
+		[Fact]
+		public void J91_BreakDownFromTheStorageBox()
+		{
+			using (var h = WithSword())
+			{
+				BlacksmithMenu(h, "ico_storagebox");
+				h.WaitForContent("equip_materials_content");
+				StorageBoxItem piece = null;
+				h.WaitFor(() => (piece = h.Find<StorageBoxListView>().GetComponentsInChildren<StorageBoxItem>().FirstOrDefault(i => i.Id == 1011)) != null, "the sword in the box");
+				Player.Host.Tap(piece.gameObject);
+				h.WaitForContent("equip_detail_content");
+				Steps.Tap(h, "btnBreak");
+				Assert.Equal(I18n("alert.warning.break.unequipitem"), Alert(h));
+				h.Tap("btnOk");
+				h.WaitFor(() => EquipProxy.Instance.GetPlayerEquipments().Count == 0, "the sword gone");
+				Assert.Equal((0, 1), Me(h, p => (p.Equips.Count, p.Has(11))));
+			}
+		}
+
+		[Fact]
+		public void J92_CombineFourMaterialsIntoOneOfTheNextQuality()
+		{
+			using (var h = Smith(p => p.AddItem(11, 5)))
+			{
+				BlacksmithMenu(h, "ico_storagebox");
+				h.WaitForContent("equip_materials_content");
+				h.Wait(0.3f);
+				Steps.Tap(h, "tabMaterials");
+				Steps.Tap(h, "equip_materials_content(Clone)/ListView/dragPanel/StorageBoxListGridItem(Clone)/11");
+				h.WaitForContent("equip_materials_combine_content");
+				Assert.Equal("5", h.Label("grid/1/lblNum"));
+				Steps.Tap(h, "combineButton");
+				h.WaitFor(() => ItemProxy.Instance.getPlayerItemCount(12) == 1, "the combined material");
+				Assert.Equal((1, 1), Me(h, p => (p.Has(11), p.Has(12))));
+				h.WaitFor(() => h.Label("grid/2/lblNum") == "1", "the new count");
+			}
+		}
+
+		[Fact]
+		public void J92_UnlockAStorageSlotWithGold()
+		{
+			using (var h = Smith())
+			{
+				int slots = Me(h, p => p.equip_max_slot);
+				BlacksmithMenu(h, "ico_storagebox");
+				h.WaitForContent("equip_materials_content");
+				StorageBoxItem locked = null;
+				h.WaitFor(() => (locked = h.Find<StorageBoxListView>().GetComponentsInChildren<StorageBoxItem>().FirstOrDefault(i => i.locked.gameObject.activeSelf)) != null, "a locked slot");
+				Player.Host.Tap(locked.gameObject);
+				h.WaitForContent("getanduse_item_content");
+				Steps.Tap(h, "getUse");
+				h.WaitFor(() => PlayerProxy.Instance.equipSlot == slots + 1, "the new slot");
+				Assert.Equal((slots + 1, 500 - GameServer.PlayerItems.StorePrice(40501)), Me(h, p => (p.equip_max_slot, p.gold)));
+			}
+		}
+
+		[Fact]
+		public void J96_TheHelperSendsToTheIdleBlacksmith()
+		{
+			using (var h = Smith())
+			{
+				lock (h.Server.World)
+				{
+					var p = h.Server.World.Find(AccountProxy.UserID);
+					var castle = p.City.Buildings.First(b => b.type_id == 1);
+					castle.level = 3;
+					h.Server.Push(p, 0, new { building = castle });
+				}
+				h.Wait(0.5f);
+				h.Tap("sceneSwitch/btnCity");
+				h.WaitFor(() => !MainGame.Instance.city.gameObject.activeSelf, "the map");
+				h.Tap("sceneSwitch/btnMap");
+				Steps.Tap(h, "btnHelper");
+				h.WaitForContent("help_content");
+				HelperViewItem row = null;
+				h.WaitFor(() => (row = EngineLoop.AllObjects().Select(o => o.GetComponent<HelperViewItem>()).FirstOrDefault(i => i != null && i.gameObject.activeInHierarchy && i.lblBodyDesc.text == I18n("helper.desc.equipment") + "\n0/1")) != null, "the blacksmith's row");
+				Player.Host.Tap(row.btnGoto.gameObject);
+				h.WaitFor(() => MainGame.Instance.currentMenuList != null && MainGame.Instance.currentMenuList.GetMenuItemByIcoName("ico_forge") != null, "the blacksmith's menu");
+				Assert.False(h.Shows("help_content"));
 			}
 		}
 	}

@@ -46,8 +46,9 @@ namespace Game.Tests
 				Open(h, "btnLanguage");
 				var v = Shown<SettingsLanguageView>(h);
 				Assert.False(v.btnSave.isEnabled);
-				// NGUI hands the tapped language button to OnClickLanguage (a message with the button as parameter).
-				v.OnClickLanguage(Player.Host.Find("buttons/fr"));
+				Tap(h, "settings_language(Clone)/buttons/en");
+				Assert.False(v.btnSave.isEnabled);
+				Tap(h, "settings_language(Clone)/buttons/fr");
 				Assert.True(v.btnSave.isEnabled);
 				Tap(h, "settings_language(Clone)/btnSave");
 				h.WaitFor(() => SELSAVIO.I18N.I18n.T("common.yes") == "Oui", "French table", 30);
@@ -80,8 +81,18 @@ namespace Game.Tests
 			}
 		}
 
-		[Fact(Skip = "the Helpshift stand-in (stubs/Plugins) shows and records nothing, so the FAQ screen cannot be seen")]
-		public void J109_HowToPlayOpensTheFaq() { }
+		[Fact]
+		public void J109_HowToPlayOpensTheFaq()
+		{
+			using (var h = new GameHarness())
+			{
+				var shown = Helpshift.HelpshiftSdk.getInstance().shown;
+				shown.Clear();
+				Open(h, "btnHowToPlay");
+				Assert.Equal(new[] { "faqs" }, shown);
+				Assert.NotNull(h.Find<SettingsDialog>());
+			}
+		}
 
 		[Fact]
 		public void J110_PushNotificationPreferences()
@@ -122,7 +133,7 @@ namespace Game.Tests
 		}
 
 		// The Google stand-in never signs in: the switch reports that and the account stays.
-		[Fact(Skip = "unfinished at the deadline: the confirm alert's OK closes the window, SettingsAccountViewMediator.CloseWin (src/SettingsAccountViewMediator.cs:97) gets no button from the hidden account page's lblNewGame and throws, so the Google sign-in never runs")]
+		[Fact]
 		public void J112_SwitchAccountReportsLoginFailed()
 		{
 			using (var h = new GameHarness())
@@ -148,6 +159,11 @@ namespace Game.Tests
 				Open(h, "btnAccount");
 				Shown<SettingsAccountView>(h);
 				int old = AccountProxy.UserID;
+				var btn = Player.Host.Find("settings_account(Clone)/lblNewGame").GetComponent<UIButton>();
+				Tap(h, "settings_account(Clone)/lblNewGame");
+				Assert.False(btn.isEnabled);
+				Tap(h, "alert(Clone)/btnCanel");
+				Assert.True(btn.isEnabled);
 				Tap(h, "settings_account(Clone)/lblNewGame");
 				Tap(h, "alert(Clone)/btnOk");
 				h.WaitFor(() => AccountProxy.UserID != 0 && AccountProxy.UserID != old, "a new account after the restart", 40);

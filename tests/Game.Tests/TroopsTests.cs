@@ -200,36 +200,53 @@ namespace Game.Tests
 			}
 		}
 
-		[Fact(Skip = "the embassy list's GKListViewShadow finds no scroll view when the content opens in the game (UpdateShadow throws); sending back also needs 13032 (WorldMap.cs) to recall an ally's reinforcement staying in this city")]
+		/// <summary>Joins an alliance with allies each keeping that many troops (101) in this city, and opens the embassy.</summary>
+		static List<GameServer.Player> Embassy(GameHarness h, params int[] troops)
+		{
+			var allies = new List<GameServer.Player>();
+			lock (h.Server.World)
+			{
+				World w = h.Server.World;
+				GameServer.Player me = Me(h);
+				Alliance a = w.NewAlliance(me, "Guard", "GRD", "en", "1");
+				foreach (int n in troops)
+				{
+					GameServer.Player ally = w.NewPlayer("ally" + allies.Count, null);
+					w.Join(a, ally);
+					ally.Jobs.Add(new Job { id = w.NextId(), player_id = ally.player_id, type = WorldMapCmds.MARCH, status = 1, start_time = w.Now, end_time = int.MaxValue,
+						content = new Dictionary<string, object> { { "march_type", WorldMapCmds.REINFORCE }, { "staying", 1 }, { "end_x", me.City.xCoord }, { "end_y", me.City.yCoord },
+							{ "start_x", ally.City.xCoord }, { "start_y", ally.City.yCoord }, { "troops", new Dictionary<string, int> { { "101", n } } }, { "resources", new Dictionary<string, int>() } } });
+					allies.Add(ally);
+				}
+			}
+			Change(h, p => new { alliance = h.Server.World.Alliances[p.alliance_id], player_config = p.Config() });
+			Wait(h, () => AllianceProxy.Instance.isJoinAlliance(), "not in the alliance");
+			Open(h, EMBASSY, "ico_reinforce");
+			Shown<EmbassyView>(h);
+			Wait(h, () => h.Find<EmbassyViewItem>() != null, "no reinforcement");
+			return allies;
+		}
+
+		static bool GoingHome(GameHarness h, GameServer.Player ally)
+		{
+			return Read(h, p => Convert.ToInt32(ally.Jobs.Single(j => j.type == WorldMapCmds.MARCH).content["march_type"])) == WorldMapCmds.BACK;
+		}
+
+		[Fact]
 		public void J29_SendReinforcementsBackFromTheEmbassy()
 		{
 			using (var h = City())
 			{
-				GameServer.Player ally;
-				lock (h.Server.World)
-				{
-					World w = h.Server.World;
-					GameServer.Player me = Me(h);
-					ally = w.NewPlayer("ally", null);
-					Alliance a = w.NewAlliance(me, "Guard", "GRD", "en", "1");
-					w.Join(a, ally);
-					ally.Jobs.Add(new Job { id = w.NextId(), player_id = ally.player_id, type = WorldMapCmds.MARCH, status = 1, start_time = w.Now, end_time = int.MaxValue,
-						content = new Dictionary<string, object> { { "march_type", WorldMapCmds.REINFORCE }, { "staying", 1 }, { "end_x", me.City.xCoord }, { "end_y", me.City.yCoord },
-							{ "start_x", ally.City.xCoord }, { "start_y", ally.City.yCoord }, { "troops", new Dictionary<string, int> { { "101", 25 } } }, { "resources", new Dictionary<string, int>() } } });
-				}
-				Change(h, p => new { alliance = h.Server.World.Alliances[p.alliance_id], player_config = p.Config() });
-				Wait(h, () => AllianceProxy.Instance.isJoinAlliance(), "not in the alliance");
-				Open(h, EMBASSY, "ico_reinforce");
-				Shown<EmbassyView>(h);
-				EmbassyViewItem item = null;
-				Wait(h, () => (item = h.Find<EmbassyViewItem>()) != null, "no reinforcement");
+				GameServer.Player ally = Embassy(h, 25)[0];
+				EmbassyViewItem item = h.Find<EmbassyViewItem>();
 				Assert.Equal(ally.player_name, item.lblName.text);
 				Assert.Equal("25", item.lblTroopNum.text);
+				Assert.Equal(I18n.T("embassy.troop.desc") + ": 25/2,000", h.Find<EmbassyView>().lblTroopDesc.text);
 				Tap(h, item.recallBtn);
 				Wait(h, () => h.Find<GKAlert>() != null, "no confirmation");
 				Tap(h, h.Find<GKAlert>().btnOk);
 				Wait(h, () => h.Find<EmbassyViewItem>() == null, "the reinforcement stayed in the list");
-				Assert.False(Read(h, p => ally.Jobs.Any(j => j.type == WorldMapCmds.MARCH && j.content.ContainsKey("staying") && Convert.ToInt32(j.content["staying"]) == 1)));
+				Assert.True(GoingHome(h, ally));
 			}
 		}
 
@@ -376,6 +393,24 @@ namespace Game.Tests
 				Open(h, EMBASSY, "ico_reinforce");
 				h.RunUntil(() => false, 1);
 				Assert.Null(h.Find<EmbassyView>());
+			}
+		}
+
+		[Fact]
+		public void SendingAllBackEmptiesTheEmbassyAndShowsItsTip()
+		{
+			using (var h = City())
+			{
+				List<GameServer.Player> allies = Embassy(h, 25, 40);
+				EmbassyView v = h.Find<EmbassyView>();
+				Wait(h, () => v.lblTroopDesc.text.EndsWith(": 65/2,000"), "the total did not show");
+				Assert.False(v.lblTips.gameObject.activeInHierarchy);
+				Tap(h, v.sendBack);
+				Wait(h, () => h.Find<GKAlert>() != null, "no confirmation");
+				Tap(h, h.Find<GKAlert>().btnOk);
+				Wait(h, () => h.Find<EmbassyViewItem>() == null && v.lblTips.gameObject.activeInHierarchy, "the list did not empty");
+				Assert.False(v.sendBack.gameObject.activeInHierarchy);
+				Assert.All(allies, a => Assert.True(GoingHome(h, a)));
 			}
 		}
 

@@ -15,6 +15,7 @@ namespace Game.Tests
 	[Collection("Engine")]
 	public class WorldMapTests
 	{
+		static WorldMapTests() { if (Environment.GetEnvironmentVariable("WMLOG") != null) Application.logMessageReceivedThreaded += (c, st, t) => { lock (typeof(WorldMapTests)) System.IO.File.AppendAllText(Environment.GetEnvironmentVariable("WMLOG"), t + ": " + c + "\n" + st + "\n"); }; } // DEBUGLOG
 		// ---- helpers ----
 		static GameServer.Player Me(GameHarness h) { lock (h.Server.World) return h.Server.World.Find(PlayerProxy.Instance.playerId); }
 		static T Locked<T>(GameHarness h, Func<World, T> f) { lock (h.Server.World) return f(h.Server.World); }
@@ -28,6 +29,7 @@ namespace Game.Tests
 			foreach (string intro in new[] { "fog", "resource", "monster", "city", "fogtower", "merchant" }) PlayerPrefs.SetString(PlayerProxy.Instance.playerId + "_fte_map_" + intro, "1");
 			h.Do("tap btnCity");
 			Assert.True(h.RunUntil(() => MainGame.state == SceneState.MAP && h.Find<HexLayer>() != null && Loaded(h, MyX / World.CHUNK, MyY / World.CHUNK), 30), "the map did not show\n" + h.Screen());
+			lock (h.Server.World) { var p = Me(h); h.Server.Push(p, 0, new { troops = p.Troops, item = p.Inventory, player_config = p.Config(), player_resource = p.Resource() }); }
 			h.Wait(1);
 			return h;
 		}
@@ -157,6 +159,22 @@ namespace Game.Tests
 			return a == null ? null : h.Screen();
 		}
 
+
+		static void D(string s) { System.IO.File.AppendAllText("/tmp/wmdbg.txt", s + "\n"); } // DEBUGTEST
+		[Fact] public void Dbg() // DEBUGTEST
+		{
+			using (var h = ToMap((hh, p) => p.Troops["101"] = 100))
+			{
+				D("troops=" + string.Join(",", CityProxy.Instance.City.troops.Select(t => t.type_id + ":" + t.count)));
+				D("server=" + string.Join(",", Me(h).Troops.Select(t => t.Key + ":" + t.Value)));
+				lock (h.Server.World) h.Server.Push(Me(h), 0, new { troops = Me(h).Troops });
+				h.Wait(1);
+				D("troops2=" + string.Join(",", CityProxy.Instance.City.troops.Select(t => t.type_id + ":" + t.count)) + " conn=" + (Me(h).Conn != null));
+				lock (h.Server.World) h.Server.Push(Me(h), 0, new { troops = Me(h).Troops, item = Me(h).Inventory, player_config = Me(h).Config(), player_resource = Me(h).Resource() });
+				h.Wait(1);
+				D("troops3=" + string.Join(",", CityProxy.Instance.City.troops.Select(t => t.type_id + ":" + t.count)));
+			}
+		}
 		// ---- one test a job ----
 		[Fact]
 		public void J34_TheMapShowsTheTilesAndFogAroundTheCity()
@@ -202,7 +220,7 @@ namespace Game.Tests
 			}
 		}
 
-		[Fact(Skip = "the world-list tap does not yet bring the second kingdom's map (11007 via the extra socket unverified)")]
+		[Fact]
 		public void J37_AVisitToTheSecondKingdomShowsItsMap()
 		{
 			using (var h = ToMap())
@@ -217,7 +235,7 @@ namespace Game.Tests
 			}
 		}
 
-		[Fact(Skip = "the mini-map's extend button is not wired in the scene description yet")]
+		[Fact]
 		public void J38_TheMiniMapShowsAllianceMembers()
 		{
 			using (var h = ToMap())
@@ -260,7 +278,7 @@ namespace Game.Tests
 			}
 		}
 
-		[Fact(Skip = "the fog-tower menu item's icon/unlock on a fog cell is not reached yet")]
+		[Fact]
 		public void J41_J42_BuildAFogTowerThenFindItInTheList()
 		{
 			using (var h = ToMap())
@@ -279,7 +297,7 @@ namespace Game.Tests
 			}
 		}
 
-		[Fact(Skip = "the march window's button does not reach 13031 yet")]
+		[Fact]
 		public void J43_ScoutingACityBringsAScoutReport()
 		{
 			using (var h = ToMap())
@@ -294,7 +312,7 @@ namespace Game.Tests
 			}
 		}
 
-		[Fact(Skip = "the march window's button does not reach 13031 yet")]
+		[Fact]
 		public void J44_OccupyingAResourceTileGathersAndBringsItHome()
 		{
 			using (var h = ToMap((hh, p) => p.Troops["101"] = 100))
@@ -313,7 +331,7 @@ namespace Game.Tests
 			}
 		}
 
-		[Fact(Skip = "the attack window's button does not reach 13031 yet")]
+		[Fact]
 		public void J45_AttackingAMonsterTakesStaminaAndHurtsIt()
 		{
 			using (var h = ToMap())
@@ -333,7 +351,7 @@ namespace Game.Tests
 			}
 		}
 
-		[Fact(Skip = "the get-and-use item window's use button does not reach 13080 yet")]
+		[Fact]
 		public void J46_RelocatingTheCityWithATeleportItem()
 		{
 			using (var h = ToMap((hh, p) => p.Inventory["20002"] = 1))
@@ -343,13 +361,15 @@ namespace Game.Tests
 				TapMenu(h, "ico_relocatecity");
 				Shows<GetAndUseItemWindow>(h);
 				h.Do("tap use");
+				AlertSays(h, "alert.notice.use.teleport.within");
+				h.Do("tap btnOk");
 				Assert.True(h.RunUntil(() => MyX == c.x && MyY == c.y), h.Screen());
 				Assert.Equal((c.x, c.y), Locked(h, w => (Me(h).City.xCoord, Me(h).City.yCoord)));
 				Assert.False(Locked(h, w => Me(h).Inventory.ContainsKey("20002") && Me(h).Inventory["20002"] > 0));
 			}
 		}
 
-		[Fact(Skip = "the march window's button does not reach 13031 yet")]
+		[Fact]
 		public void J47_ReturnFromAGatheringTile()
 		{
 			using (var h = ToMap((hh, p) => p.Troops["101"] = 100))
@@ -368,7 +388,7 @@ namespace Game.Tests
 			}
 		}
 
-		[Fact(Skip = "the merchant market list does not fill yet")]
+		[Fact]
 		public void J48_TradingWithTheMapMerchant()
 		{
 			using (var h = ToMap())
@@ -387,7 +407,7 @@ namespace Game.Tests
 			}
 		}
 
-		[Fact(Skip = "the reinforce confirm does not open the march window yet")]
+		[Fact]
 		public void J49_ReinforcingAnAlly()
 		{
 			using (var h = ToMap((hh, p) => p.Troops["101"] = 100))
@@ -404,17 +424,26 @@ namespace Game.Tests
 			}
 		}
 
-		[Fact(Skip = "the market window does not open from the circle menu yet")]
+		[Fact]
 		public void J50_SendingResourcesToAnAlly()
 		{
 			using (var h = ToMap())
 			{
 				GameServer.Player q = Neighbour(h, true);
+				lock (h.Server.World)
+				{
+					var p = Me(h);
+					var market = new Building { building_id = h.Server.World.NextId(), type_id = 9, level = 1, slot = Enumerable.Range(1, 14).First(i => p.City.Buildings.All(b => b.slot != i)) };
+					p.City.Buildings.Add(market);
+					h.Server.Push(p, 0, new { building = market });
+				}
+				Assert.True(h.RunUntil(() => CityProxy.Instance.City.FindBuildingByType(9)));
 				TapCell(h, q.City.xCoord, q.City.yCoord);
 				TapMenu(h, "ico_resourcehelp");
 				Shows<MarketView>(h);
+				h.Do("type /Food/txtNum 1000");
 				h.Do("tap btnSend");
-				h.Do("tap btnConfirm");
+				h.Do("tap btnOk");
 				Assert.True(h.RunUntil(() => March(h, WorldMapCmds.TRANSPORT) != null), h.Screen());
 			}
 		}
@@ -441,7 +470,7 @@ namespace Game.Tests
 			}
 		}
 
-		[Fact(Skip = "the unlock alert is not shown yet (CityProxy.IsResDisplay path unverified)")]
+		[Fact]
 		public void StoneAndOreTilesWaitForTheirUnlockLevel()
 		{
 			using (var h = ToMap((hh, p) => p.Troops["101"] = 100))
@@ -472,7 +501,7 @@ namespace Game.Tests
 			}
 		}
 
-		[Fact(Skip = "the attack window stays open outside an alliance (alliance dialog path unverified)")]
+		[Fact]
 		public void ResourceHelpNeedsAMarketAndMonstersNeedAnAlliance()
 		{
 			using (var h = ToMap())
@@ -495,7 +524,7 @@ namespace Game.Tests
 			}
 		}
 
-		[Fact(Skip = "the menu item stays active after the second tap (MenuList hide tween)")]
+		[Fact]
 		public void TheSameCellTwiceClosesTheMenuAndTheCentreIsComingSoon()
 		{
 			using (var h = ToMap())
@@ -508,7 +537,7 @@ namespace Game.Tests
 			}
 		}
 
-		[Fact(Skip = "the get-and-use item window's use button does not reach 13080 yet")]
+		[Fact]
 		public void RelocatingIntoFogAsksFirstAndTheServerRefusesATakenCell()
 		{
 			using (var h = ToMap((hh, p) => p.Inventory["20002"] = 1))
@@ -522,6 +551,8 @@ namespace Game.Tests
 				Shows<GetAndUseItemWindow>(h);
 				Put(h, new MapObj { obj_type = MapObj.FOOD, obj_typeid = 11, level = 1, x = c.x, y = c.y, Amount = 10 });
 				h.Do("tap use");
+				AlertSays(h, "alert.notice.use.teleport.within");
+				h.Do("tap btnOk");
 				AlertSays(h, "alert.notice.not.teleport");
 				Assert.NotEqual((c.x, c.y), (MyX, MyY));
 			}

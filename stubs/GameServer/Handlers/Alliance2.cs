@@ -292,7 +292,8 @@ namespace GameServer
 		[Cmd(13035)] static object RallyList(Req r)
 		{
 			Alliance a = Own(r);
-			r.World.Rallies.RemoveAll(x => x.a_rally_end > 0 && x.a_rally_end <= r.Now);
+			r.World.Rallies.RemoveAll(x => x.a_march_type != RallyCmds.STARTUP && x.a_rally_end > 0 && x.a_rally_end <= r.Now);
+			RallyCmds.Sync(r.World);
 			return new {
 				rally_attack = r.World.Rallies.Where(x => x.a_alliance_id == a.id).ToList(),
 				rally_defend = r.World.Rallies.Where(x => x.d_alliance_id == a.id).ToList(),

@@ -203,7 +203,7 @@ namespace GameServer
 		{
 			return new {
 				list = MarchesTo(r.World, r.Player, false).Concat(MarchesTo(r.World, r.Player, true)).Where(x => Get(x.job, "march_type") == WorldMapCmds.REINFORCE)
-					.Select(x => new { job_id = x.job.id, march_id = x.job.id, x.owner.player_id, x.owner.player_name, player_icon = x.owner.avatar, march_type = 5, troops = x.job.content["troops"], status = Get(x.job, "staying") }).ToList()
+					.Select(x => new { job_id = x.job.id, march_id = x.job.id, x.owner.player_id, x.owner.player_name, player_icon = x.owner.avatar, march_type = Get(x.job, "march_type"), troops = x.job.content["troops"], status = Get(x.job, "staying") }).ToList()
 			};
 		}
 

@@ -152,6 +152,7 @@ namespace GameServer
 				int have;
 				if (!p.Troops.TryGetValue(t.Key, out have) || have < t.Value) throw new GameError(13031, "alert.notice.march.notroops");
 			}
+			if (type == RallyCmds.STARTUP || type == RallyCmds.JOIN) return RallyCmds.March(r, type, troops);
 			foreach (var x in res) if (CityJobsRes(p, x.Key) < x.Value) throw new GameError(13031, "alert.notenough.resource");
 			Player targetPlayer = w.Players.Values.FirstOrDefault(q => q.City != null && q.City.xCoord == ex && q.City.yCoord == ey);
 			bool resource = target != null && target.obj_type >= MapObj.FOOD && target.obj_type <= MapObj.ORE;
@@ -185,6 +186,7 @@ namespace GameServer
 				{ "resources", res }, { "res_amount", 0 }, { "res_amount_got", 0 }, { "load", (int)Sum(troops, "LOAD") }
 			};
 			p.Jobs.Add(job);
+			TroopsCmds.MarchSetOut(r.Server, job);
 			MapObj line = new MapObj { obj_type = MapObj.LINE, obj_id = w.NextId(), March = job, player_id = p.player_id, player_name = p.player_name, alliance_id = p.alliance_id };
 			w.MapObjs.Add(line.obj_id, line);
 			SyncLine(w, line, target, targetPlayer);
@@ -261,6 +263,7 @@ namespace GameServer
 					break;
 				case RESIDE:
 				case REINFORCE:
+				case RallyCmds.JOIN:
 					if (Get(j, "staying") == 0)
 					{
 						Set(j, "staying", 1);
@@ -311,7 +314,12 @@ namespace GameServer
 						server.Push(p, 0, new { view_delta = new[] { seen } });
 					}
 					break;
+				case RallyCmds.STARTUP:
+					RallyCmds.Launch(server, w, j);
+					return;
 				case ATTACK:
+				case RallyCmds.MASTER:
+				case RallyCmds.SLAVE:
 					Fight(server, w, p, j, troops, target, enemy, carry);
 					break;
 			}
@@ -398,7 +406,7 @@ namespace GameServer
 		}
 
 		/// <summary>Turns a march round: it walks back from where it is (its cell) to the city.</summary>
-		static void Return(Server server, World w, Job j, Dictionary<string, int> carry, int seconds = 0)
+		internal static void Return(Server server, World w, Job j, Dictionary<string, int> carry, int seconds = 0)
 		{
 			Player p = Owner(w, j);
 			foreach (string k in new[] { "x", "y" })
@@ -425,8 +433,10 @@ namespace GameServer
 		static object Recall(Req r)
 		{
 			Player p = r.Player;
-			Job j = p.Jobs.FirstOrDefault(x => x.id == r.Long("jw_id") && x.type == MARCH && x.status == 1);
+			Job j = p.Jobs.FirstOrDefault(x => x.id == r.Long("jw_id") && x.type == MARCH && x.status == 1)
+				?? r.World.Players.Values.SelectMany(o => o.Jobs).FirstOrDefault(x => x.id == r.Long("jw_id") && x.type == MARCH && x.status == 1 && Get(x, "march_type") == REINFORCE && Get(x, "staying") == 1 && Get(x, "end_x") == p.City.xCoord && Get(x, "end_y") == p.City.yCoord);
 			if (j == null || Get(j, "march_type") == BACK) throw new GameError(13032, "march.not.exist");
+			if (Get(j, "march_type") == RallyCmds.STARTUP || Get(j, "march_type") == RallyCmds.JOIN) return RallyCmds.Cancel(r, j);
 			int item = r.Int("item_id");
 			Dictionary<string, int> items = null;
 			bool staying = Get(j, "gathering") == 1 || Get(j, "staying") == 1;

@@ -95,6 +95,9 @@ public class UIScrollView : MonoBehaviour
 		}
 	}
 
+	// As NGUI: a scroll view keeps to its panel's clip region, so an unclipped panel is constrained.
+	void Awake() { if (panel != null && panel.clipping == UIDrawCall.Clipping.None) panel.clipping = UIDrawCall.Clipping.ConstrainButDontClip; }
+
 	public void InvalidateBounds() { mCalculatedBounds = false; }
 
 	// Moves the content (the panel's transform) while its visible area stays in place.
