@@ -88,6 +88,7 @@ public class NetProxy : Proxy
 				});
 
 				NetAPI.GAME_SERVER = "ws://" + obj.ip + ":" + obj.port  + "/websocket";
+				NetAPI.GAME_SERVER_IP = obj.ip;
 				NetAPI.GAME_PORT = obj.port.ToString();
 				NetAPI.GDS_SERVER = obj.gds_url;
 				NetAPI.VERSION_SERVER = obj.bundle_url;

@@ -333,24 +333,10 @@ namespace Game.Tests
 			using (GameHarness h = City())
 			{
 				InAlliance(h);
-				ServerPlayer me = Me(h), foe;
+				ServerPlayer me = Me(h);
 				ReadyForWar(h, me);
-				PlayerPrefs.SetString(PlayerProxy.Instance.playerId + "_fte_map_city", "1");
-				h.Do("tap btnCity");
-				Wait(h, () => MainGame.state == SceneState.MAP && h.Find<HexLayer>() != null && Cell(MyX, MyY) != null && Cell(MyX, MyY).playerId == me.player_id, "map shown");
-				var c = FreeCell(h, 2);
-				lock (W(h))
-				{
-					foe = W(h).NewPlayer(null, null);
-					foe.player_name = "Raider";
-					foe.City.xCoord = c.x; foe.City.yCoord = c.y;
-					ServerPlayer boss = W(h).NewPlayer(null, null);
-					W(h).NewAlliance(boss, "Evil", "EVL", "en", "1_2_3");
-					W(h).Join(W(h).AllianceOf(boss), foe);
-					h.Server.PushAll(15002, new { scene_obj = W(h).CityObj(foe) });
-				}
-				Wait(h, () => Cell(c.x, c.y).playerId == foe.player_id && Cell(c.x, c.y).HaveAlliance, "enemy city shown");
-				TapCell(h, c.x, c.y);
+				ServerPlayer foe = ToMapWithFoe(h, true);
+				TapCell(h, foe.City.xCoord, foe.City.yCoord);
 				TapMenu(h, "ico_declare_war");
 				Shown<AllianceWarRallyConfirm>(h);
 				h.Do("wait 0.1");
@@ -396,6 +382,87 @@ namespace Game.Tests
 			}
 		}
 
+		// Opens the map and puts a city of "Raider" (in the alliance "Evil" when allied) two cells from the player's.
+		static ServerPlayer ToMapWithFoe(GameHarness h, bool allied)
+		{
+			ServerPlayer me = Me(h), foe;
+			PlayerPrefs.SetString(PlayerProxy.Instance.playerId + "_fte_map_city", "1");
+			h.Do("tap btnCity");
+			Wait(h, () => MainGame.state == SceneState.MAP && h.Find<HexLayer>() != null && Cell(MyX, MyY) != null && Cell(MyX, MyY).playerId == me.player_id, "map shown");
+			var c = FreeCell(h, 2);
+			lock (W(h))
+			{
+				foe = W(h).NewPlayer(null, null);
+				foe.player_name = "Raider";
+				foe.City.xCoord = c.x; foe.City.yCoord = c.y;
+				if (allied) W(h).NewAlliance(foe, "Evil", "EVL", "en", "1_2_3");
+				h.Server.PushAll(15002, new { scene_obj = W(h).CityObj(foe) });
+			}
+			Wait(h, () => Cell(c.x, c.y).playerId == foe.player_id && Cell(c.x, c.y).HaveAlliance == allied, "enemy city shown");
+			return foe;
+		}
+
+		// Declaring war needs a hall of war and a target in an alliance (or of level 15): the client says so before sending.
+		[Fact]
+		public void DeclaringWarNeedsAHallOfWarAndATargetInAnAlliance()
+		{
+			using (GameHarness h = City())
+			{
+				InAlliance(h);
+				ServerPlayer foe = ToMapWithFoe(h, false);
+				TapCell(h, foe.City.xCoord, foe.City.yCoord);
+				TapMenu(h, "ico_declare_war");
+				Assert.Equal(I18N("alert.notice.nohallofwar"), Shown<GKAlert>(h).lblContent.text);
+				Ok(h);
+				ReadyForWar(h, Me(h));
+				TapCell(h, MyX, MyY);
+				TapCell(h, foe.City.xCoord, foe.City.yCoord);
+				TapMenu(h, "ico_declare_war");
+				Wait(h, () => h.Find<GKAlert>() != null && h.Find<GKAlert>().lblContent.text == I18N("alert.notice.rallycondition"), "target refused");
+				Assert.Null(h.Find<AllianceWarRallyConfirm>());
+				Assert.Empty(W(h).Rallies);
+			}
+		}
+
+		// The rally's leader may neither join nor keep a slot for himself (the client stops both before sending),
+		// but may open one more slot to every member.
+		[Fact]
+		public void TheLeaderCannotJoinOrKeepASlotButOpensOneForAll()
+		{
+			using (GameHarness h = City())
+			{
+				InAlliance(h);
+				ServerPlayer me = Me(h);
+				GameServer.Rally rally = StartRally(h, me);
+				string warrant = GameServer.RallyCmds.WARRANT.ToString();
+				lock (W(h)) { me.Inventory[warrant] = 2; me.Conn.Send(new { cmd = 0, payload = new { inventory = me.Inventory } }); }
+				OpenRally(h);
+				Player.Host.Tap(Slots(h, I18N("tap.to.join")).First().gameObject);
+				Assert.Equal(I18N("alert.notice.rally.onlyonemarch"), Shown<GKAlert>(h).lblContent.text);
+				Ok(h);
+				Player.Host.Tap(Slots(h, I18N("tap.unlock.war.slot")).First().gameObject);
+				Shown<GetAndUseItemWindow>(h);
+				h.Do("tap use");
+				Assert.Equal(I18N("alert.notice.occupied.war.slot"), Shown<GKAlert>(h).lblContent.text);
+				Ok(h);
+				Assert.Equal(2, me.Inventory[warrant]);
+				Player.Host.Tap(Slots(h, I18N("tap.unlock.war.slot")).First().gameObject);
+				GetAndUseItemWindow window = Shown<GetAndUseItemWindow>(h);
+				h.Do("wait 0.1");
+				Player.Host.Tap(window.checkbox1.gameObject);
+				h.Do("tap use");
+				Wait(h, () => rally.a_slots_num == GameServer.RallyCmds.SLOTS + 1 && me.Inventory[warrant] == 1, "slot opened to all");
+				Assert.Empty(rally.a_slots_special);
+				Wait(h, () => Slots(h, I18N("tap.to.join")).Length == GameServer.RallyCmds.SLOTS, "open slots shown");
+			}
+		}
+
+		static void Ok(GameHarness h)
+		{
+			h.Do("tap alert(Clone)/btnOk");
+			Wait(h, () => h.Find<GKAlert>() == null, "alert closed");
+		}
+
 		static int MyX { get { return CityProxy.Instance.City.xCoord; } }
 		static int MyY { get { return CityProxy.Instance.City.yCoord; } }
 
@@ -429,6 +496,7 @@ namespace Game.Tests
 			EngineLoop.PressKey(KeyCode.Mouse0);
 			EngineLoop.Frame();
 			EngineLoop.Frame();
+			h.Do("wait 0.3");
 		}
 
 		static void TapMenu(GameHarness h, string sprite)
@@ -436,6 +504,7 @@ namespace Game.Tests
 			MenuListItem item = null;
 			Wait(h, () => (item = EngineLoop.AllObjects().Select(o => o.GetComponent<MenuListItem>()).LastOrDefault(m => m != null && m.gameObject.activeInHierarchy && m.ico.spriteName == sprite)) != null, "menu item " + sprite);
 			Player.Host.Tap(item.gameObject);
+			h.Do("wait 0.3");
 		}
 
 		[Fact]

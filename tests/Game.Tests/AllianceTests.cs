@@ -167,18 +167,18 @@ namespace Game.Tests
 				h.Do("type searchInput Closed");
 				h.Do("tap joinallianceview_content(Clone)/btnSearch");
 				Wait(h, () => h.Screen().Contains("leader: Bear"), "search result");
-				h.Do("tap JoinAllianceItem(Clone)/btnJoin");
+				TapJoin(h, "[CLS]Closed Gate");
 				Wait(h, () => AllianceProxy.Instance.AppliedDictionary.ContainsKey(closed.id.ToString()), "applied");
 				Assert.Equal(new[] { Me(h).player_id }, closed.Applicants);
 				Wait(h, () => h.Screen().Contains("label=\"" + I18N("common.cancel") + "\""), "cancel shown");
-				h.Do("tap JoinAllianceItem(Clone)/btnJoin");
+				TapJoin(h, "[CLS]Closed Gate");
 				Wait(h, () => AllianceProxy.Instance.AppliedDictionary.Count == 0, "cancelled");
 				Assert.Empty(closed.Refresh(W(h)).Applicants);
 
 				h.Do("type searchInput Open");
 				h.Do("tap joinallianceview_content(Clone)/btnSearch");
 				Wait(h, () => h.Screen().Contains("leader: Wolf"), "open alliance listed");
-				h.Do("tap JoinAllianceItem(Clone)/btnJoin");
+				TapJoin(h, "[OPN]Open Gate");
 				Wait(h, () => PlayerProxy.Instance.allianceID == open.id, "joined");
 				Assert.Contains(Me(h).player_id, open.Members);
 				Shown<AllianceDialog>(h);
@@ -551,6 +551,13 @@ namespace Game.Tests
 		}
 
 		static string I18N(string key) { return SELSAVIO.I18N.I18n.T(key); }
+
+		// Taps Join on the row the player sees showing the alliance (rows the list no longer shows may linger out of view).
+		static void TapJoin(GameHarness h, string alliance)
+		{
+			JoinAllianceItem row = UnityEngine.Object.FindObjectsOfType<JoinAllianceItem>().Last(i => i.gameObject.activeInHierarchy && i.nameLabel.text == alliance);
+			Player.Host.Tap(row.lblJoin.transform.parent.gameObject);
+		}
 
 		static void CastleLevel(GameHarness h, int level)
 		{

@@ -13,7 +13,6 @@ namespace Game.Tests
 		static GameHarness City(Action<GameServer.Player> setup = null)
 		{
 			var h = new GameHarness();
-			Application.logMessageReceived += (m, st, t) => { if (t != LogType.Log) System.IO.File.AppendAllText("/tmp/player-log.txt", t + " " + m + "\n" + st + "\n"); }; //TMP
 			h.ToCity();
 			h.Wait(5);
 			if (setup != null)
@@ -307,6 +306,19 @@ namespace Game.Tests
 			}
 		}
 
+		[Fact]
+		public void J90_TooLittleSilverShowsTheNoticeAndSendsNothing()
+		{
+			using (var h = Smith(p => { p.AddItem(11, 1); p.AddItem(21, 1); p.silver = 10; }))
+			{
+				CraftWindow(h);
+				Steps.Tap(h, "craftButtons/btnCraft");
+				Assert.Equal(I18n("alert.notice.equipment.silver_not_enough"), Alert(h));
+				h.Wait(1);
+				Assert.Equal((0, 11, 2), Me(h, p => (p.CraftJob(h.Server.World).status, p.silver, p.Has(11) + p.Has(21))));
+			}
+		}
+
 		// An instant-crafted sword (1011), its detail window closed.
 		static GameHarness WithSword(Action<GameServer.Player> setup = null)
 		{
@@ -320,17 +332,23 @@ namespace Game.Tests
 			return h;
 		}
 
+		// Profile -> the weapon slot -> the sword's equip button.
+		static void Wear(GameHarness h)
+		{
+			Steps.Tap(h, "avatar");
+			Steps.Tap(h, "equip/1");
+			h.WaitForContent("equip_type_list_content");
+			Steps.Tap(h, "1011/btnCraft");
+			h.WaitFor(() => EquipProxy.Instance.getPlayerEquiped(EquipTypeConstants.WEAPONS) != null, "the sword worn");
+		}
+
 		[Fact]
 		public void J91_EquipAndUnequipFromTheProfileSlot()
 		{
 			using (var h = WithSword())
 			{
 				long power = Me(h, p => p.power);
-				Steps.Tap(h, "avatar");
-				Steps.Tap(h, "equip/1");
-				h.WaitForContent("equip_type_list_content");
-				Steps.Tap(h, "1011/btnCraft");
-				h.WaitFor(() => EquipProxy.Instance.getPlayerEquiped(EquipTypeConstants.WEAPONS) != null, "the sword worn");
+				Wear(h);
 				Assert.Equal(power + 10, Me(h, p => p.power));
 				Assert.Equal(I18n("common.unequip"), h.Label("1011/btnCraft/lblCraft"));
 				Steps.Tap(h, "1011/btnCraft");
@@ -355,6 +373,28 @@ namespace Game.Tests
 				h.Tap("btnOk");
 				h.WaitFor(() => EquipProxy.Instance.GetPlayerEquipments().Count == 0, "the sword gone");
 				Assert.Equal((0, 1), Me(h, p => (p.Equips.Count, p.Has(11))));
+			}
+		}
+
+		[Fact]
+		public void J91_AWornPieceIsNotBrokenDown()
+		{
+			using (var h = WithSword())
+			{
+				Wear(h);
+				h.Tap("popbigwindow(Clone)/head/closeButton");
+				BlacksmithMenu(h, "ico_storagebox");
+				h.WaitForContent("equip_materials_content");
+				StorageBoxItem piece = null;
+				h.WaitFor(() => (piece = h.Find<StorageBoxListView>().GetComponentsInChildren<StorageBoxItem>().FirstOrDefault(i => i.Id == 1011)) != null, "the sword in the box");
+				Assert.True(piece.mark_e.gameObject.activeSelf);
+				Player.Host.Tap(piece.gameObject);
+				h.WaitForContent("equip_detail_content");
+				Steps.Tap(h, "btnBreak");
+				Assert.Equal(I18n("alert.warning.break.equipitem"), Alert(h));
+				h.Tap("btnOk");
+				h.Wait(1);
+				Assert.Equal((1, 0), Me(h, p => (p.Equips.Count, p.Has(11))));
 			}
 		}
 

@@ -39,7 +39,7 @@ namespace Game.Tests
 			}
 		}
 
-		// The big ship -> "income" -> the week/month card: buy the week card (store call as its buy button makes it), claim today's gold once.
+		// The big ship -> "income" -> the week/month card: buy the week card (a paid purchase), claim today's gold once.
 		[Fact]
 		public void J98_WeekCardBuyAndClaim()
 		{
@@ -57,7 +57,7 @@ namespace Game.Tests
 				Tap(h, "weekCard/claimButtonGO");
 				h.WaitFor(() => PlayerProxy.Instance.Gold == gold + 300, "card gold");
 				Assert.False(PaymentProxy.Instance.isWeekCardClaim());
-				// a second claim the same day: the button is off and the server refuses it
+				// a second claim the same day: the button is off
 				Tap(h, "weekCard/claimButtonGO");
 				h.Wait(1);
 				Assert.Equal(gold + 300, h.Read(p => p.gold));
@@ -247,7 +247,7 @@ namespace Game.Tests
 			}
 		}
 
-		// Chrome chest -> the login chests: the bronze chest is still closed (an hour); when its time has come it opens:
+		// Chrome chest -> the login chests: the bronze chest is still closed (an hour); opened early, the server refuses; when its time has come it opens:
 		// its rewards (GDS_event_reward 1 at castle level 1: a speed-up and 1000 food) arrive and the next hour starts; the rewards pop-up lists them.
 		[Fact]
 		public void J103_DailyLoginChests()
@@ -261,9 +261,13 @@ namespace Game.Tests
 				h.WaitFor(() => ActivityLoginProxy.Instance.LoginChests != null && view.bronzeChest.lblName.text.Length > 0, "chests");
 				Assert.False(view.bronzeChest.btnOpen.isEnabled);
 				int food = h.Read(p => p.food);
-				lock (h.Server.World) h.Server.World.Find(AccountProxy.UserID).Chests[0].end_time = h.Server.World.Now - 1;
+				// the client's clock says ready, the server's not yet: its refusal is shown
 				ActivityLoginProxy.Instance.LoginChests[0].end_time = Settings.ServerTime - 1;
 				h.WaitFor(() => view.bronzeChest.btnOpen.isEnabled, "bronze ready");
+				Tap(h, "bronzeChest/openGroup/btnOpen");
+				h.WaitFor(() => h.Find<GKAlert>() != null && h.Find<GKAlert>().lblContent.text == "chest not ready", "the refusal");
+				Tap(h, "alert(Clone)/btnOk");
+				lock (h.Server.World) h.Server.World.Find(AccountProxy.UserID).Chests[0].end_time = h.Server.World.Now - 1;
 				Tap(h, "bronzeChest/openGroup/btnOpen");
 				h.WaitFor(() => h.Read(p => p.food) == food + 1000, "chest rewards");
 				Assert.Equal(1, h.Read(p => p.Inventory.TryGetValue("40001", out int n) ? n : 0));

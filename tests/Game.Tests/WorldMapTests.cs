@@ -15,7 +15,6 @@ namespace Game.Tests
 	[Collection("Engine")]
 	public class WorldMapTests
 	{
-		static WorldMapTests() { if (Environment.GetEnvironmentVariable("WMLOG") != null) Application.logMessageReceivedThreaded += (c, st, t) => { lock (typeof(WorldMapTests)) System.IO.File.AppendAllText(Environment.GetEnvironmentVariable("WMLOG"), t + ": " + c + "\n" + st + "\n"); }; } // DEBUGLOG
 		// ---- helpers ----
 		static GameServer.Player Me(GameHarness h) { lock (h.Server.World) return h.Server.World.Find(PlayerProxy.Instance.playerId); }
 		static T Locked<T>(GameHarness h, Func<World, T> f) { lock (h.Server.World) return f(h.Server.World); }
@@ -29,7 +28,7 @@ namespace Game.Tests
 			foreach (string intro in new[] { "fog", "resource", "monster", "city", "fogtower", "merchant" }) PlayerPrefs.SetString(PlayerProxy.Instance.playerId + "_fte_map_" + intro, "1");
 			h.Do("tap btnCity");
 			Assert.True(h.RunUntil(() => MainGame.state == SceneState.MAP && h.Find<HexLayer>() != null && Loaded(h, MyX / World.CHUNK, MyY / World.CHUNK), 30), "the map did not show\n" + h.Screen());
-			lock (h.Server.World) { var p = Me(h); h.Server.Push(p, 0, new { troops = p.Troops, item = p.Inventory, player_config = p.Config(), player_resource = p.Resource() }); }
+			lock (h.Server.World) { var p = Me(h); h.Server.Push(p, 0, new { troops = p.Troops, item = p.Inventory, techs = p.Techs, player_config = p.Config(), player_resource = p.Resource() }); }
 			h.Wait(1);
 			return h;
 		}
@@ -152,29 +151,6 @@ namespace Game.Tests
 			Assert.True(h.RunUntil(until, 10));
 		}
 
-		static string AlertText(GameHarness h)
-		{
-			GKAlert a = null;
-			h.RunUntil(() => (a = h.Find<GKAlert>()) != null, 5);
-			return a == null ? null : h.Screen();
-		}
-
-
-		static void D(string s) { System.IO.File.AppendAllText("/tmp/wmdbg.txt", s + "\n"); } // DEBUGTEST
-		[Fact] public void Dbg() // DEBUGTEST
-		{
-			using (var h = ToMap((hh, p) => p.Troops["101"] = 100))
-			{
-				D("troops=" + string.Join(",", CityProxy.Instance.City.troops.Select(t => t.type_id + ":" + t.count)));
-				D("server=" + string.Join(",", Me(h).Troops.Select(t => t.Key + ":" + t.Value)));
-				lock (h.Server.World) h.Server.Push(Me(h), 0, new { troops = Me(h).Troops });
-				h.Wait(1);
-				D("troops2=" + string.Join(",", CityProxy.Instance.City.troops.Select(t => t.type_id + ":" + t.count)) + " conn=" + (Me(h).Conn != null));
-				lock (h.Server.World) h.Server.Push(Me(h), 0, new { troops = Me(h).Troops, item = Me(h).Inventory, player_config = Me(h).Config(), player_resource = Me(h).Resource() });
-				h.Wait(1);
-				D("troops3=" + string.Join(",", CityProxy.Instance.City.troops.Select(t => t.type_id + ":" + t.count)));
-			}
-		}
 		// ---- one test a job ----
 		[Fact]
 		public void J34_TheMapShowsTheTilesAndFogAroundTheCity()
@@ -281,11 +257,11 @@ namespace Game.Tests
 		[Fact]
 		public void J41_J42_BuildAFogTowerThenFindItInTheList()
 		{
-			using (var h = ToMap())
+			using (var h = ToMap((hh, p) => p.Techs["60101"] = 1))
 			{
 				var c = FreeCell(h, 4, x => x.IsFog);
 				TapCell(h, c.x, c.y);
-				TapMenu(h, "ico_fog_tower");
+				TapMenu(h, "ico_maptower");
 				Shows<BuildFogTower>(h);
 				h.Do("tap btnMarch");
 				Assert.True(h.RunUntil(() => March(h, WorldMapCmds.TOWER) != null), h.Screen());
@@ -400,10 +376,8 @@ namespace Game.Tests
 				TapMenu(h, "ico_request_gift");
 				Shows<MapMarket>(h);
 				Assert.True(h.RunUntil(() => h.Find<MapMarketListItem>() != null), h.Screen());
-				h.Do("tap btnExchange");
-				Shows<MapMarketDetailsView>(h);
-				h.Do("tap btnConfirm");
-				Assert.True(h.RunUntil(() => Locked(h, w => Me(h).gold) < gold), h.Screen());
+				Host.Tap(h.Find<MapMarketListItem>().transform.Find("btnExchange").gameObject);
+				Assert.True(h.RunUntil(() => Locked(h, w => Me(h).gold) == gold - 100 && Me(h).Inventory.TryGetValue("40001", out int n) && n > 0), h.Screen());
 			}
 		}
 
@@ -449,9 +423,9 @@ namespace Game.Tests
 		}
 
 		// ---- the client's rules and error paths ----
-		static void AlertSays(GameHarness h, string key)
+		static void AlertSays(GameHarness h, string key, Dictionary<string, object> args = null)
 		{
-			Assert.True(h.RunUntil(() => { var a = h.Find<GKAlert>(); return a != null && a.lblContent.text == I18n.T(key); }, 10), "no alert " + key + "\n" + h.Screen());
+			Assert.True(h.RunUntil(() => { var a = h.Find<GKAlert>(); return a != null && a.lblContent.text == I18n.T(key, args); }, 10), "no alert " + key + "\n" + h.Screen());
 		}
 
 		[Fact]
@@ -479,7 +453,7 @@ namespace Game.Tests
 				Put(h, new MapObj { obj_type = MapObj.FOOD + 2, obj_typeid = 31, level = 1, x = c.x, y = c.y, Amount = 10000 });
 				TapCell(h, c.x, c.y);
 				TapMenu(h, "ico_occpy");
-				AlertSays(h, "alert.notice.mapres.unlock");
+				AlertSays(h, "alert.notice.mapres.unlock", new Dictionary<string, object> { { "level", GDSManager.Instance.gatheringResource[ResourceConstants.STONE].UNLOCK_LEVEL } });
 				Assert.Null(h.Find<SelectTroopList>());
 				Assert.Null(March(h, WorldMapCmds.GATHER));
 			}

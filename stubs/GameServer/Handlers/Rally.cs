@@ -10,6 +10,7 @@ namespace GameServer
 		public const int STARTUP = 8, JOIN = 9, MASTER = 10, SLAVE = 13, HALL_OF_WAR = 12, SLOTS = 4, MAX_SLOTS = 50, WARRANT = 40601;
 
 		static int Get(Job j, string key) { object v; return j.content.TryGetValue(key, out v) ? Convert.ToInt32(v) : 0; }
+		static void Set(Job j, string key, object v) { j.content[key] = v; }
 		static int Travel(int x1, int y1, int x2, int y2) { return Math.Max(WorldMapCmds.MIN_SECONDS, WorldMapCmds.SECONDS_PER_TILE * Math.Max(Math.Abs(x1 - x2), Math.Abs(y1 - y2))); }
 		public static Rally Of(World w, long jobId) { return w.Rallies.FirstOrDefault(x => x.rally_members.Any(m => m.job_id == jobId)); }
 		static Job JobOf(World w, RallyMember m) { Player p = w.Find(m.player_id); return p == null ? null : p.Jobs.FirstOrDefault(j => j.id == m.job_id && j.status == 1); }
@@ -109,12 +110,11 @@ namespace GameServer
 			return new { job = j, troops = p.Troops, player_resource = p.Resource(), player_config = p.Config() };
 		}
 
-		static void Set(Job j, string key, object v) { j.content[key] = v; }
-
 		/// <summary>The gathering is over: the leader (RALLY_ATTACK_MASTER) and the members who reached the city (RALLY_ATTACK_SLAVE) march on the target; the others turn home.</summary>
 		public static void Launch(Server s, World w, Job lead)
 		{
 			Rally rally = Of(w, lead.id);
+			if (rally == null) { WorldMapCmds.Return(s, w, lead, new Dictionary<string, int>()); return; }
 			int seconds = Travel(rally.a_x, rally.a_y, rally.d_x, rally.d_y);
 			foreach (RallyMember m in rally.rally_members.ToList())
 			{
