@@ -301,6 +301,7 @@ namespace Game.Tests
 				h.Do("tap btnMarch");
 				Assert.True(h.RunUntil(() => March(h, WorldMapCmds.GATHER) != null), h.Screen());
 				Pass(h, 100, () => Locked(h, w => res.March != null));
+				Pass(h, 100000, () => Locked(h, w => res.March == null));
 				Pass(h, 100000, () => Locked(h, w => Me(h).Jobs.All(j => j.type != WorldMapCmds.MARCH)));
 				Assert.True(Locked(h, w => Me(h).food) > food);
 				Assert.True(Locked(h, w => Me(h).Mails.Any(m => m.type == World.MSG_GATHER)));

@@ -66,7 +66,7 @@ public class EventDelegate
 	public static EventDelegate Add(List<EventDelegate> list, Callback callback)
 	{
 		if (list == null) return null;
-		EventDelegate del = list.Find(d => d != null && callback != null && d.mCallback == callback);
+		EventDelegate del = list.Find(d => d != null && callback != null && (d.mCallback == callback || (object)d.mTarget == callback.Target && d.mMethodName == callback.Method.Name));
 		if (del == null) list.Add(del = new EventDelegate(callback));
 		return del;
 	}
