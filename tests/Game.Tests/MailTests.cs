@@ -71,7 +71,7 @@ namespace Game.Tests
 		static ChatMessageListItem ChatRow(string text) { return Live<ChatMessageListItem>().FirstOrDefault(i => i.lblContent.text.Contains(text)); }
 
 		// A player's drag up through the whole list, in steps the list follows.
-		static void DragToEnd(GKListView lv) { for (float y = 0; y < lv.getTotalHeight(); y += 50) lv.dragPanel.MoveRelative(new Vector3(0, 50)); }
+		static void DragToEnd(GKListView lv) { for (float y = 0; y < lv.getTotalHeight() - lv.dragPanel.panel.baseClipRegion.w; y += 50) lv.dragPanel.MoveRelative(new Vector3(0, 50)); }
 
 		static string Text(GameServer.Mail m) { return System.Text.Encoding.UTF8.GetString(Convert.FromBase64String(m.content)); }
 
