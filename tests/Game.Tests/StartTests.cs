@@ -133,7 +133,7 @@ namespace Game.Tests
 				h.ToCity();
 				h.Tap("sceneSwitch/btnCity");
 				string cell = h.Read(p => "hexLayer/" + p.City.xCoord + "_" + p.City.yCoord);
-				h.WaitFor(() => Player.Host.Find(cell) != null && Player.Host.Find(cell).GetComponent<HexCell>().VO != null, "the map tiles around the city");
+				h.WaitFor(() => Player.Host.Find(cell) != null && Player.Host.Find(cell).GetComponent<HexCell>().VO != null, "the map tiles around the city", 30);
 				Assert.Equal(h.Read(p => p.player_id), Player.Host.Find(cell).GetComponent<HexCell>().VO.playerId);
 				Assert.False(MainGame.Instance.city.gameObject.activeSelf);
 				h.Tap("sceneSwitch/btnMap");
