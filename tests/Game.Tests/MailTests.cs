@@ -211,6 +211,17 @@ namespace Game.Tests
 			return a;
 		}
 
+		// Opens the one report in the mailbox and shares it, confirming the alert.
+		static void ShareTheReport(GameHarness h)
+		{
+			OpenMailbox(h);
+			Tap(h, h.Find<MessageList>().tabReports);
+			Tap(h, Live<MessageListItem>().Single());
+			Assert.True(h.RunUntil(() => h.Find<ReportListItem>() != null, 3), h.Screen());
+			Tap(h, h.Find<ReportListItem>().shardBtn);
+			Tap(h, Live<GKAlert>().Last(a => a.lblContent.text == I18n.T("alert.notice.share.confirm")).btnOk);
+		}
+
 		[Fact]
 		public void J77_ShareAReportToAllianceChat()
 		{
@@ -220,12 +231,7 @@ namespace Game.Tests
 				var mate = Other(h, "Mate");
 				var a = JoinAlliance(h, me, mate);
 				var m = Mail(h, me, 1, 7, Battle(me, Other(h, "Foe")));
-				OpenMailbox(h);
-				Tap(h, h.Find<MessageList>().tabReports);
-				Tap(h, Live<MessageListItem>().Single());
-				Assert.True(h.RunUntil(() => h.Find<ReportListItem>() != null, 3), h.Screen());
-				Tap(h, h.Find<ReportListItem>().shardBtn);
-				Tap(h, Live<GKAlert>().Last(a => a.lblContent.text == I18n.T("alert.notice.share.confirm")).btnOk);
+				ShareTheReport(h);
 				Assert.True(h.RunUntil(() => Srv(h, w => w.ChatList(w.AllianceChat, a.id).Count) == 1, 5), h.Screen());
 				Assert.StartsWith("[url=" + m.id + "*7*1]", Srv(h, w => w.AllianceChat[a.id][0].msg));
 				Assert.True(h.RunUntil(() => ChatProxy.Instance.GetChatCacheList(ChatProxy.Instance.alliance).Any(c => c.isUrl), 5));
@@ -383,12 +389,7 @@ namespace Game.Tests
 			{
 				var me = Me(h);
 				Mail(h, me, 1, 7, Battle(me, Other(h, "Foe")));
-				OpenMailbox(h);
-				Tap(h, h.Find<MessageList>().tabReports);
-				Tap(h, Live<MessageListItem>().Single());
-				Assert.True(h.RunUntil(() => h.Find<ReportListItem>() != null, 3), h.Screen());
-				Tap(h, h.Find<ReportListItem>().shardBtn);
-				Tap(h, Live<GKAlert>().Last(a => a.lblContent.text == I18n.T("alert.notice.share.confirm")).btnOk);
+				ShareTheReport(h);
 				Assert.True(h.RunUntil(() => h.Find<AllianceTutorialView>() != null, 3), h.Screen());
 				Assert.Null(h.Find<MessageList>());
 				GKFrameManager.Instance.Hide("alliance_tutorial_dialog");
