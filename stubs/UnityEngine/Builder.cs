@@ -83,7 +83,7 @@ namespace UnityEngine
 		                                inside it, taken after the children are made); other asset fields (Material, Texture...)
 		                                take a Resources path; [Serializable] structs/classes take "{field=value, ...}"; List<EventDelegate>/EventDelegate take "<Component>.<Method>"
 		                                (the nearest such component on the object or above it); numbers, bools, enums, strings
-		                                (lists/arrays of them comma-separated) take the value
+		                                (lists/arrays of them comma-separated) take the value; "layer" sets the object's layer (a name or number)
 		     /<path>[: <Component>, ...] the child at <path> ('/'-separated names below the root; missing ones are made) with these
 		                                components; "inactive" among them deactivates it; a value with '/' in it is a prefab path:
 		                                the child is an instance of that prefab
@@ -156,6 +156,7 @@ namespace UnityEngine
 		internal static bool SetField(GameObject root, GameObject go, string field, string value, bool early)
 		{
 			if ((object)go == null) return true;
+			if (field == "layer") { go.layer = int.TryParse(value, out int n) ? n : LayerMask.NameToLayer(value); return true; }
 			foreach (var c in go.components)
 			{
 				var f = Fields(c.GetType(), typeof(Component)).FirstOrDefault(x => x.Name == field && !x.IsStatic);

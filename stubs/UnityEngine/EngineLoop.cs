@@ -14,6 +14,8 @@ namespace UnityEngine
 		public static bool Quiet = Environment.GetEnvironmentVariable("UNITY_QUIET") == "1";
 		// Host side of Input: the key is down during the next frame.
 		public static void PressKey(KeyCode key) => Input.Press(key);
+		// Host side of Input: the key is held from the next frame until it is released.
+		public static void HoldKey(KeyCode key, bool down) => Input.Hold(key, down);
 		static string resourcesPath;
 		public static string ResourcesPath { get => resourcesPath ??= FindResources(); set => resourcesPath = value; }
 		// Host side of scene files: applies the description Resources/<path>.prefab (if there is one) to a scene root being built.

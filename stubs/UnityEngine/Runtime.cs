@@ -240,6 +240,8 @@ namespace UnityEngine
 		public static Vector3 acceleration => Vector3.zero;
 		// Host side: a key pressed now is down during the next frame and released in the one after.
 		internal static void Press(KeyCode k) { lock (held) { queuedDown.Add(k); queuedUp.Add(k); } }
+		// Host side: a key held down from the next frame on, or released at the next frame.
+		internal static void Hold(KeyCode k, bool down) { lock (held) { if (down) queuedDown.Add(k); else queuedUp.Add(k); } }
 		internal static void BeginFrame()
 		{
 			lock (held)

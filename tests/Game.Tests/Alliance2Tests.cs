@@ -487,15 +487,9 @@ namespace Game.Tests
 			throw new Exception("no free cell at distance " + d);
 		}
 
-		// A press and release of the mouse over the cell's hex, as MapViewGesture reads a tap.
 		static void TapCell(GameHarness h, int x, int y)
 		{
-			HexLayer layer = h.Find<HexLayer>();
-			Input.mousePosition = layer.curCamera.WorldToScreenPoint(layer.FindCell(x, y).transform.position);
-			UICamera.hoveredObject = null;
-			EngineLoop.PressKey(KeyCode.Mouse0);
-			EngineLoop.Frame();
-			EngineLoop.Frame();
+			Player.Host.Tap(h.Find<HexLayer>().FindCell(x, y).gameObject);
 			h.Do("wait 0.3");
 		}
 

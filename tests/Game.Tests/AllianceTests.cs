@@ -354,7 +354,10 @@ namespace Game.Tests
 				h.Do("tap btnSend");
 				Wait(h, () => view.Data.Count == 2 && view.Data[0].content == "Welcome all", "comment posted");
 				Assert.Equal(2, a.CommentList.Count);
-				view.OnBlockUser(new long[] { troll.player_id, 1 });
+				AllianceCommentViewCell cell = EngineLoop.AllObjects().Select(g => g.GetComponent<AllianceCommentViewCell>()).First(c => c != null && c.gameObject.activeInHierarchy && c.lblUserName.text == "Troll");
+				Player.Host.Drag(cell.gameObject, new Vector2(-200, 0));
+				h.Do("wait 1");
+				Player.Host.Tap(cell.btnBlack.gameObject);
 				Wait(h, () => a.Blocked.Contains(troll.player_id), "author blocked");
 			}
 		}

@@ -71,7 +71,7 @@ namespace Game.Tests
 		static ChatMessageListItem ChatRow(string text) { return Live<ChatMessageListItem>().FirstOrDefault(i => i.lblContent.text.Contains(text)); }
 
 		// A player's drag up through the whole list, in steps the list follows.
-		static void DragToEnd(GKListView lv) { for (float y = 0; y < lv.getTotalHeight() - lv.dragPanel.panel.baseClipRegion.w; y += 50) lv.dragPanel.MoveRelative(new Vector3(0, 50)); }
+		static void DragToEnd(GKListView lv) { for (float y = 0; y < lv.getTotalHeight() - lv.dragPanel.panel.baseClipRegion.w; y += 50) Player.Host.Drag(Live<ChatMessageListItem>().First().gameObject, new Vector2(0, 50)); }
 
 		static string Text(GameServer.Mail m) { return System.Text.Encoding.UTF8.GetString(Convert.FromBase64String(m.content)); }
 
@@ -130,7 +130,9 @@ namespace Game.Tests
 				Mail(h, Me(h), 0, 0, "old news", "Old");
 				OpenMailbox(h);
 				var row = Row("Old");
-				row.DragSwipMenu(new Vector2(-1, 0));   // the swipe GKListView hands to the row
+				Tap(h, row.deleteButton);   // shut until the row is swiped
+				Assert.Equal(1, MessageProxy.Instance.GetMessageCountByViewTab(MessageViewTab.NEWS));
+				Player.Host.Drag(row.gameObject, new Vector2(-200, 0));
 				h.Do("wait 1");
 				Tap(h, row.deleteButton);
 				Assert.Equal(0, MessageProxy.Instance.GetMessageCountByViewTab(MessageViewTab.NEWS));

@@ -184,6 +184,8 @@ namespace Game.Tests
 				h.WaitForContent("player_item");
 				h.Tap("tabTemplate(Clone)");
 				h.WaitForContent("store");
+				h.Tap("store_navigation(Clone)/tabPage/tab/tabTemplate(Clone)#3");   // "War", of five same-named tabs
+				h.WaitFor(() => Player.Host.Find("20002") != null, "the teleport on the War tab");
 				Assert.Equal("20", h.Label("20301/body/SELSAVIO-ValueButton/number_label"));
 				h.Tap("20301/body/SELSAVIO-ValueButton");
 				h.WaitForContent("buyitem_window_content");

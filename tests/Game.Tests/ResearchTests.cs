@@ -220,7 +220,7 @@ namespace Game.Tests
 				Tap(h, "1001");
 				Tap(h, "researchButton");
 				Assert.True(h.RunUntil(() => SkillProxy.Instance.getPlayerSkillLevel("1001") == 1 && PlayerProxy.Instance.skillPointNormal == 0), h.Screen());
-				EngineLoop.PressKey(KeyCode.Escape);
+				h.Do("key Escape");
 				Assert.True(h.RunUntil(() => h.Find<SkillInfoWindow>() == null, 5), h.Screen());
 				Tap(h, "skill_navigation_content(Clone)/reset");
 				Shown<GetAndUseItemWindow>(h);

@@ -100,29 +100,20 @@ namespace Game.Tests
 			}
 		}
 
-		// Taps what the tutorial's current step shows: its highlighted target (a map cell as the map reads a tap), else its speech box.
+		// Taps what the tutorial's current step shows: its highlighted target, else its speech box.
 		static void TapTutorialStep(GameHarness h)
 		{
 			TutorialStepVO step = null;
-			if (!h.RunUntil(() => (step = TutorialView.Instance.CurrentStep) != null && (!string.IsNullOrEmpty(step.SpeechText) || step.Highlights != null), 20)) return;
+			if (!h.RunUntil(() => (step = TutorialView.Instance.CurrentStep) != null && (!string.IsNullOrEmpty(step.SpeechText) || step.Highlights != null) && TutorialView.Instance.IsInteractivityEnabled, 20)) return;
 			TutorialStepVO.HighlightVO target = step.Highlights == null ? null : step.Highlights.FirstOrDefault(x => x.Clickable);
 			if (target == null) h.Tap("tutorialSpeechBox(Clone)/Button");
 			else
 			{
 				TutorialHighlightTargetMarker marker = Object.FindObjectsOfType<TutorialHighlightTargetMarker>().FirstOrDefault(m => m.ID == target.TargetID);
 				Assert.True(marker != null, "no tutorial target " + target.TargetID + "\n" + h.Screen());
-				HexCell cell = marker.GetComponent<HexCell>();
-				if (cell == null) Player.Host.Tap(marker.Collider.gameObject);
-				else
-				{
-					Input.mousePosition = cell.GetComponentInParent<HexLayer>().curCamera.WorldToScreenPoint(cell.transform.position);
-					UICamera.hoveredObject = null;
-					EngineLoop.PressKey(KeyCode.Mouse0);
-					EngineLoop.Frame();
-					EngineLoop.Frame();
-				}
+				Player.Host.Tap(marker.Collider.gameObject);
 			}
-			h.Wait(0.1f);
+			h.RunUntil(() => TutorialView.Instance.CurrentStep != step, 2);   // a ground slot answers once its highlight has faded
 		}
 
 		[Fact]
@@ -149,8 +140,15 @@ namespace Game.Tests
 				h.ToCity();
 				h.Tap("btnSettings");
 				h.WaitForContent("settings_content");
-				EngineLoop.PressKey(KeyCode.Escape);
+				h.Do("key Escape");
 				h.WaitFor(() => !h.Shows("settings_content") && !MainGame.Instance.frame.HaveOpenWindows, "the window closing");
+				// with none open the press shows the device's "press again to quit" toast (a second one would end the process)
+				string toast = null;
+				Application.LogCallback seen = (text, stack, type) => { if (text.Contains("showToast")) toast = text; };
+				Application.logMessageReceived += seen;
+				h.Do("key Escape");
+				h.WaitFor(() => toast != null && toast.Contains(I18n.T("common.back.again.quit")), "the toast");
+				Application.logMessageReceived -= seen;
 			}
 		}
 

@@ -108,17 +108,11 @@ namespace Game.Tests
 			return q;
 		}
 
-		// A press and release of the mouse over the cell's hex, as MapViewGesture reads a tap.
 		static void TapCell(GameHarness h, int x, int y)
 		{
-			HexLayer layer = h.Find<HexLayer>();
-			HexCell cell = layer.FindCell(x, y);
+			HexCell cell = h.Find<HexLayer>().FindCell(x, y);
 			Assert.True(cell != null, "no hex for " + x + "," + y);
-			Input.mousePosition = layer.curCamera.WorldToScreenPoint(cell.transform.position);
-			UICamera.hoveredObject = null;
-			EngineLoop.PressKey(KeyCode.Mouse0);
-			EngineLoop.Frame();
-			EngineLoop.Frame();
+			Host.Tap(cell.gameObject);
 			h.RunUntil(() => false, 0.3f);
 		}
 

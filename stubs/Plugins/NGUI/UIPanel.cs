@@ -69,12 +69,12 @@ public class UIScrollView : MonoBehaviour
 
 	UIPanel mPanel;
 	Bounds mBounds;
-	bool mCalculatedBounds, mPressed, mDragStarted;
+	bool mCalculatedBounds, mBoundsSet, mPressed, mDragStarted;
 
 	public UIPanel panel { get { if (mPanel == null) mPanel = GetComponent<UIPanel>(); return mPanel; } }
 	public bool isDragging { get { return mPressed && mDragStarted; } }
 
-	// The content's extent in the panel's space: measured from the child widgets, or as set by the owner.
+	// The content's extent in the panel's space: measured from the child widgets, or as set by the owner (kept until InvalidateBounds).
 	public Bounds bounds
 	{
 		get
@@ -82,7 +82,7 @@ public class UIScrollView : MonoBehaviour
 			if (!mCalculatedBounds && !customizeBounds) { mCalculatedBounds = true; mBounds = NGUIMath.CalculateRelativeWidgetBounds(transform, transform); }
 			return mBounds;
 		}
-		set { mBounds = value; mCalculatedBounds = true; }
+		set { mBounds = value; mCalculatedBounds = mBoundsSet = true; }
 	}
 
 	bool shouldMove
@@ -98,7 +98,7 @@ public class UIScrollView : MonoBehaviour
 	// As NGUI: a scroll view keeps to its panel's clip region, so an unclipped panel is constrained.
 	void Awake() { if (panel != null && panel.clipping == UIDrawCall.Clipping.None) panel.clipping = UIDrawCall.Clipping.ConstrainButDontClip; }
 
-	public void InvalidateBounds() { mCalculatedBounds = false; }
+	public void InvalidateBounds() { mCalculatedBounds = mBoundsSet = false; }
 
 	// Moves the content (the panel's transform) while its visible area stays in place.
 	public void MoveRelative(Vector3 relative)
@@ -114,7 +114,7 @@ public class UIScrollView : MonoBehaviour
 
 	public void ResetPosition()
 	{
-		if (!customizeBounds) mCalculatedBounds = false;
+		if (!customizeBounds && !mBoundsSet) mCalculatedBounds = false;
 		currentMomentum = Vector3.zero;
 		Vector3 d = Offset(true);
 		if (d != Vector3.zero) MoveRelative(d);
@@ -163,7 +163,7 @@ public class UIScrollView : MonoBehaviour
 			mPressed = true;
 			mDragStarted = false;
 			currentMomentum = Vector3.zero;
-			if (!customizeBounds) mCalculatedBounds = false;
+			if (!customizeBounds && !mBoundsSet) mCalculatedBounds = false;
 			return;
 		}
 		mPressed = false;
@@ -192,7 +192,7 @@ public class UIScrollView : MonoBehaviour
 
 	public void UpdateScrollbars(bool recalculateBounds)
 	{
-		if (recalculateBounds && !customizeBounds) mCalculatedBounds = false;
+		if (recalculateBounds && !customizeBounds && !mBoundsSet) mCalculatedBounds = false;
 		if (verticalScrollBar == null) return;
 		Bounds b = bounds;
 		Vector4 c = panel.finalClipRegion;
@@ -206,6 +206,9 @@ public class UIScrollView : MonoBehaviour
 public class UIDragScrollView : MonoBehaviour
 {
 	[HideInInspector] public UIScrollView scrollView;
+
+	// As NGUI: the scroll view above is found when the component starts.
+	void Start() { Find(); }
 
 	UIScrollView Find()
 	{
