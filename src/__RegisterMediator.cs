@@ -6,7 +6,10 @@ using UnityEngine;
 /// <summary>
 /// On Awake creates and registers, for each component on this object whose class carries
 /// [Register(typeof(M))], a mediator M(component); on OnDestroy removes them again.
+/// It wakes after the views of a loaded scene: mediators' constructors read what the views' Awake
+/// set (QuickWindow.instance, TutorialView.Instance) and may hide their view.
 /// </summary>
+[DefaultExecutionOrder(100)]
 public class __RegisterMediator : MonoBehaviour
 {
 	private readonly List<IMediator> mediators = new List<IMediator>();

@@ -3,6 +3,13 @@ using System;
 
 namespace UnityEngine
 {
+	// A script's place in the execution order: a loaded scene's behaviours wake in that order (lower first, 0 by default).
+	[AttributeUsage(AttributeTargets.Class)]
+	public sealed class DefaultExecutionOrder : Attribute
+	{
+		public int order { get; }
+		public DefaultExecutionOrder(int order) { this.order = order; }
+	}
 	[AttributeUsage(AttributeTargets.Class, AllowMultiple = true)]
 	public sealed class RequireComponent : Attribute
 	{

@@ -213,6 +213,14 @@ namespace UnityEngine
 			foreach (var ch in g.transform.children.ToArray())
 				if (g.activeInHierarchy && ch.gameObject.activeSelf && Object.Alive(ch.gameObject)) BecameActive(ch.gameObject);
 		}
+		// A loaded scene's roots become active: their behaviours wake (Awake, OnEnable) in script execution order, then in hierarchy order;
+		// one that is inactive by then (an earlier Awake turned it off) waits until it is activated.
+		internal static void SceneActivated(IEnumerable<GameObject> roots)
+		{
+			var all = roots.SelectMany(r => r.SelfAndDescendants(false)).SelectMany(g => g.components.OfType<MonoBehaviour>()).ToList();
+			foreach (var b in all.OrderBy(b => (b.GetType().GetCustomAttributes(typeof(DefaultExecutionOrder), true).FirstOrDefault() as DefaultExecutionOrder)?.order ?? 0))
+				if (Object.Alive(b) && b.gameObject.activeInHierarchy) Activate(b);
+		}
 		internal static void BecameInactive(GameObject g)
 		{
 			foreach (var c in g.components.ToArray())

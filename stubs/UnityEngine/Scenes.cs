@@ -109,8 +109,8 @@ namespace UnityEngine.SceneManagement
 			loaded.Add(name);
 			var old = GetActiveScene();
 			if (mode == LoadSceneMode.Single || active == null) { active = name; Time.levelLoadTime = Time.time; }
-			foreach (var r in roots)
-				if (Object.Alive(r)) { r.dormant = false; Lifecycle.Changed(r, false); }
+			foreach (var r in roots) r.dormant = false;
+			Lifecycle.SceneActivated(roots.Where(r => Object.Alive(r)).ToList());
 			sceneLoaded?.Invoke(new Scene(name), mode);
 			if (old.name != active) activeSceneChanged?.Invoke(old, GetActiveScene());
 		}

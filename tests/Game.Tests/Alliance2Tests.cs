@@ -170,6 +170,11 @@ namespace Game.Tests
 				Assert.Equal(1, me.Inventory["40004"]);
 				Assert.Equal(40004, a.ShopBuys.Single().item_id);
 				Wait(h, () => h.Screen().Contains("lblNumber label=\"1\""), "stock shown");
+				h.Do("tap lblHistory");
+				Shown<AllianceStoreHistory>(h);
+				h.Do("tap tabTemplate(Clone)#2");
+				Wait(h, () => h.Screen().Contains(me.player_name), "the purchase in the history");
+				h.NoErrors();
 			}
 		}
 

@@ -182,6 +182,7 @@ namespace Game.Tests
 				Wait(h, () => PlayerProxy.Instance.allianceID == open.id, "joined");
 				Assert.Contains(Me(h).player_id, open.Members);
 				Shown<AllianceDialog>(h);
+				h.NoErrors();
 			}
 		}
 
@@ -333,6 +334,11 @@ namespace Game.Tests
 				h.Do("tap btnGroup/btnAccept");
 				Wait(h, () => PlayerProxy.Instance.allianceID == a.id, "joined by invitation");
 				Assert.Contains(Me(h).player_id, a.Members);
+				Wait(h, () => !EngineLoop.AllObjects().Any(o => o.activeInHierarchy && o.GetComponent<AllianceListItem>() != null && o.GetComponent<AllianceListItem>().lblAccept.gameObject.activeInHierarchy), "answered: no buttons");
+				h.Do("tap closeButton");
+				h.Do("tap chrome/leftLayout/btnAlliance");
+				Shown<AllianceDialog>(h);
+				h.NoErrors();
 			}
 		}
 
@@ -392,6 +398,7 @@ namespace Game.Tests
 				h.Do("tap pageTwo/btnRank");
 				AllianceRankPreview view = Shown<AllianceRankPreview>(h);
 				Wait(h, () => view.lblKickMembers.text.Length > 0, "rights labels");
+				h.NoErrors();
 			}
 		}
 

@@ -56,7 +56,7 @@ namespace Game.Tests
 		static void TapSlot(GameHarness h, int slot)
 		{
 			var s = Shown<Slot>(h, x => x.Id == slot);
-			Player.Host.Tap(slot == WALLS_SLOT ? s.Building.transform.Find("Walls/gate").gameObject : s.Building.gameObject);
+			Player.Host.Tap(s.Building.gameObject);
 		}
 
 		static void TapMenu(GameHarness h, int slot, string ico)
@@ -314,6 +314,7 @@ namespace Game.Tests
 				Until(h, () => City.defence == 1, "defence repaired");
 				Assert.False(view.repairButton.isEnabled);
 				Assert.Equal(1, Srv(h, p => p.City.defence));
+				h.NoErrors();
 			}
 		}
 

@@ -16,6 +16,10 @@ namespace Game.Tests
 	{
 		public readonly GameServer.Server Server;
 		public readonly string DataPath;
+		// The exceptions the game logged while it ran, so a job's test can check that none was thrown.
+		public readonly System.Collections.Generic.List<string> Errors = new System.Collections.Generic.List<string>();
+		void Record(string text, string stack, LogType type) { if (type == LogType.Exception) Errors.Add(text + "\n" + stack); }
+		public void NoErrors() { Assert.True(Errors.Count == 0, string.Join("\n", Errors)); }
 
 		public GameHarness(bool skipFte = true, string mode = "normal")
 		{
@@ -31,6 +35,7 @@ namespace Game.Tests
 			Server.Start();
 			NetAPI.LINE_SERVER_SETTING = Server.LineUrl;
 			NetAPI.SetPort("");
+			Application.logMessageReceived += Record;
 			Player.Scenes.Start();
 		}
 
@@ -99,6 +104,7 @@ namespace Game.Tests
 
 		public void Dispose()
 		{
+			Application.logMessageReceived -= Record;
 			Reset();
 			Server.Dispose();
 			try { Directory.Delete(DataPath, true); } catch (Exception) { }

@@ -420,6 +420,21 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void J83_AChatLinesPortraitOpensThatPlayersProfile()
+		{
+			using (var h = City())
+			{
+				var other = Other(h, "Talker");
+				Srv(h, w => { w.Chat(12001, other, "hello", null, w.KingdomChat); return 0; });
+				Assert.True(h.RunUntil(() => ChatProxy.Instance.GetMsgCount(ChatProxy.Instance.kingdom) == 1, 5));
+				OpenChat(h);
+				Tap(h, ChatRow("hello").ico_player);
+				Assert.True(h.RunUntil(() => h.Find<PlayerInfoView>() != null, 5), h.Screen());
+				Assert.Contains("Talker", h.Label("popbigwindow(Clone)/head/lblTitle"));
+			}
+		}
+
+		[Fact]
 		public void OlderChatLoadsFromTheHistoryWhenTheListEnds()
 		{
 			using (var h = City())

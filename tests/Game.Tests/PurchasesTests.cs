@@ -83,6 +83,7 @@ namespace Game.Tests
 				ShipMenu(h, "ico_sevendays");
 				var view = Shown<SevenDaysLoginView>(h);
 				h.WaitFor(() => view.cells[0].effect.activeSelf && view.btnClaim.isEnabled, "day 1 claimable");
+				Assert.DoesNotContain(view.cells, c => c.lblClaim.gameObject.activeInHierarchy);
 				Tap(h, "sevendays_login_content(Clone)/btnClaim");
 				h.WaitFor(() => h.Read(p => p.SevenDays) == 1, "day 1 claimed");
 				Assert.Equal(2, h.Read(p => p.Inventory["10101"]));
@@ -127,6 +128,9 @@ namespace Game.Tests
 				Tap(h, "btnKingdom");
 				h.WaitFor(() => RankProxy.Instance.getRankListByType((int)KINGDOM_TYPE.POWER) != null, "kingdom power list");
 				Assert.Equal(1, RankProxy.Instance.getRankListByType((int)KINGDOM_TYPE.POWER).myRank);
+				Tap(h, "btnKingdomCityLevel");
+				h.WaitFor(() => RankProxy.Instance.getRankListByType((int)KINGDOM_TYPE.CITYLEVEL) != null, "kingdom city-level list");
+				Assert.False(view.btnKingdomPower.value);
 			}
 		}
 
@@ -167,6 +171,8 @@ namespace Game.Tests
 				var pay = Shown<ActivityPaymentView>(h);
 				Player.Host.Tap(pay.tabPage.tab.GetTabById("tab_log").gameObject);
 				h.WaitFor(() => pay.Activity_tab_log.gameObject.activeInHierarchy && pay.Activity_tab_log.empty.gameObject.activeSelf, "no past rounds");
+				Assert.Equal(I18n.T("event.tab.view.leader.reward.title"), tab.fourth_lblTitle.text);
+				h.NoErrors();
 			}
 		}
 
@@ -215,6 +221,7 @@ namespace Game.Tests
 			{
 				h.ToCity();
 				h.Wait(3);
+				h.WaitFor(() => h.Label("transQuest/title/lblQuest").Length > 0, "the quest's title");
 				Tap(h, "btnQuestLabel");
 				h.WaitFor(() => MenuWith("ico_upgrade") && !MenuWith("ico_train"), "the castle's menu");
 				lock (h.Server.World)

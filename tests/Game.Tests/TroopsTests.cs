@@ -148,6 +148,11 @@ namespace Game.Tests
 				Wait(h, () => view.total_troops.text == "42", "the total did not show");
 				Wait(h, () => EngineLoop.AllObjects().Select(o => o.GetComponent<CityTroopInfoItem>()).Count(i => i != null && i.gameObject.activeInHierarchy) == 2, "the troop rows did not show");
 				Assert.Contains(EngineLoop.AllObjects().Select(o => o.GetComponent<CityTroopInfoItem>()), i => i != null && i.name.text == I18n.T("troops.101.name"));
+				h.Tap("tabTemplate(Clone)#2");
+				Shown<CityTrapInfoView>(h);
+				h.Tap("closeButton");
+				Wait(h, () => h.Find<CityTroopInfoNavigation>() == null, "the window closing");
+				h.NoErrors();
 			}
 		}
 

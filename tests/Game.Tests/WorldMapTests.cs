@@ -227,9 +227,25 @@ namespace Game.Tests
 				TapMenu(h, "ico_bookmark");
 				Shows<AddBookMark>(h);
 				h.Do("type txtName Camp");
+				h.Do("tap toggles/type0");
+				h.Do("tap toggles/type1");   // the types are one group: the second replaces the first
 				h.Do("tap btnOK");
-				Assert.True(h.RunUntil(() => Locked(h, w => Me(h).Bookmarks.Any(b => b.x == c.x && b.y == c.y && b.name == "Camp"))), h.Screen());
+				Assert.True(h.RunUntil(() => Locked(h, w => Me(h).Bookmarks.Any(b => b.x == c.x && b.y == c.y && b.name == "Camp" && b.type == (int)BookMarkType.FRIEND))), h.Screen());
 				Assert.True(h.RunUntil(() => BookmarkProxy.Instance.GetBookMarkByXY(GKGameVO.kid, c.x, c.y) != null));
+				// the list (from the map search): edit the name (13405), then swipe the row and delete it (13406)
+				h.Do("tap bookmark/btnSearch");
+				h.Do("tap btnBookmark");
+				Assert.True(h.RunUntil(() => Host.Find("BookMarkListItem(Clone)/btnEdit") != null, 5), h.Screen());
+				h.Do("tap BookMarkListItem(Clone)/btnEdit");
+				Shows<AddBookMark>(h);
+				h.Do("type txtName Base");
+				h.Do("tap btnOK");
+				Assert.True(h.RunUntil(() => Locked(h, w => Me(h).Bookmarks.Any(b => b.name == "Base"))), h.Screen());
+				h.Do("drag BookMarkListItem(Clone) -200 0");
+				h.Do("wait 1");
+				h.Do("tap BookMarkListItem(Clone)/btnDelete");
+				Assert.True(h.RunUntil(() => Locked(h, w => Me(h).Bookmarks.Count == 0)), h.Screen());
+				h.NoErrors();
 			}
 		}
 
@@ -357,6 +373,46 @@ namespace Game.Tests
 				TapMenu(h, "ico_troopback");
 				Assert.True(h.RunUntil(() => Locked(h, w => res.March == null && March(h, WorldMapCmds.GATHER).content["march_type"].Equals(WorldMapCmds.BACK))), h.Screen());
 			}
+		}
+
+		[Fact]
+		public void J47_TheMarchBarSpeedsUpAnAttackAndCallsAGatheringBack()
+		{
+			using (var h = ToMap((hh, p) => { p.Troops["101"] = 100; p.Inventory["20101"] = 1; }))
+			{
+				Neighbour(h, true);
+				var c = FreeCell(h, 1);
+				Put(h, new MapObj { obj_type = MapObj.MONSTER, obj_typeid = 101, level = 1, hp = 1000, x = c.x, y = c.y, end_time = int.MaxValue });
+				TapCell(h, c.x, c.y);
+				TapMenu(h, "ico_attack");
+				Shows<AttackMonsterView>(h);
+				h.Do("tap btnAttackOnce");
+				Job attack = null;
+				Assert.True(h.RunUntil(() => (attack = March(h, WorldMapCmds.ATTACK)) != null && Bar(WorldMapCmds.ATTACK) != null), h.Screen());
+				int end = Locked(h, w => attack.end_time);
+				Host.Tap(Bar(WorldMapCmds.ATTACK));   // an attack on its way: the speed-up items
+				Shows<GetAndUseItemWindow>(h);
+				h.Do("tap use");
+				Assert.True(h.RunUntil(() => Locked(h, w => attack.end_time < end)), h.Screen());
+
+				MapObj res = PutResource(h);
+				TapCell(h, res.x, res.y);
+				TapMenu(h, "ico_occpy");
+				Shows<SelectTroopList>(h);
+				h.Do("tap btnMarch");
+				Assert.True(h.RunUntil(() => Locked(h, w => res.March != null) && Bar(WorldMapCmds.GATHER) != null, 20), h.Screen());
+				Job gather = March(h, WorldMapCmds.GATHER);
+				Host.Tap(Bar(WorldMapCmds.GATHER));   // gathering: return
+				Assert.True(h.RunUntil(() => Locked(h, w => res.March == null && gather.content["march_type"].Equals(WorldMapCmds.BACK))), h.Screen());
+				h.NoErrors();
+			}
+		}
+
+		// The button of the Chrome bar of a march of that kind.
+		static GameObject Bar(int type)
+		{
+			WorkerBar bar = EngineLoop.AllObjects().Select(o => o.GetComponent<WorkerBar>()).FirstOrDefault(b => b != null && b.gameObject.activeInHierarchy && b.worker != null && b.worker.sub_type == type);
+			return bar == null ? null : bar.transform.Find("button").gameObject;
 		}
 
 		[Fact]
