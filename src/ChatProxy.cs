@@ -199,7 +199,7 @@ public class ChatProxy : SELSAVIO.MVC.Proxy
     /// </summary>
     public void SeedAllianceDynMsg(GKServer.ChatServerVO _vo)
     {
-        SendNotification(new ChatNotification("ADD_ALLIANCE_DYNAMIC", new ChatVO() { msg = _vo.msg, time = _vo.time, chatType = (int)CHAT_TYPE.ALLIANCE_DYN }));
+        SendNotification(new ChatNotification("ADD_ALLIANCE_DYNAMIC", new ChatVO(-1, string.Empty, _vo.msg, 0, 0, _vo.time, (int)CHAT_TYPE.ALLIANCE_DYN)));
     }
 
     public void SeedAllianceDynamic(List<ChatServerVO> _dynamicList, int dynamicCount)
@@ -212,7 +212,7 @@ public class ChatProxy : SELSAVIO.MVC.Proxy
         List<ChatVO> _vo = new List<ChatVO>();
         foreach (ChatServerVO item in _dynamicList)
         {
-            _vo.Add(new ChatVO { chatType = (int)CHAT_TYPE.ALLIANCE_DYN, time = item.time, msg = item.msg });
+            _vo.Add(new ChatVO(-1, string.Empty, item.msg, 0, 0, item.time, (int)CHAT_TYPE.ALLIANCE_DYN));
         }
         SendNotification(new ChatNotification("UPDATE_ALLIANCE_DYNAMIC", _vo, dynamicCount));
     }

@@ -2528,6 +2528,7 @@ public class NetProxy : Proxy
 			   paramters.Add("sub_type", worker.sub_type);
 
 			   GKNet.Instance.Send<ReceiveBuildingConstructVO>(NetAPI.GAME_SERVER, 13014, paramters, (receive) => {
+			     SendNotification(new WorkerNotication(WorkerNotication.WORKER_CANCEL, worker));
 			     CityProxy.Instance.SeedWorker(receive.job);
 			      CityProxy.Instance.SeedBuilding(receive.building);
 			      

@@ -78,10 +78,13 @@ namespace GameServer
 		public const int GIFT_LIFE = 86400, GIFT_POINT = 10;
 
 		/// <summary>Gives every member a gift of the design table's id (from a quest, a purchase).</summary>
+		/// <summary>Gift ids are 64-bit numbers, as the client keeps them (and reads a cleared list of them as long[][]).</summary>
+		public const long GIFT_IDS = 1L << 32;
+
 		public void GiveGifts(Alliance a, int giftId, int count = 1)
 		{
 			foreach (Player m in a.MemberPlayers(this))
-				for (int i = 0; i < count; i++) m.Gifts.Add(new AllianceGift { id = NextId(), player_id = m.player_id, gift_id = giftId, create_time = Now, end_time = Now + GIFT_LIFE });
+				for (int i = 0; i < count; i++) m.Gifts.Add(new AllianceGift { id = GIFT_IDS + NextId(), player_id = m.player_id, gift_id = giftId, create_time = Now, end_time = Now + GIFT_LIFE });
 		}
 
 		/// <summary>A rally or attack alert ("rally_attack_start", "rally_defend_start,TAG,name", ...) kept until seen and pushed as ui_notify_one.</summary>

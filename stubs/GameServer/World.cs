@@ -73,6 +73,8 @@ namespace GameServer
 			AddTroopBuildings(p, now);
 			TutorialCmds.Start(p);
 			Players.Add(p.player_id, p);
+			// the new lord's welcome: a system mail whose supplies are collected from the mailbox (13134)
+			AddMail(p, CH_SYSTEM, 0, "Welcome to the kingdom, my lord! Collect these supplies for your first days.", "Welcome, my lord", new Dictionary<string, int> { { "10101", 2 }, { "20301", 1 } });
 			return p;
 		}
 	}

@@ -129,7 +129,7 @@ namespace Game.Tests
 				Assert.Equal(items + 1, me.Inventory["40001"]);
 				Assert.Equal(10, a.gift_exp);
 				Wait(h, () => view.lblGiftPoint.text == "10/100", "gift points");
-				h.Do("tap left/btnOpen");
+				h.Do("tap btnClear");   // "Clear all" (16103): the opened gifts leave the list
 				Wait(h, () => me.Gifts.Count == 0 && view.empty.gameObject.activeSelf, "cleared");
 			}
 		}
@@ -302,13 +302,13 @@ namespace Game.Tests
 				Alliance a = InAlliance(h);
 				ServerPlayer me = Me(h);
 				GameServer.Rally rally = StartRally(h, Boss(h, a));
-				lock (W(h)) { me.Inventory[GameServer.RallyCmds.WARRANT.ToString()] = 1; me.Conn.Send(new { cmd = 0, payload = new { inventory = me.Inventory } }); }
+				int gold = me.gold;
 				OpenRally(h);
 				Player.Host.Tap(Slots(h, I18N("tap.unlock.war.slot")).First().gameObject);
 				Shown<GetAndUseItemWindow>(h);
-				h.Do("tap use");
+				h.Do("tap getUse");   // no warrant yet: bought there with gold and used
 				Wait(h, () => rally.a_slots_special.ContainsKey(me.player_id.ToString()), "slot kept for me");
-				Assert.Equal(0, me.Inventory[GameServer.RallyCmds.WARRANT.ToString()]);
+				Assert.Equal(gold - 200, me.gold);
 				Wait(h, () => Slots(h, string.Format(I18N("tap.to.join.for"), me.player_name)).Any(), "reserved slot shown");
 			}
 		}

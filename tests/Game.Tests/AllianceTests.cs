@@ -201,6 +201,7 @@ namespace Game.Tests
 				Assert.Equal("We hold the river", d.pageThree.input.value);
 				Assert.True(d.pageOne.gameObject.activeSelf);
 				Assert.False(d.btnEditNotice.gameObject.activeSelf);
+				Wait(h, () => h.Screen().Contains(string.Format(I18N("alliance.dynamic1"), "Boss")), "the feed's line");
 			}
 		}
 
@@ -328,8 +329,9 @@ namespace Game.Tests
 				h.Do("tap chrome/leftLayout/btnMail");
 				Shown<MessageList>(h);
 				// alliance mail is listed under News (the first tab)
-				Wait(h, () => h.Find<MessageListItem>() != null, "invitation listed");
-				h.Do("tap MessageListItem(Clone)");
+				MessageListItem row = null;
+				Wait(h, () => (row = UnityEngine.Object.FindObjectsOfType<MessageListItem>().FirstOrDefault(i => i.gameObject.activeInHierarchy && i.lblTitle.text != "Welcome, my lord")) != null, "invitation listed");
+				Player.Host.Tap(row.gameObject);
 				Wait(h, () => h.Screen().Contains("btnAccept"), "invitation shown");
 				h.Do("tap btnGroup/btnAccept");
 				Wait(h, () => PlayerProxy.Instance.allianceID == a.id, "joined by invitation");
@@ -414,8 +416,8 @@ namespace Game.Tests
 				Shown<SendMessage>(h);
 				h.Do("type txtInput March at dusk");
 				h.Do("tap btnSend");
-				Wait(h, () => boss.Mails.Any(), "mail delivered");
-				Assert.Contains("March at dusk", System.Text.Encoding.UTF8.GetString(Convert.FromBase64String(boss.Mails[0].content)));
+				Wait(h, () => boss.Mails.Any(m => m.channel == World.CH_ALLIANCE_ALL), "mail delivered");
+				Assert.Contains("March at dusk", System.Text.Encoding.UTF8.GetString(Convert.FromBase64String(boss.Mails.Last().content)));
 			}
 		}
 
@@ -565,6 +567,7 @@ namespace Game.Tests
 		// Taps Join on the row the player sees showing the alliance (rows the list no longer shows may linger out of view).
 		static void TapJoin(GameHarness h, string alliance)
 		{
+			h.Do("wait 1");   // the typed search and the button's each bring a list: the row is tapped once both are in
 			JoinAllianceItem row = UnityEngine.Object.FindObjectsOfType<JoinAllianceItem>().Last(i => i.gameObject.activeInHierarchy && i.nameLabel.text == alliance);
 			Player.Host.Tap(row.lblJoin.transform.parent.gameObject);
 		}

@@ -167,6 +167,9 @@ namespace Game.Tests
 				Until(h, () => Builder(h).status == 0 && City.IsWorkersBusy(WorkerType.BUILDING) == null, "builder free");
 				Assert.Equal(5000, Me(h).food);
 				Assert.Equal(5000, PlayerProxy.Instance.Food);
+				// the slot is as it was: the old level and no progress bar
+				Until(h, () => ((BuildingElement)Shown<Slot>(h, x => x.Id == CASTLE_SLOT).Building).lblLevel.text == "1", "the old level");
+				Assert.DoesNotContain(EngineLoop.AllObjects(), o => o.activeInHierarchy && o.name.EndsWith("(Clone)") && o.GetComponent<CityWorkerBar>() != null);
 			}
 		}
 
@@ -202,15 +205,16 @@ namespace Game.Tests
 			{
 				TapMenu(h, Of(h, 5).slot, "ico_train");
 				var list = Shown<TroopList>(h);
+				h.Do("type txtTroopNum 1");
 				int count = list.currentCount;
 				Tap(list.btnTrain);
 				Until(h, () => Srv(h, p => p.Jobs.First(x => x.type == 31).status) == 1 && CityProxy.Instance.GetWorkers(WorkerType.BARRACKS).Single().isBusy, "training started");
 				int troop = Srv(h, p => Convert.ToInt32(p.Jobs.First(x => x.type == 31).content["t_type"]));
-				// The training time passes.
-				Change(h, p => p.Jobs.First(x => x.type == 31).end_time = h.Server.World.Now - 1, p => new { job = p.Jobs.First(x => x.type == 31) });
+				// the training time passes (seconds for one): the barracks' flag shows
 				Tap(Shown<CollectionFlag>(h, f => f.buildVO != null && f.buildVO.type_id == 5));
 				Until(h, () => City.FindTroopById(troop) != null && City.FindTroopById(troop).count == count, count + " troops in the city");
-				Assert.Equal(count, Srv(h, p => p.Troops[troop.ToString()]));
+				Assert.Equal((1, count), (count, Srv(h, p => p.Troops[troop.ToString()])));
+				h.NoErrors();
 			}
 		}
 
@@ -449,7 +453,7 @@ namespace Game.Tests
 				Change(h, p => p.City.Buildings.Add(new S.Building { building_id = h.Server.World.NextId(), type_id = 17, level = 1, slot = EMPTY_FIELD }));
 				Tap(h, "btnBuild");
 				var alert = Shown<GKAlert>(h);
-				Assert.Contains("13011", alert.lblContent.text);
+				Assert.Equal(SELSAVIO.I18N.I18n.T("building.slot.used"), alert.lblContent.text);
 				Assert.Equal(0, Builder(h).status);
 			}
 		}

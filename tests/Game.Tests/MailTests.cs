@@ -104,12 +104,11 @@ namespace Game.Tests
 			{
 				var me = Me(h);
 				var enemy = Other(h, "Enemy");
-				Mail(h, me, 0, 0, "Welcome to the kingdom", "Welcome");
 				Mail(h, me, 1, 7, Battle(me, enemy));
 				var list = OpenMailbox(h);
-				Assert.Equal("1", list.lblNewsCount.text);
+				Assert.Equal("1", list.lblNewsCount.text);   // the new lord's welcome
 				Assert.Equal("1", list.lblReportCount.text);
-				Tap(h, Row("Welcome"));
+				Tap(h, Row("Welcome, my lord"));
 				Assert.Contains("Welcome to the kingdom", h.Find<NewsListItem>().lblContent.text);
 				Assert.Equal("0", list.lblNewsCount.text);
 				Tap(h, list.btnBack);
@@ -131,12 +130,12 @@ namespace Game.Tests
 				OpenMailbox(h);
 				var row = Row("Old");
 				Tap(h, row.deleteButton);   // shut until the row is swiped
-				Assert.Equal(1, MessageProxy.Instance.GetMessageCountByViewTab(MessageViewTab.NEWS));
+				Assert.Equal(2, MessageProxy.Instance.GetMessageCountByViewTab(MessageViewTab.NEWS));   // with the welcome
 				Player.Host.Drag(row.gameObject, new Vector2(-200, 0));
 				h.Do("wait 1");
 				Tap(h, row.deleteButton);
-				Assert.Equal(0, MessageProxy.Instance.GetMessageCountByViewTab(MessageViewTab.NEWS));
-				Assert.True(h.Find<MessageList>().noMessage.activeSelf);
+				Assert.Equal(1, MessageProxy.Instance.GetMessageCountByViewTab(MessageViewTab.NEWS));
+				Assert.Null(Row("Old"));
 			}
 		}
 
@@ -167,17 +166,17 @@ namespace Game.Tests
 		{
 			using (var h = City())
 			{
-				var m = Mail(h, Me(h), 0, 0, "A gift", "Gift", new Dictionary<string, int> { { "10001", 2 } });
+				var m = Srv(h, w => Me(h).Mails.Single());   // the new lord's welcome, with supplies
 				OpenMailbox(h);
-				Tap(h, Row("Gift"));
+				Tap(h, Row("Welcome, my lord"));
 				var news = h.Find<NewsListItem>();
 				Assert.Equal(I18n.T("common.claim"), news.lblCollect.text);
 				Player.Host.Tap(news.btnCollect.gameObject);
 				Assert.True(Live<FlyIcon>().Any(i => i.texture.gameObject.activeSelf), "the reward icon flies to the store");
-				Assert.True(h.RunUntil(() => ItemProxy.Instance.getPlayerItemVO(10001) != null, 5), h.Screen());
-				Assert.Equal(2, Srv(h, w => Me(h).Inventory["10001"]));
+				Assert.True(h.RunUntil(() => ItemProxy.Instance.getPlayerItemVO(10101) != null, 5), h.Screen());
+				Assert.Equal((2, 1), Srv(h, w => (Me(h).Inventory["10101"], Me(h).Inventory["20301"])));
 				Assert.Equal(2, Srv(h, w => m.reward_status));
-				Assert.True(MessageProxy.Instance.GetMessageListByType(0, 0).Single().reward_time > 0, "claim stored in the DB");
+				Assert.True(MessageProxy.Instance.GetMessageListByType(0, 0).Single(x => x.id == m.id).reward_time > 0, "claim stored in the DB");
 				Assert.Equal(I18n.T("common.claimed"), h.Find<NewsListItem>().lblCollect.text);
 			}
 		}
@@ -362,7 +361,7 @@ namespace Game.Tests
 				Tap(h, thread.btnSend);
 				h.Do("wait 1");
 				Assert.True(thread.btnSend.isEnabled, "CANCEL_SEND_MESSAGE gives the button back");
-				Assert.Empty(Srv(h, w => friend.Mails.ToList()));
+				Assert.Empty(Srv(h, w => friend.Mails.Where(x => x.channel == GameServer.World.CH_PLAYER).ToList()));
 			}
 		}
 
@@ -379,7 +378,7 @@ namespace Game.Tests
 				Assert.True(h.RunUntil(() => h.Find<GKAlert>() != null, 5), h.Screen());
 				Assert.True(I18n.T("message.reward.collected") == h.Find<GKAlert>().lblContent.text, h.Find<GKAlert>().lblContent.text);
 				Assert.False(Srv(h, w => Me(h).Inventory.ContainsKey("10001")));
-				Assert.True(MessageProxy.Instance.GetMessageListByType(0, 0).Single().reward_time > 0);
+				Assert.True(MessageProxy.Instance.GetMessageListByType(0, 0).Single(x => x.id == m.id).reward_time > 0);
 				Assert.False(h.Find<NewsListItem>().btnCollect.isEnabled);
 			}
 		}
@@ -410,11 +409,11 @@ namespace Game.Tests
 				var me = Me(h);
 				GameServer.Mail last = null;
 				Srv(h, w => { for (int i = 0; i < 25; i++) last = w.AddMail(me, 0, 0, "news " + i, "N" + i); return 0; });
-				Assert.True(h.RunUntil(() => MessageProxy.Instance.GetMessageCountByViewTab(MessageViewTab.NEWS) == 25, 10));
+				Assert.True(h.RunUntil(() => MessageProxy.Instance.GetMessageCountByViewTab(MessageViewTab.NEWS) == 26, 10));   // with the welcome
 				Srv(h, w => { w.Deliver(me, last); me.Mails.Remove(last); return 0; });   // the same notice again
 				MessageProxy.Instance.ReloadMessage();   // and a reconnect's reload
 				h.Do("wait 2");
-				Assert.Equal(25, MessageProxy.Instance.GetMessageCountByViewTab(MessageViewTab.NEWS));
+				Assert.Equal(26, MessageProxy.Instance.GetMessageCountByViewTab(MessageViewTab.NEWS));
 				Assert.Equal(last.id.ToString(), PlayerPrefs.GetString(MessageProxy.Instance.MessageIdNameInPlayerPrefs("max_id_sys")));
 			}
 		}

@@ -228,6 +228,7 @@ namespace Game.Tests
 				h.WaitFor(() => BuffProxy.Instance.getAllPlayerBuffs().Any(b => b.subType == 101 && b.status == 1), "the shield");
 				var buff = Me(h, p => p.Buffs.Single(b => b.sub_type == 101));
 				Assert.Equal((30003, 259200, 400), (buff.buff_id, buff.end_time - buff.start_time, Me(h, p => p.gold)));
+				h.WaitFor(() => h.Label("player_buff_sub(Clone)/buffTime").StartsWith("2d 23:59:"), "the shield's timer");
 			}
 		}
 

@@ -272,7 +272,7 @@ namespace Game.Tests
 				ActivityLoginProxy.Instance.LoginChests[0].end_time = Settings.ServerTime - 1;
 				h.WaitFor(() => view.bronzeChest.btnOpen.isEnabled, "bronze ready");
 				Tap(h, "bronzeChest/openGroup/btnOpen");
-				h.WaitFor(() => h.Find<GKAlert>() != null && h.Find<GKAlert>().lblContent.text == "chest not ready", "the refusal");
+				h.WaitFor(() => h.Find<GKAlert>() != null && h.Find<GKAlert>().lblContent.text == I18n.T("loginchest.notready"), "the refusal");
 				Tap(h, "alert(Clone)/btnOk");
 				lock (h.Server.World) h.Server.World.Find(AccountProxy.UserID).Chests[0].end_time = h.Server.World.Now - 1;
 				Tap(h, "bronzeChest/openGroup/btnOpen");

@@ -168,6 +168,7 @@ namespace Game.Tests
 				Tap(h, "alert(Clone)/btnOk");
 				h.WaitFor(() => AccountProxy.UserID != 0 && AccountProxy.UserID != old, "a new account after the restart", 40);
 				lock (h.Server.World) Assert.Equal("", h.Server.World.Find(old).mobile_id);
+				h.NoErrors();
 			}
 		}
 

@@ -321,7 +321,7 @@ namespace Game.Tests
 		[Fact]
 		public void J45_AttackingAMonsterTakesStaminaAndHurtsIt()
 		{
-			using (var h = ToMap())
+			using (var h = ToMap((hh, p) => p.Techs["5101"] = 1))   // level 1 monsters are within the player's research
 			{
 				Neighbour(h, true);
 				var c = FreeCell(h, 1);
@@ -329,7 +329,7 @@ namespace Game.Tests
 				int stamina = Locked(h, w => Me(h).stamina);
 				TapCell(h, c.x, c.y);
 				TapMenu(h, "ico_attack");
-				Shows<AttackMonsterView>(h);
+				Assert.False(Shows<AttackMonsterView>(h).error_info.activeSelf);
 				h.Do("tap btnAttackOnce");
 				Assert.True(h.RunUntil(() => March(h, WorldMapCmds.ATTACK) != null), h.Screen());
 				Assert.True(Locked(h, w => Me(h).stamina) < stamina);

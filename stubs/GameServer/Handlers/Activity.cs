@@ -20,7 +20,7 @@ namespace GameServer
 		[Cmd(13801)] static object ClaimSevenDay(Req r)
 		{
 			Player p = r.Player;
-			if (r.Int("day", -1) != p.SevenDays || !CanClaimSevenDay(r)) throw new GameError(13801, "already claimed today");
+			if (r.Int("day", -1) != p.SevenDays || !CanClaimSevenDay(r)) throw new GameError(13801, "common.claimed.today");
 			var item = SevenDayItems[p.SevenDays++];
 			p.SevenDayClaimed = r.Now;
 			p.Inventory[item.id.ToString()] = (p.Inventory.TryGetValue(item.id.ToString(), out int n) ? n : 0) + item.count;
@@ -53,7 +53,7 @@ namespace GameServer
 		static GameEvent FindEvent(Req r)
 		{
 			GameEvent e = r.World.Events.FirstOrDefault(x => x.Key == r.Long("id") && x.event_type <= 2);
-			if (e == null) throw new GameError(13301, "no such event");
+			if (e == null) throw new GameError(13301, "event.notexist");
 			return e;
 		}
 
@@ -83,7 +83,7 @@ namespace GameServer
 		static Chest FindChest(Req r)
 		{
 			Chest c = r.Player.Chests.FirstOrDefault(x => x.chest_type == r.Int("chest_type"));
-			if (c == null) throw new GameError(13311, "no such chest");
+			if (c == null) throw new GameError(13311, "loginchest.notexist");
 			return c;
 		}
 
@@ -92,7 +92,8 @@ namespace GameServer
 		{
 			Player p = r.Player;
 			Chest c = FindChest(r);
-			if (c.end_time > r.Now || (c.max_count > 0 && c.continu_count >= c.max_count)) throw new GameError(13311, "chest not ready");
+			// the client shows 13311's refusal as it comes, so it is sent as the text, not the key
+			if (c.end_time > r.Now || (c.max_count > 0 && c.continu_count >= c.max_count)) throw new GameError(13311, Data.Row("GDS_localization_en", ("S_KEY", "loginchest.notready"))?["S_CONTENT"] ?? "loginchest.notready");
 			int level = p.City.Buildings.Where(b => b.type_id == 1).Select(b => b.level).DefaultIfEmpty(1).Max();
 			string cell = Data.Row("GDS_event_reward", ("REWARD_ID", c.chest_id))?["ITEM_" + level] ?? "";
 			foreach (string part in cell.Split(new[] { "},{" }, System.StringSplitOptions.None))
@@ -104,6 +105,7 @@ namespace GameServer
 			c.start_time = r.Now;
 			c.end_time = r.Now + ChestPeriod[c.chest_type];
 			if (c.chest_type > 1) c.continu_count++;
+			r.Server.Push(p, 0, new { player_resource = p.Resource() });   // the client takes resources from the pushes
 			return new { rewards = new { inventory = p.Inventory, player_config = p.Config(), player_resource = p.Resource() }, daily_chest = c };
 		}
 
@@ -114,7 +116,7 @@ namespace GameServer
 			Chest c = FindChest(r);
 			string item = r.Int("item_id").ToString();
 			var row = Data.Row("GDS_items", ("ID", item));
-			if (row == null || !row["NAME"].StartsWith("item.loginchest") || !p.Inventory.TryGetValue(item, out int n) || n <= 0) throw new GameError(13312, "no chest key");
+			if (row == null || !row["NAME"].StartsWith("item.loginchest") || !p.Inventory.TryGetValue(item, out int n) || n <= 0) throw new GameError(13312, "loginchest.nokey");
 			p.Inventory[item] = n - 1;
 			c.max_count = c.continu_count + Data.Int(row, "VALUE", 1);
 			return new { inventory = new System.Collections.Generic.Dictionary<string, int> { { item, n - 1 } }, daily_chest = c };
@@ -124,7 +126,7 @@ namespace GameServer
 		[Cmd(13313)] static object ChestRewards(Req r)
 		{
 			Chest c = r.Player.Chests.FirstOrDefault(x => x.chest_id == r.Int("chest_id"));
-			if (c == null) throw new GameError(13313, "no such chest");
+			if (c == null) throw new GameError(13313, "loginchest.notexist");
 			return new { id = c.chest_id, type = c.chest_type, reward = c.chest_id, next_id = c.chest_id, next_reward = c.chest_id };
 		}
 	}

@@ -183,7 +183,7 @@ namespace GameServer
 		public const int QUEST_JOB = 80, QUEST_SLOTS = 3, QUEST_REFRESH_SECONDS = 3600, REFRESH_ITEM = 41102;
 		static readonly Random rnd = new Random();
 
-		static int[][] Cells(string cell) { return Newtonsoft.Json.JsonConvert.DeserializeObject<int[][]>((cell ?? "").Replace('{', '[').Replace('}', ']')) ?? new int[0][]; }
+		internal static int[][] Cells(string cell) { return Newtonsoft.Json.JsonConvert.DeserializeObject<int[][]>((cell ?? "").Replace('{', '[').Replace('}', ']')) ?? new int[0][]; }
 
 		/// <summary>A quest drawn from GDS_alliance_mission by PROBABLITY, among rows whose gifts ([_, gift item, count]) are items.</summary>
 		static AllianceQuest Draw(int pos)

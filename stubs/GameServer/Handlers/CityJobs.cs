@@ -13,9 +13,9 @@ namespace GameServer
 
 		// ---- design tables ----
 		static string TypeName(int typeId) { var b = Data.Row("GDS_buildings", ("ID", typeId)); return b == null ? "" : b["TYPE"]; }
-		static Dictionary<string, string> Level(int typeId, int level) { return Data.Row("GDS_building_levels", ("TYPE", TypeName(typeId)), ("LEVEL", level)); }
+		internal static Dictionary<string, string> Level(int typeId, int level) { return Data.Row("GDS_building_levels", ("TYPE", TypeName(typeId)), ("LEVEL", level)); }
 		static Dictionary<string, string> Item(int id) { return Data.Row("GDS_items", ("ID", id)); }
-		static int Effect(Dictionary<string, string> row, int effect)
+		internal static int Effect(Dictionary<string, string> row, int effect)
 		{
 			for (int i = 1; i <= 4; i++) if (Data.Int(row, "EFFECT_" + i) == effect) return Data.Int(row, "EFFECT_" + i + "_VALUE");
 			return 0;
@@ -24,7 +24,7 @@ namespace GameServer
 
 		// ---- player state ----
 		static int GetRes(Player p, string k) { switch (k) { case "food": return p.food; case "wood": return p.wood; case "stone": return p.stone; case "ore": return p.ore; case "silver": return p.silver; } return p.gold; }
-		static void AddRes(Player p, string k, int v)
+		internal static void AddRes(Player p, string k, int v)
 		{
 			switch (k) { case "food": p.food += v; break; case "wood": p.wood += v; break; case "stone": p.stone += v; break; case "ore": p.ore += v; break; case "silver": p.silver += v; break; default: p.gold += v; break; }
 		}
@@ -90,8 +90,9 @@ namespace GameServer
 					else
 					{
 						b.level = Content(j, "to_level");
+						b.status = 1;   // the upgrade is done (the client checks the helper on a castle at status 1)
 						var row = Level(b.type_id, b.level);
-						p.exp += Data.Int(row, "REWARD_XP");
+						if (p.GainExp(Data.Int(row, "REWARD_XP"))) push["inventory"] = p.Inventory;
 						p.power += Data.Int(row, "REWARD_POWER");
 						if (b.type_id == 1) p.City.level = b.level;
 						if (b.type_id == 2) p.City.defence = Effect(row, 101007);
@@ -136,11 +137,7 @@ namespace GameServer
 			if (b != null) type = b.type_id;
 			var row = Level(type, toLevel);
 			if (row == null) throw new GameError(13011, "common.maxlevel");
-			for (int i = 1; i <= 2; i++)
-			{
-				int req = Data.Int(row, "REQ_BUILDING" + i), reqLv = Data.Int(row, "REQ_BUILDING" + i + "_LV");
-				if (req > 0 && !p.City.Buildings.Any(x => x.type_id == req && x.level >= reqLv)) throw new GameError(13011, "building.require.notmeet");
-			}
+			Require(p, row, 13011);
 			if (p.Jobs.Any(x => x.status == 1 && b != null && Content(x, "b_id") == b.building_id)) throw new GameError(13011, "worker.full");
 			Job j = IdleBuilder(r);
 			foreach (string k in Res)
@@ -204,6 +201,24 @@ namespace GameServer
 			return new { player_resource = p.Resource(), player_config = p.Config(), job = j };
 		}
 
+		/// <summary>A property's percent (its effect id, e.g. 1030010 the training speed) from the player's buildings and researches, as the client adds it up.</summary>
+		internal static int Percent(Player p, int effect)
+		{
+			int sum = p.City.Buildings.Sum(b => Effect(Level(b.type_id, b.level), effect));
+			foreach (var t in p.Techs) sum += Effect(Data.Row("GDS_research_levels", ("ID", t.Key), ("LEVEL", t.Value)), effect);
+			return sum;
+		}
+
+		/// <summary>The buildings a level needs (REQ_BUILDINGn at REQ_BUILDINGn_LV or higher).</summary>
+		static void Require(Player p, Dictionary<string, string> row, int cmd)
+		{
+			for (int i = 1; i <= 2; i++)
+			{
+				int req = Data.Int(row, "REQ_BUILDING" + i), reqLv = Data.Int(row, "REQ_BUILDING" + i + "_LV");
+				if (req > 0 && !p.City.Buildings.Any(x => x.type_id == req && x.level >= reqLv)) throw new GameError(cmd, "building.require.notmeet");
+			}
+		}
+
 		/// <summary>Builds to_level at once: the resources held go, gems gold pays the rest and the time (new building when building_id is 0).</summary>
 		[Cmd(13016)]
 		static object Instant(Req r)
@@ -215,6 +230,7 @@ namespace GameServer
 			var row = Level(type, toLevel);
 			if (row == null || (b == null ? toLevel != 1 || p.City.Buildings.Any(x => x.slot == slot) : toLevel != b.level + 1)) throw new GameError(13016, "building.level.wrong");
 			if (b != null && p.Jobs.Any(x => x.status == 1 && Content(x, "b_id") == b.building_id)) throw new GameError(13016, "worker.full");
+			Require(p, row, 13016);
 			PayGold(p, gems);
 			foreach (string k in Res) AddRes(p, k, -Math.Min(GetRes(p, k), Data.Int(row, "COST_" + k.ToUpper())));
 			int item = Data.Int(row, "COST_ITEM");

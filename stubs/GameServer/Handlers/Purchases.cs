@@ -20,7 +20,7 @@ namespace GameServer
 		static Dictionary<string, string> Iap(Req r)
 		{
 			var row = Data.Row("GDS_iap", ("IAP_ID", r.Int("iap_id")));
-			if (row == null) throw new GameError(10001, "no such product");
+			if (row == null) throw new GameError(10001, "iap.product.notexist");
 			return row;
 		}
 
@@ -30,8 +30,8 @@ namespace GameServer
 			Player p = r.Player;
 			var row = Iap(r);
 			string tid = r.Str("transaction_id");
-			if (string.IsNullOrEmpty(r.Str("receipt_data")) || string.IsNullOrEmpty(tid)) throw new GameError(10002, "no receipt");
-			if (!p.Transactions.Add(tid)) throw new GameError(10003, "receipt already used");
+			if (string.IsNullOrEmpty(r.Str("receipt_data")) || string.IsNullOrEmpty(tid)) throw new GameError(10002, "iap.receipt.missing");
+			if (!p.Transactions.Add(tid)) throw new GameError(10003, "iap.receipt.used");
 			int type = Data.Int(row, "IAP_TYPE");
 			if (type != WEEK && type != MONTH) p.gold += Data.Int(row, "IAP_GOLD");
 			if (type == WEEK) p.WeeklyCardEnd = System.Math.Max(p.WeeklyCardEnd, r.Now) + 7 * DAY;
@@ -46,8 +46,8 @@ namespace GameServer
 			var row = Iap(r);
 			bool week = Data.Int(row, "IAP_TYPE") == WEEK;
 			int end = week ? p.WeeklyCardEnd : p.MonthlyCardEnd, draw = week ? p.WeeklyCardDraw : p.MonthlyCardDraw;
-			if (end <= r.Now) throw new GameError(10004, "no card");
-			if (draw / DAY == r.Now / DAY) throw new GameError(10005, "already claimed today");
+			if (end <= r.Now) throw new GameError(10004, "iap.card.notactive");
+			if (draw / DAY == r.Now / DAY) throw new GameError(10005, "common.claimed.today");
 			p.gold += Data.Int(row, "IAP_GOLD");
 			if (week) p.WeeklyCardDraw = r.Now; else p.MonthlyCardDraw = r.Now;
 			return Cards(p);
@@ -57,7 +57,7 @@ namespace GameServer
 		[Cmd(14001)] static object RankList(Req r)
 		{
 			int type = r.Int("type");
-			if (type < 1 || type > 6) throw new GameError(10007, "no such ranking");
+			if (type < 1 || type > 6) throw new GameError(10007, "rank.type.notexist");
 			List<(long id, long score, object vo)> rows;
 			if (type <= 4)
 				rows = r.World.Players.Values.Select(p =>

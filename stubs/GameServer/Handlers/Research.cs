@@ -46,9 +46,10 @@ namespace GameServer
 		{
 			var row = Level(Content(j, "t_id"), Content(j, "to_level"));
 			var push = CityJobs.Finish(p, j);
-			p.exp += Data.Int(row, "REWARD_XP");
+			if (p.GainExp(Data.Int(row, "REWARD_XP"))) push["inventory"] = p.Inventory;
 			p.power += Data.Int(row, "REWARD_POWER");
 			push["player_config"] = p.Config();
+			TutorialCmds.Progress(p);
 			return push;
 		}
 

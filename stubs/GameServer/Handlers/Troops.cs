@@ -11,6 +11,8 @@ namespace GameServer
 	public static class TroopsCmds
 	{
 		static readonly string[] Res = { "food", "wood", "stone", "ore" };
+		/// <summary>The training-speed effect (property 103001, a percent): training takes base / (1 + percent / 100).</summary>
+		const int TRAINING_SPEED = 1030010;
 
 		static Dictionary<string, string> Unit(int id)
 		{
@@ -97,6 +99,7 @@ namespace GameServer
 			int count = r.Int("troop_count"), seconds;
 			if (count <= 0) throw new GameError(13020, "troops.error.count");
 			Pay(p, Cost(new Dictionary<string, int> { { unit["ID"], count } }, "", out seconds), r.Args["resource"] as JObject);
+			seconds = (int)Math.Floor(seconds / (1 + CityJobs.Percent(p, TRAINING_SPEED) * 0.01));
 			j.status = 1; j.start_time = r.Now; j.end_time = r.Now + seconds;
 			j.content = new Dictionary<string, object> { { "t_type", int.Parse(unit["ID"]) }, { "t_count", count } };
 			return new { player_resource = p.Resource(), job = j };
@@ -109,6 +112,7 @@ namespace GameServer
 			if (j.status != 1 || j.end_time > r.Now + 1) throw new GameError(13020, "troops.error.notready");
 			AddUnits(p, new Dictionary<string, int> { { j.content["t_type"].ToString(), Convert.ToInt32(j.content["t_count"]) } });
 			Finish(j);
+			TutorialCmds.Progress(p);
 			return new { job = j, troops = p.Troops, traps = p.Traps, player_config = p.Config() };
 		}
 

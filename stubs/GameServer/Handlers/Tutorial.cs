@@ -23,16 +23,29 @@ namespace GameServer
 			Count(p);
 		}
 
-		/// <summary>Counts each mission's progress from the city (build: the target building's level); the ids that got done now.</summary>
+		/// <summary>
+		/// Counts each mission's progress from the player's state, by MISSION_TYPE: 1 the target building's level, 2/21 the
+		/// target units (troops or traps) held, 3/22 the target research's level, 4 monsters killed, 5 the lord's level,
+		/// 8 being in an alliance, 16 how many of the target building stand. The ids that got done now.
+		/// </summary>
 		static List<int> Count(Player p)
 		{
 			var done = new List<int>();
 			foreach (Mission m in p.Missions.Where(x => x.status == 0))
 			{
 				var row = Gds(m.id);
-				if (Data.Int(row, "MISSION_TYPE") != BUILD) continue;
-				int target = Data.Int(row, "TYPE_TARGET");
-				m.count = p.City.Buildings.Where(b => b.type_id == target).Select(b => b.level).DefaultIfEmpty(0).Max();
+				string target = row["TYPE_TARGET"];
+				switch (Data.Int(row, "MISSION_TYPE"))
+				{
+					case BUILD: m.count = p.City.Buildings.Where(b => b.type_id.ToString() == target).Select(b => b.level).DefaultIfEmpty(0).Max(); break;
+					case 2: case 21: m.count = p.Troops.GetValueOrDefault(target) + p.Traps.GetValueOrDefault(target); break;
+					case 3: case 22: m.count = p.Techs.GetValueOrDefault(target); break;
+					case 4: m.count = p.monsters_killed; break;
+					case 5: m.count = p.level; break;
+					case 8: m.count = p.alliance_id > 0 ? 1 : 0; break;
+					case 16: m.count = p.City.Buildings.Count(b => b.type_id.ToString() == target); break;
+					default: continue;
+				}
 				if (m.count >= Data.Int(row, "COUNT")) { m.status = 1; done.Add(m.id); }
 			}
 			return done;
@@ -53,7 +66,7 @@ namespace GameServer
 			Mission m = p.Missions.FirstOrDefault(x => x.id == r.Int("mission_id"));
 			if (m == null || m.status != 1) throw new GameError(13152, "task.not.complete");
 			var row = Gds(m.id);
-			p.exp += Data.Int(row, "REWARD_EXP");
+			if (p.GainExp(Data.Int(row, "REWARD_EXP"))) r.Server.Push(p, 0, new { player_config = p.Config() });
 			p.food += Data.Int(row, "REWARD_FOOD"); p.wood += Data.Int(row, "REWARD_WOOD"); p.stone += Data.Int(row, "REWARD_STONE"); p.ore += Data.Int(row, "REWARD_ORE");
 			p.silver += Data.Int(row, "REWARD_SILVER"); p.gold += Data.Int(row, "REWARD_GOLD");
 			for (int i = 1; i <= 4; i++)

@@ -8,7 +8,7 @@ namespace GameServer
 {
 	public static class WorldMapCmds
 	{
-		public const int MARCH = 40, ATTACK = 1, BACK = 2, REINFORCE = 3, TRANSPORT = 4, SPY = 5, GATHER = 6, RESIDE = 7, TOWER = 15;
+		public const int HOSPITAL = 15, MARCH = 40, ATTACK = 1, BACK = 2, REINFORCE = 3, TRANSPORT = 4, SPY = 5, GATHER = 6, RESIDE = 7, TOWER = 15;
 		public const int SECONDS_PER_TILE = 2, MIN_SECONDS = 10, MAX_MARCHES = 3, EXPLORE_COST = 1;
 		static readonly string[] Res = { "food", "wood", "stone", "ore" };
 
@@ -341,9 +341,14 @@ namespace GameServer
 				win = target.hp == 0;
 				if (win) { w.MapObjs.Remove(target.obj_id); server.PushAll(15003, new { scene_obj = target }); p.monsters_killed++; }
 				else server.PushAll(15004, new { target.obj_id, target.x, target.y, target.hp });
+				int exp = Data.Int(m, win ? "EXP_H" : "EXP_L");
+				p.GainExp(exp);
+				var loot = Loot(p, m, win);
+				server.Push(p, 0, new { player_config = p.Config(), player_resource = p.Resource(), inventory = p.Inventory });
+				TutorialCmds.Progress(p);
 				w.AddMail(p, World.CH_REPORT, World.MSG_MONSTER, new {
 					target.x, target.y, typeid = target.obj_typeid, p.player_name, monster_level = target.level, monster_hp_max = Data.Int(m, "HP_MAX"), monster_hp_delta = hp - target.hp,
-					monster_hp_current = target.hp, normal_hits = blows, critical_hits = 0, streak_level = 0, exp = 0, done_time = w.Now, looted_items = new Dictionary<string, int>()
+					monster_hp_current = target.hp, normal_hits = blows, critical_hits = 0, streak_level = 0, exp, done_time = w.Now, looted_items = loot
 				});
 			}
 			else
@@ -354,13 +359,15 @@ namespace GameServer
 				var dBefore = new Dictionary<string, int>(dTroops);
 				long defence = enemy != null ? Sum(enemy.Troops, "DEFENSE") : target != null && target.March != null ? Sum((Dictionary<string, int>)target.March.content["troops"], "DEFENSE") : 0;
 				win = attack > defence;
+				var dWounded = new Dictionary<string, int>();
 				if (enemy != null)
 				{
 					Lose(enemy.Troops, win ? 2 : 10);
+					dWounded = Wound(enemy, dBefore);
 					int load = (int)Sum(troops, "LOAD");
 					if (win) foreach (string k in Res) { int n = Math.Min(CityJobsRes(enemy, k) / 4, load / 4); if (n > 0) { AddRes(enemy, k, -n); carry[k] = n; } }
 					if (win) { p.attacks_won++; enemy.defenses_lost++; } else { p.attacks_lost++; enemy.defenses_won++; }
-					server.Push(enemy, 0, new { troops = enemy.Troops, player_resource = enemy.Resource() });
+					server.Push(enemy, 0, new { troops = enemy.Troops, player_resource = enemy.Resource(), hold_troops = enemy.HoldTroops });
 				}
 				else if (target != null && target.March != null && win)
 				{
@@ -374,7 +381,7 @@ namespace GameServer
 					a_player_id = new[] { p.player_id }, a_player_name = new[] { p.player_name }, a_player_avatar = new[] { p.avatar }, a_alliance_id = p.alliance_id, a_city_x = p.City.xCoord, a_city_y = p.City.yCoord,
 					a_troops_before = before, a_troops_after = troops, a_troops_wounded = new Dictionary<string, int>(), a_troop_boost = new Dictionary<string, int>(), a_troop_bonus = new Dictionary<string, int>(),
 					d_player_id = new[] { defender == null ? 0 : defender.player_id }, d_player_name = new[] { defender == null ? "" : defender.player_name }, d_player_avatar = new[] { defender == null ? 0 : defender.avatar },
-					d_troops_before = dBefore, d_troops_after = dTroops, d_troops_wounded = new Dictionary<string, int>(), d_troop_boost = new Dictionary<string, int>(), d_troop_bonus = new Dictionary<string, int>(),
+					d_troops_before = dBefore, d_troops_after = dTroops, d_troops_wounded = dWounded, d_troop_boost = new Dictionary<string, int>(), d_troop_bonus = new Dictionary<string, int>(),
 					resources = carry
 				};
 				w.AddMail(p, World.CH_REPORT, World.MSG_BATTLE, report);
@@ -382,6 +389,48 @@ namespace GameServer
 				return;
 			}
 			Lose(troops, win ? 10 : 2);
+		}
+
+		static readonly Random drops = new Random();
+		static readonly string[] ResIds = { "", "food", "wood", "stone", "ore", "silver", "gold" };
+
+		/// <summary>
+		/// A monster's drops from GDS_monster: ITEM_DROP's item (H_ counts and chances for the blow that kills, L_ for one that
+		/// does not), MATERIAL_ID by MATERIAL_RANDOM percent, and on a kill one of the RANDOM_DROP rewards ({type, id, count};
+		/// type 1 an item, 2 a resource). Items taken go to the report's loot.
+		/// </summary>
+		static Dictionary<string, int> Loot(Player p, Dictionary<string, string> m, bool killed)
+		{
+			var loot = new Dictionary<string, int>();
+			Action<int, int> item = (id, n) => { if (id <= 0 || n <= 0) return; p.AddItem(id, n); loot[id.ToString()] = loot.GetValueOrDefault(id.ToString()) + n; };
+			int[] items = Newtonsoft.Json.JsonConvert.DeserializeObject<int[]>(string.IsNullOrEmpty(m["ITEM_DROP"]) ? "[]" : m["ITEM_DROP"]);
+			string h = killed ? "H_" : "L_";
+			if (items.Length > 0 && drops.Next(100) < Data.Int(m, h + "PER_DROP1")) item(items[0], Data.Int(m, h + "NUM_DROP1"));
+			if (drops.Next(100) < Data.Int(m, "MATERIAL_RANDOM")) item(Data.Int(m, "MATERIAL_ID"), Data.Int(m, "MATERIAL_NUM"));
+			int[][] random = Alliance2Cmds.Cells(m["RANDOM_DROP"]);
+			if (killed && random.Length > 0)
+			{
+				int[] r = random[drops.Next(random.Length)];
+				if (r[0] == 1) item(r[1], r[2]);
+				else if (r[0] == 2 && r[1] > 0 && r[1] < ResIds.Length) CityJobs.AddRes(p, ResIds[r[1]], r[2]);
+			}
+			return loot;
+		}
+
+		/// <summary>Half of what a defending city lost (since before) is wounded: it goes to the hospitals, up to what they hold (effect 101006).</summary>
+		static Dictionary<string, int> Wound(Player p, Dictionary<string, int> before)
+		{
+			int room = p.City.Buildings.Where(b => b.type_id == HOSPITAL).Sum(b => CityJobs.Effect(CityJobs.Level(b.type_id, b.level), 101006)) - p.HoldTroops.Values.Sum() - p.CureTroops.Values.Sum();
+			var wounded = new Dictionary<string, int>();
+			foreach (var t in before)
+			{
+				int n = Math.Min((t.Value - p.Troops.GetValueOrDefault(t.Key) + 1) / 2, room);
+				if (n <= 0) continue;
+				wounded[t.Key] = n;
+				room -= n;
+				p.HoldTroops[t.Key] = p.HoldTroops.GetValueOrDefault(t.Key) + n;
+			}
+			return wounded;
 		}
 
 		static void Lose(Dictionary<string, int> troops, int part)
