@@ -57,7 +57,7 @@ namespace GameServer
 		/// <summary>Alliance mail (type 8) goes in the system channel: the client lists category 0 under News and opens type 8 with its AllianceTemplate.</summary>
 		public const int MAIL_ALLIANCE_CH = 0, MAIL_ALLIANCE = 8, INVITE_TYPE = 9, REJECT_TYPE = 10, KICK_OUT_TYPE = 11;
 		/// <summary>Push notice ids and positions (NoticeTypeConstants / NoticePositionConstants).</summary>
-		public const int NOTICE_REFRESH = 10, NOTICE_MEMBER = 1010106, NOTICE_COMMENT = 1010105, NOTICE_KICK = 2110101;
+		public const int NOTICE_REFRESH = 10, NOTICE_MEMBER = 1010106, NOTICE_COMMENT = 1010105, NOTICE_KICK = 2110101, NOTICE_TIP_HELP = 3010102;
 		public readonly List<AllianceApply> Applies = new List<AllianceApply>();
 		public readonly List<AllianceInvite> Invites = new List<AllianceInvite>();
 

@@ -133,6 +133,5 @@ namespace GameServer
 		public int need_check, create_time, status, gift_exp, gift_level;
 		[JsonIgnore] public List<int> Members = new List<int>(), Applicants = new List<int>();
 		[JsonIgnore] public int Comments;
-		[JsonIgnore] public Dictionary<string, int> Tips = new Dictionary<string, int>();
 	}
 }

@@ -55,11 +55,15 @@ namespace GameServer
 			City c = p.City = new City();
 			c.city_id = NextId();
 			c.name = p.player_name;
+			// as a new-player area does: near a city already there (3 to 6 tiles away), the first one anywhere
+			var cities = Players.Values.Where(q => q.City != null).Select(q => q.City).ToList();
+			City near = null;
 			do
 			{
-				c.xCoord = Random.Next(50, MAP_SIZE - 50);
-				c.yCoord = Random.Next(50, MAP_SIZE - 50);
-			} while (CityAt(c.xCoord, c.yCoord) != null);
+				near = cities.Count == 0 ? null : cities[Random.Next(cities.Count)];
+				c.xCoord = near == null ? Random.Next(50, MAP_SIZE - 50) : Math.Clamp(near.xCoord + Random.Next(-6, 7), 50, MAP_SIZE - 50);
+				c.yCoord = near == null ? Random.Next(50, MAP_SIZE - 50) : Math.Clamp(near.yCoord + Random.Next(-6, 7), 50, MAP_SIZE - 50);
+			} while (CityAt(c.xCoord, c.yCoord) != null || near != null && Math.Max(Math.Abs(near.xCoord - c.xCoord), Math.Abs(near.yCoord - c.yCoord)) < 3);
 			c.update_time = c.durability_update = now;
 			foreach (var b in new[] { (1, 0), (2, 1), (5, 6), (16, 100), (17, 110) })
 			{

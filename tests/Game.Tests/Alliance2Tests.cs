@@ -99,6 +99,7 @@ namespace Game.Tests
 				Job j = AskingJob(h, Boss(h, a));
 				int end = j.end_time;
 				Home(h);
+				Wait(h, () => UnityEngine.Object.FindObjectOfType<Chrome>().lblAllianceHelpNumber.text == "1", "the help badge");
 				h.Do("tap pageOne/lblHelp");
 				AllianceHelp view = Shown<AllianceHelp>(h);
 				Wait(h, () => view.btnHelpAll.gameObject.activeSelf && h.Screen().Contains("label=\"Boss\""), "request listed");
@@ -106,6 +107,21 @@ namespace Game.Tests
 				Wait(h, () => j.help_count == 1 && view.empty.gameObject.activeSelf, "helped, list empty");
 				Assert.Equal(end - 360, j.end_time);
 				Assert.Contains(": 10/1,000", view.lblProgress.text);
+			}
+		}
+
+		[Fact]
+		public void J65_AMembersHelpRequestLightsTheBadge()
+		{
+			using (GameHarness h = City())
+			{
+				Alliance a = InAlliance(h);
+				Home(h);
+				Wait(h, () => !MainGame.Instance.IsInvoking("MainSceneLoadedCommandGetTipList"), "the start's own tip list");
+				Job j = AskingJob(h, Boss(h, a));
+				var ask = new GameServer.Req { Server = h.Server, World = W(h), Player = Boss(h, a), Cmd = 16063, Args = Newtonsoft.Json.Linq.JObject.FromObject(new { job_id = j.id, alliance_id = a.id }) };
+				lock (W(h)) { j.for_help = 0; typeof(GameServer.CityJobs).GetMethod("AskHelp", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).Invoke(null, new object[] { ask }); }
+				Wait(h, () => UnityEngine.Object.FindObjectOfType<Chrome>().lblAllianceHelpNumber.text == "1", "the help badge");
 			}
 		}
 
@@ -216,6 +232,22 @@ namespace Game.Tests
 				lock (W(h)) W(h).Notify(h.Server, me, "rally_defend_start,EVL,Raider");
 				Wait(h, () => h.Screen().Contains("(EVL)Raider"), "defence toaster");
 				Wait(h, () => me.Notifies.Count == 0, "alert cleared");
+			}
+		}
+
+		// An alert raised while the player is away is kept and shown once the game has started again.
+		[Fact]
+		public void J71_AnAlertRaisedWhileAwayShowsAfterTheReconnect()
+		{
+			using (GameHarness h = City())
+			{
+				ServerPlayer me = Me(h);
+				h.Server.Mode = "drop";
+				lock (W(h)) me.Conn.Close();
+				Wait(h, () => me.Conn == null, "the drop");
+				lock (W(h)) W(h).Notify(h.Server, me, "rally_defend_start,EVL,Raider");
+				h.Server.Mode = "normal";
+				Assert.True(h.RunUntil(() => h.Screen().Contains("(EVL)Raider"), 40), "the kept alert\n" + h.Screen());
 			}
 		}
 

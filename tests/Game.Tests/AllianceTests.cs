@@ -370,6 +370,36 @@ namespace Game.Tests
 			}
 		}
 
+		// A lord with no alliance writes in another alliance's guest book (16041): the comment shows with his avatar.
+		[Fact]
+		public void J61_ALordWithNoAllianceWritesInAnotherGuestBook()
+		{
+			using (GameHarness h = City())
+			{
+				Alliance open = Found(h, Other(h, "Wolf"), "Open Gate", "OPN");
+				h.Do("tap " + HudAllianceButton);
+				h.Do("tap btn_group/btnJoin");
+				Shown<JoinAllianceView>(h);
+				h.Do("type searchInput Open");
+				h.Do("tap joinallianceview_content(Clone)/btnSearch");
+				Wait(h, () => h.Screen().Contains("leader: Wolf"), "search result");
+				h.Do("wait 1");
+				Player.Host.Tap(UnityEngine.Object.FindObjectsOfType<JoinAllianceItem>().Last(i => i.gameObject.activeInHierarchy && i.nameLabel.text == "[OPN]Open Gate").gameObject);
+				Shown<AllianceDialog>(h);
+				Wait(h, () => Player.Host.Find("btnComments") != null, "the guest book's button");
+				h.Do("tap btnComments");
+				AllianceCommentView view = Shown<AllianceCommentView>(h);
+				h.Do("wait 1");   // the (empty) guest book has loaded
+				h.Do("tap postButton");
+				Shown<SendMessage>(h);
+				h.Do("type txtInput Hello neighbours");
+				h.Do("tap btnSend");
+				Wait(h, () => view.Data.Count == 1 && view.Data[0].content == "Hello neighbours", "comment posted");
+				Wait(h, () => h.Screen().Contains("label=\"" + Me(h).player_name + "\""), "the comment's row");
+				h.NoErrors();
+			}
+		}
+
 		[Fact]
 		public void J62_TheBlockListShowsAndUnblocks()
 		{

@@ -138,6 +138,23 @@ namespace Game.Tests
 			}
 		}
 
+		// "Upgrade now" keeps the table's requirements: the castle's level 3 needs the walls at 2.
+		[Fact]
+		public void UpgradeNowNeedsTheRequiredBuildings()
+		{
+			using (var h = Start())
+			{
+				Change(h, p => p.City.Buildings.First(b => b.type_id == 1).level = 2, p => new { building = p.City.Buildings.First(b => b.type_id == 1) });
+				Until(h, () => City.getCastleBuilding().level == 2, "castle at level 2");
+				int gold = Me(h).gold;
+				TapMenu(h, CASTLE_SLOT, "ico_upgrade");
+				Shown<BuildDetail>(h);
+				Tap(h, "btnBuildNow");
+				h.Wait(2);
+				Assert.Equal((2, gold), Srv(h, p => (p.City.Buildings.First(b => b.type_id == 1).level, p.gold)));
+			}
+		}
+
 		[Fact]
 		public void J10_InfoAndDemolish()
 		{
@@ -235,6 +252,7 @@ namespace Game.Tests
 				UpgradeCastle(h);
 				Tap(Shown<CollectionFlag>(h, f => f.worker != null && f.showHelpCallBack == null && f.removeHelpCallBack == null));
 				Until(h, () => Builder(h).for_help == 1, "help asked");
+				Assert.Equal(3, Builder(h).max_help_count);   // the level 7 castle's help count (effect 105001)
 				Until(h, () => h.Screen().Contains(SELSAVIO.I18N.I18n.T("toaster.alliancehelp.requesthelp")), "help toaster");
 			}
 		}

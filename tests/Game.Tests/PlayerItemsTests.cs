@@ -233,19 +233,18 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void J87_GainingALevelShowsTheLevelUpPanel()
+		public void J87_ABuildsExperienceRaisesTheLevelAndShowsTheLevelUpPanel()
 		{
-			using (var h = City())
+			using (var h = City(p => p.exp = 70))
 			{
-				lock (h.Server.World)
-				{
-					var p = h.Server.World.Find(AccountProxy.UserID);
-					Assert.True(p.GainExp(150));
-					h.Server.Push(p, 0, new { player_config = p.Config() });
-				}
+				Steps.Tap(h, "castle(Clone)");   // the castle's level 2 pays 40 experience: 110 of the 100 level 1 needs
+				MenuListItem item = null;
+				h.WaitFor(() => MainGame.Instance.currentMenuList != null && (item = MainGame.Instance.currentMenuList.GetMenuItemByIcoName("ico_upgrade")) != null, "the castle's menu");
+				Player.Host.Tap(item.gameObject);
+				Steps.Tap(h, "btnBuildNow");
 				h.WaitFor(() => h.Find<PlayerLevelupView>() != null, "the level-up panel");
 				Assert.Equal(2, PlayerProxy.Instance.Level);
-				Assert.Equal((2, 20L, 1), Me(h, p => (p.level, p.power, p.hero_skill_point)));
+				Assert.Equal((2, 1), Me(h, p => (p.level, p.hero_skill_point)));
 			}
 		}
 
@@ -447,13 +446,20 @@ namespace Game.Tests
 				{
 					var p = h.Server.World.Find(AccountProxy.UserID);
 					var castle = p.City.Buildings.First(b => b.type_id == 1);
-					castle.level = 3;
+					var walls = p.City.Buildings.First(b => b.type_id == 2);
+					castle.level = walls.level = 2;
 					h.Server.Push(p, 0, new { building = castle });
+					h.Server.Push(p, 0, new { building = walls });
 				}
-				h.Wait(0.5f);
-				h.Tap("sceneSwitch/btnCity");
-				h.WaitFor(() => !MainGame.Instance.city.gameObject.activeSelf, "the map");
-				h.Tap("sceneSwitch/btnMap");
+				h.WaitFor(() => CityProxy.Instance.City.getCastleBuilding().level == 2, "castle 2");
+				Assert.Null(Player.Host.Find("btnHelper"));
+				// the castle reaches level 3 (now, with gold): the helper button shows
+				Steps.Tap(h, "castle(Clone)");
+				MenuListItem item = null;
+				h.WaitFor(() => MainGame.Instance.currentMenuList != null && (item = MainGame.Instance.currentMenuList.GetMenuItemByIcoName("ico_upgrade")) != null, "the castle's menu");
+				Player.Host.Tap(item.gameObject);
+				Steps.Tap(h, "btnBuildNow");
+				h.WaitFor(() => Player.Host.Find("btnHelper") != null, "the helper button");
 				Steps.Tap(h, "btnHelper");
 				h.WaitForContent("help_content");
 				HelperViewItem row = null;

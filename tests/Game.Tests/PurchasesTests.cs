@@ -210,6 +210,29 @@ namespace Game.Tests
 			}
 		}
 
+		// A training mission (quest 1004: train 10 infantry T1) is done by training them (now, with gold) and claimed.
+		[Fact]
+		public void ATrainingMissionIsDoneByTrainingAndClaimed()
+		{
+			using (var h = new GameHarness())
+			{
+				h.ToCity();
+				h.Wait(3);
+				Player.Host.Tap(EngineLoop.AllObjects().First(o => o.name == "barracks(Clone)" && o.activeInHierarchy));
+				h.WaitFor(() => MenuWith("ico_train"), "the barracks' menu");
+				Player.Host.Tap(MainGame.Instance.currentMenuList.GetMenuItemByIcoName("ico_train").gameObject);
+				h.WaitForContent("trooplist");
+				h.Do("type txtTroopNum 10");
+				Tap(h, "btnTrainNow");
+				h.WaitFor(() => h.Read(p => p.Missions.Any(m => m.id == 1004 && m.status == 1)), "the mission done");
+				Tap(h, "btnQuest");
+				TaskItem done = null;
+				h.WaitFor(() => (done = QuestCards().FirstOrDefault(t => t.buttonText.text == I18n.T("common.claim"))) != null, "claim button");
+				Player.Host.Tap(done.button.gameObject);
+				h.WaitFor(() => h.Read(p => !p.Missions.Any(m => m.id == 1004)), "claimed");
+			}
+		}
+
 		static bool MenuWith(string ico) { var m = MainGame.Instance.currentMenuList; return m.Visible && m.GetMenuItemByIcoName(ico) != null; }
 
 		// The Chrome quest label jumps to the recommended quest's target: the castle's menu (castle level 2);
@@ -276,7 +299,7 @@ namespace Game.Tests
 				Tap(h, "alert(Clone)/btnOk");
 				lock (h.Server.World) h.Server.World.Find(AccountProxy.UserID).Chests[0].end_time = h.Server.World.Now - 1;
 				Tap(h, "bronzeChest/openGroup/btnOpen");
-				h.WaitFor(() => h.Read(p => p.food) == food + 1000, "chest rewards");
+				h.WaitFor(() => h.Read(p => p.food) == food + 1000 && PlayerProxy.Instance.Food == food + 1000, "chest rewards, shown at once");
 				Assert.Equal(1, h.Read(p => p.Inventory.TryGetValue("40001", out int n) ? n : 0));
 				h.WaitFor(() => ActivityLoginProxy.Instance.LoginChests[0].LeftTime > 3500, "next hour");
 				h.WaitFor(() => !view.bronzeChest.btnOpen.isEnabled, "closed again");

@@ -81,6 +81,9 @@ namespace Game.Tests
 				Assert.True(h.RunUntil(() => CityProxy.Instance.GetCollegeWorker().isBusy), h.Screen());
 				Assert.Equal(1, job.status);
 				Assert.Equal(4800, PlayerProxy.Instance.Food);
+				h.Do("key Escape");   // back to the branch, its node circled as it works
+				Assert.True(h.RunUntil(() => h.Find<WorkerCircle>() != null, 5), h.Screen());
+				h.NoErrors();
 				lock (h.Server.World) h.Server.World.Offset += 30;
 				Assert.True(h.RunUntil(() => ResearchProxy.Instance.getPlayerResearchLevel("10101") == 1, 10), h.Screen());
 				Assert.False(CityProxy.Instance.GetCollegeWorker().isBusy);

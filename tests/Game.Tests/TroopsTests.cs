@@ -92,6 +92,7 @@ namespace Game.Tests
 				Assert.Equal(101, Convert.ToInt32(job.content["t_type"]));
 				Assert.Equal(count, Convert.ToInt32(job.content["t_count"]));
 				Assert.Equal(food - 50 * count, Read(h, p => p.food));
+				Assert.Equal(list.lblTrainTime.text, Formatter.FormatTime(job.end_time - job.start_time));   // the time shown, with the training speed
 				Wait(h, () => PlayerProxy.Instance.Food == food - 50 * count, "the resource bar did not change");
 				Assert.True(CityProxy.Instance.GetWorkers(WorkerType.BARRACKS).Single().isBusy);
 				Wait(h, () => list.workerContent.activeInHierarchy, "the training bar did not show");

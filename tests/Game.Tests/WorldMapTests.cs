@@ -258,9 +258,11 @@ namespace Game.Tests
 				TapCell(h, c.x, c.y);
 				TapMenu(h, "ico_mapexploer");
 				Shows<ExploreView>(h);
+				int cost = MapFogProxy.Instance.NeedPoint(c.x, c.y);   // what the window shows
+				Assert.True(cost > 1);
 				h.Do("tap btnExplore");
 				Assert.True(h.RunUntil(() => Cell(c.x, c.y).IsView), h.Screen());
-				Assert.Equal(4, Locked(h, w => Me(h).view_point));
+				Assert.Equal(5 - cost, Locked(h, w => Me(h).view_point));
 			}
 		}
 
@@ -277,10 +279,22 @@ namespace Game.Tests
 				Assert.True(h.RunUntil(() => March(h, WorldMapCmds.TOWER) != null), h.Screen());
 				Pass(h, 600, () => Locked(h, w => w.ObjAt(World.KINGDOM, c.x, c.y)) != null && Cell(c.x, c.y).IsFogTower);
 				Assert.True(h.RunUntil(() => Cell(c.x, c.y).IsView));
+				Assert.Equal(19001, Locked(h, w => w.ObjAt(World.KINGDOM, c.x, c.y).obj_typeid));   // the tower the window chose
+				Assert.True(h.RunUntil(() => MapFogProxy.Instance.GetViewPointByType(MapViewPointType.TOWER).Count == 1), "the tower's view point");
 				h.Do("tap btnTowerList");
 				Shows<MapTowerList>(h);
 				Assert.True(h.RunUntil(() => h.Find<MapTowerItem>() != null), h.Screen());
 			}
+		}
+
+		// Mail -> Reports -> the newest report.
+		static void OpenNewestReport(GameHarness h)
+		{
+			h.Do("tap chrome/leftLayout/btnMail");
+			h.Do("wait 1");
+			h.Do("tap tabReports");
+			h.Do("wait 1");
+			h.Do("tap MessageListItem(Clone)");
 		}
 
 		[Fact]
@@ -295,6 +309,10 @@ namespace Game.Tests
 				h.Do("tap btnScout");
 				Assert.True(h.RunUntil(() => March(h, WorldMapCmds.SPY) != null), h.Screen());
 				Pass(h, 600, () => Locked(h, w => Me(h).Mails.Any(m => m.type == World.MSG_SCOUT)));
+				Assert.True(Locked(h, w => q.Mails.Any(m => m.type == World.MSG_BE_SCOUT)), "the scouted lord's report");
+				OpenNewestReport(h);
+				Assert.True(h.RunUntil(() => h.Find<ScoutListItem>() != null, 5), h.Screen());   // the report reads (its empty lists come as {})
+				h.NoErrors();
 			}
 		}
 
@@ -335,6 +353,9 @@ namespace Game.Tests
 				Assert.True(Locked(h, w => Me(h).stamina) < stamina);
 				Pass(h, 100, () => Locked(h, w => m.hp) < 1000 && Cell(c.x, c.y).extraInfo.hp < 1000);
 				Assert.True(h.RunUntil(() => Locked(h, w => Me(h).Mails.Any(x => x.type == World.MSG_MONSTER))));
+				// a blow that does not kill: GDS_monster's EXP_L and its material (item 11, every time for a level 1 monster)
+				Assert.Equal((20, 1), Locked(h, w => (Me(h).exp, Me(h).Inventory.GetValueOrDefault("11"))));
+				Assert.True(h.RunUntil(() => ItemProxy.Instance.getPlayerItemCount(11) == 1), "the material in the backpack");
 			}
 		}
 
@@ -524,6 +545,38 @@ namespace Game.Tests
 				AlertSays(h, "alert.notice.march.notroops");
 				Assert.Null(March(h, WorldMapCmds.GATHER));
 			}
+		}
+
+		[Fact]
+		public void HalfOfADefeatedCitysLossesGoToItsHospital()
+		{
+			using (var h = ToMap((hh, p) => p.Troops["101"] = 500))
+			{
+				GameServer.Player q = Neighbour(h, false);
+				lock (h.Server.World) { q.Troops["101"] = 20; q.City.Buildings.Add(new Building { building_id = h.Server.World.NextId(), type_id = 15, level = 1, slot = 7 }); }
+				TapCell(h, q.City.xCoord, q.City.yCoord);
+				TapMenu(h, "ico_attack");
+				Shows<SelectTroopList>(h);
+				h.Do("tap btnMarch");
+				Assert.True(h.RunUntil(() => March(h, WorldMapCmds.ATTACK) != null), h.Screen());
+				Pass(h, 100, () => Locked(h, w => q.Troops["101"] < 20));
+				// the defender lost 10 of 20 (half, beaten): 5 of them wounded, within the level 1 hospital's 500
+				Assert.Equal((10, 5), Locked(h, w => (q.Troops["101"], q.HoldTroops.GetValueOrDefault("101"))));
+				Assert.Contains("\"d_troops_wounded\":{\"101\":5}", Locked(h, w => System.Text.Encoding.UTF8.GetString(Convert.FromBase64String(q.Mails.Last(x => x.type == World.MSG_BATTLE).content))));
+				OpenNewestReport(h);
+				Assert.True(h.RunUntil(() => h.Find<TroopsReport>() != null, 5), h.Screen());   // the attacker's report shows each side's troops
+				h.NoErrors();
+			}
+		}
+
+		// A new city goes near the cities already there (3 to 6 tiles), as a game server's new-player area does.
+		[Fact]
+		public void ANewCityIsPlacedNearTheOthers()
+		{
+			var w = new World();
+			var a = w.NewPlayer("a", null).City;
+			var b = w.NewPlayer("b", null).City;
+			Assert.InRange(Math.Max(Math.Abs(a.xCoord - b.xCoord), Math.Abs(a.yCoord - b.yCoord)), 3, 6);
 		}
 
 		[Fact]

@@ -358,7 +358,7 @@ namespace GameServer
 			if (a.Blocked.Contains(r.Player.player_id) || (own != null && a.Blocked.Contains(own.id))) throw new GameError(r.Cmd, "alert.notice.alliance.comment.blocked");
 			a.CommentList.Add(new AllianceComment {
 				id = r.World.NextId(), allianceid = a.id, playerid = r.Player.player_id, playername = r.Player.player_name, content = text, sendtime = r.Now,
-				from_allianceid = own != null ? own.id : 0, from_alliance_tag = own != null ? own.tag : "", badge = own != null ? own.icon : ""
+				from_allianceid = own != null ? own.id : 0, from_alliance_tag = own != null ? own.tag : "", badge = own != null ? own.icon : r.Player.avatar.ToString()   // a lord with no alliance shows his avatar
 			});
 			a.Refresh(r.World);
 			r.World.PushMembers(a, r.Player, World.NOTICE_COMMENT);

@@ -23,14 +23,29 @@ namespace GameServer
 					&& !(r.World.Helpers.TryGetValue(j.id, out by) && by.Contains(r.Player.player_id))).Select(j => (p, j)));
 		}
 
-		/// <summary>One help: the job's remaining time shrinks by 1% of its length (at least a minute); the helper earns help points.</summary>
+		/// <summary>
+		/// The alliance page's badges for the player (AllianceTipConstants): 1 rallies under way, 2 other members' help requests
+		/// the player can answer, 3 applications (for R4 and up), 4 the player's unopened gifts, 5 the guest book's comments.
+		/// </summary>
+		internal static Dictionary<string, int> Tips(Req r, Alliance a)
+		{
+			return new Dictionary<string, int> {
+				{ "1", r.World.Rallies.Count(x => x.a_alliance_id == a.id) },
+				{ "2", Requests(r, a, true).Count() },
+				{ "3", r.Player.alliance_pos >= Alliance.RANK_R4 ? a.Applicants.Count : 0 },
+				{ "4", r.Player.Gifts.Count(g => g.status == 1 && g.end_time > r.Now) },
+				{ "5", a.CommentList.Count }
+			};
+		}
+
+		/// <summary>One help: the job's remaining time shrinks by the owner's castle's help-time percent of its length (at least a minute); the helper earns help points.</summary>
 		static void Help(Req r, Player owner, Job j)
 		{
 			HashSet<int> by;
 			if (!r.World.Helpers.TryGetValue(j.id, out by)) r.World.Helpers[j.id] = by = new HashSet<int>();
 			by.Add(r.Player.player_id);
 			j.help_count++;
-			j.end_time -= Math.Max(World.HELP_MIN_SECONDS, (j.end_time - j.start_time) / 100);
+			j.end_time -= Math.Max(World.HELP_MIN_SECONDS, (j.end_time - j.start_time) * CityJobs.Effect(CityJobs.Level(1, CityJobs.CastleLevel(owner)), CityJobs.ALLIANCE_HELP_TIME) / 100);
 			r.Player.HelpPoints = Math.Min(World.HELP_POINT_MAX, r.Player.HelpPoints + World.HELP_POINT);
 			if (j.end_time <= r.Now) j.end_time = r.Now;
 			// A quest job stays running, done, until its quest is collected.

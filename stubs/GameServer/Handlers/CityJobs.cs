@@ -8,7 +8,10 @@ namespace GameServer
 {
 	public static class CityJobs
 	{
-		public const int BUILDER = 10, RESEARCH = 20, VIP = 70, FREE_SECONDS = 300, DEFAULT_HELPS = 5;
+		public const int BUILDER = 10, RESEARCH = 20, VIP = 70, FREE_SECONDS = 300;
+		/// <summary>The castle's effects on alliance help: how many helps a job may get, and the percent of its time each one cuts.</summary>
+		internal const int ALLIANCE_HELP_COUNT = 105001, ALLIANCE_HELP_TIME = 105002;
+		internal static int CastleLevel(Player p) { return p.City.Buildings.Where(b => b.type_id == 1).Select(b => b.level).DefaultIfEmpty(1).Max(); }
 		static readonly string[] Res = { "food", "wood", "stone", "ore" };
 
 		// ---- design tables ----
@@ -330,7 +333,8 @@ namespace GameServer
 			if (p.alliance_id == 0 || r.Long("alliance_id") != p.alliance_id) throw new GameError(16063, "alliance.not.exist");
 			if (j == null || j.status != 1 || j.for_help != 0) throw new GameError(16063, "alliance.help.requested");
 			j.for_help = 1;
-			j.max_help_count = DEFAULT_HELPS;
+			j.max_help_count = Effect(Level(1, CastleLevel(p)), ALLIANCE_HELP_COUNT);   // the castle's help count
+			r.World.PushMembers(r.World.AllianceOf(p), p, World.NOTICE_TIP_HELP);   // the others' help badges
 			return new { job = j };
 		}
 

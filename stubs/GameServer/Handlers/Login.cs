@@ -41,7 +41,12 @@ namespace GameServer
 			int userId = r.Int("user_id"), t = r.Int("t");
 			string mobile = r.Str("mobile_id");
 			if (!Signed(userId + mobile + t + LOGIN_KEY, r.Str("v"))) throw new GameError(10001, "net.error.connect");
-			Player p = r.World.Find(userId) ?? r.World.FindByMobile(mobile) ?? r.World.NewPlayer(mobile, r.Str("org_mobile_id"));
+			Player p = r.World.Find(userId) ?? r.World.FindByMobile(mobile);
+			if (p == null)
+			{
+				p = r.World.NewPlayer(mobile, r.Str("org_mobile_id"));
+				r.Server.PushAll(15002, new { scene_obj = r.World.CityObj(p) });   // the new city shows on its neighbours' maps
+			}
 			p.token = Guid.NewGuid().ToString("N");
 			return new {
 				succ = 1, userid = p.player_id, org_mobile_id = p.org_mobile_id, token = p.token,
@@ -102,6 +107,8 @@ namespace GameServer
 			p.lang = r.Str("lang"); p.game_lang = r.Str("game_lang"); p.device_model = r.Str("device_model"); p.os_ver = r.Str("os_ver");
 			int end = r.Server.Mode == "ban" ? r.Now + BAN_SECONDS : p.forbid_endtime;
 			if (end > r.Now) return new { succ = 0, forbid_endtime = end };
+			// back after a drop: the rally alerts kept while away (at a first start the client listens later: 13403)
+			if (p.Notifies.Count > 0) r.Server.Push(p, 0, new { ui_notify_all = p.Notifies });
 			return new { succ = 1, forbid_endtime = 0 };
 		}
 	}

@@ -17,7 +17,7 @@ namespace GameServer
 		{
 			Alliance a;
 			r.World.Alliances.TryGetValue(r.Long("alliance_id"), out a);
-			return new { tip_list = a != null && a.Members.Contains(r.Player.player_id) ? a.Tips : new System.Collections.Generic.Dictionary<string, int>() };
+			return new { tip_list = a != null && a.Members.Contains(r.Player.player_id) ? Alliance2Cmds.Tips(r, a) : new System.Collections.Generic.Dictionary<string, int>() };
 		}
 
 		[Cmd(13141)] static object BlockList(Req r)
@@ -28,6 +28,11 @@ namespace GameServer
 			};
 		}
 
-		[Cmd(13403)] static object Bookmarks(Req r) { return new { bookmark_list = r.Player.Bookmarks }; }
+		/// <summary>The bookmarks; the client asks for them once it listens to pushes, so the rally alerts kept while the player was away go out first.</summary>
+		[Cmd(13403)] static object Bookmarks(Req r)
+		{
+			if (r.Player.Notifies.Count > 0) r.Server.Push(r.Player, 0, new { ui_notify_all = r.Player.Notifies });
+			return new { bookmark_list = r.Player.Bookmarks };
+		}
 	}
 }

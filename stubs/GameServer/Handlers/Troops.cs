@@ -124,6 +124,7 @@ namespace GameServer
 			int seconds;
 			PayGold(p, r.Int("gems"), Cost(units, "", out seconds));
 			AddUnits(p, units);
+			TutorialCmds.Progress(p);
 			return new { player_resource = p.Resource(), player_config = p.Config(), troops = p.Troops, traps = p.Traps };
 		}
 

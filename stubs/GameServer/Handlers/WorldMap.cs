@@ -9,12 +9,20 @@ namespace GameServer
 	public static class WorldMapCmds
 	{
 		public const int HOSPITAL = 15, MARCH = 40, ATTACK = 1, BACK = 2, REINFORCE = 3, TRANSPORT = 4, SPY = 5, GATHER = 6, RESIDE = 7, TOWER = 15;
-		public const int SECONDS_PER_TILE = 2, MIN_SECONDS = 10, MAX_MARCHES = 3, EXPLORE_COST = 1;
+		public const int SECONDS_PER_TILE = 2, MIN_SECONDS = 10, MAX_MARCHES = 3;
 		static readonly string[] Res = { "food", "wood", "stone", "ore" };
 
 		static Dictionary<string, string> Unit(string id) { return Data.Row("GDS_units_levels", ("ID", id)); }
 		static long Sum(Dictionary<string, int> troops, string col) { return troops == null ? 0 : troops.Sum(t => (long)t.Value * Data.Int(Unit(t.Key), col, 1)); }
 		static int Distance(int x1, int y1, int x2, int y2) { return Math.Max(Math.Abs(x1 - x2), Math.Abs(y1 - y2)); }
+		/// <summary>The client's hex distance: odd-r offset cells (x a column, y a row) in cube coordinates.</summary>
+		static int HexDistance(int x1, int y1, int x2, int y2)
+		{
+			int q1 = x1 - (y1 - (y1 & 1)) / 2, q2 = x2 - (y2 - (y2 & 1)) / 2;
+			return Math.Max(Math.Abs(q1 - q2), Math.Max(Math.Abs(y1 - y2), Math.Abs(q1 + y1 - q2 - y2)));
+		}
+		/// <summary>The client's view point kinds (MapViewPointType).</summary>
+		const int VIEW_EXPLORE = 1, VIEW_TOWER = 3;
 		static IEnumerable<JToken> List(Req r, string key) { return r.Args[key] as JArray ?? new JArray(); }
 		static Dictionary<string, int> Dict(Req r, string key)
 		{
@@ -113,17 +121,21 @@ namespace GameServer
 		}
 
 		// ---- fog ----
-		/// <summary>Explores a fogged cell for one explore point: a view point with the Explore radius for its time, and a small reward.</summary>
+		/// <summary>
+		/// Explores a fogged cell for explore points: the hex distance from the city times gameconfig 103003 (as the window
+		/// counts them); a view point with the Explore radius for its time, and a small reward.
+		/// </summary>
 		[Cmd(13401)]
 		static object Explore(Req r)
 		{
 			Player p = r.Player;
-			if (p.view_point < EXPLORE_COST) throw new GameError(13401, "alert.notice.explore.point");
+			int cost = HexDistance(p.City.xCoord, p.City.yCoord, r.Int("x"), r.Int("y")) * Data.Int(Data.Row("GDS_gameconfig", ("ID", 103003)), "CONTENT", 1);
+			if (p.view_point < cost) throw new GameError(13401, "alert.notice.explore.point");
 			var row = Data.Row("GDS_view_config", ("TYPE", "Explore"), ("LEVEL", 1));
-			p.view_point -= EXPLORE_COST;
+			p.view_point -= cost;
 			p.last_view_update_time = r.Now;
 			p.food += 100;
-			var view = new MapView { op = "add", type = 3, x = r.Int("x"), y = r.Int("y"), radius = Data.Int(row, "VIEW", 2), end_time = r.Now + Data.Int(row, "ENDING", 3600), player_id = p.player_id, player_name = p.player_name, hp = 0 };
+			var view = new MapView { op = "add", type = VIEW_EXPLORE, x = r.Int("x"), y = r.Int("y"), radius = Data.Int(row, "VIEW", 2), end_time = r.Now + Data.Int(row, "ENDING", 3600), player_id = p.player_id, player_name = p.player_name, hp = 0 };
 			p.MapViews.Add(view);
 			return new { player_config = p.Config(), explore_info = view, rewards = new { player_resource = p.Resource(), player_config = p.Config() } };
 		}
@@ -183,7 +195,7 @@ namespace GameServer
 				{ "start_x", r.Int("start_x", p.City.xCoord) }, { "start_y", r.Int("start_y", p.City.yCoord) }, { "corner_x", r.Int("corner_x", ex) }, { "corner_y", r.Int("corner_y", ey) },
 				{ "end_x", ex }, { "end_y", ey }, { "troops", troops }, { "march_type", type }, { "last_march_type", type }, { "is_loop", r.Int("is_loop") },
 				{ "target_objtype", target != null ? target.obj_type : targetPlayer != null ? MapObj.CITY : -1 }, { "target_objid", target != null ? target.obj_id : targetPlayer != null ? targetPlayer.City.city_id : -1 },
-				{ "resources", res }, { "res_amount", 0 }, { "res_amount_got", 0 }, { "load", (int)Sum(troops, "LOAD") }
+				{ "resources", res }, { "res_amount", 0 }, { "res_amount_got", 0 }, { "load", (int)Sum(troops, "LOAD") }, { "tower_id", r.Int("tower_id") }
 			};
 			p.Jobs.Add(job);
 			TroopsCmds.MarchSetOut(r.Server, job);
@@ -293,6 +305,15 @@ namespace GameServer
 					break;
 				case SPY:
 					p.scout_count++;
+					// the scouted lord hears of it too
+					if (enemy != null)
+					{
+						Alliance pa;
+						w.Alliances.TryGetValue(p.alliance_id, out pa);
+						w.AddMail(enemy, World.CH_REPORT, World.MSG_BE_SCOUT, new {
+							succ = 1, p.player_id, p.player_name, player_avatar = p.avatar, alliance_name = pa == null ? "" : pa.tag, target_objid = enemy.City.city_id, target_objtype = MapObj.CITY, done_time = w.Now
+						});
+					}
 					w.AddMail(p, World.CH_REPORT, World.MSG_SCOUT, new {
 						succ = 1, x, y, done_time = w.Now, info = enemy == null ? null : new {
 							target_objid = enemy.City.city_id, target_objtype = MapObj.CITY, enemy.player_id, enemy.player_name, player_avatar = enemy.avatar, player_level = enemy.level, enemy.alliance_id,
@@ -304,12 +325,12 @@ namespace GameServer
 				case TOWER:
 					if (target == null)
 					{
-						var row = Data.Table("GDS_monster").FirstOrDefault(m => m["TYPE"] == "2");
+						var row = Data.Row("GDS_monster", ("ID", Get(j, "tower_id"))) ?? Data.Table("GDS_monster").FirstOrDefault(m => m["TYPE"] == "2");
 						var view = Data.Row("GDS_view_config", ("TYPE", "Tower"));
 						MapObj tower = new MapObj { obj_type = MapObj.MONSTER, obj_id = w.NextId(), x = x, y = y, obj_typeid = Data.Int(row, "ID"), level = 1, player_id = p.player_id, player_name = p.player_name, hp = Data.Int(row, "HP_MAX"), start_time = w.Now, end_time = w.Now + Data.Int(view, "ENDING", 86400) };
 						w.MapObjs.Add(tower.obj_id, tower);
 						server.PushAll(15002, new { scene_obj = tower });
-						MapView seen = new MapView { op = "add", type = 4, x = x, y = y, radius = Data.Int(view, "VIEW", 4), end_time = tower.end_time, player_id = p.player_id, player_name = p.player_name, hp = tower.hp };
+						MapView seen = new MapView { op = "add", type = VIEW_TOWER, x = x, y = y, radius = Data.Int(view, "VIEW", 4), end_time = tower.end_time, player_id = p.player_id, player_name = p.player_name, hp = tower.hp };
 						p.MapViews.Add(seen);
 						server.Push(p, 0, new { view_delta = new[] { seen } });
 					}
@@ -382,7 +403,11 @@ namespace GameServer
 					a_troops_before = before, a_troops_after = troops, a_troops_wounded = new Dictionary<string, int>(), a_troop_boost = new Dictionary<string, int>(), a_troop_bonus = new Dictionary<string, int>(),
 					d_player_id = new[] { defender == null ? 0 : defender.player_id }, d_player_name = new[] { defender == null ? "" : defender.player_name }, d_player_avatar = new[] { defender == null ? 0 : defender.avatar },
 					d_troops_before = dBefore, d_troops_after = dTroops, d_troops_wounded = dWounded, d_troop_boost = new Dictionary<string, int>(), d_troop_bonus = new Dictionary<string, int>(),
-					resources = carry
+					// each side's lords one by one: what stayed, what died (not wounded), and the loot
+					a_detail_troops_rest = new[] { troops }, a_detail_troops_dead = new[] { Dead(before, troops, new Dictionary<string, int>()) },
+					d_detail_troops_rest = new[] { dTroops }, d_detail_troops_dead = new[] { Dead(dBefore, dTroops, dWounded) },
+					food_looted = new[] { carry.GetValueOrDefault("food") }, wood_looted = new[] { carry.GetValueOrDefault("wood") },
+					stone_looted = new[] { carry.GetValueOrDefault("stone") }, ore_looted = new[] { carry.GetValueOrDefault("ore") }
 				};
 				w.AddMail(p, World.CH_REPORT, World.MSG_BATTLE, report);
 				if (defender != null) w.AddMail(defender, World.CH_REPORT, World.MSG_BATTLE, report);
@@ -431,6 +456,11 @@ namespace GameServer
 				p.HoldTroops[t.Key] = p.HoldTroops.GetValueOrDefault(t.Key) + n;
 			}
 			return wounded;
+		}
+
+		static Dictionary<string, int> Dead(Dictionary<string, int> before, Dictionary<string, int> after, Dictionary<string, int> wounded)
+		{
+			return before.ToDictionary(t => t.Key, t => t.Value - after.GetValueOrDefault(t.Key) - wounded.GetValueOrDefault(t.Key));
 		}
 
 		static void Lose(Dictionary<string, int> troops, int part)
@@ -557,7 +587,7 @@ namespace GameServer
 
 		[Cmd(13700)] static object MerchantList(Req r) { return new { merchant_saled_list = Goods(r.Player, Merchant(r)) }; }
 
-		/// <summary>Buys one of the merchant's goods for its STORE_PRICE ({{2,5,n}}: n gold), up to LIMIT each.</summary>
+		/// <summary>Buys one of the merchant's goods for its STORE_PRICE ({{2,6,n}}: n gold), up to LIMIT each.</summary>
 		[Cmd(13701)]
 		static object MerchantBuy(Req r)
 		{

@@ -34,10 +34,34 @@ namespace JsonFx.Json
 			MetadataPropertyHandling = MetadataPropertyHandling.Ignore,
 			ObjectCreationHandling = ObjectCreationHandling.Replace,
 			NullValueHandling = NullValueHandling.Ignore,
-			Converters = { new UntypedConverter() }
+			Converters = { new UntypedConverter(), new ListConverter() }
 		};
 
 		public static readonly JsonSerializerSettings Writer = new JsonSerializerSettings { ReferenceLoopHandling = ReferenceLoopHandling.Ignore };
+	}
+
+	/// <summary>Reads lists and arrays; like JsonFx, an object read into one (the "{}" that stands for an empty collection) gives an empty one.</summary>
+	internal class ListConverter : JsonConverter
+	{
+		public override bool CanWrite { get { return false; } }
+
+		public override bool CanConvert(Type t) { return t.IsArray || t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>); }
+
+		public override object ReadJson(Newtonsoft.Json.JsonReader reader, Type t, object existing, JsonSerializer serializer)
+		{
+			JToken token = JToken.ReadFrom(reader);
+			if (token.Type == JTokenType.Null) return null;
+			Type item = t.IsArray ? t.GetElementType() : t.GetGenericArguments()[0];
+			var list = (System.Collections.IList)Activator.CreateInstance(typeof(List<>).MakeGenericType(item));
+			if (token is JArray)
+				foreach (JToken x in (JArray)token) list.Add(x.ToObject(item, serializer));
+			if (!t.IsArray) return list;
+			Array arr = Array.CreateInstance(item, list.Count);
+			list.CopyTo(arr, 0);
+			return arr;
+		}
+
+		public override void WriteJson(Newtonsoft.Json.JsonWriter writer, object value, JsonSerializer serializer) { }
 	}
 
 	/// <summary>Reads untyped targets (object, Dictionary&lt;string, object&gt;) into the plain values JsonFx gives.</summary>
