@@ -101,6 +101,14 @@ namespace Game.Tests
 			Ok(h);
 		}
 
+		// The join page's search, until the alliance of that leader is listed.
+		static void Search(GameHarness h, string text, string leader)
+		{
+			h.Do("type searchInput " + text);
+			h.Do("tap joinallianceview_content(Clone)/btnSearch");
+			Wait(h, () => h.Screen().Contains("leader: " + leader), "search result");
+		}
+
 		static void Ok(GameHarness h)
 		{
 			h.Do("tap alert(Clone)/btnOk");
@@ -164,9 +172,7 @@ namespace Game.Tests
 				h.Do("tap " + HudAllianceButton);
 				h.Do("tap btn_group/btnJoin");
 				Shown<JoinAllianceView>(h);
-				h.Do("type searchInput Closed");
-				h.Do("tap joinallianceview_content(Clone)/btnSearch");
-				Wait(h, () => h.Screen().Contains("leader: Bear"), "search result");
+				Search(h, "Closed", "Bear");
 				TapJoin(h, "[CLS]Closed Gate");
 				Wait(h, () => AllianceProxy.Instance.AppliedDictionary.ContainsKey(closed.id.ToString()), "applied");
 				Assert.Equal(new[] { Me(h).player_id }, closed.Applicants);
@@ -175,9 +181,7 @@ namespace Game.Tests
 				Wait(h, () => AllianceProxy.Instance.AppliedDictionary.Count == 0, "cancelled");
 				Assert.Empty(closed.Refresh(W(h)).Applicants);
 
-				h.Do("type searchInput Open");
-				h.Do("tap joinallianceview_content(Clone)/btnSearch");
-				Wait(h, () => h.Screen().Contains("leader: Wolf"), "open alliance listed");
+				Search(h, "Open", "Wolf");
 				TapJoin(h, "[OPN]Open Gate");
 				Wait(h, () => PlayerProxy.Instance.allianceID == open.id, "joined");
 				Assert.Contains(Me(h).player_id, open.Members);
@@ -380,9 +384,7 @@ namespace Game.Tests
 				h.Do("tap " + HudAllianceButton);
 				h.Do("tap btn_group/btnJoin");
 				Shown<JoinAllianceView>(h);
-				h.Do("type searchInput Open");
-				h.Do("tap joinallianceview_content(Clone)/btnSearch");
-				Wait(h, () => h.Screen().Contains("leader: Wolf"), "search result");
+				Search(h, "Open", "Wolf");
 				h.Do("wait 1");
 				Player.Host.Tap(UnityEngine.Object.FindObjectsOfType<JoinAllianceItem>().Last(i => i.gameObject.activeInHierarchy && i.nameLabel.text == "[OPN]Open Gate").gameObject);
 				Shown<AllianceDialog>(h);
