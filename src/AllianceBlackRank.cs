@@ -138,6 +138,7 @@ public class AllianceBlackRank : MonoBehaviour
 				{
 					AllianceBlockItem item = UnityEngine.Object.Instantiate(this.allianceBlockItem) as AllianceBlockItem;
 					item.gameObject.name = i.ToString();
+					item.gameObject.SetActive(true);
 					grid.AddChild(item.transform);
 					item.initUI();
 					if (PlayerList != null)

@@ -103,6 +103,7 @@ public class TroopList : GKContent {
 		WorkerType workerType = CityProxy.Instance.GetWorkerTypeByTroop(troopType);
 		List<Worker> workers = CityProxy.Instance.GetWorkers(workerType);
 		worker = workers.Find(w => w.status == WorkerStatus.BUSY);
+		isTraningIndex = -1;
 		if (worker != null) {
 			// A busy worker's troop replaces the trainable default as the pick.
 			isTraningIndex = troopList.FindIndex(t => t.type_id == worker.troopWorker.t_type);

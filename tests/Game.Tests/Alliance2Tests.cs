@@ -150,6 +150,26 @@ namespace Game.Tests
 			}
 		}
 
+		[Fact]
+		public void J66_ASingleClearLeavesNoRewardTextOnTheUnopenedGift()
+		{
+			using (GameHarness h = City())
+			{
+				Alliance a = InAlliance(h);
+				ServerPlayer me = Me(h);
+				lock (W(h)) W(h).GiveGifts(a, 41001, 2);
+				Home(h);
+				h.Do("tap btnGift");
+				Shown<AllianceGift>(h);
+				Wait(h, () => h.Find<DoubleAllianceGiftListItem>() != null && h.Find<DoubleAllianceGiftListItem>().right.gameObject.activeInHierarchy, "two gifts listed");
+				h.Do("tap left/btnOpen");
+				Wait(h, () => me.Gifts[0].status == 2 && h.Screen().Contains("+1000"), "opened, its reward shown");
+				h.Do("tap left/btnOpen");   // Clear (16102) the opened gift alone
+				Wait(h, () => me.Gifts.Count == 1 && !h.Screen().Contains("+1000"), "the cleared gift's text gone");
+				h.NoErrors();
+			}
+		}
+
 		// Taps the store cell showing the item.
 		static void TapStoreItem(GameHarness h, int item)
 		{
@@ -265,14 +285,13 @@ namespace Game.Tests
 			if (p.Conn != null) Wait(h, () => CityProxy.Instance.City.FindBuildingByType(GameServer.RallyCmds.HALL_OF_WAR), "hall of war");
 		}
 
-		// A rally the player (through 13031 RALLY_STARTUP) starts against a lone city, gathering for ten minutes.
-		static GameServer.Rally StartRally(GameHarness h, ServerPlayer p)
+		// A rally the player (through 13031 RALLY_STARTUP) starts against a lone city (or the foe's), gathering for ten minutes.
+		static GameServer.Rally StartRally(GameHarness h, ServerPlayer p, ServerPlayer foe = null)
 		{
 			ReadyForWar(h, p);
 			lock (W(h))
 			{
-				ServerPlayer foe = W(h).NewPlayer(null, null);
-				foe.player_name = "Raider";
+				if (foe == null) { foe = W(h).NewPlayer(null, null); foe.player_name = "Raider"; }
 				var args = Newtonsoft.Json.Linq.JObject.FromObject(new { end_x = foe.City.xCoord, end_y = foe.City.yCoord, rally_time = 10 });
 				var reply = GameServer.RallyCmds.March(new GameServer.Req { Server = h.Server, World = W(h), Player = p, Args = args }, GameServer.RallyCmds.STARTUP, new System.Collections.Generic.Dictionary<string, int> { { "101", 50 } });
 				if (p.Conn != null) p.Conn.Send(new { cmd = 0, payload = reply });
@@ -342,6 +361,23 @@ namespace Game.Tests
 				Wait(h, () => rally.a_slots_special.ContainsKey(me.player_id.ToString()), "slot kept for me");
 				Assert.Equal(gold - 200, me.gold);
 				Wait(h, () => Slots(h, string.Format(I18N("tap.to.join.for"), me.player_name)).Any(), "reserved slot shown");
+			}
+		}
+
+		[Fact]
+		public void J68_TheDefenderSeesTheRallyUnderWarDefense()
+		{
+			using (GameHarness h = City())
+			{
+				InAlliance(h);
+				ServerPlayer rex;
+				lock (W(h)) { rex = W(h).NewPlayer(null, null); rex.player_name = "Rex"; W(h).NewAlliance(rex, "Rivals", "RIV", "en", "1_2_3"); }
+				StartRally(h, rex, Me(h));
+				Home(h);
+				h.Do("tap pageOne/lblBattle");
+				Shown<AllianceWarView>(h);
+				h.Do("tap warDefenseButton");
+				Wait(h, () => h.Find<AllianceWarItem>() != null && h.Find<AllianceWarItem>().attackName.text.Contains("Rex"), "the rally under War defense");
 			}
 		}
 
@@ -486,7 +522,8 @@ namespace Game.Tests
 				Player.Host.Tap(Slots(h, I18N("tap.unlock.war.slot")).First().gameObject);
 				GetAndUseItemWindow window = Shown<GetAndUseItemWindow>(h);
 				h.Do("wait 0.1");
-				Player.Host.Tap(window.checkbox1.gameObject);
+				Player.Host.Tap(window.checkbox2.gameObject);   // "for other members" alone: the two are one toggle group
+				Assert.False(window.checkbox1.value);
 				h.Do("tap use");
 				Wait(h, () => rally.a_slots_num == GameServer.RallyCmds.SLOTS + 1 && me.Inventory[warrant] == 1, "slot opened to all");
 				Assert.Empty(rally.a_slots_special);

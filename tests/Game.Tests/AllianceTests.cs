@@ -415,9 +415,11 @@ namespace Game.Tests
 				h.Do("tap pageTwo/btnBlock");
 				AllianceBlockList view = Shown<AllianceBlockList>(h);
 				Wait(h, () => view.ranks[0].PlayerList != null && view.ranks[0].PlayerList.Count == 1 && view.ranks[1].AllianceList.Count == 1, "block list");
-				Assert.Equal("Troll", view.ranks[0].PlayerList[0].player_name);
-				BlockListProxy.Instance.OnDeleteBlackList(troll.player_id, 2, 1, a.id);
+				h.Do("tap players/titleSprite");   // the group opens on its rows
+				Wait(h, () => h.Screen().Contains("UpName label=\"Troll\""), "the blocked row");
+				h.Do("tap players/grid/0");
 				Wait(h, () => view.ranks[0].PlayerList.Count == 0, "unblocked");
+				h.NoErrors();
 				Assert.Equal(new long[] { rival.id }, a.Blocked);
 			}
 		}

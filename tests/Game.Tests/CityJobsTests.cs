@@ -138,20 +138,18 @@ namespace Game.Tests
 			}
 		}
 
-		// "Upgrade now" keeps the table's requirements: the castle's level 3 needs the walls at 2.
+		// An unmet requirement (the castle's level 3 needs the walls at 2) hides Build and Upgrade now.
 		[Fact]
-		public void UpgradeNowNeedsTheRequiredBuildings()
+		public void J09_AnUnmetRequirementHidesTheBuildButtons()
 		{
 			using (var h = Start())
 			{
 				Change(h, p => p.City.Buildings.First(b => b.type_id == 1).level = 2, p => new { building = p.City.Buildings.First(b => b.type_id == 1) });
 				Until(h, () => City.getCastleBuilding().level == 2, "castle at level 2");
-				int gold = Me(h).gold;
 				TapMenu(h, CASTLE_SLOT, "ico_upgrade");
-				Shown<BuildDetail>(h);
-				Tap(h, "btnBuildNow");
-				h.Wait(2);
-				Assert.Equal((2, gold), Srv(h, p => (p.City.Buildings.First(b => b.type_id == 1).level, p.gold)));
+				BuildDetail page = Shown<BuildDetail>(h);
+				Until(h, () => page.lblNote.gameObject.activeInHierarchy && page.lblNote.text.Contains("2"), "the requirement");
+				Assert.False(page.btnBuild.gameObject.activeInHierarchy || page.btnBuildNow.gameObject.activeInHierarchy);
 			}
 		}
 

@@ -245,6 +245,10 @@ namespace Game.Tests
 				h.WaitFor(() => h.Find<PlayerLevelupView>() != null, "the level-up panel");
 				Assert.Equal(2, PlayerProxy.Instance.Level);
 				Assert.Equal((2, 1), Me(h, p => (p.level, p.hero_skill_point)));
+				h.WaitFor(() => MainGame.Instance.frame.HasWindow("player_levelup_window"), "the panel as the top window");
+				h.Do("key Escape");
+				h.WaitFor(() => h.Find<PlayerLevelupView>() == null, "the panel closed");
+				Assert.Equal(2, PlayerProxy.Instance.getSavedPlayerLevel());
 			}
 		}
 

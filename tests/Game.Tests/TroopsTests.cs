@@ -100,6 +100,26 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void J11_CancelTrainingFromTheListLeavesNoBar()
+		{
+			using (var h = City())
+			{
+				Open(h, BARRACKS, "ico_train");
+				TroopList list = Shown<TroopList>(h);
+				int food = Read(h, p => p.food);
+				Tap(h, list.btnTrain);
+				Wait(h, () => list.workerContent.activeInHierarchy, "the training bar");
+				Tap(h, Shown<WorkerSpeedAndCancelBar>(h).btnCancel);
+				h.Do("tap alert(Clone)/btnOk");
+				Wait(h, () => ServerJob(h, 31).status == 0 && PlayerProxy.Instance.Food == food, "the food back");
+				Wait(h, () => !EngineLoop.AllObjects().Any(o => o.activeInHierarchy && o.name.EndsWith("(Clone)") && o.GetComponent<CityWorkerBar>() != null), "the city's bar gone");
+				Open(h, BARRACKS, "ico_train");
+				h.Wait(12);   // heartbeats refresh the open list
+				Assert.Empty(errors);
+			}
+		}
+
+		[Fact]
 		public void J24_TrainInstantlyWithGold()
 		{
 			using (var h = City())

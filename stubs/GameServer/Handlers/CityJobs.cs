@@ -200,7 +200,6 @@ namespace GameServer
 			var unit = Data.Row("GDS_units_levels", ("ID", Content(j, "t_type")));
 			foreach (string k in Res) AddRes(p, k, Data.Int(unit, "COST_" + k.ToUpper()) * Content(j, "t_count"));
 			j.status = 0; j.start_time = j.end_time = 0; j.for_help = j.help_count = 0;
-			j.content = new Dictionary<string, object>();
 			return new { player_resource = p.Resource(), player_config = p.Config(), job = j };
 		}
 
