@@ -1,5 +1,6 @@
 // Stand-in game server: a player's seven-day login rewards and event points; the kingdom's events (13300).
 using System.Collections.Generic;
+using System.Linq;
 using Newtonsoft.Json;
 
 namespace GameServer
@@ -9,6 +10,15 @@ namespace GameServer
 		[JsonIgnore] public int SevenDays, SevenDayClaimed;
 		/// <summary>Points per event key_id.</summary>
 		[JsonIgnore] public Dictionary<long, int> EventPoints = new Dictionary<long, int>();
+		[JsonIgnore] public World World;
+
+		/// <summary>Points of the running point events for a way they count (ACTIVITY_DEMAND_TYPE and its id, 0 any): its point for each count done.</summary>
+		public void EarnEventPoints(int type, int id, int amount)
+		{
+			foreach (GameEvent e in World.Events.Where(e => e.start_time <= World.Now && e.end_time > World.Now))
+				foreach (var d in e.Demands.Where(d => d.type == type && (d.id == 0 || d.id == id)))
+					EventPoints[e.Key] = EventPoints.GetValueOrDefault(e.Key) + amount / d.count * d.point;
+		}
 	}
 
 	/// <summary>An event of the kingdom (ActivityServerVO) with its demands and reward ids (Activity_PaymentDataServerVO).</summary>

@@ -44,7 +44,7 @@ namespace GameServer
 		public Player NewPlayer(string mobileId, string orgMobileId)
 		{
 			int now = Now;
-			Player p = new Player();
+			Player p = new Player { World = this };
 			p.player_id = NextId();
 			p.player_name = "Lord" + p.player_id;
 			p.mobile_id = mobileId ?? "";

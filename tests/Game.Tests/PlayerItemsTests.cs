@@ -272,6 +272,18 @@ namespace Game.Tests
 			h.WaitForContent("equip_crafting_content");
 		}
 
+		// Every recipe's materials are dropped by the monsters a player attacks (MATERIAL_ID, or an item of RANDOM_DROP).
+		[Fact]
+		public void J90_MonstersDropEveryKindOfMaterialTheRecipesNeed()
+		{
+			Func<string, int[][]> cells = c => Newtonsoft.Json.JsonConvert.DeserializeObject<int[][]>(c.Replace('{', '[').Replace('}', ']'));
+			var dropped = GameServer.Data.Table("GDS_monster").Where(m => m["TYPE"] == "1")
+				.SelectMany(m => cells(m["RANDOM_DROP"]).Where(d => d[0] == 1).Select(d => d[1]).Append(GameServer.Data.Int(m, "MATERIAL_ID")))
+				.Select(id => GameServer.Data.Int(GameServer.Data.Row("GDS_equip_material", ("MATERIAL_ID", (object)id)), "MATERIAL_TYPE")).ToHashSet();
+			foreach (var cls in GameServer.Data.Table("GDS_equip_class"))
+				Assert.All(cells(cls["EQUIP_MATERIAL"]), m => Assert.Contains(m[1], dropped));
+		}
+
 		[Fact]
 		public void J90_InstantCraftAtTheBlacksmith()
 		{

@@ -176,6 +176,25 @@ namespace Game.Tests
 			}
 		}
 
+		// A building upgrade is one of the Solo Event's ways ("Build or upgrade 1 buildings": 50 points).
+		[Fact]
+		public void J99_ABuildingUpgradeEarnsSoloEventPoints()
+		{
+			using (var h = new GameHarness())
+			{
+				OpenEvents(h);
+				Tap(h, "closeButton");
+				Tap(h, "castle(Clone)");
+				MenuListItem item = null;
+				h.WaitFor(() => MainGame.Instance.currentMenuList != null && (item = MainGame.Instance.currentMenuList.GetMenuItemByIcoName("ico_upgrade")) != null, "the castle's menu");
+				Player.Host.Tap(item.gameObject);
+				Tap(h, "btnBuildNow");
+				h.WaitFor(() => h.Read(p => p.City.Buildings.First(b => b.type_id == 1).level) == 2, "the castle at level 2");
+				Player.Host.Tap(MainGame.Instance.city.activityBuilding.gameObject);
+				h.WaitFor(() => EventCard("Lord of Growth") != null && EventCard("Lord of Growth").lblSlider.text == "50", "the points");
+			}
+		}
+
 		static TaskItem[] QuestCards() { return EngineLoop.AllObjects().Select(o => o.GetComponent<TaskItem>()).Where(t => t != null && t.gameObject.activeInHierarchy).ToArray(); }
 
 		// Chrome quest -> the quest list: "go" on an open quest closes the list and opens the target building's menu;

@@ -157,6 +157,7 @@ namespace Game.Tests
 				Assert.All(objs, o => Assert.Equal(o.obj_type, Cell(o.x, o.y).obj_type));
 				Assert.True(Cell(MyX, MyY).IsView);
 				Assert.True(Cell(MyX + 8, MyY + 8).IsFog);
+				Assert.True(h.RunUntil(() => Loaded(h, cx + 1, cy + 1) && Loaded(h, cx - 1, cy - 1)), "the grid around the city's chunk");   // one cell asked: the grid around it
 			}
 		}
 
@@ -389,10 +390,11 @@ namespace Game.Tests
 				h.Do("tap btnMarch");
 				Assert.True(h.RunUntil(() => March(h, WorldMapCmds.GATHER) != null));
 				Pass(h, 100, () => Locked(h, w => res.March != null) && Cell(res.x, res.y).playerId == PlayerProxy.Instance.playerId);
+				Job gather = March(h, WorldMapCmds.GATHER);
 				TapCell(h, MyX, MyY);
 				TapCell(h, res.x, res.y);
 				TapMenu(h, "ico_troopback");
-				Assert.True(h.RunUntil(() => Locked(h, w => res.March == null && March(h, WorldMapCmds.GATHER).content["march_type"].Equals(WorldMapCmds.BACK))), h.Screen());
+				Assert.True(h.RunUntil(() => Locked(h, w => res.March == null && gather.content["march_type"].Equals(WorldMapCmds.BACK))), h.Screen());
 			}
 		}
 
@@ -425,6 +427,26 @@ namespace Game.Tests
 				Job gather = March(h, WorldMapCmds.GATHER);
 				Host.Tap(Bar(WorldMapCmds.GATHER));   // gathering: return
 				Assert.True(h.RunUntil(() => Locked(h, w => res.March == null && gather.content["march_type"].Equals(WorldMapCmds.BACK))), h.Screen());
+				h.NoErrors();
+			}
+		}
+
+		// A gather march on its way out is called back from its bar with no item; it lasts what its window said.
+		[Fact]
+		public void J47_AGatherMarchIsCalledBackOnItsWayOut()
+		{
+			using (var h = ToMap((hh, p) => p.Troops["101"] = 100))
+			{
+				MapObj res = PutResource(h, 2);
+				TapCell(h, res.x, res.y);
+				TapMenu(h, "ico_occpy");
+				string shown = Shows<SelectTroopList>(h).lblTime.text;
+				h.Do("tap btnMarch");
+				Assert.True(h.RunUntil(() => Bar(WorldMapCmds.GATHER) != null), h.Screen());
+				Job gather = March(h, WorldMapCmds.GATHER);
+				Assert.Equal(shown, Formatter.FormatTime(Locked(h, w => gather.end_time - gather.start_time)));
+				Host.Tap(Bar(WorldMapCmds.GATHER));
+				Assert.True(h.RunUntil(() => Bar(WorldMapCmds.BACK) != null && Locked(h, w => res.March == null && gather.sub_type == WorldMapCmds.BACK)), h.Screen());
 				h.NoErrors();
 			}
 		}
@@ -467,6 +489,7 @@ namespace Game.Tests
 				Shows<SelectTroopList>(h);
 				h.Do("tap btnMarch");
 				Assert.True(h.RunUntil(() => March(h, WorldMapCmds.REINFORCE) != null), h.Screen());
+				Pass(h, 100, () => Bar(WorldMapCmds.REINFORCE_RESIDE) != null);   // arrived: the bar shows it staying, with Return
 			}
 		}
 
@@ -553,7 +576,8 @@ namespace Game.Tests
 			using (var h = ToMap((hh, p) => p.Troops["101"] = 500))
 			{
 				GameServer.Player q = Neighbour(h, false);
-				lock (h.Server.World) { q.Troops["101"] = 20; q.City.Buildings.Add(new Building { building_id = h.Server.World.NextId(), type_id = 15, level = 1, slot = 7 }); }
+				long power = 1000;
+				lock (h.Server.World) { q.Troops["101"] = 20; q.power = power; q.City.Buildings.Add(new Building { building_id = h.Server.World.NextId(), type_id = 15, level = 1, slot = 7 }); }
 				TapCell(h, q.City.xCoord, q.City.yCoord);
 				TapMenu(h, "ico_attack");
 				Shows<SelectTroopList>(h);
@@ -562,6 +586,7 @@ namespace Game.Tests
 				Pass(h, 100, () => Locked(h, w => q.Troops["101"] < 20));
 				// the defender lost 10 of 20 (half, beaten): 5 of them wounded, within the level 1 hospital's 500
 				Assert.Equal((10, 5), Locked(h, w => (q.Troops["101"], q.HoldTroops.GetValueOrDefault("101"))));
+				Assert.Equal(power - 10 * Data.Int(Data.Row("GDS_units_levels", ("ID", "101")), "REWARD_POWER"), Locked(h, w => q.power));   // the troops it lost, off its power
 				Assert.Contains("\"d_troops_wounded\":{\"101\":5}", Locked(h, w => System.Text.Encoding.UTF8.GetString(Convert.FromBase64String(q.Mails.Last(x => x.type == World.MSG_BATTLE).content))));
 				OpenNewestReport(h);
 				Assert.True(h.RunUntil(() => h.Find<TroopsReport>() != null, 5), h.Screen());   // the attacker's report shows each side's troops

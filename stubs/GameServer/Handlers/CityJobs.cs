@@ -97,6 +97,7 @@ namespace GameServer
 						var row = Level(b.type_id, b.level);
 						if (p.GainExp(Data.Int(row, "REWARD_XP"))) push["inventory"] = p.Inventory;
 						p.power += Data.Int(row, "REWARD_POWER");
+						p.EarnEventPoints(7, 0, 1);
 						if (b.type_id == 1) p.City.level = b.level;
 						if (b.type_id == 2) p.City.defence = Effect(row, 101007);
 					}

@@ -99,7 +99,7 @@ namespace GameServer
 				int joined = rally.rally_members.Where(m => m.player_id != rally.a_player_id).Sum(m => m.troops.Values.Sum());
 				if (joined + troops.Values.Sum() > rally.a_hallofwar_capacity) throw new GameError(13031, "alert.notice.war.troop.maximum");
 				Player leader = w.Find(rally.a_player_id);
-				j = NewMarch(w, p, JOIN, rally.a_x, rally.a_y, troops, r.Now + Travel(p.City.xCoord, p.City.yCoord, rally.a_x, rally.a_y), leader.City);
+				j = NewMarch(w, p, JOIN, rally.a_x, rally.a_y, troops, r.Now + WorldMapCmds.Seconds(p, JOIN, troops, p.City.xCoord, p.City.yCoord, rally.a_x, rally.a_y), leader.City);
 				Line(w, p, j);
 				rally.rally_members.Add(Member(p, j));
 				rally.a_member_count = rally.rally_members.Count;

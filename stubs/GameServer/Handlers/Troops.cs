@@ -111,6 +111,7 @@ namespace GameServer
 			Job j = MyJob(r, x => x.type > 30 && x.type < 36);
 			if (j.status != 1 || j.end_time > r.Now + 1) throw new GameError(13020, "troops.error.notready");
 			AddUnits(p, new Dictionary<string, int> { { j.content["t_type"].ToString(), Convert.ToInt32(j.content["t_count"]) } });
+			p.EarnEventPoints(3, Convert.ToInt32(j.content["t_type"]), Convert.ToInt32(j.content["t_count"]));
 			Finish(j);
 			TutorialCmds.Progress(p);
 			return new { job = j, troops = p.Troops, traps = p.Traps, player_config = p.Config() };
@@ -124,6 +125,7 @@ namespace GameServer
 			int seconds;
 			PayGold(p, r.Int("gems"), Cost(units, "", out seconds));
 			AddUnits(p, units);
+			p.EarnEventPoints(3, r.Int("troop_type"), units.Values.First());
 			TutorialCmds.Progress(p);
 			return new { player_resource = p.Resource(), player_config = p.Config(), troops = p.Troops, traps = p.Traps };
 		}

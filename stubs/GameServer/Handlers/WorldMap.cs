@@ -8,18 +8,29 @@ namespace GameServer
 {
 	public static class WorldMapCmds
 	{
-		public const int HOSPITAL = 15, MARCH = 40, ATTACK = 1, BACK = 2, REINFORCE = 3, TRANSPORT = 4, SPY = 5, GATHER = 6, RESIDE = 7, TOWER = 15;
+		public const int HOSPITAL = 15, MARCH = 40, ATTACK = 1, BACK = 2, REINFORCE = 3, TRANSPORT = 4, SPY = 5, GATHER = 6, RESIDE = 7, REINFORCE_RESIDE = 11, TOWER = 15;
 		public const int SECONDS_PER_TILE = 2, MIN_SECONDS = 10, MAX_MARCHES = 3;
 		static readonly string[] Res = { "food", "wood", "stone", "ore" };
 
 		static Dictionary<string, string> Unit(string id) { return Data.Row("GDS_units_levels", ("ID", id)); }
 		static long Sum(Dictionary<string, int> troops, string col) { return troops == null ? 0 : troops.Sum(t => (long)t.Value * Data.Int(Unit(t.Key), col, 1)); }
-		static int Distance(int x1, int y1, int x2, int y2) { return Math.Max(Math.Abs(x1 - x2), Math.Abs(y1 - y2)); }
 		/// <summary>The client's hex distance: odd-r offset cells (x a column, y a row) in cube coordinates.</summary>
 		static int HexDistance(int x1, int y1, int x2, int y2)
 		{
 			int q1 = x1 - (y1 - (y1 & 1)) / 2, q2 = x2 - (y2 - (y2 & 1)) / 2;
 			return Math.Max(Math.Abs(q1 - q2), Math.Max(Math.Abs(y1 - y2), Math.Abs(q1 + y1 - q2 - y2)));
+		}
+		/// <summary>
+		/// A march's time as its window shows it: the hex tiles x gameconfig 101005 seconds over the speed, which is the slowest
+		/// troop's (a scout's 101006, a transport's 101011, a fog tower builder's 24, the hero's by level) raised by the march speed percent.
+		/// </summary>
+		internal static int Seconds(Player p, int type, Dictionary<string, int> troops, int x1, int y1, int x2, int y2)
+		{
+			Func<int, int, int> config = (id, def) => Data.Int(Data.Row("GDS_gameconfig", ("ID", id)), "CONTENT", def);
+			float speed = troops.Count > 0 ? troops.Keys.Min(k => Data.Int(Unit(k), "SPEED", 10)) * (1 + CityJobs.Percent(p, 1030100) / 100f)
+				: type == TOWER ? 24 : type == SPY ? config(101006, 24) * (1 + CityJobs.Percent(p, 1030100) / 100f) : type == TRANSPORT ? config(101011, 20) * (1 + CityJobs.Percent(p, 1030100) / 100f)
+				: Data.Int(Data.Row("GDS_hero", ("LEVEL", p.level)), "MARCH_SPEED", 10) * (1 + CityJobs.Percent(p, 1040020) / 100f);
+			return Math.Max(1, (int)Math.Floor(HexDistance(x1, y1, x2, y2) * config(101005, 120) / speed));
 		}
 		/// <summary>The client's view point kinds (MapViewPointType).</summary>
 		const int VIEW_EXPLORE = 1, VIEW_TOWER = 3;
@@ -37,7 +48,10 @@ namespace GameServer
 		/// <summary>Objects of each chunk asked for (cells are chunk indices), with the marches of the kingdom.</summary>
 		static object Map(Req r, int kingdom)
 		{
-			var objs = List(r, "cells").SelectMany(c => r.World.Chunk(kingdom, (int)c["x"], (int)c["y"])).ToList();
+			var cells = List(r, "cells").Select(c => ((int)c["x"], (int)c["y"])).ToList();
+			// one cell (the map opened, a search) stands for the whole grid around it, as the map's edge slices take it loaded
+			if (cells.Count == 1) cells = (from dx in new[] { -1, 0, 1 } from dy in new[] { -1, 0, 1 } select (cells[0].Item1 + dx, cells[0].Item2 + dy)).ToList();
+			var objs = cells.SelectMany(c => r.World.Chunk(kingdom, c.Item1, c.Item2)).ToList();
 			objs.AddRange(r.World.MapObjs.Values.Where(o => o.obj_type == MapObj.LINE && o.Kingdom == kingdom));
 			return new { scene_objs = objs };
 		}
@@ -188,7 +202,7 @@ namespace GameServer
 			p.stamina -= stamina;
 			foreach (var t in troops) { p.Troops[t.Key] -= t.Value; }
 			foreach (var x in res) AddRes(p, x.Key, -x.Value);
-			int seconds = Math.Max(MIN_SECONDS, SECONDS_PER_TILE * Distance(p.City.xCoord, p.City.yCoord, ex, ey));
+			int seconds = Seconds(p, type, troops, p.City.xCoord, p.City.yCoord, ex, ey);
 			Job job = new Job { id = w.NextId(), player_id = p.player_id, type = MARCH, sub_type = type, status = 1, start_time = r.Now, end_time = r.Now + seconds };
 			job.life_time = seconds;
 			job.content = new Dictionary<string, object> {
@@ -249,7 +263,7 @@ namespace GameServer
 			if (type == BACK)
 			{
 				foreach (var t in troops) p.Troops[t.Key] = (p.Troops.TryGetValue(t.Key, out int n) ? n : 0) + t.Value;
-				foreach (var g in (Dictionary<string, int>)j.content["resources"]) AddRes(p, g.Key, g.Value);
+				foreach (var g in (Dictionary<string, int>)j.content["resources"]) { AddRes(p, g.Key, g.Value); p.EarnEventPoints(8, Array.IndexOf(Res, g.Key) + 1, g.Value); }
 				j.status = 0;
 				p.Jobs.Remove(j);
 				MapObj line = LineOf(w, j);
@@ -279,6 +293,7 @@ namespace GameServer
 					if (Get(j, "staying") == 0)
 					{
 						Set(j, "staying", 1);
+						if (type == REINFORCE) j.sub_type = REINFORCE_RESIDE;
 						j.start_time = w.Now; j.end_time = int.MaxValue;
 						if (type == RESIDE && target == null)
 						{
@@ -383,20 +398,20 @@ namespace GameServer
 				var dWounded = new Dictionary<string, int>();
 				if (enemy != null)
 				{
-					Lose(enemy.Troops, win ? 2 : 10);
+					Lose(enemy.Troops, win ? 2 : 10, enemy);
 					dWounded = Wound(enemy, dBefore);
 					int load = (int)Sum(troops, "LOAD");
 					if (win) foreach (string k in Res) { int n = Math.Min(CityJobsRes(enemy, k) / 4, load / 4); if (n > 0) { AddRes(enemy, k, -n); carry[k] = n; } }
 					if (win) { p.attacks_won++; enemy.defenses_lost++; } else { p.attacks_lost++; enemy.defenses_won++; }
-					server.Push(enemy, 0, new { troops = enemy.Troops, player_resource = enemy.Resource(), hold_troops = enemy.HoldTroops });
+					server.Push(enemy, 0, new { troops = enemy.Troops, player_resource = enemy.Resource(), hold_troops = enemy.HoldTroops, player_config = enemy.Config() });
 				}
 				else if (target != null && target.March != null && win)
 				{
 					Job loser = target.March;
-					Lose((Dictionary<string, int>)loser.content["troops"], 2);
+					Lose((Dictionary<string, int>)loser.content["troops"], 2, Owner(w, loser));
 					Gathered(server, w, target, loser);
 				}
-				Lose(troops, win ? 10 : 2);
+				Lose(troops, win ? 10 : 2, p);
 				var report = new {
 					succ = 1, winner = win ? 0 : 1, grade = 1, target_objid = Convert.ToInt64(j.content["target_objid"]), target_objtype = Get(j, "target_objtype"), x = Get(j, "end_x"), y = Get(j, "end_y"), done_time = w.Now,
 					a_player_id = new[] { p.player_id }, a_player_name = new[] { p.player_name }, a_player_avatar = new[] { p.avatar }, a_alliance_id = p.alliance_id, a_city_x = p.City.xCoord, a_city_y = p.City.yCoord,
@@ -413,7 +428,7 @@ namespace GameServer
 				if (defender != null) w.AddMail(defender, World.CH_REPORT, World.MSG_BATTLE, report);
 				return;
 			}
-			Lose(troops, win ? 10 : 2);
+			Lose(troops, win ? 10 : 2, p);
 		}
 
 		static readonly Random drops = new Random();
@@ -463,9 +478,15 @@ namespace GameServer
 			return before.ToDictionary(t => t.Key, t => t.Value - after.GetValueOrDefault(t.Key) - wounded.GetValueOrDefault(t.Key));
 		}
 
-		static void Lose(Dictionary<string, int> troops, int part)
+		/// <summary>Each kind loses a part of its count; the owner's power goes down by what they gave (REWARD_POWER a unit).</summary>
+		static void Lose(Dictionary<string, int> troops, int part, Player owner = null)
 		{
-			foreach (string k in troops.Keys.ToList()) troops[k] -= troops[k] / part;
+			foreach (string k in troops.Keys.ToList())
+			{
+				int n = troops[k] / part;
+				troops[k] -= n;
+				if (owner != null) owner.power = Math.Max(0, owner.power - (long)Data.Int(Unit(k), "REWARD_POWER") * n);
+			}
 		}
 
 		/// <summary>Ends gathering on a tile: what was gathered goes home with the march.</summary>
@@ -495,9 +516,10 @@ namespace GameServer
 				j.content["end_" + k] = s;
 				j.content["corner_" + k] = j.content["start_" + k];
 			}
-			if (seconds == 0) seconds = Math.Max(MIN_SECONDS, SECONDS_PER_TILE * Distance(Get(j, "start_x"), Get(j, "start_y"), Get(j, "end_x"), Get(j, "end_y")));
+			if (seconds == 0) seconds = Seconds(p, Get(j, "march_type"), (Dictionary<string, int>)j.content["troops"], Get(j, "start_x"), Get(j, "start_y"), Get(j, "end_x"), Get(j, "end_y"));
 			Set(j, "last_march_type", Get(j, "march_type"));
 			Set(j, "march_type", BACK);
+			j.sub_type = BACK;
 			j.content["resources"] = carry;
 			j.start_time = w.Now; j.end_time = w.Now + seconds; j.life_time = seconds;
 			MapObj camp = w.MapObjs.Values.FirstOrDefault(o => o.obj_type == MapObj.RESIDE && o.March == j);
@@ -521,12 +543,16 @@ namespace GameServer
 			bool staying = Get(j, "gathering") == 1 || Get(j, "staying") == 1;
 			if (!staying)
 			{
-				if (item == 0) throw new GameError(13032, "alert.item.notenough");
-				int have = p.Inventory.TryGetValue(item.ToString(), out int n) ? n : 0;
-				int gold = r.Int("gold");
-				if (have < 1 && (gold <= 0 || p.gold < gold)) throw new GameError(13032, "alert.item.notenough");
-				if (have >= 1) p.Inventory[item.ToString()] = have - 1; else p.gold -= gold;
-				items = new Dictionary<string, int> { { item.ToString(), Math.Max(0, have - 1) } };
+				// a gather or camp march is called back on its way out as it is from its tile (its bar's Return sends no item)
+				if (j.sub_type != GATHER && j.sub_type != RESIDE)
+				{
+					if (item == 0) throw new GameError(13032, "alert.item.notenough");
+					int have = p.Inventory.TryGetValue(item.ToString(), out int n) ? n : 0;
+					int gold = r.Int("gold");
+					if (have < 1 && (gold <= 0 || p.gold < gold)) throw new GameError(13032, "alert.item.notenough");
+					if (have >= 1) p.Inventory[item.ToString()] = have - 1; else p.gold -= gold;
+					items = new Dictionary<string, int> { { item.ToString(), Math.Max(0, have - 1) } };
+				}
 				Return(r.Server, r.World, j, new Dictionary<string, int>(), Math.Max(1, r.Now - j.start_time));
 				return new { job = j, player_resource = p.Resource(), item = items };
 			}
