@@ -122,11 +122,12 @@ public static class Utils
 	}
 
 	/// <summary>
-	/// Localized name of a stat: "effect." + the PropertyConstants name in lower case.
+	/// Localized name of a stat: "effect." + the PropertyConstants name in lower case. A table's
+	/// effect code (the property times ten plus its kind) is turned back into the property first.
 	/// </summary>
 	public static string getPropertyName(int property)
 	{
-		return getPropertyName((PropertyConstants)property);
+		return getPropertyName(PropertyProxy.Instance.GetProperyEnum(property));
 	}
 
 	public static string getPropertyName(PropertyConstants property)

@@ -451,7 +451,8 @@ namespace Game.Tests
 				Job march = me.Jobs.Single(x => x.id == rally.rally_members[0].job_id);
 				Assert.Equal(GameServer.RallyCmds.MASTER, Convert.ToInt32(march.content["march_type"]));
 				Assert.Equal(rally.d_x, Convert.ToInt32(march.content["end_x"]));
-				Assert.Equal(GameServer.WorldMapCmds.BACK, Convert.ToInt32(late.Jobs.Single(x => x.sub_type == GameServer.RallyCmds.JOIN).content["march_type"]));
+				Job back = late.Jobs.Single(x => x.type == GameServer.WorldMapCmds.MARCH);
+				Assert.Equal((GameServer.WorldMapCmds.BACK, GameServer.WorldMapCmds.BACK), (Convert.ToInt32(back.content["march_type"]), back.sub_type));
 			}
 		}
 

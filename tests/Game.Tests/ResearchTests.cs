@@ -129,7 +129,7 @@ namespace Game.Tests
 				var info = OpenInfo(h, "10102");
 				Assert.False(info.buttonsGO.activeSelf);
 				Assert.True(info.requirementGO.activeSelf);
-				Assert.Contains("[ce8100]" + I18n.T("college.requirement.tech", new System.Collections.Generic.Dictionary<string, object> { { "name", "Research 10101" }, { "level", 1 } }), info.requirementLabel.text);
+				Assert.Contains("[ce8100]" + I18n.T("college.requirement.tech", new System.Collections.Generic.Dictionary<string, object> { { "name", I18n.T("research.10101") }, { "level", 1 } }), info.requirementLabel.text);
 				// Level 2 of 10101 needs a level 2 college: blocked once level 1 is reached.
 				Assert.Equal(ResearchProxy.RESEARCHSTATE_BLOCK, ResearchProxy.Instance.researchState("10101", 1));
 			}

@@ -19,6 +19,25 @@ namespace Game.Tests
 			Tap(h, "settings_content(Clone)/" + entry);
 		}
 
+		// The keys the code builds from a prefix and a value (a building's tips, a login chest, a bookmark kind, a map monster,
+		// an equipment class and type) each have their English line, so no key shows.
+		[Fact]
+		public void EveryKeyBuiltFromAValueInPlayHasItsLine()
+		{
+			using (var h = new GameHarness())
+			{
+				h.ToCity();
+				var keys = GameServer.Data.Table("GDS_buildings").Select(b => "building." + b["TYPE"].ToLower() + ".tips")
+					.Concat(System.Enum.GetNames(typeof(LoginChestType)).Select(c => "common." + c + ".chest"))
+					.Concat(System.Enum.GetNames(typeof(BookMarkType)).Select(b => "common." + b.ToLower()))
+					.Concat(GameServer.Data.Table("GDS_monster").Select(m => "monster.name." + m["NAME"]))
+					.Concat(GameServer.Data.Table("GDS_equip_class").Select(c => "equipment." + c["EQUIP_CLASS"]))
+					.Concat(System.Enum.GetNames(typeof(EquipTypeConstants)).Where(t => t.StartsWith("TYPE_")).Select(t => "common." + t.ToLower()));
+				Assert.All(keys, k => Assert.NotEqual(k, SELSAVIO.I18N.I18n.T(k)));
+				Assert.Equal(SELSAVIO.I18N.I18n.T("effect.building_speed"), Utils.getPropertyName(1010010));   // a table's effect code names its property
+			}
+		}
+
 		[Fact]
 		public void J106_OptionsMusicSoundAdviser()
 		{
