@@ -27,8 +27,9 @@ namespace GameServer
 		internal static int Seconds(Player p, int type, Dictionary<string, int> troops, int x1, int y1, int x2, int y2)
 		{
 			Func<int, int, int> config = (id, def) => Data.Int(Data.Row("GDS_gameconfig", ("ID", id)), "CONTENT", def);
-			float speed = troops.Count > 0 ? troops.Keys.Min(k => Data.Int(Unit(k), "SPEED", 10)) * (1 + CityJobs.Percent(p, 1030100) / 100f)
-				: type == TOWER ? 24 : type == SPY ? config(101006, 24) * (1 + CityJobs.Percent(p, 1030100) / 100f) : type == TRANSPORT ? config(101011, 20) * (1 + CityJobs.Percent(p, 1030100) / 100f)
+			float bonus = 1 + CityJobs.Percent(p, 1030100) / 100f;
+			float speed = troops.Count > 0 ? troops.Keys.Min(k => Data.Int(Unit(k), "SPEED", 10)) * bonus
+				: type == TOWER ? 24 : type == SPY ? config(101006, 24) * bonus : type == TRANSPORT ? config(101011, 20) * bonus
 				: Data.Int(Data.Row("GDS_hero", ("LEVEL", p.level)), "MARCH_SPEED", 10) * (1 + CityJobs.Percent(p, 1040020) / 100f);
 			return Math.Max(1, (int)Math.Floor(HexDistance(x1, y1, x2, y2) * config(101005, 120) / speed));
 		}
