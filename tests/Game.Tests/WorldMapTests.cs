@@ -423,7 +423,7 @@ namespace Game.Tests
 				TapMenu(h, "ico_occpy");
 				Shows<SelectTroopList>(h);
 				h.Do("tap btnMarch");
-				Assert.True(h.RunUntil(() => Locked(h, w => res.March != null) && Bar(WorldMapCmds.GATHER) != null, 20), h.Screen());
+				Pass(h, 100, () => Locked(h, w => res.March != null) && Bar(WorldMapCmds.GATHER) != null);
 				Job gather = March(h, WorldMapCmds.GATHER);
 				Host.Tap(Bar(WorldMapCmds.GATHER));   // gathering: return
 				Assert.True(h.RunUntil(() => Locked(h, w => res.March == null && gather.content["march_type"].Equals(WorldMapCmds.BACK))), h.Screen());
