@@ -142,7 +142,7 @@ namespace Game.Tests
 		static void Pass(GameHarness h, int seconds, Func<bool> until)
 		{
 			lock (h.Server.World) h.Server.World.Offset += seconds;
-			Assert.True(h.RunUntil(until, 10));
+			Assert.True(h.RunUntil(until, 10), h.Screen());
 		}
 
 		// ---- one test a job ----
@@ -423,6 +423,7 @@ namespace Game.Tests
 				TapMenu(h, "ico_occpy");
 				Shows<SelectTroopList>(h);
 				h.Do("tap btnMarch");
+				Assert.True(h.RunUntil(() => March(h, WorldMapCmds.GATHER) != null), h.Screen());
 				Pass(h, 100, () => Locked(h, w => res.March != null) && Bar(WorldMapCmds.GATHER) != null);
 				Job gather = March(h, WorldMapCmds.GATHER);
 				Host.Tap(Bar(WorldMapCmds.GATHER));   // gathering: return
