@@ -226,6 +226,7 @@ namespace Game.Tests
 				h.Do("tap allianceLabel");
 				AllianceTaskItem item = null;
 				Wait(h, () => (item = h.Find<AllianceTaskItem>()) != null && item.buttonText.text == I18N("common.begin"), "quests listed");
+				Assert.False(h.RunUntil(() => item == null, 2), "the cards stay listed");
 				Player.Host.Tap(item.button.gameObject);
 				Job j = null;
 				Wait(h, () => (j = me.Jobs.FirstOrDefault(x => x.type == GameServer.Alliance2Cmds.QUEST_JOB && x.status == 1)) != null, "quest started");
@@ -240,6 +241,7 @@ namespace Game.Tests
 				Assert.Equal(GameServer.Data.Int(row, "ALLIANCE_FUND"), a.alliance_point);
 				Assert.NotEmpty(me.Gifts);
 				Assert.DoesNotContain(me.Quests, x => x.status != 0);
+				Wait(h, () => item != null && item.gameObject.activeInHierarchy && item.buttonText.text == I18N("common.begin"), "the card turned to the next quest");
 			}
 		}
 

@@ -282,6 +282,9 @@ namespace Game.Tests
 				Tap(h, "useButton");
 				Until(h, () => PlayerProxy.Instance.Food == 6000 && ItemProxy.Instance.getPlayerItemCount(10101) == 1, "a food item used");
 				Assert.Equal(6000, Me(h).food);
+				Until(h, () => !MainGame.Instance.chrome.floating.resQuickGet.GetComponent<TweenPosition>().enabled, "the list slid in");
+				h.Do("key Escape");   // the back key closes it
+				Until(h, () => h.Find<ResQuickGetListView>() == null, "the list closed");
 			}
 		}
 
