@@ -223,7 +223,7 @@ namespace Game.Tests
 				ServerPlayer me = Me(h);
 				h.Do("tap chrome/leftLayout/btnQuest");
 				Shown<TaskView>(h);
-				h.Do("tap allianceLabel");
+				h.Do("tap allianceTab");
 				AllianceTaskItem item = null;
 				Wait(h, () => (item = h.Find<AllianceTaskItem>()) != null && item.buttonText.text == I18N("common.begin"), "quests listed");
 				Assert.False(h.RunUntil(() => item == null, 2), "the cards stay listed");
@@ -624,7 +624,7 @@ namespace Game.Tests
 				int gold = me.gold;
 				h.Do("tap chrome/leftLayout/btnQuest");
 				Shown<TaskView>(h);
-				h.Do("tap allianceLabel");
+				h.Do("tap allianceTab");
 				Wait(h, () => h.Find<AllianceTaskItem>() != null, "quests listed");
 				h.Do("tap btnRefresh");
 				Wait(h, () => me.QuestRefresh > 0 && TaskProxy.Instance.allianceTaskRefreshTime == me.QuestRefresh, "free refresh");

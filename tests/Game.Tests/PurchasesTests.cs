@@ -208,6 +208,13 @@ namespace Game.Tests
 				h.Wait(3);
 				Tap(h, "btnQuest");
 				Shown<TaskView>(h);
+				// with no alliance the Alliance tab opens the alliance introduction and the Kingdom tab is selected again
+				h.Do("tap allianceTab");
+				h.WaitForContent("alliance_tutorial_content");
+				h.Wait(1);
+				Assert.True(Player.Host.Find("kingdomTab").GetComponent<UIToggle>().value, h.Screen());
+				h.NoErrors();
+				h.Do("key Escape");
 				h.WaitFor(() => QuestCards().Length > 0, "quest cards");
 				Player.Host.Tap(QuestCards().First(t => t.button.gameObject.activeSelf).button.gameObject);
 				h.WaitFor(() => !h.Shows("taskview_content") && MainGame.Instance.currentMenuList.Visible, "the target's menu");
