@@ -59,6 +59,21 @@ namespace GameServer
 			return level != from;
 		}
 
+		/// <summary>
+		/// Stamina by the client's rule (PlayerProxy.CurrentStamina): the last value and what has regrown since stamina_update at
+		/// gameconfig 101009 a second (raised by the stamina recovery percent), capped at the level's STAMINA_MAX (raised by the max stamina percent).
+		/// </summary>
+		public int Stamina(int now)
+		{
+			var cfg = Data.Row("GDS_gameconfig", ("ID", 101009));
+			float rate = (cfg == null ? 0.0694f : float.Parse(cfg["CONTENT"], System.Globalization.CultureInfo.InvariantCulture)) * (1 + CityJobs.Percent(this, 1040050) / 100f);
+			int max = (int)Math.Round(Data.Int(Data.Row("GDS_hero", ("LEVEL", level)), "STAMINA_MAX") * (1 + CityJobs.Percent(this, 1040030) / 100f));
+			return Math.Min((int)Math.Floor((now - stamina_update) * rate + stamina), max);
+		}
+
+		/// <summary>Sets the stamina, counted from now.</summary>
+		public void SetStamina(int value, int now) { stamina = value; stamina_update = now; }
+
 		/// <summary>The player's equipment craft job (type 60), made idle on first use.</summary>
 		public Job CraftJob(World w)
 		{

@@ -291,11 +291,12 @@ namespace Game.Tests
 			{
 				CraftWindow(h);
 				Assert.Equal("2/1", h.Label("materials/0/number"));
+				int price = int.Parse(h.Label("lblInstantGold").Replace(",", ""));
 				Steps.Tap(h, "btnInstant");
 				h.WaitForContent("equip_detail_content");
 				var e = Me(h, p => p.Equips.Single());
 				Assert.Equal((101, 1, 0), (e.e_type_id / 10, Me(h, p => p.Has(11)), Me(h, p => p.Has(21))));
-				Assert.True(Me(h, p => p.gold) < 500);
+				Assert.Equal(500 - price, Me(h, p => p.gold));   // the price its button shows
 			}
 		}
 

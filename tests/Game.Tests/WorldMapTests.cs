@@ -340,18 +340,18 @@ namespace Game.Tests
 		[Fact]
 		public void J45_AttackingAMonsterTakesStaminaAndHurtsIt()
 		{
-			using (var h = ToMap((hh, p) => p.Techs["5101"] = 1))   // level 1 monsters are within the player's research
+			// level 1 monsters are within the player's research; the stamina ran out 100 s ago: 6 have regrown (0.0694 a second), a level 1 monster's cost
+			using (var h = ToMap((hh, p) => { p.Techs["5101"] = 1; p.stamina = 0; p.stamina_update = hh.Server.World.Now - 100; }))
 			{
 				Neighbour(h, true);
 				var c = FreeCell(h, 1);
 				MapObj m = Put(h, new MapObj { obj_type = MapObj.MONSTER, obj_typeid = 101, level = 1, hp = 1000, x = c.x, y = c.y, end_time = int.MaxValue });
-				int stamina = Locked(h, w => Me(h).stamina);
 				TapCell(h, c.x, c.y);
 				TapMenu(h, "ico_attack");
 				Assert.False(Shows<AttackMonsterView>(h).error_info.activeSelf);
 				h.Do("tap btnAttackOnce");
 				Assert.True(h.RunUntil(() => March(h, WorldMapCmds.ATTACK) != null), h.Screen());
-				Assert.True(Locked(h, w => Me(h).stamina) < stamina);
+				Assert.True(Locked(h, w => Me(h).stamina <= 1 && Me(h).stamina_update >= w.Now - 5), "the regrown stamina paid, counted from now");
 				Pass(h, 100, () => Locked(h, w => m.hp) < 1000 && Cell(c.x, c.y).extraInfo.hp < 1000);
 				Assert.True(h.RunUntil(() => Locked(h, w => Me(h).Mails.Any(x => x.type == World.MSG_MONSTER))));
 				// a blow that does not kill: GDS_monster's EXP_L and its material (item 11, every time for a level 1 monster)

@@ -209,6 +209,7 @@ namespace GameServer
 		{
 			int sum = p.City.Buildings.Sum(b => Effect(Level(b.type_id, b.level), effect));
 			foreach (var t in p.Techs) sum += Effect(Data.Row("GDS_research_levels", ("ID", t.Key), ("LEVEL", t.Value)), effect);
+			foreach (var s in p.Skills) sum += Effect(Data.Row("GDS_skill_levels", ("ID", s.Key), ("LEVEL", s.Value)), effect);
 			return sum;
 		}
 
@@ -377,7 +378,7 @@ namespace GameServer
 			if (buff != null) return buff;
 			string[] name = row["NAME"].Split('.');
 			if (Data.Int(row, "TYPE") == 1 && Res.Contains(name[1])) AddRes(p, name[1], Data.Int(row, "VALUE") * count);
-			else if (name[1] == "stamina") p.stamina += Data.Int(row, "VALUE") * count;
+			else if (name[1] == "stamina") p.SetStamina(p.Stamina(now) + Data.Int(row, "VALUE") * count, now);
 			else throw new GameError(13041, "alert.item.cannot.use");
 			return new { player_resource = p.Resource(), player_config = p.Config(), item = SetCount(p, item, Count(p, item) - count) };
 		}

@@ -77,7 +77,7 @@ namespace GameServer
 				if (Data.Int(Material(id), "MATERIAL_TYPE") != m[1] || p.Has(id) < m[2]) throw new GameError(13622, "equipment.need_material");
 				used.Add(new Dictionary<string, int> { { "pos", m[0] }, { "m_id", id }, { "count", m[2] } });
 			}
-			if (instant) p.Pay(Math.Max(1, r.Int("gems")));
+			if (instant) p.Pay(r.Int("gems"));
 			p.silver = Math.Max(0, p.silver - silver);
 			var inv = new Dictionary<string, int>();
 			foreach (var u in used) p.AddItem(u["m_id"], -u["count"], inv);

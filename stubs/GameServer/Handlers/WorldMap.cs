@@ -173,7 +173,7 @@ namespace GameServer
 			bool hero = type == ATTACK && troops.Count == 0 && target != null && target.obj_type == MapObj.MONSTER;
 			if (type != SPY && type != TOWER && type != TRANSPORT && !hero && troops.Count == 0) throw new GameError(13031, "alert.notice.march.notroops");
 			int stamina = hero ? Data.Int(Data.Row("GDS_monster", ("ID", target.obj_typeid)), "STAMINA_COST", 1) : 0;
-			if (hero && p.stamina < stamina) throw new GameError(13031, "alert.notice.stamina.notenough");
+			if (hero && p.Stamina(r.Now) < stamina) throw new GameError(13031, "alert.notice.stamina.notenough");
 			foreach (var t in troops)
 			{
 				int have;
@@ -200,7 +200,7 @@ namespace GameServer
 				if (p.food < cost) throw new GameError(13031, "alert.notenough.resource");
 				p.food -= cost;
 			}
-			p.stamina -= stamina;
+			if (hero) p.SetStamina(p.Stamina(r.Now) - stamina, r.Now);
 			foreach (var t in troops) { p.Troops[t.Key] -= t.Value; }
 			foreach (var x in res) AddRes(p, x.Key, -x.Value);
 			int seconds = Seconds(p, type, troops, p.City.xCoord, p.City.yCoord, ex, ey);
@@ -373,7 +373,7 @@ namespace GameServer
 				var m = Data.Row("GDS_monster", ("ID", target.obj_typeid));
 				int blow = troops.Count > 0 ? (int)attack : Data.Int(m, "HP_MAX") * Data.Int(m, "HP_PERCENT_H", 20) / 100;
 				int blows = 1, hp = target.hp, cost = Data.Int(m, "STAMINA_COST", 1);
-				if (troops.Count == 0 && Get(j, "is_loop") == 1) for (; blows * blow < target.hp && p.stamina >= cost; blows++) p.stamina -= cost;
+				if (troops.Count == 0 && Get(j, "is_loop") == 1) for (; blows * blow < target.hp && p.Stamina(w.Now) >= cost; blows++) p.SetStamina(p.Stamina(w.Now) - cost, w.Now);
 				target.hp = (int)Math.Max(0, target.hp - (long)blow * blows);
 				win = target.hp == 0;
 				if (win) { w.MapObjs.Remove(target.obj_id); server.PushAll(15003, new { scene_obj = target }); p.monsters_killed++; }
