@@ -204,7 +204,7 @@ namespace GameServer
 			return new { player_resource = p.Resource(), player_config = p.Config(), job = j };
 		}
 
-		/// <summary>A property's percent (its effect id, e.g. 1030010 the training speed) from the player's buildings and researches, as the client adds it up.</summary>
+		/// <summary>A property's percent (its effect id, e.g. 1030010 the training speed) from the player's buildings, researches and skills, as the client adds it up.</summary>
 		internal static int Percent(Player p, int effect)
 		{
 			int sum = p.City.Buildings.Sum(b => Effect(Level(b.type_id, b.level), effect));
