@@ -111,7 +111,10 @@ namespace Game.Tests
 			{
 				TutorialHighlightTargetMarker marker = Object.FindObjectsOfType<TutorialHighlightTargetMarker>().FirstOrDefault(m => m.ID == target.TargetID);
 				Assert.True(marker != null, "no tutorial target " + target.TargetID + "\n" + h.Screen());
-				Player.Host.Tap(marker.Collider.gameObject);
+				// a highlight over the city is placed through the city camera: it is tapped where it stands, and the tap reaches the target only through its position
+				GameObject targetObject = marker.Collider.gameObject;
+				if (marker.GetComponentInParent<City>() == null) Player.Host.Tap(targetObject);
+				else Assert.Same(targetObject, Player.Host.Tap(TutorialView.Instance.GetComponentsInChildren<Transform>().Select(t => t.gameObject).Last(g => g.name.EndsWith("(Clone)"))));
 			}
 			h.RunUntil(() => TutorialView.Instance.CurrentStep != step, 2);   // a ground slot answers once its highlight has faded
 		}
