@@ -32,9 +32,10 @@ public class ActivityLogSubItem : MonoBehaviour
 		this.vo = vo;
 		lblName.text = vo.title_name;
 
-		// Unlike the alliance item, the rank sprite is never re-enabled, so a row that once showed
-		// a number keeps it hidden after reuse.
+		// Like the alliance item, the rank sprite is re-enabled here, so a row that once showed
+		// a number shows it again after reuse.
 		lblRank.gameObject.SetActive(false);
+		rank.gameObject.SetActive(true);
 
 		if (vo.order == 1)
 		{
