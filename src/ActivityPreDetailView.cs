@@ -23,6 +23,8 @@ public class ActivityPreDetailView : GKContent {
 
 	public GKListViewShadow shadow;
 
+	private string currentAssetName;
+
 	//声明委托事件
 	public event Action<string> OnClickHandler;
 	
@@ -81,10 +83,11 @@ public class ActivityPreDetailView : GKContent {
 		// The name is captured so a slower load for earlier data cannot overwrite the image for
 		// newer data.
 		string asseet_name = vo.asset_name;
+		currentAssetName = asseet_name;
 		ResourceManager.Instance.getBundleAssets(this,asseet_name, typeof(Texture2D), (result)=>{
 			// A stale result returns early and leaves the indicator to the newer request, which
 			// uses the same key.
-			if(asseet_name != vo.asset_name)
+			if(asseet_name != currentAssetName)
 				return;
 			// A failed load keeps the previous texture but still hides the indicator.
 			if(null!=result){
