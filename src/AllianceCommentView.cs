@@ -171,7 +171,8 @@ public class AllianceCommentView : GKContent
 				{
 					item.IsInBlackList = true;
 				}
-				ToasterProxy.Instance.ShowToaster(string.Format(I18n.T("toaster.blacklist.lock"), "Alliance", _IsInBlackList[0].GetName()), "common_tanhao", 0);
+				if (_IsInBlackList.Count > 0)
+					ToasterProxy.Instance.ShowToaster(string.Format(I18n.T("toaster.blacklist.lock"), "Alliance", _IsInBlackList[0].GetName()), "common_tanhao", 0);
 			}
 			if (response.subchannel == (int)BLACK_LIST_SUBCHANNEL.ALLIANCE_PLAYER)
 			{
@@ -182,7 +183,8 @@ public class AllianceCommentView : GKContent
 				{
 					item.IsInBlackList = true;
 				}
-				ToasterProxy.Instance.ShowToaster(string.Format(I18n.T("toaster.blacklist.lock"), "Player", _IsInBlackList[0].GetName()), "common_tanhao",0);
+				if (_IsInBlackList.Count > 0)
+					ToasterProxy.Instance.ShowToaster(string.Format(I18n.T("toaster.blacklist.lock"), "Player", _IsInBlackList[0].GetName()), "common_tanhao",0);
 			}
 		}
 		listView.ReloadData();
