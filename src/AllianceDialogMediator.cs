@@ -230,7 +230,7 @@ public class AllianceDialogMediator : GKContentMediator
 		}
 
 		// After caching, nothing is done to the UI while the dialog is hidden.
-		if (AllianceDialog != null && !AllianceDialog.gameObject.activeSelf)
+		if (AllianceDialog == null || !AllianceDialog.gameObject.activeSelf)
 		{
 			return;
 		}
@@ -274,7 +274,7 @@ public class AllianceDialogMediator : GKContentMediator
 				}
 			}
 		}
-		if (!AllianceDialog.gameObject.activeSelf)
+		if (AllianceDialog == null || !AllianceDialog.gameObject.activeSelf)
 		{
 			return;
 		}
