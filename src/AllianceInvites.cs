@@ -26,6 +26,7 @@ public class AllianceInvites : GKContent
     public UISprite empty;
 
     private int totalCount;
+    private string searchName = string.Empty;
     public List<PlayerVO> playerList = new List<PlayerVO>();
     /// <summary>
     /// Pages are 1-based; page 1 replaces the list and later pages append.
@@ -51,6 +52,7 @@ public class AllianceInvites : GKContent
             // A new search resets to page 1 before the request, so SetData replaces the list.
             ClearList();
             this.empty.gameObject.SetActive(false);
+            searchName = allianceName;
             OnSearchHandler(allianceName, this.currentPage);
         }
     }
@@ -106,12 +108,12 @@ public class AllianceInvites : GKContent
 
     private void ListEndHandler(object sender, ViewListItem.ItemEventArgs e)
     {
-        // Advances the page before asking, so the reply is appended by SetData. The raw untrimmed
-        // input is sent.
+        // Advances the page before asking, so the reply is appended by SetData. The name from the
+        // first page's search is sent.
         currentPage++;
         if (OnSearchHandler != null)
         {
-            OnSearchHandler(txtAllianceName.value, currentPage);
+            OnSearchHandler(searchName, currentPage);
         }
     }
 
