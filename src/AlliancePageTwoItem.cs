@@ -61,8 +61,9 @@ public class AlliancePageTwoItem : ViewListItem
 			btnRank.gameObject.SetActive(true);
 			btnQuit.gameObject.SetActive(true);
 
-			// Invites and block keep whatever positions they were left at, so showing rank 4 and
-			// then rank 5 on the same item leaves those two shifted.
+			// Every shown button returns to its own saved slot, whatever rank was shown before.
+			btnInvites.transform.localPosition = sendPos;
+			btnBlock.transform.localPosition = blockPos;
 			btnRank.transform.localPosition = rankPos;
 			btnQuit.transform.localPosition = quitPos;
 		} else if (position == AlliancePosition.R4){
