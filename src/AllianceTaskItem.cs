@@ -119,9 +119,9 @@ public class AllianceTaskItem : ViewListItem
 
 
         // Stops the previous repeat first so repeated initData calls do not stack several timers.
-        if (IsInvoking())
+        if (IsInvoking("updateLefttime"))
         {
-            CancelInvoke();
+            CancelInvoke("updateLefttime");
         }
         // Starts at once and then runs every second, keeping the countdown, progress, button and
         // colours current.
@@ -407,10 +407,14 @@ public class AllianceTaskItem : ViewListItem
                 itemIndex += 1;
             }
 
-            // Gift entries are read as [?, id, count]. Unlike the rows above, this loop does not
-            // check itemIndex against the slot count.
+            // Gift entries are read as [?, id, count]. Like the rows above, this loop stops once
+            // itemIndex reaches the slot count.
             foreach (var giftItem in taskVO.gifts)
             {
+                if (itemIndex >= itemLength)
+                {
+                    break;
+                }
                 setItemData(itemIndex, giftItem[2], TaskRewardType.ALLIANCE_GIFT, giftItem[1]);
                 itemIndex++;
             }
