@@ -61,11 +61,11 @@ public class AllianceTemplate : BaseMessageContentTemplate {
 
 	private void OnRejectHandler(AllianceContent alliance)
 	{
-		// The status callback writes into the first content entry, whichever invitation was
-		// clicked, and then redraws the list.
+		// The status callback writes into the clicked invitation's content entry, and then
+		// redraws the list.
 		AllianceProxy.Instance.RejectInvite(alliance, status => {
 			MessageProxy.Instance.UpdateMessageStatus(alliance.id, alliance.category, alliance.type, status);
-			this.contents[0].status = status;
+			alliance.status = status;
 			this.listView.ReloadData();
 		});
 	}
@@ -74,7 +74,7 @@ public class AllianceTemplate : BaseMessageContentTemplate {
 	{
 		AllianceProxy.Instance.AcceptInvite(alliance, status => {
 			MessageProxy.Instance.UpdateMessageStatus(alliance.id, alliance.category, alliance.type, status);
-			this.contents[0].status = status;
+			alliance.status = status;
 			this.listView.ReloadData();
 		});
 	}
