@@ -253,7 +253,7 @@ public class AmazonSNSProxy
 							}
 
 							if( !bSubscribeExist)
-								subscribeAsync(response.TopicArn, deviceToken);
+								subscribeAsyncWithDeviceToken(response.TopicArn, deviceToken);
 						});
 
 
