@@ -65,6 +65,7 @@ public class AttackMonsterView : BaseListView
     private int preStaminaTime;
     Vector4 clipRegion = Vector4.zero;
     Vector3 clipPosition = Vector3.zero;
+    int bgWidth = 0;
     public int avatar { get; set; }
 
     public void Awake()
@@ -102,6 +103,12 @@ public class AttackMonsterView : BaseListView
         setHeroLevle(PlayerProxy.Instance.Level);
 
 		GameObject avatarAnimation= null;
+        // Any avatar left under monsterAvatar from an earlier opening is removed so it isn't shown
+        // for the wrong monster.
+        while (monsterAvatar.childCount > 0)
+        {
+            DestroyImmediate(monsterAvatar.GetChild(0).gameObject);
+        }
         if (cell.IsFogTower)
         {
             tower.gameObject.SetActive(true);
@@ -120,8 +127,6 @@ public class AttackMonsterView : BaseListView
 		    }
 		    else
 		    {
-			    // With no animator for this monster, any avatar left under monsterAvatar from an
-			    // earlier opening is removed so it isn't shown for the wrong monster.
 			    while (monsterAvatar.childCount > 0)
 			    {
 				    DestroyImmediate(monsterAvatar.GetChild(0).gameObject);
@@ -170,12 +175,13 @@ public class AttackMonsterView : BaseListView
 
         }
 
-        // The designed clip region and position are captured only on first use, so later openings
-        // can restore them after a narrower list shrank the panel.
+        // The designed clip region, position and background width are captured only on first use,
+        // so later openings can restore them after a narrower list shrank the panel.
         if (clipRegion == Vector4.zero)
         {
             clipRegion = listView.dragPanel.panel.baseClipRegion;
             clipPosition = listView.transform.localPosition;
+            bgWidth = listviewBGSprite.width;
         }
 
         int count = datas.Count;
@@ -210,6 +216,15 @@ public class AttackMonsterView : BaseListView
             }
 
             listviewBGSprite.width = Convert.ToInt32(width);
+        }
+        else
+        {
+            listView.transform.localPosition = clipPosition;
+            listView.dragPanel.panel.baseClipRegion = clipRegion;
+            BoxCollider collider = listView.GetComponent<BoxCollider>();
+            collider.center = new Vector3(clipRegion.z * 0.5f, clipRegion.y, 0f);
+            collider.size = new Vector3(clipRegion.z, clipRegion.w, 1f);
+            listviewBGSprite.width = bgWidth;
         }
 
         heroMarchtimeLabel.text = Formatter.FormatTime(getMarchTime(), false);
