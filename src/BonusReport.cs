@@ -74,6 +74,7 @@ public class BonusReport : MonoBehaviour
         }
 
         Layout();
+        itemHeight = border.height;
     }
 
     private void Layout()
