@@ -44,7 +44,8 @@ public class BronzeLoginChest : MonoBehaviour
 	{
 		if (chest.IsCanOpen) {
 			lblBtnOpen.text = I18n.T ("common.claim");
-			// Once claimable, the countdown stops, so PlayChestEffect runs only once per SetData.
+			// Once claimable, the countdown stops. PlayChestEffect may still run twice per SetData,
+			// but each run first stops the chain before it.
 			CancelInvoke ("UpdateUI");
 			Utils.enabledButton (btnOpen);
 			PlayChestEffect ();
@@ -59,6 +60,7 @@ public class BronzeLoginChest : MonoBehaviour
 	{
 		// With iterations set to -1 the animation loops forever (grow, tilt, settle, shrink, then
 		// a 1s pause) until StopChestEffect removes it.
+		StopChestEffect ();
 		chain = new GoTweenChain (new GoTweenCollectionConfig {
 			iterations = -1
 		});
