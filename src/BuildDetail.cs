@@ -74,16 +74,26 @@ public class BuildDetail : GKContent
 	public void SetData(WelveLia.BuildingVO buildVO, WelveLia.BuildingVO nextBuildVO)
     {
         this.buildVO = buildVO;
-        // At max level nothing below the label step runs, so next-level fields and panels keep
-        // their prior state.
+        // At max level the next-level panels are hidden and only the max-level note is shown.
         if (this.buildVO.level < this.buildVO.maxLevel)
         {
             this.nextBuildVO = nextBuildVO;
+            cost.gameObject.SetActive(true);
             InitUI();
             SetIco();  
             SetEffect();
             SetReward();
             SetCost();
+            CheckRequiremnts();
+        }
+        else
+        {
+            this.nextBuildVO = nextBuildVO;
+            this.ico.mainTexture = Resources.Load<Texture2D>(buildVO.picPath);
+            cost.gameObject.SetActive(false);
+            this.btnGoTo.gameObject.SetActive(false);
+            btnBuild.isEnabled = false;
+            btnBuildNow.isEnabled = false;
             CheckRequiremnts();
         }
 
