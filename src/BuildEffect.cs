@@ -39,6 +39,7 @@ public class BuildEffect : MonoBehaviour
             if (sliderList.Count < index + 1)
             {
                 slider = Instantiate(sliderPrefab);
+                slider.gameObject.SetActive(true);
                 sliderList.Add(slider);
             }
             else
