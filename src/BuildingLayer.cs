@@ -81,16 +81,21 @@ public class BuildingLayer : MonoBehaviour {
     }
 
     /// <summary>
-    /// OnEnable has already subscribed these handlers, so Start adds a second copy of each. Every
-    /// gesture then reaches its handler twice.
+    /// OnEnable has already subscribed these handlers, so Start removes each before adding it,
+    /// which leaves one copy of each.
     /// </summary>
     private void Start()
     {
         // 添加操作事件
+        EasyTouch.On_SimpleTap -= OnClickSlot;
         EasyTouch.On_SimpleTap += OnClickSlot;
+        EasyTouch.On_TouchDown -= TouchDown;
         EasyTouch.On_TouchDown += TouchDown;
+        EasyTouch.On_LongTapStart -= OnLongTapStart;
         EasyTouch.On_LongTapStart += OnLongTapStart;
+        EasyTouch.On_LongTap -= OnLongTap;
         EasyTouch.On_LongTap += OnLongTap;
+        EasyTouch.On_LongTapEnd -= OnLongTapEnd;
         EasyTouch.On_LongTapEnd += OnLongTapEnd;
     }
 
