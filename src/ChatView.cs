@@ -35,6 +35,7 @@ public abstract class ChatView : MonoBehaviour
 		chat.listview.itemForRowAtIndexPath = ItemForRowAtIndexPath;
 		chat.listview.numOfRows = GetTotalNum;
 		chat.inputTxt.gameObject.GetComponent<IosNativeInput>().enabled = false;
+		InitIOSInput();
 		resButtonLocalPosX = chat.lblSendText.transform.localPosition.x;
 	}
 
