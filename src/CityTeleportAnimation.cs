@@ -101,8 +101,10 @@ public class CityTeleportAnimation : MonoBehaviour{
 
 			TweenPosition position = GetComponent<TweenPosition>();
 			position.ResetToBeginning();
+			position.enabled = false;
 			TweenAlpha alpha = GetComponent<TweenAlpha>();
 			alpha.ResetToBeginning();
+			alpha.enabled = false;
 			
 			cityTrailStop();
 			citySmokeStop();
