@@ -72,6 +72,7 @@ public class Cloud : MonoBehaviour
         this.callBack = null;
         if (this.isPlaying)
         {
+            this.willShow = false;
             this.willHide = true;
         }
         else
@@ -87,6 +88,7 @@ public class Cloud : MonoBehaviour
         this.isPlaying = false;
         if (tween.isReversed)
         {
+            this.willHide = false;
             if (this.willShow)
             {
                 this.willShow = false;
