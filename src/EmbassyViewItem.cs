@@ -71,8 +71,10 @@ public class EmbassyViewItem : ViewListItem {
 		embassyVo = data;
 		refreshUI();
 		setGrid();
-		setGridBG();
-		setButton();
+		if(isOpen){
+			setGridBG();
+			setButton();
+		}
 		SendMessageUpwards("adjusPosition");
 	}
 	//设置gird里的兵
