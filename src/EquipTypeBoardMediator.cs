@@ -7,8 +7,8 @@ public class EquipTypeBoardMediator: GKContentMediator
 {
 	public const string NAME = "EquipTypeBoardMediator";
 	/// <summary>
-	/// Latched after the first busy worker_doing, so later ones do not call setWorker again while
-	/// this mediator lives.
+	/// Latched after the first busy worker_doing, so later ones do not call setWorker again until
+	/// the worker is cancelled.
 	/// </summary>
 	private bool isDoingWork = false;
 	
@@ -86,6 +86,7 @@ public class EquipTypeBoardMediator: GKContentMediator
 				}
 			}else{
 				worker.status = WorkerStatus.IDLE;
+				isDoingWork = false;
 				EquipTypeBoard.setWorker();
 			}
 		}
