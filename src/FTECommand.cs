@@ -415,7 +415,8 @@ public class FTECommand : SimpleCommand
 
 	void RefocusOnCity()
 	{
-		HexLayer.RecenterMap((int)CityCoords.x, (int)CityCoords.y, false, null, true);
+		MapCellVO cityMapCell = new MapCellVO((int)CityCoords.x, (int)CityCoords.y, GKGameVO.kid);
+		HexLayer.RecenterMap(cityMapCell.worldx, cityMapCell.worldy, false, null, true);
 		TutorialHighlightTargetMarker marker = CityMapCell.gameObject.AddComponent<TutorialSlotTargetMarker>();
 		marker.ID = HighlightMarkerID.CITY_CELL;
 	}
