@@ -127,7 +127,10 @@ public class GKFrame : GKUI {
                 Invoke("InvokeUpdateCurrentWindow", 0.1f);
             }
             UpdateChrome();
-            onCloseWindowHandler(id);
+            if (onCloseWindowHandler != null)
+            {
+                onCloseWindowHandler(id);
+            }
         }
     }
 
