@@ -475,7 +475,7 @@ public class GKListView : MonoBehaviour {
 					(item as MonoBehaviour).transform.localPosition = pos;
 				} else {
 					Vector3 pos = (item as MonoBehaviour).transform.localPosition;
-					pos.x = clippedItemSize + totalHeight;
+					pos.x = totalHeight - clippedItemSize;
 					pos.y = 0;
 					(item as MonoBehaviour).transform.localPosition = pos;
 				}
