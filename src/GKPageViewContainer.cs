@@ -136,6 +136,10 @@ public abstract class GKPageViewContainer : MonoBehaviour
         {
             currentPageIndex--;
         }
+        else if (currentPageIndex >= pages.Count)
+        {
+            currentPageIndex = pages.Count - 1;
+        }
     }
 
     #endregion
