@@ -137,6 +137,10 @@ public class HelperTip : MonoBehaviour {
 			}
 		}
 
+		if (list.Count == 0) {
+			return null;
+		}
+
 		if (same) {
 			if (current > tipList.Count - 1) {
 
@@ -166,8 +170,11 @@ public class HelperTip : MonoBehaviour {
 		}
 		if (TipShut)
 		{
-			tipObj.SetActive(true);
 			AdviserGDS vo = GetTip();
+			if (vo == null) {
+				return;
+			}
+			tipObj.SetActive(true);
 			if (vo.TYPE == (int)TaskType.HELPER){
 				tipLabel.text = vo.KEY;
 			}else{
