@@ -33,6 +33,7 @@ public class HelperViewItem : ViewListItem
 	{
 		helpVO = vo;
 		lblBodyDesc.text = helpVO.desc;
+		lblDesc.text = helpVO.detail;
 		ico.mainTexture = Resources.Load<Texture2D>(helpVO.icoPath);
 
 		if (helpVO.isLimit || helpVO.isLock)
@@ -89,7 +90,7 @@ public class HelperViewItem : ViewListItem
 		body.SetActive(true);
 	}
 	/// <summary>
-	/// The detail text is filled in only when the description is shown.
+	/// The detail text is set in SetData and again when the description is shown.
 	/// </summary>
 	private void HideBody()
 	{
