@@ -57,7 +57,7 @@ public class HexCellDataLayer : MonoBehaviour
 		// off.
 		if( dataObj != currentObj || preMonsterIsDeath )
 		{
-			if(dataObj != null)
+			if(dataObj != null || preMonsterIsDeath)
 			{
 				if( preMonsterIsDeath )
 				{
@@ -251,9 +251,11 @@ public class HexCellDataLayer : MonoBehaviour
 	/// Clearing the kept type ends the dead-monster state so the next Show swaps objects as normal.
 	/// </summary>
 	protected void delayHideMonster(){
-		dataObj.Hide ();
+		if (dataObj != null)
+			dataObj.Hide ();
 		dataObj = preCurrentObj;
-		dataObj.Show (vo, currentMoveState);
+		if (dataObj != null)
+			dataObj.Show (vo, currentMoveState);
 		preMonsterTypeID = -1;
 	}
 }
