@@ -123,6 +123,7 @@ public class HexLayer : MonoBehaviour
         if (isClear)
         {
             ClearDisplay();
+            resumeLastCenter();
         }
 
         curCamera.transform.localRotation = Quaternion.Euler(cameraAngle, 0, 0);
