@@ -274,13 +274,14 @@ public class InCityUI : MonoBehaviour
 
 	public bool HaveFreeFlag (BuildingVO buildVO)
 	{
-		if (collectionFlag != null && buildVO != null && collectionFlag.ContainsKey(buildVO.id))
+		if (collectionFlag != null && buildVO != null)
 		{
-			CollectionFlag _flag = collectionFlag[buildVO.id];
-
-			if (_flag.worker != null && _flag.worker.type == WorkerType.BUILDING)
+			foreach (CollectionFlag _flag in collectionFlag.Values)
 			{
-				return true;
+				if (_flag.worker != null && _flag.worker.type == WorkerType.BUILDING && _flag.worker.buildingWorker != null && _flag.worker.buildingWorker.b_id == buildVO.id)
+				{
+					return true;
+				}
 			}
 		}
 		return false;
