@@ -1363,9 +1363,8 @@ public class ItemProxy : Proxy
 	public int getNearSpeedupItemID(int Lefttime)
 	{
 		int ID;
-		// Picks the item whose time band the remaining seconds fall into. The order matters
-		// because the BUILDING_FREE_TIME branch (300 s) comes before the 1 h and 15 min checks. So
-		// any time over 300 s and up to 5 h returns ID_SPEED_UP_4, e.g. 7200 s.
+		// Picks the item whose time band the remaining seconds fall into, e.g. 7200 s returns
+		// ID_SPEED_UP_3.
 		if (Lefttime > (long)(30 * 24 * 60 * 60)) {
 			ID = ID_SPEED_UP_10;
 		}
@@ -1387,7 +1386,7 @@ public class ItemProxy : Proxy
 		else if (Lefttime > (long)(5 * 60 * 60)) {//大于5小时
 			ID = ID_SPEED_UP_11;		
 		}
-		else if (Lefttime > BUILDING_FREE_TIME) {
+		else if (Lefttime > (long)(3 * 60 * 60)) {
 			ID = ID_SPEED_UP_4;		
 		}
 		else if (Lefttime > (long)(60 * 60)) {
