@@ -98,8 +98,8 @@ public class MainGame : MonoBehaviour
                 if (GKVersion.IsDev)
                 {
                     GKAlert.Show(stackTrace, "Fatal Error", WelveLia.ALERT_LEVEL.NOTICE, 2, string.Empty, null, null, string.Empty, NGUIText.Alignment.Center);
-                    // This error message itself comes back through this handler as an Error.
-                    Debug.LogError(stackTrace);
+                    // Logged at Log level, so this message does not come back through this handler as an Error.
+                    Debug.Log(stackTrace);
                 }
                 else
                 {
