@@ -307,6 +307,10 @@ public class MapMonsterObj : MonoBehaviour, IMapBaseObj, IMoveObj
     public virtual void Move(int state, float time = .3f, float height = 10)
     {
         //moveType:0上移，1下移,2默认不移动
+        if (monster == null)
+        {
+            return;
+        }
         Vector3 pos = monster.transform.localPosition;
         if (state == 1)
         {
