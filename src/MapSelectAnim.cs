@@ -14,4 +14,9 @@ public class MapSelectAnim : MonoBehaviour
 		// transform.
 		Go.to(base.transform, this.time, new GoTweenConfig().scale(this.scale, false).materialColor(new Color(1f, 1f, 1f, this.alpha), "_Color", false).setEaseType(GoEaseType.Linear).setIterations(-1));
 	}
+
+	private void OnDisable()
+	{
+		Go.killAllTweensWithTarget(base.transform);
+	}
 }
