@@ -10,7 +10,7 @@ public class MarchConstants
 	/// and wood, 54000 for stone (9000×6), 54000 for ore (2250×24) and 3000 for gold (3×1000).
 	/// </summary>
 	public const int GATHER_FOOD_PER_HOUR = 54000;
-	public const int GATHER_WOOD_PER_HOUR = 72000;
+	public const int GATHER_WOOD_PER_HOUR = 54000;
 	public const int GATHER_STONE_PER_HOUR = 9000;
 	public const int GATHER_ORE_PER_HOUR = 2250;
 	public const int GATHER_GOLD_PER_HOUR = 3;
