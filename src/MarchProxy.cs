@@ -43,8 +43,8 @@ public class MarchProxy : Proxy
         UnityEngine.Vector3 end = layout.MapCoordToPixel(end_x, end_y);
 
         float distance1 = (corner - start).magnitude;
-        // This second length is measured from start to end, not from corner to end.
-        float distance2 = (end - start).magnitude;
+        // This second length is measured from corner to end.
+        float distance2 = (end - corner).magnitude;
 
         int totalTime = end_time - start_time;
 
