@@ -1,4 +1,5 @@
 using UnityEngine;
+using System.Globalization;
 using WelveLia;
 
 /// <summary>
@@ -141,7 +142,7 @@ public class MarketViewItem : MonoBehaviour {
             txtNum.value = "0";
         }
         int num = 0;
-        int.TryParse(txtNum.value, out num);
+        int.TryParse(txtNum.value, NumberStyles.Integer | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out num);
         // Text that fails to parse becomes 0; the value is clamped to the current stock before the
         // capacity check.
         int value = Mathf.Clamp(num, 0, GetTotal());

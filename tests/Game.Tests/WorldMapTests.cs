@@ -511,6 +511,9 @@ namespace Game.Tests
 				TapCell(h, q.City.xCoord, q.City.yCoord);
 				TapMenu(h, "ico_resourcehelp");
 				Shows<MarketView>(h);
+				// an amount typed as the field shows it, with its thousands comma, is read as it stands
+				h.Do("type /Food/txtNum 1,000");
+				Assert.Equal("1,000", Host.Find("/Food/txtNum").GetComponent<UIInput>().value);
 				h.Do("type /Food/txtNum 1000");
 				h.Do("tap btnSend");
 				h.Do("tap btnOk");
