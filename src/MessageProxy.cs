@@ -279,6 +279,11 @@ public class MessageProxy : Proxy
                     CheckNewMessage(channel, message.max_id, auto); //游戏开局会发私信，而这时会话框还没开，慎用此函数；
 
 				} , (System.Action<Error>)delegate(Error error) {
+					if (lastRequestChannel == channel && lastmaxRequestId == maxid)
+					{
+						lastRequestChannel = MAX_ID.max_id_none;
+						lastmaxRequestId = -1;
+					}
 				});
 		}
 	}
