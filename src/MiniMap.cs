@@ -30,6 +30,8 @@ public class MiniMap : MonoBehaviour
     public void Show()
     {
         var views = MapFogProxy.Instance.GetAllViewPoints;
+        i = 0;
+        showTower = false;
         ShowViews(views);
     }
 
@@ -37,9 +39,10 @@ public class MiniMap : MonoBehaviour
     {
         if (showTower)
         {
-            // Hiding towers only rewinds the slot counter. Old tower slots stay in the material
+            // Hiding towers rewinds the slot counter and writes a new terminator. Old tower slots stay in the material
             // until they are overwritten.
             i = i - towerCount;
+            fog.material.SetVector("_View" + i, new Vector4(0, 0, 0, 1));
             showTower = false;
         }
         else
@@ -62,8 +65,7 @@ public class MiniMap : MonoBehaviour
             var x = item.x % 80;
             var y = item.y % 80;
             itemList[index].ShowTower(x, y);
-            // The counter i is never reset by Show, so repeated calls keep moving to higher slot
-            // numbers.
+            // The counter i is reset by Show, so repeated calls start again at slot 0.
             fog.material.SetVector("_View" + i, new Vector4(item.x, item.y, item.r));
             i++;
         }
