@@ -410,16 +410,16 @@ public class MiniMapView : MonoBehaviour {
     }
 
     /// <summary>
-    /// This uses size/799 with no 20-unit margin, unlike the placement math, so the tile found can
-    /// differ slightly from the one that places the frame.
+    /// This undoes the placement math: the 20-unit margin and half a cell are taken off before
+    /// dividing by the cell size.
     /// </summary>
     private Vector2 getCellPositionbyViewPos()
     {
         Vector3 viewPosition = viewPostionTrans.localPosition;
         Vector3 mapSize = mapCollider.size;
-        float cellSizeX = mapSize.x / 799.0f;
-        float cellSizeY = mapSize.y / 799.0f;
-        return new Vector2(viewPosition.x / cellSizeX, -viewPosition.y / cellSizeY);
+        float cellSizeX = (mapSize.x - 40) / 799.0f;
+        float cellSizeY = (mapSize.y - 40) / 799.0f;
+        return new Vector2((viewPosition.x - 20 - cellSizeX * 0.5f) / cellSizeX, (-viewPosition.y - 20 - cellSizeY * 0.5f) / cellSizeY);
     }
 
     private void setResourceView()
