@@ -61,6 +61,7 @@ public class MonsterListItem : ViewListItem
 
     private MonsterContent content;
     private List<RewardVO> rewardList;
+    private List<RewardListItem> rewardItems = new List<RewardListItem>();
 
     public MonsterListItem()
     {
@@ -135,6 +136,12 @@ public class MonsterListItem : ViewListItem
 
     private void SetLoot()
     {
+        foreach (RewardListItem oldItem in rewardItems)
+        {
+            oldItem.transform.parent = null;
+            GameObject.Destroy(oldItem.gameObject);
+        }
+        rewardItems.Clear();
         // With no loot the grid is hidden and a "no items" label takes its place.
         if (content.hasLoot)
         {
@@ -146,6 +153,7 @@ public class MonsterListItem : ViewListItem
                 // Each reward gets a fresh copy of the template; the scale is reset after AddChild
                 // so the parent's scale does not shrink it.
                 RewardListItem rewardItem = (RewardListItem)GameObject.Instantiate(itemTemplate);
+                rewardItems.Add(rewardItem);
                 rewardItem.SetData(reward);
                 grid.AddChild(rewardItem.transform);
                 rewardItem.transform.localScale = Vector3.one;
