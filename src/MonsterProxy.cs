@@ -137,8 +137,8 @@ public class MonsterProxy : Proxy
 
 	public Sprite loadAvatarSprite(int avatar)
 	{
-		// Out-of-range avatars use avatar 1's sprite.
-		if (avatar < AVATAR_MIN || avatar > AVATAR_MAX)
+		// Out-of-range or unlisted avatars use avatar 1's sprite.
+		if (avatar < AVATAR_MIN || avatar > AVATAR_MAX || !spritesLib.ContainsKey(avatar) || !spriteIndex.ContainsKey(avatar))
 			avatar = AVATAR_MIN;
 		// spritesLib picks the atlas file, and spriteIndex picks the sprite inside it.
 		Sprite[] atals = Resources.LoadAll<Sprite>("Textures/monster/atlas/"+ spritesLib[avatar]);
