@@ -88,9 +88,9 @@ public class PlayerAvatarView : MonoBehaviour
 		setExp (apivo.currentEXP, apivo.totalEXP);
 		if(apivo.id == PlayerProxy.Instance.playerId)
 		{
-			// Stamina is shown only for the local player; 621 is passed as the seconds left until
-			// full.
-			setStamina(apivo.currentStamina,apivo.totalStamina,621);
+			// Stamina is shown only for the local player; the seconds left until full come from
+			// PlayerProxy.
+			setStamina(apivo.currentStamina,apivo.totalStamina,PlayerProxy.Instance.StaminaLeftTime);
 		}
 		PlayerProxy.Instance.loadHeroAvatar (playerInfo.avatar,this,indictor,Avatar_avatar, null,"hero_avatar");
 		Avatar_more_points.SetActive(PlayerProxy.Instance.skillPointNormal>0||PlayerProxy.Instance.skillPointMonster>0);
