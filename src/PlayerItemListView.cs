@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using UnityEngine;
 using SELSAVIO;
 using SELSAVIO.I18N;
@@ -152,7 +153,13 @@ public class PlayerItemListView : GridItemListView {
         }
         // Empty input is ignored. The text is then clamped to 1..totalCount and the slider is
         // synced to it.
-        useCount = Convert.ToInt32(countInput.value);
+        int parsed;
+        if (!int.TryParse(countInput.value, NumberStyles.Integer | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out parsed))
+        {
+            countInput.value = ExtraMethods.FormatWithComma(useCount);
+            return;
+        }
+        useCount = parsed;
         if (useCount > totalCount)
         {
             useCount = totalCount;
@@ -246,10 +253,10 @@ public class PlayerItemListView : GridItemListView {
             if (iv == null)
             {
                 iv = (WelveLia.ItemVO)datas[0][0];
-                setItemDesc(iv);
-                setSelcet(iv.id, true);
-                showDesc();
             }
+            setItemDesc(iv);
+            setSelcet(iv.id, true);
+            showDesc();
 		}else{
 			currItem = -1;
             hideDesc();
