@@ -158,8 +158,8 @@ public partial class PlayerProxy : SELSAVIO.MVC.Proxy
 
     /// <summary>
     /// Clamps the level to 0..max. Level 0 returns 0 without touching the table. Each loop pass
-    /// adds the requirement for the clamped level itself, not for i, so the result is level times
-    /// that one row's XP_REQUIRED.
+    /// adds the requirement for level i, so the result is the sum of XP_REQUIRED for levels 1 to
+    /// level.
     /// </summary>
     private int GetTotalExpToCurrentLevel(int level)
     {
@@ -173,7 +173,7 @@ public partial class PlayerProxy : SELSAVIO.MVC.Proxy
 
         for (int i = 1; i <= level; i++)
         {
-            totalExp += GetTotalExpByLevel(level);
+            totalExp += GetTotalExpByLevel(i);
         }
 
         return totalExp;
@@ -196,8 +196,8 @@ public partial class PlayerProxy : SELSAVIO.MVC.Proxy
     }
 
     /// <summary>
-    /// Follows the same pattern as GetTotalExpToCurrentLevel, but it adds STAMINA_MAX for the
-    /// clamped level on each pass.
+    /// Follows the same pattern as GetTotalExpToCurrentLevel: each pass adds STAMINA_MAX for
+    /// level i.
     /// </summary>
     private int GetTotalPowerToCurrentLevel(int level)
     {
@@ -210,7 +210,7 @@ public partial class PlayerProxy : SELSAVIO.MVC.Proxy
         int totalPower = 0;
         for (int i = 1; i <= level; i++)
         {
-            totalPower += GetTotalStaminaByLevel(level);
+            totalPower += GetTotalStaminaByLevel(i);
         }
 
         return totalPower;
