@@ -88,10 +88,10 @@ public class PrivateTemplate : BaseMessageContentTemplate
 		// the next show.
 		totalCount = MessageProxy.Instance.GetMessageCountByCategoryAndType(MessageCategory.PRIVATE,type);
 		
-		// With no messages the list is not reloaded, so rows from a previously shown thread may
-		// stay until the next reload.
+		// With no messages the list is reloaded empty without resetting its position.
 		if(privateList == null || privateList.Count == 0)
 		{
+			listView.ReloadData();
 			return;
 		}
 		
@@ -273,6 +273,11 @@ public class PrivateTemplate : BaseMessageContentTemplate
 			return;
 		}
 		
+		if(privateList == null || privateList.Count == 0)
+		{
+			return;
+		}
+		
 		// The button stays disabled until UpdateSend(false) is called from outside this class.
 		UpdateSend(true);
 		
@@ -293,7 +298,11 @@ public class PrivateTemplate : BaseMessageContentTemplate
 		if(TextField.enable)
 		{
 			TextField.setText(string.Empty);
-			iosNativeInput.CloseNativeInput();
+			InitIOSInput();
+			if(iosNativeInput != null)
+			{
+				iosNativeInput.CloseNativeInput();
+			}
 		}
 	}
 	
