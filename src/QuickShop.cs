@@ -94,7 +94,7 @@ public class QuickShop : GKContent
 			if (!go.gameObject.activeInHierarchy) go.SetActive(true);
 		}
 		else{
-			if (go.gameObject.activeInHierarchy) go.SetActive(false);
+			if (go.gameObject.activeSelf) go.SetActive(false);
 		}
 	}
 
