@@ -78,6 +78,12 @@ public class QuickWindow : GKWindow
             quickContent.Show(data, false);
             this.subContent = quickContent;
         }
+        else
+        {
+            isShowUI = false;
+            MainGame.Instance.frame.RemoveQuickWindow(id);
+            return;
+        }
         // This assumes the content prefab has a ReportLayout, because its width and height size
         // the window frame.
         var layout = quickContent.GetComponent<ReportLayout>();
