@@ -100,9 +100,9 @@ public class RankProxy : Proxy
         }
         else
         {
-            // Plain hour subtraction does not wrap at midnight: a request made at 23 and checked
-            // at 1 gives -22 and is refused.
-            if (DateTime.UtcNow.Hour - m_RequestHour > 1)
+            // The hour difference wraps at midnight: a request made at 23 and checked
+            // at 1 gives 2 and is allowed.
+            if ((DateTime.UtcNow.Hour - m_RequestHour + 24) % 24 > 1)
             {
                 m_RequestHour = DateTime.UtcNow.Hour;
                 RankDict.Remove(type);
@@ -139,7 +139,7 @@ public class RankProxy : Proxy
             this.SendNotification(new RankNotification("update_rank_time", Formatter.FormatTime(_count, false)));
             // Exactly one hour after the last request, every cached type is cleared and the
             // countdown restarts for the following hour.
-            if ((DateTime.UtcNow.Hour - m_RequestHour == 1) && RankDict.Count > 0)
+            if (((DateTime.UtcNow.Hour - m_RequestHour + 24) % 24 == 1) && RankDict.Count > 0)
             {
 				RankDict.Clear ();
 				m_RequestHour = DateTime.UtcNow.Hour;
