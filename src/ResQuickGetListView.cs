@@ -89,9 +89,10 @@ public class ResQuickGetListView : BaseListView
 	{
 		setDatas (tab);
 		listView.ReloadData ();
-		// Selects the first entry. This throws when the type has no showable items, because datas
-		// is then empty.
-		selectItem (((WelveLia.ItemVO)datas [0]).id);
+		// Selects the first entry, if the type has any showable items.
+		if (datas.Count > 0) {
+			selectItem (((WelveLia.ItemVO)datas [0]).id);
+		}
 	}
 
 	public override ViewListItem ItemForRowAtIndexPath (GKListView listView, int index)
@@ -279,6 +280,7 @@ public class ResQuickGetListView : BaseListView
 		gameObject.SetActive (false);
 		subPanelDepth ();
 		SendMessageUpwards ("subFlagRenderQueue", "reget");
+		MainGame.Instance.frame.RemoveQuickWindow (gkwindow.id);
 	}
 
 	/// <summary>
