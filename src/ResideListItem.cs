@@ -22,6 +22,7 @@ public class ResideListItem : ViewListItem {
     public UIGrid grid;
 
     private List<TroopVO> troopList;
+    private List<ScoutDefenseDoubleTroopItem> rows = new List<ScoutDefenseDoubleTroopItem>();
     private ResideContent content;
     private float itemHeight;
 	public ResideListItem () {
@@ -39,16 +40,25 @@ public class ResideListItem : ViewListItem {
 
     public void SetData(ResideContent content)
     {
+        // A reused row that already shows this entry is left as it is.
+        if (this.content == content)
+            return;
         this.content = content;
         lblTitle.text = content.subTitle;
         linkCoord.SetLinkText("X: " + content.x + " Y: " + content.y, content.x, content.y);
-        // Adds a handler on every call, so calling SetData again would fire the map link several
-        // times.
+        // The handler is removed first, so a row that is filled again fires the map link once.
+        linkCoord.OnLinkHandler -= OnLinkHandler;
         linkCoord.OnLinkHandler += OnLinkHandler;
         lblTime.text = content.formatTime();
         lblTotal.text = I18n.T("common.trooptotal"); 
         lblTroopNum.text = content.troopcount;
         troopList=content.troops;
+        foreach (ScoutDefenseDoubleTroopItem oldRow in rows)
+        {
+            oldRow.transform.parent = null;
+            GameObject.Destroy(oldRow.gameObject);
+        }
+        rows.Clear();
 
         // Two troops per row, rounded up, e.g. 5 troops give 3 rows with the last right slot
         // hidden.
@@ -56,6 +66,7 @@ public class ResideListItem : ViewListItem {
         for (int i = 0; i < rowCount; i++)
         {
             ScoutDefenseDoubleTroopItem row = (ScoutDefenseDoubleTroopItem)GameObject.Instantiate(itemTemplate);
+            rows.Add(row);
             grid.AddChild(row.transform);
             row.transform.localScale = Vector3.one;
             int leftIndex = i * 2;

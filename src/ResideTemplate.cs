@@ -61,13 +61,13 @@ public class ResideTemplate : BaseMessageContentTemplate
 			item = listView.DequeueReusableItem(ResideListItem.TypeName) as ResideListItem;
 			if (item == null)
 			{
-				// Height handler and data are set only when a row is created, not on reuse.
+				// Height handler is set only when a row is created, not on reuse.
 				item = listView.CreateNewItem (itemTemplate) as ResideListItem;
 				
 				(item as ResideListItem).OnHeightChange += ChangeHeight;
-				
-				(item as ResideListItem).SetData(resideList[index - 1] as ResideContent);
 			}
+			
+			(item as ResideListItem).SetData(resideList[index - 1] as ResideContent);
 		}
 		return item;
 	}
@@ -82,6 +82,8 @@ public class ResideTemplate : BaseMessageContentTemplate
 	/// </summary>
 	void ChangeHeight(int height)
 	{
+		if (itemHeight == height)
+			return;
 		itemHeight = height;
 		listView.ReloadData();
 	}
