@@ -43,15 +43,15 @@ public class ScaleParticles : MonoBehaviour
 		ParticleSystem[] systems = this.gameObject.GetComponentsInChildren<ParticleSystem>();
 		foreach (ParticleSystem system in systems)
 		{
-			// magnitude of a uniform scale s is s*sqrt(3), so ScaleSize 1 multiplies sizes by
-			// about 1.73, not 1.
-			system.startSize = initialSizes[i++] * this.gameObject.transform.localScale.magnitude;
+			// magnitude of a uniform scale s is s*sqrt(3), so sizes are multiplied by ScaleSize
+			// itself.
+			system.startSize = initialSizes[i++] * ScaleSize;
 
 			ParticleSystemRenderer renderer = system.GetComponent<ParticleSystemRenderer>();
 			if (renderer)
 			{
-				renderer.lengthScale = initialSizes[i++] * this.gameObject.transform.localScale.magnitude;
-				renderer.velocityScale = initialSizes[i++] * this.gameObject.transform.localScale.magnitude;
+				renderer.lengthScale = initialSizes[i++] * ScaleSize;
+				renderer.velocityScale = initialSizes[i++] * ScaleSize;
 			}
 		}
 	}
