@@ -44,6 +44,7 @@ public class ScoutReinforce : MonoBehaviour
         else
         {
             lblDefenseNumber.text = content.reinforcecount;
+            itemHeight = border.height;
         }
     }
 
