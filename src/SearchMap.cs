@@ -54,11 +54,13 @@ public class SearchMap : GKContent
     {
         if (SearchMapHandler != null)
         {
-            // int.Parse throws if the kingdom field is empty or not a number, because only X and Y
-            // are clamped.
-            int x = int.Parse(txtX.value);
-            int y = int.Parse(txtY.value);
-            int kingdom = int.Parse(txtKingDom.value);
+            // A field can be empty, and the kingdom is not clamped to a number; then no search is
+            // made.
+            int x, y, kingdom;
+            if (!int.TryParse(txtX.value, out x) || !int.TryParse(txtY.value, out y) || !int.TryParse(txtKingDom.value, out kingdom))
+            {
+                return;
+            }
             SearchMapHandler(x, y, kingdom);
         }
     }

@@ -181,6 +181,11 @@ namespace Game.Tests
 			{
 				h.Do("tap mapSearch");
 				SearchMap view = Shows<SearchMap>(h);
+				// a cleared field makes no search and throws nothing
+				h.Do("type txtKingDom ");
+				h.Do("tap btnGoto");
+				h.Wait(0.5f);
+				h.NoErrors();
 				h.Do("type txtX 120");
 				h.Do("type txtY 130");
 				h.Do("type txtKingDom 1");
