@@ -83,7 +83,7 @@ public class SelectTroopListItem : ViewListItem {
 			txtNum.value = "0";
 		}
 		int value = 0;
-		int.TryParse(txtNum.value, out value);
+		int.TryParse(txtNum.value.Replace(",", ""), out value);
 		int count = Mathf.Clamp(value, 0, troop.count);
 		currentCount = count;
 		currentCount = UpdateSelectTotal(troop.type_id, currentCount, troop.count);
