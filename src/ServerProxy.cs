@@ -158,11 +158,12 @@ public class ServerProxy : Proxy
                     if (currentKingDom != null && currentKingDom.world_id != GKGameVO.kid)
                     {
                         quitKingDomSocket(currentKingDom.world_id);
+                        currentKingDom = null;
                     }
                     NetProxy.Instance.OpenExtraSocket(kingdom.Address, kid, delegate ()
                     {
-                        // currentKingDom changes only after the socket has opened, so a failed
-                        // open leaves it unchanged.
+                        // currentKingDom is set only after the socket has opened, so a failed
+                        // open leaves it cleared.
                         currentKingDom = kingdom;
                         if (callBack != null)
                         {
