@@ -112,7 +112,7 @@ public class SettingsAccountBindViewMediator : GKContentMediator
             Utils.disabledButton(View.btnFacebook);
             NetProxy.Instance.OnUnbindAccount("fb_id", AccountProxy.FacebookID, delegate() {
                 ToasterProxy.Instance.ShowToaster(SELSAVIO.I18N.I18n.T("toaster.account.unbind.success"), "facebook_logo");
-                Utils.enabledButton(View.btnFacebook);
+                if (View != null) Utils.enabledButton(View.btnFacebook);
                 if (View != null)
                     View.UpdateUI();
             });
@@ -151,7 +151,7 @@ public class SettingsAccountBindViewMediator : GKContentMediator
             Utils.disabledButton(View.btnGoogle);
             NetProxy.Instance.OnUnbindAccount("gg_id", AccountProxy.GooglePlusID, delegate() {
                 ToasterProxy.Instance.ShowToaster(SELSAVIO.I18N.I18n.T("toaster.account.unbind.success"), "google_plus_logo");
-                Utils.enabledButton(View.btnGoogle);
+                if (View != null) Utils.enabledButton(View.btnGoogle);
                 if (View != null)
                     View.UpdateUI();
             });
