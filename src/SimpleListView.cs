@@ -137,12 +137,11 @@ public class SimpleListView : BaseListView
 			
 			if (item is SimpleListItemsRow)
 			{
-				// A row template receives one entry, or two when a next entry exists, whatever
-				// NumColumns is set to.
+				// A row template receives up to NumColumns entries, fewer when the list runs out.
 				itemData = new List<object>() { itemData };
-				if (realIndex<listData.Count-1)
+				for (int i = 1; i < NumColumns && realIndex+i < listData.Count; i++)
 				{
-					(itemData as List<object>).Add(listData[realIndex+1]);
+					(itemData as List<object>).Add(listData[realIndex+i]);
 				}
 			}
 			
