@@ -87,8 +87,8 @@ public class SkillNode : MonoBehaviour
 				string req2 = nextSkillVO.reqSkill2.ToString();
 				int req2Num = Convert.ToInt32(req2);
 				if (req2Num != 0) {
-					// When both prerequisites exist, only the second one's result decides isOwn.
-					isOwn = setLine(req2, nextSkillVO.reqSkill2Lv);
+					// When both prerequisites exist, both must be met for isOwn.
+					isOwn = setLine(req2, nextSkillVO.reqSkill2Lv) && (req1Num == 0 || isOwn);
 				}
 				
 				if (isOwn) {
