@@ -144,15 +144,15 @@ public class SkillProxy : Proxy
 		// Removals are collected first because SeedPlayerSkill may remove from the dictionary
 		// being enumerated.
 		List<string> removes = new List<string>();
-		foreach (KeyValuePair<string, int> item in this._playerNormalSkills)
+		foreach (KeyValuePair<string, int> item in new List<KeyValuePair<string, int>>(this._playerNormalSkills))
 		{
 			if (skills.ContainsKey(item.Key))
 			{
 				int level = skills[item.Key];
 				if (level != item.Value)
 				{
-					// Updating an existing key's value while enumerating the same dictionary can
-					// throw on Mono.
+					// A copy is enumerated, since updating an existing key's value while enumerating
+					// the same dictionary can throw on Mono.
 					this.SeedPlayerSkill(item.Key, level);
 				}
 			}
@@ -161,7 +161,7 @@ public class SkillProxy : Proxy
 				removes.Add(item.Key);
 			}
 		}
-		foreach (KeyValuePair<string, int> item in this._playerMonsterSkills)
+		foreach (KeyValuePair<string, int> item in new List<KeyValuePair<string, int>>(this._playerMonsterSkills))
 		{
 			if (skills.ContainsKey(item.Key))
 			{
