@@ -211,7 +211,7 @@ public class SpeedupItemWindow : GetAndUseItemWindow {
 				int oneItemConvert = ItemProxy.Instance.getSpeedupItemConvertTime(itemVO.id,1);
                 // Enough items to cover the time left, at least 1 and no more than owned; e.g.
                 // 3600s left at 900s per item gives 4.
-                currCount = Mathf.Max(1,leftTime / oneItemConvert);
+                currCount = Mathf.Max(1,(leftTime + oneItemConvert - 1) / oneItemConvert);
 			    if(currCount > playerItem.count){
 				   currCount = playerItem.count;
 			    }
@@ -249,7 +249,7 @@ public class SpeedupItemWindow : GetAndUseItemWindow {
 				WelveLia.Worker worker = (WelveLia.Worker)obj;
 				int leftTime = worker.Lefttime;
 				int oneItemConvert = ItemProxy.Instance.getSpeedupItemConvertTime(itemVO.id,1);
-                currCount = Mathf.Max(1, leftTime / oneItemConvert);
+                currCount = Mathf.Max(1, (leftTime + oneItemConvert - 1) / oneItemConvert);
                 // With no items owned, the number to buy is capped at what covers the time left.
                 totalCount = currCount;
                 if (countSlider != null)
