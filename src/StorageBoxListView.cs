@@ -116,7 +116,10 @@ public class StorageBoxListView : GridItemListView
         this.equipList = equipList;
         // Keeps the scroll position, since this refresh comes from slot or equip changes, not a
         // tab switch.
-        RefreshData(equipList, false);
+        if (CurrentTab == StorageTAB.EQUIPMENT)
+        {
+            RefreshData(equipList, false);
+        }
     }
 
     private void RefreshData(List<WelveLiaVO> list, bool isReset = true)
