@@ -239,6 +239,16 @@ public class TabNavigation : GKPageViewContainer
 	{
 		base.RemovePageAt (index);
 		GameObject panel = tabs [index].gameObject;
+		string removedId = null;
+		foreach (KeyValuePair<string,TabButton> entry in tabLib) {
+			if (entry.Value == tabs [index]) {
+				removedId = entry.Key;
+				break;
+			}
+		}
+		if (removedId != null) {
+			tabLib.Remove (removedId);
+		}
 		tabs.RemoveAt (index);
 		Destroy (panel);
 		DrawLayout ();
