@@ -499,11 +499,15 @@ public class TaskItem : ViewListItem
     /// </summary>
     protected void acceptAniStartJump()
     {
-        // The chain needs slot 0 to be active. A quest with no rewards never starts the jumps, so
-        // the panel never closes.
+        // The chain needs slot 0 to be active. A quest with no rewards skips the jumps and closes
+        // the panel directly.
         if (rewardItems[0].gameObject.activeSelf == true)
         {
             rewardItems[0].playAnimation();
+        }
+        else
+        {
+            this.Invoke("closeExtend", 0.2f);
         }
     }
 
