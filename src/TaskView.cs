@@ -632,7 +632,7 @@ public class TaskView : GKContent
         foreach(ViewListItem item in itemList)
         {
             AllianceTaskItem allianceTaskItem = item as AllianceTaskItem;
-            if(allianceTaskItem.taskVO.ApiAllianceTaskVO.status == 0)
+            if(allianceTaskItem != null && allianceTaskItem.taskVO.ApiAllianceTaskVO.status == 0)
             {
                 allianceTaskItem.playRefreshRotation();
             }
@@ -645,7 +645,7 @@ public class TaskView : GKContent
         foreach (ViewListItem item in itemList)
         {
             AllianceTaskItem allianceTaskItem = item as AllianceTaskItem;
-            if (allianceTaskItem.taskVO.ApiAllianceTaskVO.status == 0)
+            if (allianceTaskItem != null && allianceTaskItem.taskVO.ApiAllianceTaskVO.status == 0)
             {
                 allianceTaskItem.stopRefreshRotation();
             }
