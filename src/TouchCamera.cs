@@ -169,14 +169,17 @@ public class TouchCamera : MonoBehaviour
 				}
 			}
 			if(hitCollection){
-				RaycastHit hit;
-				Ray ray = UnityEngine.Camera.main.ScreenPointToRay(Input.mousePosition);
-				if (Physics.Raycast(ray, out hit, 100f,1 << LayerMask.NameToLayer("InCityUI"))){
-					Collider col = hit.collider;
-					if( col.GetComponent<CollectionFlag>() !=null){
-						col.GetComponent<CollectionFlag>().OnCollection();//点击集合标记打开集合界面
+				if(oldTouchPositions[0] == null){
+					RaycastHit hit;
+					Ray ray = UnityEngine.Camera.main.ScreenPointToRay(Input.mousePosition);
+					if (Physics.Raycast(ray, out hit, 100f,1 << LayerMask.NameToLayer("InCityUI"))){
+						Collider col = hit.collider;
+						if( col.GetComponent<CollectionFlag>() !=null){
+							col.GetComponent<CollectionFlag>().OnCollection();//点击集合标记打开集合界面
+						}
 					}
 				}
+				oldTouchPositions[0] = touches[0].position;
 				return;
 			}
 
