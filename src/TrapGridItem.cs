@@ -49,8 +49,8 @@ public class TrapGridItem : ViewListItem
             return;
 
         int count = 0;
-        // Cells are created once; later calls reuse them by index, so a later list longer than the
-        // first one would index past the cell list.
+        // Cells are created on the first call; later calls reuse them by index, adding cells when the
+        // list grows and hiding cells the list no longer fills.
         if (_cellList.Count == 0)
         {
             foreach (TroopVO trapVO in _trapsList)
@@ -71,9 +71,26 @@ public class TrapGridItem : ViewListItem
         {
             foreach (TroopVO trapVO in _trapsList)
             {
-                TrapCellItem trapCellItem = _cellList[count];
+                TrapCellItem trapCellItem;
+                if (count < _cellList.Count)
+                {
+                    trapCellItem = _cellList[count];
+                    trapCellItem.gameObject.SetActive(true);
+                }
+                else
+                {
+                    trapCellItem = GameObject.Instantiate(trapCellItemPrefabs) as TrapCellItem;
+                    trapCellItem.transform.parent = this.transform;
+                    trapCellItem.transform.localScale = Vector3.one;
+                    trapCellItem.transform.localPosition = new Vector3(count % 4 * _CellWidth + _CellWidth / 2 + 40, -(count / 4) * _CellHeight - _CellHeight / 2 - 50, 0);
+                    _cellList.Add(trapCellItem);
+                }
                 trapCellItem.SetData(worker, trapVO);
                 count++;
+            }
+            for (int i = count; i < _cellList.Count; i++)
+            {
+                _cellList[i].gameObject.SetActive(false);
             }
         }
     }
