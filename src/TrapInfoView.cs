@@ -280,9 +280,8 @@ public class TrapInfoView : GKContent
         // Never below 1, so an unaffordable amount still shows the cost of one trap.
         currentCount = Mathf.Clamp(count, 1, MaxTrainNum);
         SetTrapTrainNum(currentCount);
-        // The slider maps 1..Max onto 0..1. With Max 1 this divides by zero in float, which gives
-        // NaN rather than an exception.
-        slider.value = ((float)(currentCount - 1)) / (MaxTrainNum - 1);
+        // The slider maps 1..Max onto 0..1. With Max 1 the slider is set to 0.
+        slider.value = (MaxTrainNum > 1) ? ((float)(currentCount - 1)) / (MaxTrainNum - 1) : 0;
     }
 
     private void SetTrapTrainNum(int trainNum)
@@ -459,7 +458,7 @@ public class TrapInfoView : GKContent
 
         // Moving the slider fires OnSliderChangeValue, so the lock stops it from overriding the
         // typed number.
-        slider.value = (MaxTrainNum != 0) ? ((float)(currentCount - 1)) / (MaxTrainNum - 1) : 0;
+        slider.value = (MaxTrainNum > 1) ? ((float)(currentCount - 1)) / (MaxTrainNum - 1) : 0;
         isLock = false;
 
         isLock = true;
