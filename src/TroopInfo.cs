@@ -76,8 +76,8 @@ using System;
 		}
 		item.ItemIndex = index;
 		item.SetData(troops[index]);
-		group.SetData(troops[index]);
-		troopInfo.SetData(troops[index]);
+		group.SetData(troops[currentIndex]);
+		troopInfo.SetData(troops[currentIndex]);
 		return item;
 	}
 	
@@ -154,6 +154,8 @@ using System;
 			currentIndex = index;
 			UpdateLight();
 			group.SetData(troops[currentIndex]);
+			troopInfo.SetData(troops[currentIndex]);
+			window.head.title = troops[currentIndex].name;
 		}
 	}
 }
