@@ -67,7 +67,7 @@ public class TroopProxy : Proxy
 	
 	/// <summary>
 	/// Merges troops at home with those out marching. totalCount is home plus outside, e.g. 100
-	/// home and 40 marching gives 140; the merge sets it from count, not a running total.
+	/// home and 40 marching gives 140; each march adds to the running total.
 	/// </summary>
 	public List<TroopVO> FindTroopListByBuildingType(int type_id)
 	{
@@ -83,7 +83,7 @@ public class TroopProxy : Proxy
 			int index = troops.FindIndex(t => t.type_id == troop.type_id);
 			if(index >= 0)
 			{
-				troops[index].totalCount = troops[index].count + troop.count;
+				troops[index].totalCount = (troops[index].totalCount > 0 ? troops[index].totalCount : troops[index].count) + troop.count;
 			}
 			else
 			{
