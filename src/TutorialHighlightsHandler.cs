@@ -87,9 +87,10 @@ public class TutorialHighlightsHandler : MonoBehaviour
 					// bounds.
 					if(targetCollider != null && !highlightVO.UseWidgetBounds)
 					{
+						bool wasEnabled = targetCollider.enabled;
 						targetCollider.enabled = true;
 						position = targetCollider.bounds.center;
-						targetCollider.enabled = false;
+						targetCollider.enabled = wasEnabled;
 					}
 					else
 					{
