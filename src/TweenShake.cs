@@ -21,7 +21,7 @@ public class TweenShake : MonoBehaviour
 	{
 		// Resets rotation once iTween stops so the icon does not stay tilted; GetComponent returns
 		// null once the iTween component is gone.
-		if (!GetComponent<iTween>().isRunning)
+		if (GetComponent<iTween>() == null || !GetComponent<iTween>().isRunning)
 			transform.localRotation = Quaternion.Euler(Vector3.zero);
 	}
 }
