@@ -87,6 +87,7 @@ public class UIItemTip : MonoBehaviour
 				
 				float val = uiCamera.orthographicSize / mTrans.parent.lossyScale.y;
 				float hy = Screen.height * 0.5f / val;
+				mSize = new Vector3(background.width, background.height, 0f);
 				Vector2 bgsize = new Vector2(hy * mSize.x / Screen.width, hy * mSize.y / Screen.height);
 				
 				// Keeps the tip from running past the right edge or the bottom of the screen.
