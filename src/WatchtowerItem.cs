@@ -82,12 +82,14 @@ public class WatchtowerItem : ViewListItem
         lblResType.gameObject.SetActive(false);
         if (vo.target_objtype != (int)GRID_TYPE.CASTLE)
         {
+            resIco.gameObject.SetActive(true);
             MapProxy.Instance.setMapResMaterial(resIco, vo.target_objtype);
             slot.gameObject.SetActive(false);
         }
         else
         {
             resIco.gameObject.SetActive(false);
+            slot.gameObject.SetActive(true);
             slot.ShowLevel(CityProxy.Instance.City.getCastleBuilding().level);
         }
 
