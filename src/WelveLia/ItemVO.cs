@@ -49,6 +49,8 @@ namespace WelveLia
             set
             {
                 _id = value;
+                _name = _desc = _iconName = _icoPath = _icoBGPath = null;
+                _icoQuality = 0;
                 _itemgds = GDSManager.Instance.GetItemGDS(id);
                 // A material item whose id changes to a non-material keeps its old material
                 // config.
@@ -92,7 +94,7 @@ namespace WelveLia
         /// </summary>
         public string name
         {
-            // Name, description and icon name are cached on first read and are not cleared when id
+            // Name, description and icon name are cached on first read and are cleared when id
             // changes.
             get
             {
