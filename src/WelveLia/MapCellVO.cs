@@ -14,7 +14,7 @@ namespace WelveLia
 	{
 		/// <summary>
 		/// Keyed by terrain type; isTile treats a cell as plain tile only when the value is 0. A
-		/// type missing from this table makes isTile throw KeyNotFoundException.
+		/// type missing from this table is not treated as a plain tile.
 		/// </summary>
 		public static Dictionary<int , int> MAPTILE = new Dictionary<int, int>()
 		{
@@ -246,7 +246,8 @@ namespace WelveLia
 
 		public bool isTile{
 			get{
-				return (obj_type == -1) && (MAPTILE[type] == 0);
+				int tileValue;
+				return (obj_type == -1) && MAPTILE.TryGetValue(type, out tileValue) && (tileValue == 0);
 			}
 		}
 
