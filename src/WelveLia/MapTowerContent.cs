@@ -220,6 +220,10 @@ namespace WelveLia
 			get
 			{
 				List<MapTypeConstants> resTypes = new List<MapTypeConstants> ();
+				if (msgType != (long)MESSAGE.MSG_TOWER_ATTACKED)
+				{
+					return resTypes;
+				}
 				if (attackJson.food > 0)
 				{
 					resTypes.Add (MapTypeConstants.FOOD);
