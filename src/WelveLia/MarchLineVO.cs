@@ -251,10 +251,10 @@ namespace WelveLia
 
 		public float Progress { 
 			get { 
-				if (IsComplete ())
-					return 1;
-				// A percentage from 0 to 100, not a 0..1 fraction, even though the completed case
-				// returns 1. When duration is 0 the float division produces Infinity or NaN.
+				if (IsComplete () || duration <= 0)
+					return 100;
+				// A percentage from 0 to 100, not a 0..1 fraction, and the completed case
+				// returns 100. A march with no duration counts as complete.
 				return (Settings.ServerTime - start_time) * 100f / duration; } }
 
 	}
