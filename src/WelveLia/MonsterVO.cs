@@ -37,6 +37,8 @@ namespace WelveLia
 				{
 					_typeId = value;
 					_monstergds = GDSManager.Instance.monsterGDS[_typeId];
+					_desc = null;
+					_cost = null;
 				}
 			}
 		}
@@ -52,7 +54,7 @@ namespace WelveLia
             {
                 if (_desc == null)
 				{
-					_desc = I18n.T (".desc");
+					_desc = I18n.T (_monstergds.NAME + ".desc");
 				}
 				return _desc;
             }
@@ -77,7 +79,7 @@ namespace WelveLia
 		}
 
 		/// <summary>
-		/// Parsed once from config on first read, then cached.
+		/// Parsed from config on first read and cached until typeId changes.
 		/// </summary>
 		public System.Collections.Generic.Dictionary<CostConstants, int> cost
 		{
