@@ -22,13 +22,16 @@ namespace WelveLia
 		}
 
 		/// <summary>
-		/// Reseeding does not clear the cached cost, name or desc, which still hold the earlier
-		/// research's values.
+		/// Reseeding clears the cached cost, name and desc so they are read again for the new
+		/// research.
 		/// </summary>
 		public void Seed (string id, int level)
 		{
 			this.id = id;
 			this.level = level;
+			_cost = null;
+			_name = null;
+			_desc = null;
 			setGDS ();
 		}
 
