@@ -17,10 +17,12 @@ namespace WelveLia
 		}
 
 		/// <summary>
-		/// Reseeding leaves the cached name and desc from the previous skill.
+		/// Reseeding clears the cached name and desc from the previous skill.
 		/// </summary>
 		public void Seed (string id, int level)
 		{
+			_name = null;
+			_desc = null;
 			this.id = id;
 			this.level = level;
 			setGDS ();
