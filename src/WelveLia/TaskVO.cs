@@ -28,6 +28,7 @@ namespace WelveLia
             {
                 id = task.id;
                 _taskGDS = GDSManager.Instance.taskGDS.Find(t => t.MISSION_ID == id);
+                _missionName = null;
             }
 
             if (prizeId != task.prize_id)
@@ -49,7 +50,7 @@ namespace WelveLia
         {
             get
             {
-                // The localized name is cached on first read and is not refreshed when Seed later
+                // The localized name is cached on first read and is cleared when Seed later
                 // changes the id.
                 if (_missionName == null)
                 {
