@@ -340,7 +340,7 @@ namespace WelveLia
             {
                 if (IsFinish)
                 {
-                    return 1;
+                    return 100;
                 }
 
                 // Percent elapsed, 0 to 100, measured against the original length. For example, a
