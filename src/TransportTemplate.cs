@@ -56,11 +56,9 @@ public class TransportTemplate : BaseMessageContentTemplate
 			item = listView.DequeueReusableItem(TransportListItem.TypeName) as TransportListItem;
 			if (item == null)
 			{
-				// Data is bound only when the row is created; a reused row is not updated.
 				item = listView.CreateNewItem (itemTemplate) as TransportListItem;
-
-				(item as TransportListItem).SetData((transportList[index - 1] as TransportContent));
 			}
+			(item as TransportListItem).SetData((transportList[index - 1] as TransportContent));
 		}
 		return item;
 	}
