@@ -245,12 +245,14 @@ public class WatchtowerDetails : GKContent
         // castle level in the slot.
         if (vo.target_objtype != (int)GRID_TYPE.CASTLE)
         {
+            resIco.gameObject.SetActive(true);
             MapProxy.Instance.setMapResMaterial(resIco, vo.target_objtype);
             slot.gameObject.SetActive(false);
         }
         else
         {
             resIco.gameObject.SetActive(false);
+            slot.gameObject.SetActive(true);
             slot.ShowLevel(CityProxy.Instance.City.getCastleBuilding ().level);
         }
         lblResName.gameObject.SetActive(false);
