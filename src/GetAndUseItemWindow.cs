@@ -202,9 +202,9 @@ public class GetAndUseItemWindow : BaseListView
 		if(countInput.value==null || countInput.value.Length==0){
 			return;
 		}
-		// Convert.ToInt32 throws on text it cannot parse, such as a comma-formatted value from
-		// FormatWithComma like "1,000". Out-of-range amounts are clamped to 1..totalCount.
-		currCount = System.Convert.ToInt32(countInput.value);
+		// The commas that FormatWithComma writes, as in "1,000", are dropped before the text is
+		// read. Out-of-range amounts are clamped to 1..totalCount.
+		currCount = System.Convert.ToInt32(countInput.value.Replace(",", ""));
 		if(currCount>totalCount){
 			currCount = totalCount;
 			countInput.value = ExtraMethods.FormatWithComma(currCount);
