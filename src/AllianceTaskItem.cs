@@ -539,9 +539,14 @@ public class AllianceTaskItem : ViewListItem
     protected void acceptAniStartJump()
     {
         // The chain starts at slot 0; each item reports back through taskItemAnimationFinished.
+        // With slot 0 hidden the panel closes directly.
         if (rewardItems[0].gameObject.activeSelf)
         {
             rewardItems[0].playAnimation();
+        }
+        else
+        {
+            Invoke("closeExtend", 0.2f);
         }
     }
 
