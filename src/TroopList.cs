@@ -204,8 +204,9 @@ public class TroopList : GKContent {
 		// Never below 1, so an unaffordable troop still shows a count of 1.
 		currentCount = Mathf.Clamp(max, 1, MaxTrainNum);
 		SetTroopTrainNum(currentCount);
-		// Maps 1..MaxTrainNum onto 0..1; e.g. count 34 of max 100 gives 33/99 = 0.333.
-		slider.value = (currentCount - 1) * 1.0f / (MaxTrainNum - 1);
+		// Maps 1..MaxTrainNum onto 0..1; e.g. count 34 of max 100 gives 33/99 = 0.333. With max 1
+		// the slider is set to 0.
+		slider.value = MaxTrainNum > 1 ? (currentCount - 1) * 1.0f / (MaxTrainNum - 1) : 0;
 	}
 	#endregion
 
@@ -360,7 +361,7 @@ public class TroopList : GKContent {
 		txtTroopNum.value = value.ToString();
 
 		isLock = true;
-		slider.value = MaxTrainNum != 0 ? (value - 1) * 1.0f / (MaxTrainNum - 1) : 0;
+		slider.value = MaxTrainNum > 1 ? (value - 1) * 1.0f / (MaxTrainNum - 1) : 0;
 		isLock = false;
 
 		isLock = true;
