@@ -11,7 +11,7 @@ using AllianceCmds = GameServer.AllianceCmds;
 
 namespace Game.Tests
 {
-	// Alliance part one (J51-J64): the entry page, create, join/apply, the home page, notice and description, settings,
+	// Alliances (J51-J64): the entry page, create, join/apply, the home page, notice and description, settings,
 	// members and applications, leave, invites, comments, block list, rank preview and the alliance mail. Other players
 	// live on the server only.
 	[Collection("Engine")]

@@ -17,7 +17,7 @@ namespace GameServer
 		{
 			Alliance a;
 			r.World.Alliances.TryGetValue(r.Long("alliance_id"), out a);
-			return new { tip_list = a != null && a.Members.Contains(r.Player.player_id) ? Alliance2Cmds.Tips(r, a) : new System.Collections.Generic.Dictionary<string, int>() };
+			return new { tip_list = a != null && a.Members.Contains(r.Player.player_id) ? AllianceSupportCmds.Tips(r, a) : new System.Collections.Generic.Dictionary<string, int>() };
 		}
 
 		[Cmd(13141)] static object BlockList(Req r)

@@ -448,7 +448,7 @@ namespace GameServer
 			string h = killed ? "H_" : "L_";
 			if (items.Length > 0 && drops.Next(100) < Data.Int(m, h + "PER_DROP1")) item(items[0], Data.Int(m, h + "NUM_DROP1"));
 			if (drops.Next(100) < Data.Int(m, "MATERIAL_RANDOM")) item(Data.Int(m, "MATERIAL_ID"), Data.Int(m, "MATERIAL_NUM"));
-			int[][] random = Alliance2Cmds.Cells(m["RANDOM_DROP"]);
+			int[][] random = AllianceSupportCmds.Cells(m["RANDOM_DROP"]);
 			if (killed && random.Length > 0)
 			{
 				int[] r = random[drops.Next(random.Length)];

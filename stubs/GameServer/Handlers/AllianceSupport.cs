@@ -1,11 +1,11 @@
-// Stand-in game server: alliance part two: the help list (16062, 16064, 16065), gifts (16100-16103), the store (16080-16084), quests (16090-16093), the war view (13035), rally alerts (13104).
+// Stand-in game server: alliance support: the help list (16062, 16064, 16065), gifts (16100-16103), the store (16080-16084), quests (16090-16093), the war view (13035), rally alerts (13104).
 using System;
 using System.Collections.Generic;
 using System.Linq;
 
 namespace GameServer
 {
-	public static class Alliance2Cmds
+	public static class AllianceSupportCmds
 	{
 		static Alliance Own(Req r)
 		{

@@ -9,10 +9,10 @@ using Job = GameServer.Job;
 
 namespace Game.Tests
 {
-	// Alliance part two (J65-J71): help list, gifts, store, war view, declare war, alliance quests, rally alerts.
+	// Alliance support (J65-J71): help list, gifts, store, war view, declare war, alliance quests, rally alerts.
 	// Other members live on the server only.
 	[Collection("Engine")]
-	public class Alliance2Tests
+	public class AllianceSupportTests
 	{
 		static World W(GameHarness h) { return h.Server.World; }
 
@@ -229,7 +229,7 @@ namespace Game.Tests
 				Assert.False(h.RunUntil(() => item == null, 2), "the cards stay listed");
 				Player.Host.Tap(item.button.gameObject);
 				Job j = null;
-				Wait(h, () => (j = me.Jobs.FirstOrDefault(x => x.type == GameServer.Alliance2Cmds.QUEST_JOB && x.status == 1)) != null, "quest started");
+				Wait(h, () => (j = me.Jobs.FirstOrDefault(x => x.type == GameServer.AllianceSupportCmds.QUEST_JOB && x.status == 1)) != null, "quest started");
 				GameServer.AllianceQuest q = me.Quests.Single(x => x.status == 1);
 				lock (W(h)) { j.end_time = W(h).Now - 1; me.Conn.Send(new { cmd = 0, payload = new { job = j } }); }
 				Wait(h, () => item.buttonText.text == I18N("common.collect"), "quest done");

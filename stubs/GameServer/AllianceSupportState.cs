@@ -1,4 +1,4 @@
-// Stand-in game server: alliance part two state (who helped which job, help points, alliance gifts).
+// Stand-in game server: alliance support state (who helped which job, help points, alliance gifts, rallies, store buys, quests).
 using System.Collections.Generic;
 using System.Linq;
 using Newtonsoft.Json;
@@ -77,10 +77,10 @@ namespace GameServer
 		public readonly List<Rally> Rallies = new List<Rally>();
 		public const int GIFT_LIFE = 86400, GIFT_POINT = 10;
 
-		/// <summary>Gives every member a gift of the design table's id (from a quest, a purchase).</summary>
 		/// <summary>Gift ids are 64-bit numbers, as the client keeps them (and reads a cleared list of them as long[][]).</summary>
 		public const long GIFT_IDS = 1L << 32;
 
+		/// <summary>Gives every member a gift of the design table's id (from a quest, a purchase).</summary>
 		public void GiveGifts(Alliance a, int giftId, int count = 1)
 		{
 			foreach (Player m in a.MemberPlayers(this))
