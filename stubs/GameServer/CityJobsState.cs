@@ -35,7 +35,7 @@ namespace GameServer
 			{
 				bool running = false;
 				foreach (Player p in Players.Values)
-					foreach (Job j in p.Jobs.Where(j => j.status == 1 && (j.type == 10 || j.type == 70)).ToList())
+					foreach (Job j in p.Jobs.Where(j => j.status == 1 && (j.type == CityJobs.BUILDER || j.type == CityJobs.VIP)).ToList())
 					{
 						if (j.end_time > Now) { running = true; continue; }
 						server.Push(p, 0, CityJobs.Finish(p, j));

@@ -24,7 +24,7 @@ namespace GameServer
 		[Cmd(13151)] static object Missions(Req r) { return new { mission_list = r.Player.Missions }; }
 
 		/// <summary>The VIP builder job, if the player has one running (job type 70).</summary>
-		[Cmd(13170)] static object VipWorker(Req r) { return new { job = r.Player.Jobs.FirstOrDefault(j => j.type == 70) }; }
+		[Cmd(13170)] static object VipWorker(Req r) { return new { job = r.Player.Jobs.FirstOrDefault(j => j.type == CityJobs.VIP) }; }
 
 		[Cmd(13180)] static object SnsSettings(Req r)
 		{

@@ -74,10 +74,10 @@ namespace GameServer
 			var me = top.FirstOrDefault(t => t.x.id == mine);
 			return new {
 				type, my_rank = me.x.vo == null ? 0 : me.rank,
-				top_list = top.Select(t => Newtonsoft.Json.Linq.JObject.FromObject(t.x.vo).Merge2(t.x.score, t.rank)).ToList()
+				top_list = top.Select(t => Newtonsoft.Json.Linq.JObject.FromObject(t.x.vo).WithScoreAndRank(t.x.score, t.rank)).ToList()
 			};
 		}
 
-		static Newtonsoft.Json.Linq.JObject Merge2(this Newtonsoft.Json.Linq.JObject o, long score, int rank) { o["score"] = score; o["rank"] = rank; return o; }
+		static Newtonsoft.Json.Linq.JObject WithScoreAndRank(this Newtonsoft.Json.Linq.JObject o, long score, int rank) { o["score"] = score; o["rank"] = rank; return o; }
 	}
 }

@@ -180,7 +180,7 @@ namespace GameServer
 				if (!p.Troops.TryGetValue(t.Key, out have) || have < t.Value) throw new GameError(13031, "alert.notice.march.notroops");
 			}
 			if (type == RallyCmds.STARTUP || type == RallyCmds.JOIN) return RallyCmds.March(r, type, troops);
-			foreach (var x in res) if (CityJobsRes(p, x.Key) < x.Value) throw new GameError(13031, "alert.notenough.resource");
+			foreach (var x in res) if (GetRes(p, x.Key) < x.Value) throw new GameError(13031, "alert.notenough.resource");
 			Player targetPlayer = w.Players.Values.FirstOrDefault(q => q.City != null && q.City.xCoord == ex && q.City.yCoord == ey);
 			bool resource = target != null && target.obj_type >= MapObj.FOOD && target.obj_type <= MapObj.ORE;
 			if (type == ATTACK && targetPlayer == null && target == null) type = RESIDE;
@@ -222,7 +222,7 @@ namespace GameServer
 			return new { job, troops = p.Troops, player_resource = p.Resource(), player_config = p.Config() };
 		}
 
-		static int CityJobsRes(Player p, string k) { switch (k) { case "food": return p.food; case "wood": return p.wood; case "stone": return p.stone; case "ore": return p.ore; } return 0; }
+		static int GetRes(Player p, string k) { switch (k) { case "food": return p.food; case "wood": return p.wood; case "stone": return p.stone; case "ore": return p.ore; } return 0; }
 		static void AddRes(Player p, string k, int v) { switch (k) { case "food": p.food += v; break; case "wood": p.wood += v; break; case "stone": p.stone += v; break; case "ore": p.ore += v; break; } }
 
 		static void SyncLine(World w, MapObj line, MapObj target = null, Player targetPlayer = null)
@@ -402,7 +402,7 @@ namespace GameServer
 					Lose(enemy.Troops, win ? 2 : 10, enemy);
 					dWounded = Wound(enemy, dBefore);
 					int load = (int)Sum(troops, "LOAD");
-					if (win) foreach (string k in Res) { int n = Math.Min(CityJobsRes(enemy, k) / 4, load / 4); if (n > 0) { AddRes(enemy, k, -n); carry[k] = n; } }
+					if (win) foreach (string k in Res) { int n = Math.Min(GetRes(enemy, k) / 4, load / 4); if (n > 0) { AddRes(enemy, k, -n); carry[k] = n; } }
 					if (win) { p.attacks_won++; enemy.defenses_lost++; } else { p.attacks_lost++; enemy.defenses_won++; }
 					server.Push(enemy, 0, new { troops = enemy.Troops, player_resource = enemy.Resource(), hold_troops = enemy.HoldTroops, player_config = enemy.Config() });
 				}
