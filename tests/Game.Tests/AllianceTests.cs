@@ -214,7 +214,7 @@ namespace Game.Tests
 		{
 			using (GameHarness h = City())
 			{
-				Alliance a = InAlliance(h, 4);
+				Alliance a = InAlliance(h, Alliance.RANK_R4);
 				AllianceDialog d = Home(h);
 				h.Do("tap btnEditNotice");
 				Shown<SendMessage>(h);
@@ -303,7 +303,7 @@ namespace Game.Tests
 		{
 			using (GameHarness h = City())
 			{
-				Alliance a = InAlliance(h, 4);
+				Alliance a = InAlliance(h, Alliance.RANK_R4);
 				ServerPlayer cat = Other(h, "Catnip");
 				Home(h);
 				h.Do("tap pageTwo/btnInvites");
@@ -353,7 +353,7 @@ namespace Game.Tests
 		{
 			using (GameHarness h = City())
 			{
-				Alliance a = InAlliance(h, 4);
+				Alliance a = InAlliance(h, Alliance.RANK_R4);
 				ServerPlayer troll = Other(h, "Troll");
 				lock (W(h)) a.CommentList.Add(new GameServer.AllianceComment { id = W(h).NextId(), allianceid = a.id, playerid = troll.player_id, playername = "Troll", content = "boo", sendtime = W(h).Now });
 				Home(h);
@@ -407,7 +407,7 @@ namespace Game.Tests
 		{
 			using (GameHarness h = City())
 			{
-				Alliance a = InAlliance(h, 4);
+				Alliance a = InAlliance(h, Alliance.RANK_R4);
 				ServerPlayer troll = Other(h, "Troll");
 				Alliance rival = Found(h, Other(h, "Rex"), "Rivals", "RIV");
 				lock (W(h)) { a.Blocked.Add(troll.player_id); a.Blocked.Add(rival.id); }
@@ -429,7 +429,7 @@ namespace Game.Tests
 		{
 			using (GameHarness h = City())
 			{
-				InAlliance(h, 1);
+				InAlliance(h, Alliance.RANK_NEW);
 				Home(h);
 				h.Do("tap pageTwo/btnRank");
 				AllianceRankPreview view = Shown<AllianceRankPreview>(h);
@@ -443,7 +443,7 @@ namespace Game.Tests
 		{
 			using (GameHarness h = City())
 			{
-				Alliance a = InAlliance(h, 4);
+				Alliance a = InAlliance(h, Alliance.RANK_R4);
 				ServerPlayer boss = W(h).Find(a.leader_id);
 				Home(h);
 				h.Do("tap btnMassMessage");
@@ -580,7 +580,7 @@ namespace Game.Tests
 		{
 			using (GameHarness h = City())
 			{
-				Alliance a = InAlliance(h, 4);
+				Alliance a = InAlliance(h, Alliance.RANK_R4);
 				ServerPlayer bob = Other(h, "Bob");
 				lock (W(h)) W(h).Join(a, bob, 3);
 				Home(h);

@@ -80,7 +80,7 @@ namespace Game.Tests
 		{
 			var none = new Dictionary<string, int>();
 			return new {
-				succ = 1, winner = 0, grade = 1, target_objid = defender.City.city_id, target_objtype = 2, x = defender.City.xCoord, y = defender.City.yCoord, done_time = 0,
+				succ = 1, winner = 0, grade = 1, target_objid = defender.City.city_id, target_objtype = GameServer.MapObj.CITY, x = defender.City.xCoord, y = defender.City.yCoord, done_time = 0,
 				a_player_id = new[] { attacker.player_id }, a_player_name = new[] { attacker.player_name }, a_player_avatar = new[] { 1 },
 				a_alliance_tag = "", a_alliance_name = "", a_city_x = attacker.City.xCoord, a_city_y = attacker.City.yCoord,
 				d_player_id = new[] { defender.player_id }, d_player_name = new[] { defender.player_name }, d_player_avatar = new[] { 1 },
@@ -104,7 +104,7 @@ namespace Game.Tests
 			{
 				var me = Me(h);
 				var enemy = Other(h, "Enemy");
-				Mail(h, me, 1, 7, Battle(me, enemy));
+				Mail(h, me, GameServer.World.CH_REPORT, GameServer.World.MSG_BATTLE, Battle(me, enemy));
 				var list = OpenMailbox(h);
 				Assert.Equal("1", list.lblNewsCount.text);   // the new lord's welcome
 				Assert.Equal("1", list.lblReportCount.text);
@@ -126,7 +126,7 @@ namespace Game.Tests
 		{
 			using (var h = City())
 			{
-				Mail(h, Me(h), 0, 0, "old news", "Old");
+				Mail(h, Me(h), GameServer.World.CH_SYSTEM, GameServer.World.MSG_NEWS, "old news", "Old");
 				OpenMailbox(h);
 				var row = Row("Old");
 				Tap(h, row.deleteButton);   // shut until the row is swiped
@@ -146,7 +146,7 @@ namespace Game.Tests
 			{
 				var me = Me(h);
 				var friend = Other(h, "Friend");
-				Mail(h, me, 2, 6, "Hello neighbour", "o", null, friend);
+				Mail(h, me, GameServer.World.CH_PLAYER, GameServer.World.MSG_PERSONAL, "Hello neighbour", "o", null, friend);
 				var list = OpenMailbox(h);
 				Tap(h, list.tabMail);
 				Tap(h, Row("Friend"));
@@ -188,9 +188,9 @@ namespace Game.Tests
 			{
 				var me = Me(h);
 				var ally = Other(h, "Ally");
-				var report = Srv(h, w => w.AddMail(ally, 1, 7, Battle(ally, me)));
+				var report = Srv(h, w => w.AddMail(ally, GameServer.World.CH_REPORT, GameServer.World.MSG_BATTLE, Battle(ally, me)));
 				OpenChat(h);
-				Srv(h, w => w.Chat(12001, ally, "[url=" + report.id + "*7*1][u]Battle[/u][/url]", null, w.KingdomChat));
+				Srv(h, w => w.Chat(GameServer.World.CHAT_KINGDOM, ally, "[url=" + report.id + "*7*1][u]Battle[/u][/url]", null, w.KingdomChat));
 				Assert.True(h.RunUntil(() => ChatRow("Battle") != null, 5), h.Screen());
 				Tap(h, ChatRow("Battle").lblContent);
 				Assert.True(h.RunUntil(() => h.Find<ReportSingleDialog>() != null && h.Find<ReportListItem>() != null, 5), h.Screen());
@@ -231,7 +231,7 @@ namespace Game.Tests
 				var me = Me(h);
 				var mate = Other(h, "Mate");
 				var a = JoinAlliance(h, me, mate);
-				var m = Mail(h, me, 1, 7, Battle(me, Other(h, "Foe")));
+				var m = Mail(h, me, GameServer.World.CH_REPORT, GameServer.World.MSG_BATTLE, Battle(me, Other(h, "Foe")));
 				ShareTheReport(h);
 				Assert.True(h.RunUntil(() => Srv(h, w => w.ChatList(w.AllianceChat, a.id).Count) == 1, 5), h.Screen());
 				Assert.StartsWith("[url=" + m.id + "*7*1]", Srv(h, w => w.AllianceChat[a.id][0].msg));
@@ -245,7 +245,7 @@ namespace Game.Tests
 			using (var h = City())
 			{
 				var other = Other(h, "Herald");
-				Srv(h, w => w.Chat(12001, other, "Market opens at dawn", null, w.KingdomChat));
+				Srv(h, w => w.Chat(GameServer.World.CHAT_KINGDOM, other, "Market opens at dawn", null, w.KingdomChat));
 				Assert.True(h.RunUntil(() => ChatProxy.Instance.GetMsgCount(ChatProxy.Instance.kingdom) == 1, 5));
 				OpenChat(h);
 				var row = ChatRow("Market opens at dawn");
@@ -275,7 +275,7 @@ namespace Game.Tests
 			{
 				var other = Other(h, "Stranger");
 				OpenChat(h);
-				Srv(h, w => w.Chat(12001, other, "Bonjour a tous", null, w.KingdomChat));
+				Srv(h, w => w.Chat(GameServer.World.CHAT_KINGDOM, other, "Bonjour a tous", null, w.KingdomChat));
 				Assert.True(h.RunUntil(() => ChatRow("Bonjour a tous") != null, 5), h.Screen());
 				Tap(h, ChatRow("Bonjour a tous").btnTranslator);
 				var vo = ChatProxy.Instance.GetChatCacheList(ChatProxy.Instance.kingdom).Single();
@@ -293,7 +293,7 @@ namespace Game.Tests
 				var me = Me(h);
 				var troll = Other(h, "Troll");
 				OpenChat(h);
-				Srv(h, w => w.Chat(12001, troll, "spam spam", null, w.KingdomChat));
+				Srv(h, w => w.Chat(GameServer.World.CHAT_KINGDOM, troll, "spam spam", null, w.KingdomChat));
 				Assert.True(h.RunUntil(() => ChatRow("spam spam") != null, 5), h.Screen());
 				var row = ChatRow("spam spam");
 				Tap(h, row.chatBg);
@@ -302,11 +302,11 @@ namespace Game.Tests
 				Assert.True(h.RunUntil(() => BlockListProxy.Instance.IsPlayerBlocked(troll.player_id), 5));
 				Assert.Contains(troll.player_id, Srv(h, w => me.Blocked.ToList()));
 				Assert.True(h.RunUntil(() => ChatRow("spam spam") == null, 3), "the blocked player's messages are hidden");
-				Srv(h, w => w.Chat(12001, troll, "more spam", null, w.KingdomChat));
+				Srv(h, w => w.Chat(GameServer.World.CHAT_KINGDOM, troll, "more spam", null, w.KingdomChat));
 				h.Do("wait 1");
 				Assert.Null(ChatRow("more spam"));
 				// Unblock from the private thread's tooltip (PrivateTemplateMediator.OnBlockPlayer).
-				Mail(h, me, 2, 6, "let me explain", "o", null, troll);
+				Mail(h, me, GameServer.World.CH_PLAYER, GameServer.World.MSG_PERSONAL, "let me explain", "o", null, troll);
 				GKFrameManager.Instance.Hide("chat_navigation_dialog");
 				var list = OpenMailbox(h);
 				Tap(h, list.tabMail);
@@ -347,7 +347,7 @@ namespace Game.Tests
 			using (var h = City())
 			{
 				var friend = Other(h, "Pen");
-				Mail(h, Me(h), 2, 6, "write back", "o", null, friend);
+				Mail(h, Me(h), GameServer.World.CH_PLAYER, GameServer.World.MSG_PERSONAL, "write back", "o", null, friend);
 				Tap(h, OpenMailbox(h).tabMail);
 				Tap(h, Row("Pen"));
 				var thread = h.Find<PrivateTemplate>();
@@ -370,7 +370,7 @@ namespace Game.Tests
 		{
 			using (var h = City())
 			{
-				var m = Mail(h, Me(h), 0, 0, "A gift", "Gift", new Dictionary<string, int> { { "10001", 2 } });
+				var m = Mail(h, Me(h), GameServer.World.CH_SYSTEM, GameServer.World.MSG_NEWS, "A gift", "Gift", new Dictionary<string, int> { { "10001", 2 } });
 				Srv(h, w => m.reward_status = 2);   // taken on another device
 				OpenMailbox(h);
 				Tap(h, Row("Gift"));
@@ -389,7 +389,7 @@ namespace Game.Tests
 			using (var h = City())
 			{
 				var me = Me(h);
-				Mail(h, me, 1, 7, Battle(me, Other(h, "Foe")));
+				Mail(h, me, GameServer.World.CH_REPORT, GameServer.World.MSG_BATTLE, Battle(me, Other(h, "Foe")));
 				ShareTheReport(h);
 				Assert.True(h.RunUntil(() => h.Find<AllianceTutorialView>() != null, 3), h.Screen());
 				Assert.Null(h.Find<MessageList>());
@@ -408,7 +408,7 @@ namespace Game.Tests
 			{
 				var me = Me(h);
 				GameServer.Mail last = null;
-				Srv(h, w => { for (int i = 0; i < 25; i++) last = w.AddMail(me, 0, 0, "news " + i, "N" + i); return 0; });
+				Srv(h, w => { for (int i = 0; i < 25; i++) last = w.AddMail(me, GameServer.World.CH_SYSTEM, GameServer.World.MSG_NEWS, "news " + i, "N" + i); return 0; });
 				Assert.True(h.RunUntil(() => MessageProxy.Instance.GetMessageCountByViewTab(MessageViewTab.NEWS) == 26, 10));   // with the welcome
 				Srv(h, w => { w.Deliver(me, last); me.Mails.Remove(last); return 0; });   // the same notice again
 				MessageProxy.Instance.ReloadMessage();   // and a reconnect's reload
@@ -424,7 +424,7 @@ namespace Game.Tests
 			using (var h = City())
 			{
 				var other = Other(h, "Talker");
-				Srv(h, w => { w.Chat(12001, other, "hello", null, w.KingdomChat); return 0; });
+				Srv(h, w => { w.Chat(GameServer.World.CHAT_KINGDOM, other, "hello", null, w.KingdomChat); return 0; });
 				Assert.True(h.RunUntil(() => ChatProxy.Instance.GetMsgCount(ChatProxy.Instance.kingdom) == 1, 5));
 				OpenChat(h);
 				Tap(h, ChatRow("hello").ico_player);
@@ -439,7 +439,7 @@ namespace Game.Tests
 			using (var h = City())
 			{
 				var other = Other(h, "Talker");
-				Srv(h, w => { for (int i = 1; i <= 25; i++) w.Chat(12001, other, "line " + i, null, w.KingdomChat); return 0; });
+				Srv(h, w => { for (int i = 1; i <= 25; i++) w.Chat(GameServer.World.CHAT_KINGDOM, other, "line " + i, null, w.KingdomChat); return 0; });
 				Assert.True(h.RunUntil(() => ChatProxy.Instance.GetMsgCount(ChatProxy.Instance.kingdom) == 25, 5));
 				var lv = OpenChat(h).kingdomView.chat.listview;
 				Assert.NotNull(ChatRow("line 25"));

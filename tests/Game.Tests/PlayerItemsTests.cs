@@ -279,7 +279,7 @@ namespace Game.Tests
 			Func<string, int[][]> cells = c => Newtonsoft.Json.JsonConvert.DeserializeObject<int[][]>(c.Replace('{', '[').Replace('}', ']'));
 			var dropped = GameServer.Data.Table("GDS_monster").Where(m => m["TYPE"] == "1")
 				.SelectMany(m => cells(m["RANDOM_DROP"]).Where(d => d[0] == 1).Select(d => d[1]).Append(GameServer.Data.Int(m, "MATERIAL_ID")))
-				.Select(id => GameServer.Data.Int(GameServer.Data.Row("GDS_equip_material", ("MATERIAL_ID", (object)id)), "MATERIAL_TYPE")).ToHashSet();
+				.Select(id => GameServer.Data.Int(GameServer.Data.Row("GDS_equip_material", ("MATERIAL_ID", id)), "MATERIAL_TYPE")).ToHashSet();
 			foreach (var cls in GameServer.Data.Table("GDS_equip_class"))
 				Assert.All(cells(cls["EQUIP_MATERIAL"]), m => Assert.Contains(m[1], dropped));
 		}
@@ -450,7 +450,7 @@ namespace Game.Tests
 				h.WaitForContent("getanduse_item_content");
 				Steps.Tap(h, "getUse");
 				h.WaitFor(() => PlayerProxy.Instance.equipSlot == slots + 1, "the new slot");
-				Assert.Equal((slots + 1, 500 - GameServer.PlayerItems.StorePrice(40501)), Me(h, p => (p.equip_max_slot, p.gold)));
+				Assert.Equal((slots + 1, 500 - GameServer.PlayerItems.StorePrice(GameServer.PlayerItems.UNLOCK_SLOT)), Me(h, p => (p.equip_max_slot, p.gold)));
 			}
 		}
 

@@ -77,7 +77,7 @@ namespace Game.Tests
 			{
 				OpenInfo(h, "10101");
 				Tap(h, "timeContainer");
-				var job = P(h).Jobs.First(j => j.type == 20);
+				var job = P(h).Jobs.First(j => j.type == GameServer.CityJobs.RESEARCH);
 				Assert.True(h.RunUntil(() => CityProxy.Instance.GetCollegeWorker().isBusy), h.Screen());
 				Assert.Equal(1, job.status);
 				Assert.Equal(4800, PlayerProxy.Instance.Food);
@@ -117,7 +117,7 @@ namespace Game.Tests
 				Tap(h, "btnCancel");
 				Tap(h, "alert(Clone)/btnOk");
 				Assert.True(h.RunUntil(() => !CityProxy.Instance.GetCollegeWorker().isBusy && PlayerProxy.Instance.Food == 5000), h.Screen());
-				Assert.Equal(0, P(h).Jobs.First(j => j.type == 20).status);
+				Assert.Equal(0, P(h).Jobs.First(j => j.type == GameServer.CityJobs.RESEARCH).status);
 			}
 		}
 
@@ -164,7 +164,7 @@ namespace Game.Tests
 				Tap(h, "timeContainer");
 				var alert = Shown<GKAlert>(h);
 				Assert.Equal(I18n.T("research.requirement.unmet"), alert.lblContent.text);
-				Assert.Equal(0, P(h).Jobs.First(j => j.type == 20).status);
+				Assert.Equal(0, P(h).Jobs.First(j => j.type == GameServer.CityJobs.RESEARCH).status);
 			}
 		}
 

@@ -218,7 +218,7 @@ namespace Game.Tests
 				Wait(h, () => h.Find<HospitalItem>() != null, "no wounded row");
 				Wait(h, () => d.lblFood.text == (10 * 10).FormatWithComma(), "the healing cost did not show");
 				Tap(h, d.btnHeal);
-				Wait(h, () => ServerJob(h, 50).status == 1, "healing did not start");
+				Wait(h, () => ServerJob(h, World.HOSPITAL_JOB).status == 1, "healing did not start");
 				Assert.Equal(10, Read(h, p => p.CureTroops["101"]));
 				Assert.Equal(0, Read(h, p => p.HoldTroops["101"]));
 				Wait(h, () => CityProxy.Instance.getHospitalWorker().isBusy && HospitalProxy.Instance.getWoundedTroops() == 0, "the hospital did not show the healing");
@@ -392,7 +392,7 @@ namespace Game.Tests
 				Change(h, p => { p.HoldTroops["101"] = 10; return new { hold_troops = p.HoldTroops }; });
 				Change(h, p =>
 				{
-					Job j = p.Jobs.First(x => x.type == 50);
+					Job j = p.Jobs.First(x => x.type == World.HOSPITAL_JOB);
 					j.status = 1; j.start_time = h.Server.World.Now; j.end_time = j.start_time + 600;
 					j.content = new Dictionary<string, object> { { "troops", new Dictionary<string, int> { { "201", 1 } } } };
 					return new { job = j };
@@ -407,7 +407,7 @@ namespace Game.Tests
 				Wait(h, () => CityProxy.Instance.City.FindTroopById(101).count == 10, "not healed");
 				Assert.Equal(0, Read(h, p => p.HoldTroops["101"]));
 				Assert.Equal(Read(h, p => p.gold), PlayerProxy.Instance.Gold);
-				Assert.Equal(1, ServerJob(h, 50).status);
+				Assert.Equal(1, ServerJob(h, World.HOSPITAL_JOB).status);
 			}
 		}
 

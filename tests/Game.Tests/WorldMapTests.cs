@@ -586,7 +586,7 @@ namespace Game.Tests
 			{
 				GameServer.Player q = Neighbour(h, false);
 				long power = 1000;
-				lock (h.Server.World) { q.Troops["101"] = 20; q.power = power; q.City.Buildings.Add(new Building { building_id = h.Server.World.NextId(), type_id = 15, level = 1, slot = 7 }); }
+				lock (h.Server.World) { q.Troops["101"] = 20; q.power = power; q.City.Buildings.Add(new Building { building_id = h.Server.World.NextId(), type_id = WorldMapCmds.HOSPITAL, level = 1, slot = 7 }); }
 				TapCell(h, q.City.xCoord, q.City.yCoord);
 				TapMenu(h, "ico_attack");
 				Shows<SelectTroopList>(h);
