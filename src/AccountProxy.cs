@@ -391,7 +391,7 @@ public class AccountProxy : SELSAVIO.MVC.Proxy
         if(!IsGoogleAuthenticated()) return;
 
         int level = PlayerProxy.Instance.Level;
-        Social.ReportScore((long)level, "YOUR_LEADERBOARD_ID", success =>
+        Social.ReportScore(level, "YOUR_LEADERBOARD_ID", success =>
         {
             Debug.Log("Posting Score: " + level + " to Leaderboard " + (success ? "succeeded":"failed") + "!");
         });

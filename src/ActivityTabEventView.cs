@@ -381,14 +381,14 @@ public class ActivityTabEventView : MonoBehaviour
 		int num3 = (int)this.second_list.cellHeight * count;
 		this.second_bg.height = 233 + num3;
 		this.second_border.height = 237 + num3;
-		this.second_line.gameObject.transform.localPosition = new Vector3(this.second_line.gameObject.transform.localPosition.x, (float)(-249 - num3), 0f);
+		this.second_line.gameObject.transform.localPosition = new Vector3(this.second_line.gameObject.transform.localPosition.x, -249 - num3, 0f);
 	}
 
 	private void InitThirdUI()
 	{
 		// Sections are stacked top to bottom: each one is placed under the previous section's
 		// line, so Init calls must run in order second, third, fourth, fifth.
-		this.third.transform.localPosition = new Vector3(this.third.transform.localPosition.x, (float)this.getSecondY(), 0f);
+		this.third.transform.localPosition = new Vector3(this.third.transform.localPosition.x, this.getSecondY(), 0f);
 		List<int[][]> rewardGDSList = this.vo.rewardGDSList;
 		// The four phase reward items are created once and reused on later Show calls.
 		if (this.rewardEntityList == null)
@@ -414,7 +414,7 @@ public class ActivityTabEventView : MonoBehaviour
 				continue;
 			}
 			activityPhaseRewardItem.SetData(rewardGDSList[j], this.vo.info.requirement[j], availabreward);
-			activityPhaseRewardItem.transform.localPosition = new Vector3(0f, (float)(-(float)num), 0f);
+			activityPhaseRewardItem.transform.localPosition = new Vector3(0f, -(float)num, 0f);
 			// Items vary in height, so each is placed at the running sum of the heights above it.
 			num += activityPhaseRewardItem.getHeight();
 		}
@@ -423,13 +423,13 @@ public class ActivityTabEventView : MonoBehaviour
 		this.third_border.height = 225 + num2;
 		float x = this.third_lblTips.gameObject.transform.localPosition.x;
 		int num3 = -225 - num2;
-		this.third_lblTips.gameObject.transform.localPosition = new Vector3(x, (float)num3, 0f);
-		this.third_line.gameObject.transform.localPosition = new Vector3(this.third_line.gameObject.transform.localPosition.x, (float)(-280 - num2), 0f);
+		this.third_lblTips.gameObject.transform.localPosition = new Vector3(x, num3, 0f);
+		this.third_line.gameObject.transform.localPosition = new Vector3(this.third_line.gameObject.transform.localPosition.x, -280 - num2, 0f);
 	}
 
 	private void InitFourthUI()
 	{
-		this.fourth.transform.localPosition = new Vector3(this.fourth.transform.localPosition.x, (float)this.getThirdPosY(), 0f);
+		this.fourth.transform.localPosition = new Vector3(this.fourth.transform.localPosition.x, this.getThirdPosY(), 0f);
 		int[][] rewardList = this.vo.orderReward.getRewardList();
 		int childCount = this.fourth_list.transform.childCount;
 		int num = rewardList.Length;
@@ -465,14 +465,14 @@ public class ActivityTabEventView : MonoBehaviour
 		this.fourth_border.height = 214 + num3;
 		float x = this.fourth_lblTips.gameObject.transform.localPosition.x;
 		int num4 = -300 - num3;
-		this.fourth_lblTips.gameObject.transform.localPosition = new Vector3(x, (float)num4, 0f);
-		this.fourth_check_more.gameObject.transform.localPosition = new Vector3(this.fourth_check_more.gameObject.transform.localPosition.x, (float)(-223 - num3), 0f);
-		this.fourth_line.gameObject.transform.localPosition = new Vector3(this.fourth_line.gameObject.transform.localPosition.x, (float)(-366 - num3), 0f);
+		this.fourth_lblTips.gameObject.transform.localPosition = new Vector3(x, num4, 0f);
+		this.fourth_check_more.gameObject.transform.localPosition = new Vector3(this.fourth_check_more.gameObject.transform.localPosition.x, -223 - num3, 0f);
+		this.fourth_line.gameObject.transform.localPosition = new Vector3(this.fourth_line.gameObject.transform.localPosition.x, -366 - num3, 0f);
 	}
 
 	private void InitFifthUI()
 	{
-		this.fifth.transform.localPosition = new Vector3(this.fifth.transform.localPosition.x, (float)this.getFourthPosY(), 0f);
+		this.fifth.transform.localPosition = new Vector3(this.fifth.transform.localPosition.x, this.getFourthPosY(), 0f);
 		List<GKView.Activity_PaymentAlliancePointVO> alliance_points = this.vo.alliance_points;
 		// Only the top three alliances are shown; labels are cleared first so a shorter list
 		// leaves no stale names.

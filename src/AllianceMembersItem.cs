@@ -465,7 +465,7 @@ public class AllianceMembersItem : ViewListItem {
 
     public void OnLordsInfo()
     {
-        SendMessageUpwards("OnLordsInfoAllianceMember", ((GKServer.AllianceApplyVO)(object)allianceMember).player_id, SendMessageOptions.DontRequireReceiver);
+        SendMessageUpwards("OnLordsInfoAllianceMember", ((GKServer.AllianceApplyVO)allianceMember).player_id, SendMessageOptions.DontRequireReceiver);
         hideMenu();
     }
 

@@ -82,7 +82,7 @@ public class AllianceWarItem : ViewListItem
 			attackIco.mainTexture = PlayerProxy.Instance.loadIcoTexture(rallyAttackVO.a_player_icon);
 			attackName.text = string.Format("({0}) {1}", rallyAttackVO.a_alliance_tag, rallyAttackVO.a_player_name);
 			attackMembers.text = ExtraMethods.FormatWithComma(rallyAttackVO.a_member_count);
-			castleSlot.ShowLevel((int)rallyAttackVO.d_city_level);
+			castleSlot.ShowLevel(rallyAttackVO.d_city_level);
 			defenseName.text = string.Format("({0}) {1}", rallyAttackVO.d_alliance_tag, rallyAttackVO.d_player_name);
 			defenseMembers.text = ExtraMethods.FormatWithComma(rallyAttackVO.d_member_count);
 			defensePosition.text = string.Format("X:{0} Y:{1}", defenseX, defenseY);
@@ -111,7 +111,7 @@ public class AllianceWarItem : ViewListItem
 			attackIco.mainTexture = PlayerProxy.Instance.loadIcoTexture(rallyDefendVO.a_player_icon);
 			attackName.text = string.Format("({0}) {1}", rallyDefendVO.a_alliance_tag, rallyDefendVO.a_player_name);
 			attackMembers.text = ExtraMethods.FormatWithComma(rallyDefendVO.a_member_count);
-			castleSlot.ShowLevel((int)rallyDefendVO.d_city_level);
+			castleSlot.ShowLevel(rallyDefendVO.d_city_level);
 			defenseName.text = string.Format("({0}) {1}", rallyDefendVO.d_alliance_tag, rallyDefendVO.d_player_name);
 			defenseMembers.text = ExtraMethods.FormatWithComma(rallyDefendVO.d_member_count);
 			defensePosition.text = string.Format("X:{0} Y:{1}", defenseX, defenseY);

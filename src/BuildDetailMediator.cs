@@ -45,7 +45,7 @@ public class BuildDetailMediator : GKContentMediator {
 			if (buildVO.level < buildVO.maxLevel) {
 				var paramsParam = new Dictionary<string, object> ();
 				paramsParam ["build"] = I18N.I18n.T("building." + buildVO.type_name + ".name");
-				paramsParam ["level"] = (int)buildVO.level + 1;
+				paramsParam ["level"] = buildVO.level + 1;
 				SetTitle(I18N.I18n.T("dialogs.building.upgrade.title", paramsParam));
 			} else {
 				SetTitle(I18N.I18n.T("common.maxlevel"));

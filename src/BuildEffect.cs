@@ -61,7 +61,7 @@ public class BuildEffect : MonoBehaviour
             }
 
 
-            int changeValue = Mathf.Abs((int)valueNext - (int)value);
+            int changeValue = Mathf.Abs(valueNext - value);
             // Both fractions are taken of the max value. For example, current 50, next 80 and max
             // 200 give 0.25 and 0.4. A max of 0 makes them Infinity or NaN.
             float pro = (float)value / (float)valueMax;

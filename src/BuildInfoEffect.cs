@@ -177,7 +177,7 @@ public class BuildInfoEffect : MonoBehaviour
         template2.SetActive(true);
         // The resource name key is built from the lowercased enum name.
         string title = SELSAVIO.I18N.I18n.T("common." + res.ToString().ToLower() + ".name");
-        int value = (int)buildVO.effects[property];
+        int value = buildVO.effects[property];
         float proValue = PropertyProxy.Instance.GetAbsBuff(property, value); 
 
         template2Values[row].text = string.Format("{0}: {1}", title, Mathf.Abs(value).FormatWithComma());

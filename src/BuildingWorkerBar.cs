@@ -53,7 +53,7 @@ public class BuildingWorkerBar : MonoBehaviour
 	{
 		bool busy = worker != null && worker.isBusy;
 		slider.value = busy ? worker.percent : 0f;
-		lblTime.text = busy ? Formatter.FormatTime((long)worker.Lefttime, false) : I18n.T("common.idle");
+		lblTime.text = busy ? Formatter.FormatTime(worker.Lefttime, false) : I18n.T("common.idle");
 		ico.spriteName = busy ? worker.workerico : "ico_builder";
 		free.SetActive(busy && worker.Lefttime <= ItemProxy.Instance.getBuildingFreeTime());
 	}

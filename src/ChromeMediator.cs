@@ -482,12 +482,12 @@ public class ChromeMediator : Mediator
 
     void showResearchFinishedToaster(INotification obj)
     {
-        this.Chrome.showResearchFinishedToaster(((ShowToasterNotification)(object)obj).id);
+        this.Chrome.showResearchFinishedToaster(((ShowToasterNotification)obj).id);
     }
     
     void showHospitalFinishedToaster(INotification obj)
     {
-        this.Chrome.showHospitalFinishedToaster(((ShowToasterNotification)(object)obj).id);
+        this.Chrome.showHospitalFinishedToaster(((ShowToasterNotification)obj).id);
     }
 
     void UpdateCityDefense(INotification obj)

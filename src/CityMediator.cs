@@ -254,7 +254,7 @@ public class CityMediator : SELSAVIO.MVC.Mediator
                 // instead of drawn.
                 if(worker.ReachEndTime == false)
                 {
-                    City.cityUI.ShowProgressBar(b_vo.type_id, worker.Progress, Formatter.FormatTime((long)worker.Lefttime, false), worker.workerico, slot.transform.position);
+                    City.cityUI.ShowProgressBar(b_vo.type_id, worker.Progress, Formatter.FormatTime(worker.Lefttime, false), worker.workerico, slot.transform.position);
                 } else
                 {
                     City.cityUI.RemoveProgressBar(b_vo.type_id, slot.transform.position, true);
@@ -273,7 +273,7 @@ public class CityMediator : SELSAVIO.MVC.Mediator
                 Slot slot = City.Slots.Find(s => s.Id == b_vo.slot);
                 if (hosptialWorker.ReachEndTime == false)
                 {
-                    City.cityUI.ShowProgressBar(b_vo.type_id, hosptialWorker.Progress, Formatter.FormatTime((long)hosptialWorker.Lefttime, false), hosptialWorker.workerico, slot.transform.position);
+                    City.cityUI.ShowProgressBar(b_vo.type_id, hosptialWorker.Progress, Formatter.FormatTime(hosptialWorker.Lefttime, false), hosptialWorker.workerico, slot.transform.position);
                     ShowAllianceHelp(hosptialWorker, slot.transform.position);
                 }
                 else
@@ -293,7 +293,7 @@ public class CityMediator : SELSAVIO.MVC.Mediator
                 Slot slot = City.Slots.Find(s => s.Id == b_vo.slot);
                 if (collegeWorker.ReachEndTime == false)
                 {
-                    City.cityUI.ShowProgressBar(b_vo.type_id, collegeWorker.Progress, Formatter.FormatTime((long)collegeWorker.Lefttime, false), collegeWorker.workerico, slot.transform.position);
+                    City.cityUI.ShowProgressBar(b_vo.type_id, collegeWorker.Progress, Formatter.FormatTime(collegeWorker.Lefttime, false), collegeWorker.workerico, slot.transform.position);
                     ShowAllianceHelp(collegeWorker, slot.transform.position);
                 }
                 else
@@ -336,7 +336,7 @@ public class CityMediator : SELSAVIO.MVC.Mediator
 
                     if (worker.ReachEndTime == false)
                     {
-                        City.cityUI.ShowProgressBar(b_vo.type_id, worker.Progress, Formatter.FormatTime((long)worker.Lefttime, false), worker.workerico, slot.transform.position);
+                        City.cityUI.ShowProgressBar(b_vo.type_id, worker.Progress, Formatter.FormatTime(worker.Lefttime, false), worker.workerico, slot.transform.position);
                     }
                     else
                     {
@@ -361,7 +361,7 @@ public class CityMediator : SELSAVIO.MVC.Mediator
 					continue;
 				}
 
-				City.cityUI.ShowProgressBar(b_worker.b_type, worker.Progress, Formatter.FormatTime((long)worker.Lefttime, false), worker.workerico, slot.transform.position);
+				City.cityUI.ShowProgressBar(b_worker.b_type, worker.Progress, Formatter.FormatTime(worker.Lefttime, false), worker.workerico, slot.transform.position);
 
                 //显示免费加速
                 City.cityUI.ShowFree(slot.transform.position, worker, () => {
