@@ -418,13 +418,11 @@ public class ActivityTabEventView : MonoBehaviour
 			// Items vary in height, so each is placed at the running sum of the heights above it.
 			num += activityPhaseRewardItem.getHeight();
 		}
-		int num2 = num;
-		this.third_bg.height = 220 + num2;
-		this.third_border.height = 225 + num2;
+		this.third_bg.height = 220 + num;
+		this.third_border.height = 225 + num;
 		float x = this.third_lblTips.gameObject.transform.localPosition.x;
-		int num3 = -225 - num2;
-		this.third_lblTips.gameObject.transform.localPosition = new Vector3(x, num3, 0f);
-		this.third_line.gameObject.transform.localPosition = new Vector3(this.third_line.gameObject.transform.localPosition.x, -280 - num2, 0f);
+		this.third_lblTips.gameObject.transform.localPosition = new Vector3(x, -225 - num, 0f);
+		this.third_line.gameObject.transform.localPosition = new Vector3(this.third_line.gameObject.transform.localPosition.x, -280 - num, 0f);
 	}
 
 	private void InitFourthUI()
@@ -464,8 +462,7 @@ public class ActivityTabEventView : MonoBehaviour
 		this.fourth_bg.height = 210 + num3;
 		this.fourth_border.height = 214 + num3;
 		float x = this.fourth_lblTips.gameObject.transform.localPosition.x;
-		int num4 = -300 - num3;
-		this.fourth_lblTips.gameObject.transform.localPosition = new Vector3(x, num4, 0f);
+		this.fourth_lblTips.gameObject.transform.localPosition = new Vector3(x, -300 - num3, 0f);
 		this.fourth_check_more.gameObject.transform.localPosition = new Vector3(this.fourth_check_more.gameObject.transform.localPosition.x, -223 - num3, 0f);
 		this.fourth_line.gameObject.transform.localPosition = new Vector3(this.fourth_line.gameObject.transform.localPosition.x, -366 - num3, 0f);
 	}

@@ -203,10 +203,9 @@ public class ChatMessageListItem : ViewListItem
 			string text = string.Empty;
 			for (int j = 0; j < matchCollection.Count; j++)
 			{
-				object obj = text;
 				text = string.Concat(new object[]
 				{
-					obj,
+					text,
 					"[000000]",
 					list[j],
 					"[-][url=http://www.map-link.example*",
