@@ -281,20 +281,20 @@ public class ActivityTabEventView : MonoBehaviour
 		}
 		else if (this.vo.info.event_point <= this.vo.info.requirement[1])
 		{
-			float num = this.segments[1] - this.segments[0];
+			float segmentSpan = this.segments[1] - this.segments[0];
 			// Example: requirement 1000 and 3000 with event_point 2000 give 0.1 + 1000/2000*0.25 =
 			// 0.225. Equal adjacent requirements would divide by zero.
-			this.slider.value = this.segments[0] + (float)(this.vo.info.event_point - this.vo.info.requirement[0]) * 1f / (float)(this.vo.info.requirement[1] - this.vo.info.requirement[0]) * num;
+			this.slider.value = this.segments[0] + (float)(this.vo.info.event_point - this.vo.info.requirement[0]) * 1f / (float)(this.vo.info.requirement[1] - this.vo.info.requirement[0]) * segmentSpan;
 		}
 		else if (this.vo.info.event_point <= this.vo.info.requirement[2])
 		{
-			float num2 = this.segments[2] - this.segments[1];
-			this.slider.value = this.segments[1] + (float)(this.vo.info.event_point - this.vo.info.requirement[1]) * 1f / (float)(this.vo.info.requirement[2] - this.vo.info.requirement[1]) * num2;
+			float segmentSpan = this.segments[2] - this.segments[1];
+			this.slider.value = this.segments[1] + (float)(this.vo.info.event_point - this.vo.info.requirement[1]) * 1f / (float)(this.vo.info.requirement[2] - this.vo.info.requirement[1]) * segmentSpan;
 		}
 		else if (this.vo.info.event_point <= this.vo.info.requirement[3])
 		{
-			float num3 = this.segments[3] - this.segments[2];
-			this.slider.value = this.segments[2] + (float)(this.vo.info.event_point - this.vo.info.requirement[2]) * 1f / (float)(this.vo.info.requirement[3] - this.vo.info.requirement[2]) * num3;
+			float segmentSpan = this.segments[3] - this.segments[2];
+			this.slider.value = this.segments[2] + (float)(this.vo.info.event_point - this.vo.info.requirement[2]) * 1f / (float)(this.vo.info.requirement[3] - this.vo.info.requirement[2]) * segmentSpan;
 		}
 		else
 		{
@@ -344,8 +344,8 @@ public class ActivityTabEventView : MonoBehaviour
 	{
 		int childCount = this.second_list.transform.childCount;
 		int count = this.vo.demande.Count;
-		int num = count - childCount;
-		if (num > 0)
+		int distCount = count - childCount;
+		if (distCount > 0)
 		{
 			for (int i = childCount; i < count; i++)
 			{
@@ -354,7 +354,7 @@ public class ActivityTabEventView : MonoBehaviour
 				this.second_list.AddChild(activityPointItem.transform);
 			}
 		}
-		else if (num < 0)
+		else if (distCount < 0)
 		{
 			for (int j = childCount - 1; j >= count; j--)
 			{
@@ -363,25 +363,25 @@ public class ActivityTabEventView : MonoBehaviour
 				UnityEngine.Object.Destroy(transform.gameObject);
 			}
 		}
-		int num2 = 0;
+		int rowIndex = 0;
 		using (List<GKView.Activity_PaymentDemandVO>.Enumerator enumerator = this.vo.demande.GetEnumerator())
 		{
 			while (enumerator.MoveNext())
 			{
-				GKView.Activity_PaymentDemandVO current = enumerator.Current;
-				Transform transform2 = this.second_list.transform.FindChild(num2.ToString());
-				ActivityPointItem component = transform2.GetComponent<ActivityPointItem>();
-				component.SetData(current.desc, current.point.ToString());
-				num2++;
+				GKView.Activity_PaymentDemandVO demand = enumerator.Current;
+				Transform row = this.second_list.transform.FindChild(rowIndex.ToString());
+				ActivityPointItem pointItem = row.GetComponent<ActivityPointItem>();
+				pointItem.SetData(demand.desc, demand.point.ToString());
+				rowIndex++;
 			}
 		}
 		this.second_list.Reposition();
 		// Panel height grows by one grid cell per row. Example: cellHeight 60 and 3 rows give 180,
 		// so the background is 413 and the line sits at -429.
-		int num3 = (int)this.second_list.cellHeight * count;
-		this.second_bg.height = 233 + num3;
-		this.second_border.height = 237 + num3;
-		this.second_line.gameObject.transform.localPosition = new Vector3(this.second_line.gameObject.transform.localPosition.x, -249 - num3, 0f);
+		int listHeight = (int)this.second_list.cellHeight * count;
+		this.second_bg.height = 233 + listHeight;
+		this.second_border.height = 237 + listHeight;
+		this.second_line.gameObject.transform.localPosition = new Vector3(this.second_line.gameObject.transform.localPosition.x, -249 - listHeight, 0f);
 	}
 
 	private void InitThirdUI()
@@ -401,7 +401,7 @@ public class ActivityTabEventView : MonoBehaviour
 				this.rewardEntityList[i].transform.parent = this.third_list;
 			}
 		}
-		int num = 0;
+		int rewardsHeight = 0;
 		// rewardGDSList may hold at most four entries and requirement at least as many, or the
 		// indexing below fails.
 		for (int j = 0; j < rewardGDSList.Count; j++)
@@ -414,15 +414,15 @@ public class ActivityTabEventView : MonoBehaviour
 				continue;
 			}
 			activityPhaseRewardItem.SetData(rewardGDSList[j], this.vo.info.requirement[j], availabreward);
-			activityPhaseRewardItem.transform.localPosition = new Vector3(0f, -(float)num, 0f);
+			activityPhaseRewardItem.transform.localPosition = new Vector3(0f, -(float)rewardsHeight, 0f);
 			// Items vary in height, so each is placed at the running sum of the heights above it.
-			num += activityPhaseRewardItem.getHeight();
+			rewardsHeight += activityPhaseRewardItem.getHeight();
 		}
-		this.third_bg.height = 220 + num;
-		this.third_border.height = 225 + num;
+		this.third_bg.height = 220 + rewardsHeight;
+		this.third_border.height = 225 + rewardsHeight;
 		float x = this.third_lblTips.gameObject.transform.localPosition.x;
-		this.third_lblTips.gameObject.transform.localPosition = new Vector3(x, -225 - num, 0f);
-		this.third_line.gameObject.transform.localPosition = new Vector3(this.third_line.gameObject.transform.localPosition.x, -280 - num, 0f);
+		this.third_lblTips.gameObject.transform.localPosition = new Vector3(x, -225 - rewardsHeight, 0f);
+		this.third_line.gameObject.transform.localPosition = new Vector3(this.third_line.gameObject.transform.localPosition.x, -280 - rewardsHeight, 0f);
 	}
 
 	private void InitFourthUI()
@@ -430,20 +430,20 @@ public class ActivityTabEventView : MonoBehaviour
 		this.fourth.transform.localPosition = new Vector3(this.fourth.transform.localPosition.x, this.getThirdPosY(), 0f);
 		int[][] rewardList = this.vo.orderReward.getRewardList();
 		int childCount = this.fourth_list.transform.childCount;
-		int num = rewardList.Length;
-		int num2 = num - childCount;
-		if (num2 > 0)
+		int rewardCount = rewardList.Length;
+		int distCount = rewardCount - childCount;
+		if (distCount > 0)
 		{
-			for (int i = childCount; i < num; i++)
+			for (int i = childCount; i < rewardCount; i++)
 			{
 				ActivityLeaderRewardItem activityLeaderRewardItem = UnityEngine.Object.Instantiate<ActivityLeaderRewardItem>(this.leader_reward_item);
 				activityLeaderRewardItem.name = i.ToString();
 				this.fourth_list.AddChild(activityLeaderRewardItem.transform);
 			}
 		}
-		else if (num2 < 0)
+		else if (distCount < 0)
 		{
-			for (int j = childCount - 1; j >= num; j--)
+			for (int j = childCount - 1; j >= rewardCount; j--)
 			{
 				Transform transform = this.fourth_list.transform.FindChild(j.ToString());
 				this.fourth_list.RemoveChild(transform);
@@ -452,19 +452,19 @@ public class ActivityTabEventView : MonoBehaviour
 		}
 		for (int k = 0; k < rewardList.Length; k++)
 		{
-			Transform transform2 = this.fourth_list.transform.FindChild(k.ToString());
-			ActivityLeaderRewardItem component = transform2.GetComponent<ActivityLeaderRewardItem>();
+			Transform row = this.fourth_list.transform.FindChild(k.ToString());
+			ActivityLeaderRewardItem rewardItem = row.GetComponent<ActivityLeaderRewardItem>();
 			// Each reward row uses entries 1 and 2 of its array; entry 0 is not read here.
-			component.SetData(rewardList[k][1], rewardList[k][2]);
+			rewardItem.SetData(rewardList[k][1], rewardList[k][2]);
 		}
 		this.fourth_list.Reposition();
-		int num3 = (int)this.fourth_list.cellHeight * rewardList.Length;
-		this.fourth_bg.height = 210 + num3;
-		this.fourth_border.height = 214 + num3;
+		int listHeight = (int)this.fourth_list.cellHeight * rewardList.Length;
+		this.fourth_bg.height = 210 + listHeight;
+		this.fourth_border.height = 214 + listHeight;
 		float x = this.fourth_lblTips.gameObject.transform.localPosition.x;
-		this.fourth_lblTips.gameObject.transform.localPosition = new Vector3(x, -300 - num3, 0f);
-		this.fourth_check_more.gameObject.transform.localPosition = new Vector3(this.fourth_check_more.gameObject.transform.localPosition.x, -223 - num3, 0f);
-		this.fourth_line.gameObject.transform.localPosition = new Vector3(this.fourth_line.gameObject.transform.localPosition.x, -366 - num3, 0f);
+		this.fourth_lblTips.gameObject.transform.localPosition = new Vector3(x, -300 - listHeight, 0f);
+		this.fourth_check_more.gameObject.transform.localPosition = new Vector3(this.fourth_check_more.gameObject.transform.localPosition.x, -223 - listHeight, 0f);
+		this.fourth_line.gameObject.transform.localPosition = new Vector3(this.fourth_line.gameObject.transform.localPosition.x, -366 - listHeight, 0f);
 	}
 
 	private void InitFifthUI()
@@ -473,13 +473,13 @@ public class ActivityTabEventView : MonoBehaviour
 		List<GKView.Activity_PaymentAlliancePointVO> alliance_points = this.vo.alliance_points;
 		// Only the top three alliances are shown; labels are cleared first so a shorter list
 		// leaves no stale names.
-		int num = (alliance_points.Count > 3) ? 3 : alliance_points.Count;
+		int shownCount = (alliance_points.Count > 3) ? 3 : alliance_points.Count;
 		for (int i = 0; i < 3; i++)
 		{
 			this.fifth_alliance_names[i].text = string.Empty;
 			this.fifth_alliance_points[i].text = string.Empty;
 		}
-		for (int j = 0; j < num; j++)
+		for (int j = 0; j < shownCount; j++)
 		{
 			this.fifth_alliance_names[j].text = alliance_points[j].player_name;
 			this.fifth_alliance_points[j].text = ExtraMethods.FormatWithComma(alliance_points[j].point);
@@ -540,12 +540,12 @@ public class ActivityTabEventView : MonoBehaviour
 		// while scrolling there.
 		if (this.btn_point.value && !this.is_scroll_point)
 		{
-			float num = this.first.gameObject.transform.localPosition.y;
+			float sectionY = this.first.gameObject.transform.localPosition.y;
 			float x = this.scrollView.gameObject.transform.localPosition.x;
 			// Moving the panel and offsetting the clip by the same amount keeps the view still and
 			// brings the section to the top.
-			this.scrollView.panel.clipOffset = new Vector2(0f, num);
-			this.scrollView.gameObject.transform.localPosition = new Vector3(x, this.SCROLL_OFFSET_Y - num, 0f);
+			this.scrollView.panel.clipOffset = new Vector2(0f, sectionY);
+			this.scrollView.gameObject.transform.localPosition = new Vector3(x, this.SCROLL_OFFSET_Y - sectionY, 0f);
 		}
 	}
 
@@ -553,10 +553,10 @@ public class ActivityTabEventView : MonoBehaviour
 	{
 		if (this.btn_point_tutorial.value && !this.is_scroll_tutorial)
 		{
-			float num = this.second.gameObject.transform.localPosition.y;
+			float sectionY = this.second.gameObject.transform.localPosition.y;
 			float x = this.scrollView.gameObject.transform.localPosition.x;
-			this.scrollView.panel.clipOffset = new Vector2(0f, num);
-			this.scrollView.gameObject.transform.localPosition = new Vector3(x, this.SCROLL_OFFSET_Y - num, 0f);
+			this.scrollView.panel.clipOffset = new Vector2(0f, sectionY);
+			this.scrollView.gameObject.transform.localPosition = new Vector3(x, this.SCROLL_OFFSET_Y - sectionY, 0f);
 		}
 	}
 
@@ -564,10 +564,10 @@ public class ActivityTabEventView : MonoBehaviour
 	{
 		if (this.btn_reward.value && !this.is_scroll_reward)
 		{
-			float num = this.third.gameObject.transform.localPosition.y;
+			float sectionY = this.third.gameObject.transform.localPosition.y;
 			float x = this.scrollView.gameObject.transform.localPosition.x;
-			this.scrollView.panel.clipOffset = new Vector2(0f, num);
-			this.scrollView.gameObject.transform.localPosition = new Vector3(x, this.SCROLL_OFFSET_Y - num, 0f);
+			this.scrollView.panel.clipOffset = new Vector2(0f, sectionY);
+			this.scrollView.gameObject.transform.localPosition = new Vector3(x, this.SCROLL_OFFSET_Y - sectionY, 0f);
 		}
 	}
 
@@ -575,18 +575,18 @@ public class ActivityTabEventView : MonoBehaviour
 	{
 		// Keeps the tab toggles in step with which section is at the top of the scroll view;
 		// positions grow more negative further down.
-		float y = this.scrollView.panel.clipOffset.y;
-		float y2 = this.first.gameObject.transform.localPosition.y;
-		float y3 = this.second.gameObject.transform.localPosition.y;
-		float y4 = this.third.gameObject.transform.localPosition.y;
-		if ((y <= y2 && y > y3) || y > 0f)
+		float clipY = this.scrollView.panel.clipOffset.y;
+		float firstY = this.first.gameObject.transform.localPosition.y;
+		float secondY = this.second.gameObject.transform.localPosition.y;
+		float thirdY = this.third.gameObject.transform.localPosition.y;
+		if ((clipY <= firstY && clipY > secondY) || clipY > 0f)
 		{
 			this.is_scroll_point = true;
 			this.is_scroll_tutorial = false;
 			this.is_scroll_reward = false;
 			this.btn_point.value = true;
 		}
-		else if (y <= y3 && y > y4)
+		else if (clipY <= secondY && clipY > thirdY)
 		{
 			this.is_scroll_point = false;
 			this.is_scroll_tutorial = true;

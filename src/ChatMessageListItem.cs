@@ -338,15 +338,15 @@ public class ChatMessageListItem : ViewListItem
 
 	private float GetHeight(string content)
 	{
-		int num = 0;
-		string text = this.lblContent.text;
+		int height = 0;
+		string savedText = this.lblContent.text;
 		this.lblContent.text = content;
-		num = this.lblContent.height;
-		this.lblContent.text = text;
-		if (num < 70)
+		height = this.lblContent.height;
+		this.lblContent.text = savedText;
+		if (height < 70)
 		{
 			return 95f;
 		}
-		return (float)num + 70f;
+		return (float)height + 70f;
 	}
 }
