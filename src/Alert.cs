@@ -54,11 +54,11 @@ public class Alert : MonoBehaviour
 		lblContent.text = vo.desc;
 		lblOK.text = vo.confirmLabel;
 		lblCancel.text = vo.cancelLabel;
-		// Without bit 2, neither button's visibility is changed, so they keep their previous
+		// Without CONFIRM_BIT, neither button's visibility is changed, so they keep their previous
 		// state.
-		if (Convert.ToBoolean (vo.flag & 2) == true) {
+		if (Convert.ToBoolean (vo.flag & AlertInfo.CONFIRM_BIT) == true) {
 			btnOk.gameObject.SetActive(true);
-			if (Convert.ToBoolean (vo.flag & 4) == true) {
+			if (Convert.ToBoolean (vo.flag & AlertInfo.CANCEL_BIT) == true) {
 				btnCanel.gameObject.SetActive (true);
 				btnOk.transform.localPosition = new Vector3 (150, -200, 0);
 				btnCanel.transform.localPosition = new Vector3 (380, -200, 0);
@@ -90,7 +90,7 @@ public class AlertInfo
 	public string title;
 	public Action confirmCallBack;
 	public Action cancelCallback;
-	public AlertInfo (string title = "Alert", string desc = "", int flag = 2, string confirmLabel = "", Action confirmCallback = null, Action cancelCallback = null, string cancelLabel = "")
+	public AlertInfo (string title = "Alert", string desc = "", int flag = CONFIRM_BIT, string confirmLabel = "", Action confirmCallback = null, Action cancelCallback = null, string cancelLabel = "")
 	{
 		this.title = title;
 		this.desc = desc;
