@@ -235,10 +235,10 @@ public class ChatNavigation : GKContent
         // match the CMD values the views send.
         switch (cmd)
         {
-        case 12002:
+        case Constant.Code.CHAT_ALLINACE:
             this.allianceView.CancelDoSearching ();
             break;
-        case 12001:
+        case Constant.Code.CHAT_MSG:
             this.kingdomView.CancelDoSearching ();
             break;
         }

@@ -112,7 +112,7 @@ public abstract class ChatView : MonoBehaviour
 	public int GetPage()
 	{
 		// Pages still to load, 10 per page: 25 total with 10 received gives ceil(15/10) = 2.
-		return Mathf.CeilToInt((float)(totalCount - currentCount) / 10f);
+		return Mathf.CeilToInt((float)(totalCount - currentCount) / Limit);
 	}
 
 	public string vipstr
