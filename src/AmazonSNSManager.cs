@@ -47,7 +47,7 @@ public class AmazonSNSManager : MonoBehaviour
         if(StartUpProxy.Instance == null)
             return;
         
-        if((int)StartUpProxy.Instance.LoadingStep <= 5)
+        if(StartUpProxy.Instance.LoadingStep <= LoadingStep.VERIFY_PLAYER)
             return;
 
         if(string.IsNullOrEmpty(regId))
