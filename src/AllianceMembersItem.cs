@@ -226,7 +226,7 @@ public class AllianceMembersItem : ViewListItem {
             allianceMemeberEditPage.btnAccept.gameObject.SetActive(false);
             allianceMemeberEditPage.btnReject.gameObject.SetActive(false);
             allianceMemeberEditPage.btnLordsInfo.gameObject.SetActive(false);
-            if (position == 5)
+            if (position == (int)AlliancePosition.R5)
             {
                 count = 0;
                 float y = allianceMemeberEditPage.btnMessage.transform.localPosition.y;
@@ -285,7 +285,7 @@ public class AllianceMembersItem : ViewListItem {
                 allianceMemeberEditPage.btnTransfer.transform.localPosition = vector;
                 allianceMemeberEditPage.bg.height = itemHeight * count;
             }
-            else if (position == 4)
+            else if (position == (int)AlliancePosition.R4)
             {
                 count = 0;
                 float y = allianceMemeberEditPage.btnMessage.transform.localPosition.y;

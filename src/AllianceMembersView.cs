@@ -279,9 +279,9 @@ public class AllianceMembersView : GKContent
 			return false;
 		allianceID = dataList[0].alliance_id;
 		
-		// alliancePos > 3 means ranks 4 and 5; a member list from another alliance never shows
+		// alliancePos > MEMBER means ranks R4 and R5; a member list from another alliance never shows
 		// requests.
-		return allianceID == PlayerProxy.Instance.allianceID && PlayerProxy.Instance.alliancePos > 3;
+		return allianceID == PlayerProxy.Instance.allianceID && PlayerProxy.Instance.alliancePos > (int)AlliancePosition.MEMBER;
 	}
 	
 	private void callBackGetAllianceApplyList(AllianceApplyResponseVO allianceApplyResponseVO)

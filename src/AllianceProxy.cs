@@ -161,7 +161,7 @@ public class AllianceProxy : Proxy
     
 	public void QuitAlliance()
 	{
-        bool isManager = PlayerProxy.Instance.alliancePos == 5;
+        bool isManager = PlayerProxy.Instance.alliancePos == (int)AlliancePosition.R5;
 		if (isManager && this.alliance.MemberCount > 1)
 		{
 			GKAlert.Show(
