@@ -36,11 +36,11 @@ public class AllianceWarRallyConfirmMediator : GKContentMediator
 
     private void OnSetHandler(int selectMin, MapCellVO mapCell)
     {
-        // Takes the first building of type 12 and throws if the city has none; its rally count
+        // Takes the first hall of war and throws if the city has none; its rally count
         // effect is the base capacity before property modifiers.
-        BuildingVO embassy = CityProxy.Instance.City.FindBuildingsByType(12)[0];
+        BuildingVO hallOfWar = CityProxy.Instance.City.FindBuildingsByType((int)BuildingConstants.HALLOFWAR)[0];
 
-        int capacity = embassy.effects[PropertyConstants.ALLIANCE_RALLY_COUNT];
+        int capacity = hallOfWar.effects[PropertyConstants.ALLIANCE_RALLY_COUNT];
         capacity = (int)PropertyProxy.Instance.GetProperty1(PropertyConstants.ALLIANCE_RALLY_COUNT, capacity);
 
         GKView.MarchVO marchVO = new GKView.MarchVO(MarchSubType.RALLY_STARTUP, mapCell, capacity, selectMin, 0L, true);
