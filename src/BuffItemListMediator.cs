@@ -114,7 +114,7 @@ public class BuffItemListMediator : GKContentMediator
                 {
                     // Only a building with type_id 1 changes which buffs are shown, so only that
                     // rebuilds the list.
-                    if (n.BuildingVO.type_id == 1)
+                    if (n.BuildingVO.type_id == (int)BuildingConstants.CASTLE)
                     {
                         BuffItemListView.clearData();
                         BuffItemListView.initData(BuffProxy.Instance.getAllPlayerBuffs());

@@ -146,7 +146,7 @@ public class BuildDetail : GKContent
         this.ico.mainTexture = Resources.Load<Texture2D>(nextBuildVO.picPath);
         this.ico.MakePixelPerfect();
 		// Building type 2 gets a fixed icon size and height instead of its pixel-perfect size.
-		if(buildVO.type_id == 2)
+		if(buildVO.type_id == (int)BuildingConstants.WALLS)
 		{
 			this.ico.width = 364;
 			this.ico.height = 354;

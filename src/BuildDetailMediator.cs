@@ -76,7 +76,7 @@ public class BuildDetailMediator : GKContentMediator {
 	/// </summary>
 	private void OnBuildHandler(WelveLia.BuildingVO obj) {
 		// 首次升级城堡提示
-		if (obj.level == 6 && obj.type_id == 1) {
+		if (obj.level == 6 && obj.type_id == (int)BuildingConstants.CASTLE) {
 			GKAlert.Show(I18N.I18n.T ("alert.warning.newplayer.upgrade.castle"), 
 				I18N.I18n.T ("common.warning"), WelveLia.ALERT_LEVEL.WARNING, 
 				6, I18N.I18n.T ("common.confirm"), () => {
@@ -102,7 +102,7 @@ public class BuildDetailMediator : GKContentMediator {
 		};
 
 		// 首次升级城堡提示
-		if (vo.level == 6 && vo.type_id == 1) {
+		if (vo.level == 6 && vo.type_id == (int)BuildingConstants.CASTLE) {
 			GKAlert.Show (I18N.I18n.T ("alert.warning.newplayer.upgrade.castle"),I18N.I18n.T ("common.warning"), WelveLia.ALERT_LEVEL.WARNING, 6, I18N.I18n.T ("common.confirm"), () => {
 				fun.Invoke (vo);
 			}, null, I18N.I18n.T ("common.cancel"), NGUIText.Alignment.Center);

@@ -149,7 +149,7 @@ public class BuildInfoDetails : GKContent {
 	{
 		get { 
 			if (buildVO != null) {
-				return buildVO.type_id == 3;
+				return buildVO.type_id == (int)BuildingConstants.WATCHTOWER;
 			} else {
 				return false;
 			}

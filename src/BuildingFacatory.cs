@@ -10,7 +10,7 @@ public class BuildingFacatory {
 		BaseBuilding result = null;
 		string prefabPath = string.Empty;
 		prefabPath = PrefabManager.Instance.GetBuildingPath(GDSManager.Instance.FindBuildingType(type_id));
-		if (type_id == 2) {
+		if (type_id == (int)BuildingConstants.WALLS) {
 			prefabPath = prefabPath + "_" + ResourceManager.Instance.GetCityBuildingTextureIndexByLevel(level);
 		}
 		GameObject go = Resources.Load<GameObject> (prefabPath);

@@ -516,7 +516,7 @@ public class ChromeMediator : Mediator
             // Only building type 1 shows the quick-get panel. When its status is 1 and the castle
             // has reached the helper open level, the helper effect is turned on before CheckHelper
             // runs.
-            if (noti.BuildingVO != null && noti.BuildingVO.type_id == 1)
+            if (noti.BuildingVO != null && noti.BuildingVO.type_id == (int)BuildingConstants.CASTLE)
             {
                 Chrome.floating.resQuickGet.show();
                 if (noti.BuildingVO.status == 1)

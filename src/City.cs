@@ -124,9 +124,9 @@ public class City : MonoBehaviour {
             }
         }
 
-        if (building == null || type_id == 2)
+        if (building == null || type_id == (int)BuildingConstants.WALLS)
         {
-            if (type_id == 2)
+            if (type_id == (int)BuildingConstants.WALLS)
             {
                 slot.RemoveBuilding();
             }
@@ -140,7 +140,7 @@ public class City : MonoBehaviour {
         building.ShowUpgrade(showUpgradeIco);
         // Type 2 is the wall and is coloured through its Walls child sprites instead of
         // setBuildingColor.
-        if (building.type_id == 2) { //2.n城墙
+        if (building.type_id == (int)BuildingConstants.WALLS) { //2.n城墙
             setWallColor(currColor);
         }
         else
@@ -419,7 +419,7 @@ public class City : MonoBehaviour {
     {
         Slot slot = buildings.slotList.Find(s => s.Id == slotId);
         // Type 1 gets a 40 unit wider menu bound.
-        float castleOffset = slot.Building.type_id == 1 ? 40 : 0;
+        float castleOffset = slot.Building.type_id == (int)BuildingConstants.CASTLE ? 40 : 0;
         return getCameraPositionForMenu(slot.transform, castleOffset);
     }
 
@@ -520,7 +520,7 @@ public class City : MonoBehaviour {
         // Assumes a type 2 building exists in a visible slot. It also records that building in
         // wallBuilding for setWallColor.
         get {
-            Slot wall = Slots.Find(s => s.Building.type_id == 2);
+            Slot wall = Slots.Find(s => s.Building.type_id == (int)BuildingConstants.WALLS);
             Transform build = wall.Building.transform.FindChild("Walls");
             wallBuilding = wall.Building;
             return build.GetComponentsInChildren<SpriteRenderer>(); ;
@@ -921,7 +921,7 @@ public class City : MonoBehaviour {
     public void updateHospitalLights()
     {
         // Type 15 is the hospital, the only type whose heal lights are updated and tinted.
-        var slot = Slots.Find(s => s.Building.type_id == 15);
+        var slot = Slots.Find(s => s.Building.type_id == (int)BuildingConstants.HOSPITAL);
         if (slot != null)
         {
             updateHospitalLights(slot.Building);
@@ -931,7 +931,7 @@ public class City : MonoBehaviour {
     {
         if (building != null)
         {
-            if (building.type_id == 15)
+            if (building.type_id == (int)BuildingConstants.HOSPITAL)
             {
                 building.updateHospitalLights();
             }
@@ -942,7 +942,7 @@ public class City : MonoBehaviour {
     {
         if (building != null)
         {
-            if (building.type_id == 15)
+            if (building.type_id == (int)BuildingConstants.HOSPITAL)
             {
                 float max = getSpriteColorMax(color);
                 building.setHospitalHealLightColors(new Color(color.r/max, color.g/max, color.b/max, 1));

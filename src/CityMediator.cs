@@ -1021,19 +1021,19 @@ public class CityMediator : SELSAVIO.MVC.Mediator
                         if (worker == null)
                         {
                             string icon = string.Empty;
-                            if (buildVO.type_id == 16)
+                            if (buildVO.type_id == (int)BuildingConstants.FARM)
                             {
                                 icon = "ico_menu_food";
                             }
-                            if (buildVO.type_id == 17)
+                            if (buildVO.type_id == (int)BuildingConstants.LOGGINGCAMP)
                             {
                                 icon = "ico_menu_wood";
                             }
-                            if (buildVO.type_id == 18)
+                            if (buildVO.type_id == (int)BuildingConstants.QUARRY)
                             {
                                 icon = "ico_menu_stone";
                             }
-                            if (buildVO.type_id == 19)
+                            if (buildVO.type_id == (int)BuildingConstants.MINE)
                             {
                                 icon = "ico_menu_ore";
                             }
@@ -1159,7 +1159,7 @@ public class CityMediator : SELSAVIO.MVC.Mediator
                     Dictionary<int, int> resTroops = null;
                     // Type id 2 is the walls case here, so the trap totals are used for its
                     // collect animation instead of troops.
-                    if (buildingVO.type_id == 2)
+                    if (buildingVO.type_id == (int)BuildingConstants.WALLS)
                     {
                         resTroops = CityProxy.Instance.getAllTraps();
                     }
@@ -1173,7 +1173,7 @@ public class CityMediator : SELSAVIO.MVC.Mediator
                     NetProxy.Instance.OnTrainCollect(collectWorker.id, () =>
                     { 
                         City.cityUI.RemoveResourceFinal(buildingVO, slot.transform.position, true);
-                        List<TroopVO> vos = buildingVO.type_id == 2 ? CityProxy.Instance.City.traps : CityProxy.Instance.City.troops;
+                        List<TroopVO> vos = buildingVO.type_id == (int)BuildingConstants.WALLS ? CityProxy.Instance.City.traps : CityProxy.Instance.City.troops;
                         City.cityUI.ShowTroopCollectAni(slot.transform.position, resTroops, vos);                        
                     }
                 , (receive) =>
@@ -1289,7 +1289,7 @@ public class CityMediator : SELSAVIO.MVC.Mediator
     private void addResourceBuilding(Slot slot)
     {
         List<BuffVO> buffList = BuffProxy.Instance.getAllPlayerBuffs();
-        if (slot.Building.type_id == 16)//fram
+        if (slot.Building.type_id == (int)BuildingConstants.FARM)//fram
         {
             BuffVO buffVO = buffList.Find(b => b.subType == 1201);
             if (buffVO != null)
@@ -1297,7 +1297,7 @@ public class CityMediator : SELSAVIO.MVC.Mediator
                 showResourceUpAni(buffVO, slot);
             }
         }
-        else if (slot.Building.type_id == 17)//wood
+        else if (slot.Building.type_id == (int)BuildingConstants.LOGGINGCAMP)//wood
         {
             BuffVO buffVO = buffList.Find(b => b.subType == 1101);
             if (buffVO != null)
@@ -1305,7 +1305,7 @@ public class CityMediator : SELSAVIO.MVC.Mediator
                 showResourceUpAni(buffVO, slot);
             }
         }
-        else if (slot.Building.type_id == 18)//stone
+        else if (slot.Building.type_id == (int)BuildingConstants.QUARRY)//stone
         {
             BuffVO buffVO = buffList.Find(b => b.subType == 1301);
             if (buffVO != null)
@@ -1313,7 +1313,7 @@ public class CityMediator : SELSAVIO.MVC.Mediator
                 showResourceUpAni(buffVO, slot);
             }
         }
-        else if (slot.Building.type_id == 19)//mine
+        else if (slot.Building.type_id == (int)BuildingConstants.MINE)//mine
         {
             BuffVO buffVO = buffList.Find(b => b.subType == 1401);
             if (buffVO != null)

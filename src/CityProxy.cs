@@ -592,7 +592,7 @@ public class CityProxy : Proxy
 			// Any busy hospital worker counts when the building's type_id is 15, no matter which
 			// slot it is in. The same applies to type 14 for research and type 11 for equipment
 			// below.
-			if(worker.hospitalWorker != null && buildVO.type_id == 15)
+			if(worker.hospitalWorker != null && buildVO.type_id == (int)BuildingConstants.HOSPITAL)
 			{
 				return worker;
 			}
@@ -601,7 +601,7 @@ public class CityProxy : Proxy
 		Workers = City.workers.FindAll(o => o.type == WorkerType.RESEARCH && o.isBusy);
 		foreach(Worker worker in Workers)
 		{
-			if(buildVO.type_id == 14)
+			if(buildVO.type_id == (int)BuildingConstants.COLLEGE)
 			{
 				return worker;
 			}
@@ -610,7 +610,7 @@ public class CityProxy : Proxy
 		Workers = City.workers.FindAll(o => o.type == WorkerType.EQUIPMENT && o.isBusy);
 		foreach(Worker worker in Workers)
 		{
-			if(buildVO.type_id == 11)
+			if(buildVO.type_id == (int)BuildingConstants.BLACKSMITH)
 			{
 				return worker;
 			}
@@ -1088,19 +1088,19 @@ public class CityProxy : Proxy
 	{	
 		// Capacity is the sum of the absolute trap capacity buff on a base of 0 and the effects of
 		// building type 2.
-		return PropertyProxy.Instance.GetBuff1(PropertyConstants.TRAP_CAPACITY,0f) + BuildingProxy.Instance.GetBuildingsEffects(2,PropertyConstants.TRAP_CAPACITY);
+		return PropertyProxy.Instance.GetBuff1(PropertyConstants.TRAP_CAPACITY,0f) + BuildingProxy.Instance.GetBuildingsEffects((int)BuildingConstants.WALLS,PropertyConstants.TRAP_CAPACITY);
 	}
 	//每次制作陷阱的数量
 	public float getBuildTrapNumber()
 	{
-		return BuildingProxy.Instance.GetBuildingsEffects(2,PropertyConstants.TRAP_BUILD_NUMBER);		
+		return BuildingProxy.Instance.GetBuildingsEffects((int)BuildingConstants.WALLS,PropertyConstants.TRAP_BUILD_NUMBER);		
 	}
 	//城防加成
 	public float getTotalCityDefenseCapacity()
 	{
 		// This total is also what CheckDefense compares current defence against to decide whether
 		// the wall is full.
-		return PropertyProxy.Instance.GetBuff1(PropertyConstants.CITY_DEFENSE,0f) + BuildingProxy.Instance.GetBuildingsEffects(2, PropertyConstants.CITY_DEFENSE);	
+		return PropertyProxy.Instance.GetBuff1(PropertyConstants.CITY_DEFENSE,0f) + BuildingProxy.Instance.GetBuildingsEffects((int)BuildingConstants.WALLS, PropertyConstants.CITY_DEFENSE);	
 		
 	}
 	
@@ -1466,7 +1466,7 @@ public class CityProxy : Proxy
 			
 			// The castle (type 1) reaching level 6 is sent to AppsFlyer only once per player,
 			// guarded by the stored flag.
-			if(buildingVO.type_id==1&&buildingVO.level==6){
+			if(buildingVO.type_id==(int)BuildingConstants.CASTLE&&buildingVO.level==6){
 				if(IsTrackCastleLevel6==0){
 					AppsFlyer.trackLevelAchievedEvent( buildingVO.level.ToString(), PlayerProxy.Instance.CurrentExp.ToString());
 					IsTrackCastleLevel6=1;
