@@ -58,24 +58,22 @@ public class IAPViewMediator : GKContentMediator
     /// </summary>
     private void InitIapList(INotification noti = null) {
         if (this.IAPView != null && this.IAPView.gameObject.activeSelf) { 
-            var tha1 = (this.IAPView.preIDList.Count != PaymentProxy.Instance.iapList.Count);         
-            bool dodo;
-            dodo = tha1 ? true : false;
+            bool listChanged = (this.IAPView.preIDList.Count != PaymentProxy.Instance.iapList.Count);
 
             // 全是对象匹配，不是简单的个数匹配
-            if (!dodo)
+            if (!listChanged)
             {
                 foreach (var iap in PaymentProxy.Instance.iapList)
                 {
 					if(!this.IAPView.preIDList.Contains(iap.Id))
                     {
-                        dodo = true;
+                        listChanged = true;
                         break;
                     }
                 }
             }
 
-            if (dodo) 
+            if (listChanged) 
             {
      
                 this.IAPView.clearData();
