@@ -29,10 +29,10 @@ public class FTEMapAlertMediator : GKContentMediator {
         // data must be a MapCellVO. Anything else reaches SetData as null and throws.
         MapCellVO mapCell = data as MapCellVO;
         SetTitle(I18n.T("dialogs.mapresource.title"));
-        FTEMapInfo.SetData(mapCell);
+        FTEMapAlert.SetData(mapCell);
 	}
 
-    private FTEMapAlert FTEMapInfo
+    private FTEMapAlert FTEMapAlert
 	{
         get { return ViewComponent as FTEMapAlert; }
 	}

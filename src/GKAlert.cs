@@ -43,8 +43,8 @@ public class GKAlert : GKContent
 			base.window.ChangeMaskClickEvent(false);
 			break;
 		}
-		int num = -175;
-		int num2 = 0;
+		int buttonY = -175;
+		int buttonXShift = 0;
 		// Content taller than 84 (LINE_3_HEIGHT) enlarges the window and scrolls the text inside a
 		// 460x170 area; buttons move down 30 and right 5.
 		if (this.lblContent.height > 84)
@@ -52,8 +52,8 @@ public class GKAlert : GKContent
 			base.window.AdjustSize(550, 300);
 			this.lblContent.width = 460;
 			this.scroll.panel.SetRect(0f, 0f, 460f, 170f);
-			num = -205;
-			num2 = 5;
+			buttonY = -205;
+			buttonXShift = 5;
 			base.window.head.lblTitle.gameObject.transform.localPosition = new Vector3(5f, 30f, 0f);
 		}
 		// Flag bit 2 shows OK; bit 4 adds Cancel beside it, otherwise OK is centred. Without bit 2
@@ -64,12 +64,12 @@ public class GKAlert : GKContent
 			if (Convert.ToBoolean(vo.flag & 4))
 			{
 				this.btnCanel.gameObject.SetActive(true);
-				this.btnOk.transform.localPosition = new Vector3(110 + num2, (float)num, 0f);
-				this.btnCanel.transform.localPosition = new Vector3(310 + num2, (float)num, 0f);
+				this.btnOk.transform.localPosition = new Vector3(110 + buttonXShift, (float)buttonY, 0f);
+				this.btnCanel.transform.localPosition = new Vector3(310 + buttonXShift, (float)buttonY, 0f);
 			}
 			else
 			{
-				this.btnOk.transform.localPosition = new Vector3(210 + num2, (float)num, 0f);
+				this.btnOk.transform.localPosition = new Vector3(210 + buttonXShift, (float)buttonY, 0f);
 				this.btnCanel.gameObject.SetActive(false);
 			}
 		}

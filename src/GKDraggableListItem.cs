@@ -47,11 +47,11 @@ public class GKDraggableListItem : UIDragScrollView
 		{
 		case GKDraggableListItem.Mode.None:
 		{
-			float num = this.Angle(totalDelta);
+			float angle = this.Angle(totalDelta);
 			// Angle is 0° for vertical and 90° for horizontal. Normally a drag steeper than the
 			// threshold toward horizontal opens the swipe menu; isDouble reverses that.
-			bool flag = (!isDouble) ? (num > angleThreshold) : (num <= angleThreshold);
-			if (flag)
+			bool isSwipe = (!isDouble) ? (angle > angleThreshold) : (angle <= angleThreshold);
+			if (isSwipe)
 			{
 				currentMode = GKDraggableListItem.Mode.Swipe;
 				DragSwipMenu(delta);

@@ -51,10 +51,10 @@ public class GKFrameMediator : Mediator {
     {
         if (GKFrame.OnBack() == 3)
         {
-            BackButtonNotication ushCommand = (BackButtonNotication)obj;
-            if (ushCommand.action != null)
+            BackButtonNotication backNotification = (BackButtonNotication)obj;
+            if (backNotification.action != null)
             {
-                ushCommand.action();
+                backNotification.action();
             }
         }
     }
