@@ -141,10 +141,7 @@ public class DefaultNotication :SELSAVIO.MVC.Notification
 
     public const string ALLIANCE_TASK_REFRESH_BEGIN = "alliance_task_refresh_begin";
     public const string GOLD_NOT_ENOUGH = "gold_not_enough";
-    /// <summary>
-    /// The trailing j is only in the constant name, not in the string value.
-    /// </summary>
-    public const string GET_LOGIN_CHEST_LISTj = "get_login_chest_list";
+    public const string GET_LOGIN_CHEST_LIST = "get_login_chest_list";
     /// <summary>
     /// Same value as EquipNotication.PLAYER_EQUIP_CHANGE.
     /// </summary>
