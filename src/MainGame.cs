@@ -182,16 +182,16 @@ public class MainGame : MonoBehaviour
         }
     }
     /// <summary>
-    /// Minutes from game config key 104012, 10 when absent; Convert.ToInt32 throws on a value that
+    /// Minutes from game config key RESTART_GAME_TIME, 10 when absent; Convert.ToInt32 throws on a value that
     /// is not a number.
     /// </summary>
     int restart_time
     {
         get
         {
-            if (GDSManager.Instance.gameconfigGDS.ContainsKey(104012))
+            if (GDSManager.Instance.gameconfigGDS.ContainsKey(GameConfigGDS.RESTART_GAME_TIME))
             {
-                return Convert.ToInt32(GDSManager.Instance.gameconfigGDS[104012]);
+                return Convert.ToInt32(GDSManager.Instance.gameconfigGDS[GameConfigGDS.RESTART_GAME_TIME]);
             }
             return 10;
         }

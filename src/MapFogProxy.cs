@@ -300,7 +300,7 @@ public class MapFogProxy : Proxy
 
     public int MaxPoint
     {
-        get { return System.Convert.ToInt32(GDSManager.Instance.gameconfigGDS[103001]); }
+        get { return System.Convert.ToInt32(GDSManager.Instance.gameconfigGDS[GameConfigGDS.EXPLORE_POINTS_MAX]); }
     }
 
     public void UpdatePoint()
@@ -311,7 +311,7 @@ public class MapFogProxy : Proxy
         }
         // Overwrites rather than adds, since the elapsed time is always counted from
         // last_update_time. For example, a rate of 0.5 over 120 seconds gives 60 points.
-        this._currentPoint = System.Convert.ToSingle(GDSManager.Instance.gameconfigGDS[103002]) * (Settings.ServerTime - this.last_update_time);
+        this._currentPoint = System.Convert.ToSingle(GDSManager.Instance.gameconfigGDS[GameConfigGDS.EXPLORE_POINTS_RECOVERY_PER_SECOUND]) * (Settings.ServerTime - this.last_update_time);
         this.SendNotification(new DefaultNotication("update_mapexplore_point"));
     }
 
@@ -321,7 +321,7 @@ public class MapFogProxy : Proxy
         {
             // Seconds until full: the missing points divided by the rate, rounded up and counted
             // from last_update_time. The result is negative once that time is past.
-            int value = this.last_update_time + Mathf.CeilToInt((this.MaxPoint - PlayerProxy.Instance.playerVO.currentViewPoint) * 1f / System.Convert.ToSingle(GDSManager.Instance.gameconfigGDS[103002]));
+            int value = this.last_update_time + Mathf.CeilToInt((this.MaxPoint - PlayerProxy.Instance.playerVO.currentViewPoint) * 1f / System.Convert.ToSingle(GDSManager.Instance.gameconfigGDS[GameConfigGDS.EXPLORE_POINTS_RECOVERY_PER_SECOUND]));
             return value - Settings.ServerTime;
         }
     }
@@ -360,7 +360,7 @@ public class MapFogProxy : Proxy
         int dis = new MapCoord(localX, localY).Distance(new MapCoord(cityX, cityY));
         // Cost grows linearly with hex distance from the city. For example, a distance of 5 at 10
         // points per step costs 50.
-        return dis * System.Convert.ToInt32(GDSManager.Instance.gameconfigGDS[103003]);
+        return dis * System.Convert.ToInt32(GDSManager.Instance.gameconfigGDS[GameConfigGDS.EXPLORE_POINTS_COST_PER_TILE]);
     }
 
     public void Explore(int localX, int localY)
