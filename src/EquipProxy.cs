@@ -594,7 +594,7 @@ public class EquipProxy : Proxy
 
 	public void showStorageboxSlotUnlock()
 	{
-		GetAndUseItemData data = new GetAndUseItemData (new int[]{40501},null , string.Empty ,null ,null ,null , true);
+		GetAndUseItemData data = new GetAndUseItemData (new int[]{ItemProxy.ID_UNLOCK_STORAGEBOX_SLOT},null , string.Empty ,null ,null ,null , true);
 		QuickWindow.instance.Show ("getanduse_item_content" , data);
 	}
 

@@ -280,11 +280,11 @@ public class GetAndUseItemWindow : BaseListView
 	void setWindowHide(){
 		if(itemData.customHideWindowHandler == null){
 			//非等级加速蛋使用下列意外的道具，使用成功后需要关闭窗体
-			if(( this.currentItemID != 20101
-			   && this.currentItemID != 20102 
-			   && !(this.currentItemID >=20301 && this.currentItemID<=20305))
-			   && !(this.currentItemID >=40701 && this.currentItemID <=40705) 
-			   && !(this.currentItemID >=40801 && this.currentItemID <=40805)){
+			if(( this.currentItemID != ItemProxy.ID_MARCH_SPEED_UP_25
+			   && this.currentItemID != ItemProxy.ID_MARCH_SPEED_UP_50 
+			   && !(this.currentItemID >=ItemProxy.ID_ADD_STAMINA_10 && this.currentItemID<=ItemProxy.ID_ADD_STAMINA_500))
+			   && !(this.currentItemID >=ItemProxy.ID_VIP_POINT_5 && this.currentItemID <=ItemProxy.ID_VIP_POINT_1000) 
+			   && !(this.currentItemID >=ItemProxy.ID_VIP_ACTIVE_30MIN && this.currentItemID <=ItemProxy.ID_VIP_ACTIVE_30D)){
 			   		QuickWindow.instance.Hide();			
 			}
 		}
@@ -754,7 +754,7 @@ public class GetAndUseItemWindowMediator : GKContentMediator
 		   && GetAndUseItemWindow.itemData.ids != null){
 			// Only the first id decides whether this window closes when stamina is full.
 			int itemID = GetAndUseItemWindow.itemData.ids[0];
-			if(itemID >= 20301 && itemID <= 20305){
+			if(itemID >= ItemProxy.ID_ADD_STAMINA_10 && itemID <= ItemProxy.ID_ADD_STAMINA_500){
 				QuickWindow.instance.Hide();
 			}
 		}
