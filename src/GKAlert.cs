@@ -45,9 +45,9 @@ public class GKAlert : GKContent
 		}
 		int buttonY = -175;
 		int buttonXShift = 0;
-		// Content taller than 84 (LINE_3_HEIGHT) enlarges the window and scrolls the text inside a
+		// Content taller than LINE_3_HEIGHT enlarges the window and scrolls the text inside a
 		// 460x170 area; buttons move down 30 and right 5.
-		if (this.lblContent.height > 84)
+		if (this.lblContent.height > LINE_3_HEIGHT)
 		{
 			base.window.AdjustSize(550, 300);
 			this.lblContent.width = 460;
@@ -56,12 +56,12 @@ public class GKAlert : GKContent
 			buttonXShift = 5;
 			base.window.head.lblTitle.gameObject.transform.localPosition = new Vector3(5f, 30f, 0f);
 		}
-		// Flag bit 2 shows OK; bit 4 adds Cancel beside it, otherwise OK is centred. Without bit 2
+		// CONFIRM_BIT shows OK; CANCEL_BIT adds Cancel beside it, otherwise OK is centred. Without CONFIRM_BIT
 		// no buttons show at all.
-		if (Convert.ToBoolean(vo.flag & 2))
+		if (Convert.ToBoolean(vo.flag & WelveLia.AlertVO.CONFIRM_BIT))
 		{
 			this.btnOk.gameObject.SetActive(true);
-			if (Convert.ToBoolean(vo.flag & 4))
+			if (Convert.ToBoolean(vo.flag & WelveLia.AlertVO.CANCEL_BIT))
 			{
 				this.btnCanel.gameObject.SetActive(true);
 				this.btnOk.transform.localPosition = new Vector3(110 + buttonXShift, (float)buttonY, 0f);
@@ -100,7 +100,7 @@ public class GKAlert : GKContent
 		}
 	}
 
-	public static void Show(string content, string title = "", WelveLia.ALERT_LEVEL level = WelveLia.ALERT_LEVEL.NOTICE, int flag = 2, string confirmLabel = "", Action confirmCallback = null, Action cancelCallback = null, string cancelLabel = "", NGUIText.Alignment alignment = NGUIText.Alignment.Center)
+	public static void Show(string content, string title = "", WelveLia.ALERT_LEVEL level = WelveLia.ALERT_LEVEL.NOTICE, int flag = WelveLia.AlertVO.CONFIRM_BIT, string confirmLabel = "", Action confirmCallback = null, Action cancelCallback = null, string cancelLabel = "", NGUIText.Alignment alignment = NGUIText.Alignment.Center)
 	{
 		// Callbacks are wrapped so the alert never holds a null delegate.
 		GKFrameManager.Instance.Show("alert", "alert", new WelveLia.AlertVO(content, title, level, flag, confirmLabel, delegate
