@@ -17,9 +17,9 @@ public class GroundElement : BaseBuilding {
 	public override void UpdateStatus(int level,BuildingState state){
 		string path = "Textures/City/city_clips";
 		Material.mainTexture = (Texture)Resources.Load<Texture2D>(path);
-		// Slots with id 100 or more use a smaller tile: a different atlas region and a 237x121
+		// Slots with id FIELD_SLOT_AT or more use a smaller tile: a different atlas region and a 237x121
 		// render quad instead of 256x142.
-		if (SlotId >= 100) {
+		if (SlotId >= BuildingLayer.FIELD_SLOT_AT) {
 			Material.mainTextureOffset = new Vector2 (0.42188f, 0.607422f);
 			Material.mainTextureScale = new Vector2 (0.23145f, 0.11816f);
 			renderSlot.transform.localScale = new Vector3 (237f, 0f, 121f);

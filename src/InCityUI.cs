@@ -118,9 +118,9 @@ public class InCityUI : MonoBehaviour
 			_flag.transform.localPosition = p;
 
 			BoxCollider boxCollider = _flag.GetComponent (typeof(BoxCollider)) as BoxCollider;
-			// The castle-fire flag and the flag for building type 1 sit higher, so their click box
+			// The castle-fire flag and the flag for the castle building sit higher, so their click box
 			// is centred at 108 instead of 10.
-			if (worker.type == WorkerType.CASTLE_FIRE || (worker.type == WorkerType.BUILDING && worker.buildingWorker != null && worker.buildingWorker.b_type == 1))
+			if (worker.type == WorkerType.CASTLE_FIRE || (worker.type == WorkerType.BUILDING && worker.buildingWorker != null && worker.buildingWorker.b_type == (int)BuildingConstants.CASTLE))
 			{
 				boxCollider.center = new Vector3 (0, 108f,0);
 			}
@@ -216,11 +216,11 @@ public class InCityUI : MonoBehaviour
 				_flag.transform.localPosition = p;
 
 				BoxCollider colider = _flag.GetComponent (typeof(BoxCollider)) as BoxCollider;
-				colider.center = new Vector3 (0, build.type_id == 1 ? 108 : 10, 0);
+				colider.center = new Vector3 (0, build.type_id == (int)BuildingConstants.CASTLE ? 108 : 10, 0);
 				colider.size = new Vector3 (150, 150, 1);
-				// Building type 1 gets the castle-fire flag, which is visible only while CityProxy
+				// The castle building gets the castle-fire flag, which is visible only while CityProxy
 				// allows it.
-				if (build.type_id != 1) {
+				if (build.type_id != (int)BuildingConstants.CASTLE) {
 					_flag.gameObject.SetActive (true);
 				} else {
 					_flag.gameObject.SetActive (CityProxy.Instance.isShowCastleFire);
@@ -231,7 +231,7 @@ public class InCityUI : MonoBehaviour
 		if (_flag != null) {
 			// Restarts a once-per-second refresh, cancelling first so repeated calls do not stack
 			// duplicate timers.
-			string invokeStr = build.type_id == 1 ? "updateCastleFire" : "updateResource";
+			string invokeStr = build.type_id == (int)BuildingConstants.CASTLE ? "updateCastleFire" : "updateResource";
 			if(IsInvoking(invokeStr))
 			{
 				CancelInvoke(invokeStr);
@@ -266,8 +266,8 @@ public class InCityUI : MonoBehaviour
 	public bool HaveCollectFlag (BuildingVO buildVO)
 	{
 		if (collectionFlag != null && buildVO != null) {
-			// The type-1 flag is the castle fire, not a collectable resource.
-			return collectionFlag.ContainsKey(buildVO.id) && buildVO.type_id != 1;
+			// The castle's flag is the castle fire, not a collectable resource.
+			return collectionFlag.ContainsKey(buildVO.id) && buildVO.type_id != (int)BuildingConstants.CASTLE;
 		}		
 		return false;
 	}
@@ -333,7 +333,7 @@ public class InCityUI : MonoBehaviour
 			_flag.transform.localPosition = p;
 			
 			BoxCollider colider = _flag.GetComponent (typeof(BoxCollider)) as BoxCollider;
-			colider.center = new Vector3 (0, worker.buildingWorker.b_type == 1 ? 108 : 10, 0);
+			colider.center = new Vector3 (0, worker.buildingWorker.b_type == (int)BuildingConstants.CASTLE ? 108 : 10, 0);
 			colider.size = new Vector3 (150, 150, 1);
 			
 			_flag.gameObject.SetActive (true);
@@ -769,7 +769,7 @@ public class InCityUI : MonoBehaviour
 	public void showBuildingUpgradeEffect(Slot slot)
 	{
 		// The castle keeps its own effect, so the shared effect is scaled only for the other
-		// buildings, at 2 for walls, 1.5 for slot ids below 100 and 1 otherwise.
+		// buildings, at 2 for walls, 1.5 for slot ids below FIELD_SLOT_AT and 1 otherwise.
 		if(slot.Building.type_id == (int)BuildingConstants.CASTLE)
 		{
 		}
@@ -777,7 +777,7 @@ public class InCityUI : MonoBehaviour
 		{
 			buildingUpgradeEffect.transform.localScale = new Vector3(2,2,2);
 		}
-		else if(slot.Id < 100)
+		else if(slot.Id < BuildingLayer.FIELD_SLOT_AT)
 		{
 			buildingUpgradeEffect.transform.localScale = new Vector3(1.5f, 1.5f, 1.5f);
 		}
@@ -801,7 +801,7 @@ public class InCityUI : MonoBehaviour
 		}
 		else
 		{
-			if(slot.Id < 100)
+			if(slot.Id < BuildingLayer.FIELD_SLOT_AT)
 			{
 				buildingUpgradeEffect.transform.position = slot.transform.position;
 				Vector3 v = buildingUpgradeEffect.transform.localPosition;
