@@ -266,10 +266,10 @@ public class FTECommand : SimpleCommand
 		BuildListMediator medi = Facade.RetrieveMediator("BuildListMediator") as BuildListMediator;
 		if(medi != null)
 		{
-			// The list is scrolled left by 199 pixels per item, so the building with type_id 14 at
+			// The list is scrolled left by 199 pixels per item, so the building with type_id COLLEGE at
 			// index 3 moves the panel by -597. If no building matches, FindIndex gives -1 and the
 			// panel moves 199 pixels the other way.
-			int collIndex = medi.BuildingVOList.FindIndex(arg=> {return arg.type_id == 14;});
+			int collIndex = medi.BuildingVOList.FindIndex(arg=> {return arg.type_id == (int)BuildingConstants.COLLEGE;});
 			float pixelSpacing = 199f;
 			buildingListView.dragPanel.MoveRelative(new Vector3(- pixelSpacing * collIndex,0f,0f));
 		}
@@ -380,8 +380,8 @@ public class FTECommand : SimpleCommand
         {
             for (int j = y - visibleRadius; j <= y + visibleRadius ; j++)
             {
-                if (i < 0 || i > 799
-                    || j < 0 || j > 799)
+                if (i < 0 || i > MapConstants.MAX_X
+                    || j < 0 || j > MapConstants.MAX_Y)
                 {
                     continue;
                 }

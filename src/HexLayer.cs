@@ -452,7 +452,7 @@ public class HexLayer : MonoBehaviour
 
             Vector2 basePos = layout.MapCoordToPixel(tileWorldCoord);
             Vector3 centerPos = new Vector3(basePos.x, 0, basePos.y);
-            string name = Utils.NormalizeIndex(tileWorldCoord.x, 800) + "_" + Utils.NormalizeIndex(tileWorldCoord.y, 800);
+            string name = Utils.NormalizeIndex(tileWorldCoord.x, MapConstants.CYCLE_X) + "_" + Utils.NormalizeIndex(tileWorldCoord.y, MapConstants.CYCLE_Y);
 
             if (tile == null)
             {
@@ -646,8 +646,8 @@ public class HexLayer : MonoBehaviour
 
     private void ShowResourceBound()
     {
-        int localX = Utils.NormalizeIndex(center.x, 800);
-        int localY = Utils.NormalizeIndex(center.y, 800);
+        int localX = Utils.NormalizeIndex(center.x, MapConstants.CYCLE_X);
+        int localY = Utils.NormalizeIndex(center.y, MapConstants.CYCLE_Y);
 
         int level = MapProxy.Instance.GetResourceBound(localX, localY);
         // The first level after Hide or startup is only recorded; a notice is sent only when a
@@ -992,9 +992,9 @@ public class HexLayer : MonoBehaviour
             this.worldX = worldX;
             this.worldY = worldY;
             // Local coordinates are the world coordinates passed through Utils.NormalizeIndex with
-            // 800.
-            _localX = Utils.NormalizeIndex(this.worldX, 800);
-            _localY = Utils.NormalizeIndex(this.worldY, 800);
+            // CYCLE_X and CYCLE_Y.
+            _localX = Utils.NormalizeIndex(this.worldX, MapConstants.CYCLE_X);
+            _localY = Utils.NormalizeIndex(this.worldY, MapConstants.CYCLE_Y);
             this.vo = vo;
 
             this.visibleList = visibleList;
