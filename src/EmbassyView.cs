@@ -172,8 +172,7 @@ public class EmbassyView : GKContent
 	}
 	private int total{
 		get{
-			int value = (int)BuildingProxy.Instance.GetBuildingsEffects(10,PropertyConstants.REINFORCE_TOTAL);
-			return value;
+			return (int)BuildingProxy.Instance.GetBuildingsEffects((int)BuildingConstants.EMBASSY,PropertyConstants.REINFORCE_TOTAL);
 		}
 	}
 	private int reinforceNum{

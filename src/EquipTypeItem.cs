@@ -108,10 +108,10 @@ public class EquipTypeItem : ViewListItem {
 		if(type == 0)
 		{
 			setCraftStatus();
-			// Status 2 is shown as craftable with a green button; every other status shows view
+			// CRAFT_SATUS_READY is shown as craftable with a green button; every other status shows view
 			// with a yellow one.
-			lblCraft.text = SELSAVIO.I18N.I18n.T(craftStatus == 2 ? "common.craft" : "common.view");
-			string spriteName = craftStatus == 2 ? "greenbtn" : "yellowbtn";
+			lblCraft.text = SELSAVIO.I18N.I18n.T(craftStatus == EquipProxy.CRAFT_SATUS_READY ? "common.craft" : "common.view");
+			string spriteName = craftStatus == EquipProxy.CRAFT_SATUS_READY ? "greenbtn" : "yellowbtn";
 			Transform parent = lblCraft.transform.parent;
 			parent.GetComponent<UISprite>().spriteName = spriteName;
 			parent.GetComponent<UIButton>().normalSprite = spriteName;
@@ -136,11 +136,11 @@ public class EquipTypeItem : ViewListItem {
 	}
 	
 	/// <summary>
-	/// Status 1 shows the countdown group and starts a single once-a-second timer.
+	/// CRAFT_SATUS_CRAFTING shows the countdown group and starts a single once-a-second timer.
 	/// </summary>
 	private void updateCraft()
 	{
-		if(craftStatus == 1)
+		if(craftStatus == EquipProxy.CRAFT_SATUS_CRAFTING)
 		{
 			workerGroup.gameObject.SetActive(true);
 			if (!IsInvoking("UpdateTimeLeft")) 

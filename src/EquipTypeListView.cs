@@ -409,7 +409,7 @@ public class EquipTypeListView : BaseListView
                 if (equipVO.PlayerEquipID == playerEquipmentID)
                 {
                     // Same pace as FOCUS_SPEED; the animation starts 0.08 s after the scroll ends.
-                    float time = (float)i * 0.08f;
+                    float time = i * FOCUS_SPEED;
                     listView.Focus(i, time, false);
                     equipmentAniStatus = (int)EquipAniStatus.FocusFinished;
                     this.Invoke("playEquipmentAnimation", time + 0.08f);

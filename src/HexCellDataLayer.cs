@@ -243,8 +243,8 @@ public class HexCellDataLayer : MonoBehaviour
 	}
 
 	private bool isMonsterDeath(){
-		// Type 3 with 0 hp counts as a dead monster.
-		return preMonsterTypeID == 3 && preMonsterHP == 0;
+		// Type MONSTER with 0 hp counts as a dead monster.
+		return preMonsterTypeID == (int)MapTypeConstants.MONSTER && preMonsterHP == 0;
 	}
 
 	/// <summary>
