@@ -288,7 +288,7 @@ public class HexLayer : MonoBehaviour
             var s = I18n.T("common.kingdom.name",
                 new Dictionary<string, object>() { { "number", kid } });
 
-            ((INotifier)Facade.Instance).SendNotification(new TransferIconNotification(s));
+            Facade.Instance.SendNotification(new TransferIconNotification(s));
         }
 
         GKGameVO.CurrentKid = kid;
@@ -662,7 +662,7 @@ public class HexLayer : MonoBehaviour
             var s = I18n.T("resource.zone.level.value",
                 new Dictionary<string, object>() { { "level", level } });
 
-            ((INotifier)Facade.Instance).SendNotification(new TransferIconNotification(s));
+            Facade.Instance.SendNotification(new TransferIconNotification(s));
         }
     }
 
@@ -824,7 +824,7 @@ public class HexLayer : MonoBehaviour
     }
     public void FollowMarchLine(MarchLine line)
     {
-        ((INotifier)Facade.Instance).SendNotification(new UpdateMenuListPosNotification(line.currentPos, line));
+        Facade.Instance.SendNotification(new UpdateMenuListPosNotification(line.currentPos, line));
         MoveWorldPos(line.currentPos, line.lastPos);
     }
     public void StartMarchLine(MarchLine marchLine)

@@ -262,19 +262,19 @@ public class MainGame : MonoBehaviour
     }
     public void MainSceneLoadedCommandRESOURCE_CHANGE()
     {
-        ((INotifier)Facade.Instance).SendNotification(new DefaultNotication("resource_change"));
+        Facade.Instance.SendNotification(new DefaultNotication("resource_change"));
     }
     public void MainSceneLoadedCommandINIT_PLAYER_STATUS()
     {
-        ((INotifier)Facade.Instance).SendNotification(new DefaultNotication("init_player_status"));
+        Facade.Instance.SendNotification(new DefaultNotication("init_player_status"));
     }
     public void MainSceneLoadedCommandUPDATE_CITY_DEFENSE()
     {
-        ((INotifier)Facade.Instance).SendNotification(new DefaultNotication("update_city_defense"));
+        Facade.Instance.SendNotification(new DefaultNotication("update_city_defense"));
     }
     public void MainSceneLoadedCommandBUFF_ITEM_CHANGE()
     {
-        ((INotifier)Facade.Instance).SendNotification(new BuffNotication("buff_item_change", null));
+        Facade.Instance.SendNotification(new BuffNotication("buff_item_change", null));
     }
     /// <summary>
     /// Achievement check runs half a second after a successful sign-in, by method name through

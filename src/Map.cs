@@ -128,7 +128,7 @@ public class Map : MonoBehaviour
     void tweenShowFinished()
     {
         hexLayer.TweenScale(1.0f);
-        ((INotifier)Facade.Instance).SendNotification(new CloudNotication("hide_cloud", null));
+        Facade.Instance.SendNotification(new CloudNotication("hide_cloud", null));
     }
 
     /// <summary>
@@ -234,7 +234,7 @@ public class Map : MonoBehaviour
         List<string> list = new List<string>();
         list.Add(String.Format("X: {0},Y:{1}", resCell.localX, resCell.localY));
         list.Add(d.FormatWithComma());
-        ((INotifier)Facade.Instance).SendNotification(new UpdateMenuListTitleNotification(list));
+        Facade.Instance.SendNotification(new UpdateMenuListTitleNotification(list));
     }
     public void OnEnable()
     {

@@ -17,7 +17,7 @@ public class MapFlyEffect : MonoBehaviour
 	{
 		if (rewards != null && rewards.inventory != null)
 		{
-			((INotifier)Facade.Instance).SendNotification(new OpenRewardsEffectNotication(NGUIpos, rewards, m_diffItems));
+			Facade.Instance.SendNotification(new OpenRewardsEffectNotication(NGUIpos, rewards, m_diffItems));
 		}
 		for (int i = 0; i < m_diffs.Count; i++)
 		{
