@@ -62,7 +62,7 @@ public class CoverTable : MonoBehaviour
 			this.uigrid.cellHeight = this.cellHeight;
 			this.uigrid.arrangement = UIGrid.Arrangement.Horizontal;
 			Vector3 localPosition = this.uigrid.transform.localPosition;
-			localPosition.x = (float)this.offset;
+			localPosition.x = this.offset;
 			localPosition.y = -256f;
 			localPosition.z = 0f;
 			this.uigrid.transform.localPosition = localPosition;
@@ -84,7 +84,7 @@ public class CoverTable : MonoBehaviour
 			{
 				if (current != null)
 				{
-					current.UpdatePosition(this.mTrans, this.cellWidth, this.downScale, (float)this.offset);
+					current.UpdatePosition(this.mTrans, this.cellWidth, this.downScale, this.offset);
 				}
 			}
 		}
@@ -164,7 +164,7 @@ public class CoverTable : MonoBehaviour
 			return;
 		}
 		Vector3 b = this.mLocalPosition;
-		b -= new Vector3((float)this.seq * this.cellWidth, 0f, 0f);
+		b -= new Vector3(this.seq * this.cellWidth, 0f, 0f);
 		if (isMotion)
 		{
 			Hashtable hashtable = new Hashtable();

@@ -213,7 +213,7 @@ public class EquipTypeItem : ViewListItem {
 
 	private void setBGColor(Color color)
 	{
-		((UISprite)transform.FindChild("bg").GetComponent<UISprite>()).color = color;
+		transform.FindChild("bg").GetComponent<UISprite>().color = color;
 	}
 
 	public void OnEquipmentTweenFinished()

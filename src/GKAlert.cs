@@ -64,12 +64,12 @@ public class GKAlert : GKContent
 			if (Convert.ToBoolean(vo.flag & WelveLia.AlertVO.CANCEL_BIT))
 			{
 				this.btnCanel.gameObject.SetActive(true);
-				this.btnOk.transform.localPosition = new Vector3(110 + buttonXShift, (float)buttonY, 0f);
-				this.btnCanel.transform.localPosition = new Vector3(310 + buttonXShift, (float)buttonY, 0f);
+				this.btnOk.transform.localPosition = new Vector3(110 + buttonXShift, buttonY, 0f);
+				this.btnCanel.transform.localPosition = new Vector3(310 + buttonXShift, buttonY, 0f);
 			}
 			else
 			{
-				this.btnOk.transform.localPosition = new Vector3(210 + buttonXShift, (float)buttonY, 0f);
+				this.btnOk.transform.localPosition = new Vector3(210 + buttonXShift, buttonY, 0f);
 				this.btnCanel.gameObject.SetActive(false);
 			}
 		}

@@ -16,7 +16,7 @@ public class GroundElement : BaseBuilding {
 
 	public override void UpdateStatus(int level,BuildingState state){
 		string path = "Textures/City/city_clips";
-		Material.mainTexture = (Texture)Resources.Load<Texture2D>(path);
+		Material.mainTexture = Resources.Load<Texture2D>(path);
 		// Slots with id FIELD_SLOT_AT or more use a smaller tile: a different atlas region and a 237x121
 		// render quad instead of 256x142.
 		if (SlotId >= BuildingLayer.FIELD_SLOT_AT) {

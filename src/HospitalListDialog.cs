@@ -126,7 +126,7 @@ public class HospitalListDialog : GKContent
 		lblWood.text = ExtraMethods.FormatWithComma(wood);
 		lblStone.text = ExtraMethods.FormatWithComma(stone);
 		lblOre.text = ExtraMethods.FormatWithComma(ore);
-		lblTime.text = Formatter.FormatTime((long)time, false);
+		lblTime.text = Formatter.FormatTime(time, false);
 		lblGold.text = ExtraMethods.FormatWithComma(InstantGold);
 		bool can = count > 0 && WorkerIdle;
 		btnHeal.isEnabled = can;

@@ -720,7 +720,7 @@ public class ItemProxy : Proxy
 				} else {
 					Dictionary<string, object> tranDic = new Dictionary<string, object>();
 					tranDic["itemname"] = itemName;
-					tranDic["count"] = (object)currCount;
+					tranDic["count"] = currCount;
 					string sendText = I18n.T ("toaster.item.purchase.successfully", tranDic);
 					ToasterProxy.Instance.ShowToaster(sendText, iconPath, 0f);
 				}
@@ -1365,34 +1365,34 @@ public class ItemProxy : Proxy
 		int ID;
 		// Picks the item whose time band the remaining seconds fall into, e.g. 7200 s returns
 		// ID_SPEED_UP_3.
-		if (Lefttime > (long)(30 * 24 * 60 * 60)) {
+		if (Lefttime > 30 * 24 * 60 * 60) {
 			ID = ID_SPEED_UP_10;
 		}
-		else if (Lefttime > (long)(7 * 24 * 60 * 60)) {//大于7天
+		else if (Lefttime > 7 * 24 * 60 * 60) {//大于7天
 			ID = ID_SPEED_UP_9;	     
 		}
-		else if (Lefttime > (long)(3 * 24 * 60 * 60)) {
+		else if (Lefttime > 3 * 24 * 60 * 60) {
 			ID = ID_SPEED_UP_8;		
 		}
-		else if (Lefttime > (long)(24 * 60 * 60)) {
+		else if (Lefttime > 24 * 60 * 60) {
 			ID = ID_SPEED_UP_7;		
 		}
-		else if (Lefttime > (long)(15 * 60 * 60)) {//大于15小时
+		else if (Lefttime > 15 * 60 * 60) {//大于15小时
 			ID = ID_SPEED_UP_6;		
 		}
-		else if (Lefttime > (long)(8 * 60 * 60)) {//大于8小时
+		else if (Lefttime > 8 * 60 * 60) {//大于8小时
 			ID = ID_SPEED_UP_5;		
 		}
-		else if (Lefttime > (long)(5 * 60 * 60)) {//大于5小时
+		else if (Lefttime > 5 * 60 * 60) {//大于5小时
 			ID = ID_SPEED_UP_11;		
 		}
-		else if (Lefttime > (long)(3 * 60 * 60)) {
+		else if (Lefttime > 3 * 60 * 60) {
 			ID = ID_SPEED_UP_4;		
 		}
-		else if (Lefttime > (long)(60 * 60)) {
+		else if (Lefttime > 60 * 60) {
 			ID = ID_SPEED_UP_3;		
 		}
-		else if (Lefttime > (long)(15 * 60)) {
+		else if (Lefttime > 15 * 60) {
 			ID = ID_SPEED_UP_2;		
 		}
 		else{
@@ -1447,7 +1447,7 @@ public class ItemProxy : Proxy
 		int result = 0;
 		switch (currentItemID) {
 		case ID_SPEED_UP_11:
-			result = (int)BUILDING_FREE_TIME * count;
+			result = BUILDING_FREE_TIME * count;
 			break;
 		case ID_SPEED_UP_10:
 			result = 30 * 24 * 60 * 60 * count;
@@ -1524,7 +1524,7 @@ public class ItemProxy : Proxy
 
 	public int getBuildingFreeTime()
 	{
-		int Free_time = (int)BUILDING_FREE_TIME;
+		int Free_time = BUILDING_FREE_TIME;
 
 		if (VIPProxy.Instance.isVipActive()) { // VIP体验生效
 			VIPServiceGDS vipServiceGds = GDSManager.Instance.vipServiceGDS.Find(v => v.VIP_LV == PlayerProxy.Instance.VIP);

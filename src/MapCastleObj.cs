@@ -85,7 +85,7 @@ public class MapCastleObj : MapDataObj
     /// </summary>
     protected override void DisplayPath()
     {
-        this.tilePath = ResourceManager.Instance.GetMapCastleTextureByLevel((int)vo.level);
+        this.tilePath = ResourceManager.Instance.GetMapCastleTextureByLevel(vo.level);
     }
 
 
