@@ -203,7 +203,6 @@ public class GKFrame : GKUI {
     {
         int backState = 0;
 
-        GKContent tempBack = null;
         foreach (var item in windowLib)
         {
             if (item.Value.isCurrentWindow)
@@ -215,10 +214,9 @@ public class GKFrame : GKUI {
                     if (item.Key == "messagedialog")
                     {
                         var ms = item.Value.content.GetComponentInChildren<MessageList>();
-                        tempBack = ms;
-                        if (ms != null && (tempBack as MessageList).btnBack.gameObject.activeSelf)
+                        if (ms != null && ms.btnBack.gameObject.activeSelf)
                         {
-                            (tempBack as MessageList).OnBack();
+                            ms.OnBack();
                             backState = 2;
                             break;
                         }
@@ -226,10 +224,9 @@ public class GKFrame : GKUI {
                     if (item.Key == "playerinfoview_dialog")
                     {
                         var ms = item.Value.content.GetComponentInChildren<PlayerInfoView>();
-                        tempBack = ms;
-                        if (ms != null && (tempBack as PlayerInfoView).changeAvatarView.gameObject.activeSelf)
+                        if (ms != null && ms.changeAvatarView.gameObject.activeSelf)
                         {
-                            (tempBack as PlayerInfoView).clickChangePlayerAvatarClose();
+                            ms.clickChangePlayerAvatarClose();
                             backState = 2;
                             break;
                         }
