@@ -74,8 +74,7 @@ using JsonFx.Json;
             // JsonReader can read as nested JSON arrays. Every brace in the string is replaced,
             // and src must not be null.
             string csv_array_string = src.Replace('{','[');
-            string csv_array_string1 = csv_array_string.Replace('}', ']');
-            return csv_array_string1;
+            return csv_array_string.Replace('}', ']');
         }
         public void ParseItems(out List<int[][]> list)
 		{
@@ -230,8 +229,7 @@ using JsonFx.Json;
         private string ParseCSVArray(string src)
         {
             string csv_array_string = src.Replace('{', '[');
-            string csv_array_string1 = csv_array_string.Replace('}', ']');
-            return csv_array_string1;
+            return csv_array_string.Replace('}', ']');
         }
         public void ParseGift(out int[][] arr)
         {
@@ -410,8 +408,7 @@ using JsonFx.Json;
         private string ParseCSVArray(string src)
         {
             string csv_array_string = src.Replace('{', '[');
-            string csv_array_string1 = csv_array_string.Replace('}', ']');
-            return csv_array_string1;
+            return csv_array_string.Replace('}', ']');
         }
         public void ParseMaterial(out int[][] arr)
         {
@@ -434,8 +431,7 @@ using JsonFx.Json;
         private string ParseCSVArray(string src)
         {
             string csv_array_string = src.Replace('{', '[');
-            string csv_array_string1 = csv_array_string.Replace('}', ']');
-            return csv_array_string1;
+            return csv_array_string.Replace('}', ']');
         }
         public void ParseMaterialBuff(out float[][] arr)
         {
@@ -659,8 +655,7 @@ using JsonFx.Json;
         private string ParseCSVArray(string src)
         {
             string csv_array_string = src.Replace('{', '[');
-            string csv_array_string1 = csv_array_string.Replace('}', ']');
-            return csv_array_string1;
+            return csv_array_string.Replace('}', ']');
         }
         public void ParseGift(out int[][] arr)
         {
@@ -767,8 +762,7 @@ using JsonFx.Json;
         private string ParseCSVArray(string src)
         {
             string csv_array_string = src.Replace('{', '[');
-            string csv_array_string1 = csv_array_string.Replace('}', ']');
-            return csv_array_string1;
+            return csv_array_string.Replace('}', ']');
         }
         public void ParseCost(out Dictionary<CostConstants,int> _cost)
         {
