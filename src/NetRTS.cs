@@ -17,22 +17,21 @@ public sealed class NetRTS
 	}
 	
 	/// <summary>
-	/// Routes a server error code reported while in game. Codes 10004, 10005 and 20064 match the
-	/// private constants above, but the switch uses the literals, so changing a constant alone
-	/// changes nothing.
+	/// Routes a server error code reported while in game. The codes of a banned user, server
+	/// maintenance and a cleared user are the private constants above.
 	/// </summary>
 	public static void HandleSvrCode(int code, string reason)
 	{
 		switch (code)
 		{
-		case 10004:
+		case BAN_USER_MSG_ID:
 			PlayerProxy.Instance.ShowSilence();
 			break;
-		case 10005:
+		case SERVER_MANTAINCE:
 			// Maintenance shows the server's reason text as it is, without looking it up in I18n.
 			GKAlert.Show(reason, string.Empty, WelveLia.ALERT_LEVEL.NOTICE, 2, string.Empty, null, null, string.Empty, NGUIText.Alignment.Center);
 			break;
-		case 20064:
+		case CLEAR_USER_INFO:
 			GKAlert.Show(I18n.T("net.error.connect"), I18n.T("common.warning"), WelveLia.ALERT_LEVEL.CRASH, 2, I18n.T("common.try.again"), delegate
 				{
 					// Account info is reset before the restart, so the next launch does not reuse
@@ -55,12 +54,12 @@ public sealed class NetRTS
 	}
 	
 	/// <summary>
-	/// This is the loading-phase version of HandleSvrCode. Every code except 20064 ends in quitting
+	/// This is the loading-phase version of HandleSvrCode. Every code except CLEAR_USER_INFO ends in quitting
 	/// the app, so no other code can be retried from loading.
 	/// </summary>
 	public static void HandleLoadingSvrCode(int code, string reason)
 	{
-		if (code != 20064)
+		if (code != CLEAR_USER_INFO)
 		{
 			ShowLoadingAlert(I18n.T("common.warning"), reason, 2, I18n.T("common.quit.game"), delegate
 				{
