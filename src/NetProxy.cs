@@ -372,9 +372,9 @@ public class NetProxy : Proxy
 			if(receive.job != null)
 			{
 				CityProxy.Instance.SeedWorker(receive.job);
-				// Job type 70 also refreshes the VIP worker view. The small FTE VIP flag is only
+				// A VIP job also refreshes the VIP worker view. The small FTE VIP flag is only
 				// ever set to 1 here, never cleared.
-				if(receive.job.type == 70){
+				if(receive.job.type == (int)WorkerType.VIP){
 					CityProxy.Instance.SendNotification(new DefaultNotication("vip_worker_update"));
 					if(receive.sfte_vip_active == 1){
 						VIPProxy.Instance.sfte_vip_active = 1;
@@ -2670,11 +2670,10 @@ public class NetProxy : Proxy
 					Worker w = CityProxy.Instance.City.FindWorker(receive.job.id);
 					CityProxy.Instance.SeedWorker(receive.job);
 
-					// Here job types are compared as the numbers 80 and 50, and the worker is
-					// looked up before SeedWorker replaces it.
-					if(receive.job.type == 80) {
+					// The worker is looked up before SeedWorker replaces it.
+					if(receive.job.type == (int)WorkerType.ALLIANCE_QUEST) {
 						SendNotification(new DefaultNotication("updateAllianceTaskListNotification"));
-					} else if (receive.job.type == 50 && w != null) {
+					} else if (receive.job.type == (int)WorkerType.HOSPITAL && w != null) {
 						int totalCount = 0;
 						if (w.healTroops != null) {
 							foreach ( KeyValuePair<string, int> kv in w.healTroops.troop_list) {

@@ -1,8 +1,7 @@
 namespace WelveLia
 {
 	/// <summary>
-	/// Job (worker slot) type, the server's job.type. HOSPITAL 50, VIP 70 and ALLIANCE_QUEST 80 are
-	/// compared as numbers in NetProxy; the other types follow the same tens.
+	/// Job (worker slot) type, the server's job.type.
 	/// </summary>
 	public enum WorkerType
 	{
