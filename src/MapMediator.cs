@@ -1261,7 +1261,7 @@ public class MapMediator : Mediator
 
                 itemvo.Add(new MenuItemVO(I18n.T("common.resourcehelp"), string.Empty, "ico_resourcehelp", () =>
                 {
-                    bool findMarket = CityProxy.Instance.City.FindBuildingByType(9);
+                    bool findMarket = CityProxy.Instance.City.FindBuildingByType((int)BuildingConstants.MARKET);
                     if (findMarket)
                     {
                         if (!MarchProxy.Instance.MarchWorkerFull())
@@ -1285,10 +1285,10 @@ public class MapMediator : Mediator
                 {
                     itemvo.Add(new MenuItemVO(I18n.T("common.declarewar"), string.Empty, "ico_declare_war", () =>
                     {
-                        bool findHowow = CityProxy.Instance.City.FindBuildingByType(12);
+                        bool findHowow = CityProxy.Instance.City.FindBuildingByType((int)BuildingConstants.HALLOFWAR);
                         if (findHowow)
                         {
-                            // Declaring war needs the hall building (type 12), and the target must
+                            // Declaring war needs the hall of war building, and the target must
                             // be in an alliance or be level 15 or higher.
                             if (mapcell.HaveAlliance || mapcell.level >= 15)
                             {

@@ -156,17 +156,17 @@ public class MarketView : GKContent
     }
 
     /// <summary>
-    /// Caravan capacity and tax rate come from building effects of type 9; tax is stored as a
+    /// Caravan capacity and tax rate come from the market building's effects; tax is stored as a
     /// percentage, so 10 becomes 0.1.
     /// </summary>
     int total//运载量
     {
-        get { return (int)(BuildingProxy.Instance.GetBuildingsEffects(9, PropertyConstants.TRADE_TOTAL)); }
+        get { return (int)(BuildingProxy.Instance.GetBuildingsEffects((int)BuildingConstants.MARKET, PropertyConstants.TRADE_TOTAL)); }
     }
 
     float taxRate //税率
     {
-        get { return (BuildingProxy.Instance.GetBuildingsEffects(9, PropertyConstants.TRADE_TAX_RATE) / 100); }
+        get { return (BuildingProxy.Instance.GetBuildingsEffects((int)BuildingConstants.MARKET, PropertyConstants.TRADE_TAX_RATE) / 100); }
     }
 
     float tax_after //收到税后的剩余
