@@ -186,10 +186,10 @@ public class ResearchInfoView : GKContent
             cost.SetData(nextResearchVO.cost);
         }
 
-        // States 1 and 2 (locked and blocked on the node) show requirements instead of buttons.
+        // Locked and blocked states (on the node) show requirements instead of buttons.
         // This branch reads nextResearchVO, which is only set when the research is not at max
         // level.
-        if (state == 1 || state == 2)
+        if (state == ResearchProxy.RESEARCHSTATE_LOCK || state == ResearchProxy.RESEARCHSTATE_BLOCK)
         {
             buttonsGO.SetActive(false);
             requirementGO.SetActive(true);

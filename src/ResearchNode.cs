@@ -261,17 +261,17 @@ public class ResearchNode : MonoBehaviour
 
     private bool isLock()
     {
-        return researchState == 1;
+        return researchState == ResearchProxy.RESEARCHSTATE_LOCK;
     }
 
     private bool isBLock()
     {
-        return researchState == 2;
+        return researchState == ResearchProxy.RESEARCHSTATE_BLOCK;
     }
 
     private bool isNormal()
     {
-        return researchState == 0;
+        return researchState == ResearchProxy.RESEARCHSTATE_NORMAL;
     }
 
     private bool isMaxlevel()
