@@ -211,14 +211,14 @@ public class MapMonsterObj : MonoBehaviour, IMapBaseObj, IMoveObj
     }
 
     /// <summary>
-    /// Decides whether the model must go. For obj_type 3 that is when it died or the cell now holds
+    /// Decides whether the model must go. For a monster cell that is when it died or the cell now holds
     /// a different monster. For other types it is always. isForce also removes an unchanged
     /// monster.
     /// </summary>
     protected virtual void ReadyRemoveMonster(bool isForce)
     {
         bool monsterDieOrChange = false;
-        if (vo.obj_type == 3)
+        if (vo.obj_type == (int)MapTypeConstants.MONSTER)
         {
             if (vo.extraInfo.hp == 0)
             {
@@ -248,7 +248,7 @@ public class MapMonsterObj : MonoBehaviour, IMapBaseObj, IMoveObj
             // A dead monster is kept for MONSTER_ATTACK_TIME seconds (3.4) so its last moment can
             // play. The cell goes back to a normal tile at once, and any earlier pending removal
             // timer is restarted.
-            if (vo.obj_type == 3 && vo.extraInfo.hp == 0)
+            if (vo.obj_type == (int)MapTypeConstants.MONSTER && vo.extraInfo.hp == 0)
             {
                 vo.ToNormalTile();
                 isDelayRemoveMonster = true;
@@ -278,7 +278,7 @@ public class MapMonsterObj : MonoBehaviour, IMapBaseObj, IMoveObj
         DestroyMonster();
         isDelayRemoveMonster = false;
         // After the delay the cell is refilled only if it still holds a monster.
-        if (vo.obj_type == 3)
+        if (vo.obj_type == (int)MapTypeConstants.MONSTER)
         {
             initAddMonster();
         }
