@@ -216,15 +216,15 @@ public class MiniMapView : MonoBehaviour {
                     memberPos.transform.localScale = scale;
 
                     memberPos.gameObject.SetActive(true);
-                    // Tile to marker position: x = 20 + x*cell + half a cell; y goes the same way
+                    // Tile to marker position: x = SIDE_BLANK + x*cell + half a cell; y goes the same way
                     // but downward, as a negative.
-                    memberPos.transform.localPosition = new Vector2(20 + list[i].x * cellSize.x + halfCellSize.x, -20 - list[i].y * cellSize.y - halfCellSize.y);
+                    memberPos.transform.localPosition = new Vector2(SIDE_BLANK + list[i].x * cellSize.x + halfCellSize.x, -SIDE_BLANK - list[i].y * cellSize.y - halfCellSize.y);
                     memberPosList.Add(memberPos);
                 } else {
                     allianceLeaderPostionBtn.gameObject.SetActive(true);
                     allianceLeaderPostionBtn.GetComponent<MapPos>().x = list[i].x;
                     allianceLeaderPostionBtn.GetComponent<MapPos>().y = list[i].y;
-                    allianceLeaderPostionBtn.transform.localPosition = new Vector2(20 + list[i].x * cellSize.x + halfCellSize.x, -20 - list[i].y * cellSize.y - halfCellSize.y);
+                    allianceLeaderPostionBtn.transform.localPosition = new Vector2(SIDE_BLANK + list[i].x * cellSize.x + halfCellSize.x, -SIDE_BLANK - list[i].y * cellSize.y - halfCellSize.y);
                 }
             }
         }
@@ -367,8 +367,8 @@ public class MiniMapView : MonoBehaviour {
         if (prePlayerX != playerX || prePlayerY != playerY)
         {
             var position = playerPostionBtn.transform.localPosition;
-            position.x = 20 + playerX*cellSize.x + halfCellSize.x;
-            position.y = -20 - playerY*cellSize.y - halfCellSize.y;
+            position.x = SIDE_BLANK + playerX*cellSize.x + halfCellSize.x;
+            position.y = -SIDE_BLANK - playerY*cellSize.y - halfCellSize.y;
             playerPostionBtn.transform.localPosition = position;
             prePlayerX = playerX;
             prePlayerY = playerY;
@@ -394,8 +394,8 @@ public class MiniMapView : MonoBehaviour {
     private void setViewPositionbyCell(int localX, int localY)
     {
         Vector3 position = viewPostionTrans.localPosition;
-        position.x = 20 + localX * cellSize.x + halfCellSize.x;
-        position.y = -20 - localY * cellSize.y - halfCellSize.y;
+        position.x = SIDE_BLANK + localX * cellSize.x + halfCellSize.x;
+        position.y = -SIDE_BLANK - localY * cellSize.y - halfCellSize.y;
         viewPostionTrans.localPosition = position;
         playTween();
     }
@@ -403,14 +403,14 @@ public class MiniMapView : MonoBehaviour {
     private void setViewPositionbyLocal(float x, float y)
     {
         Vector3 position = viewPostionTrans.localPosition;
-        position.x = 20 + x / cellSize.x * cellSize.x + halfCellSize.x;
-        position.y = -20 - -y / cellSize.y * cellSize.y - halfCellSize.y;
+        position.x = SIDE_BLANK + x / cellSize.x * cellSize.x + halfCellSize.x;
+        position.y = -SIDE_BLANK - -y / cellSize.y * cellSize.y - halfCellSize.y;
         viewPostionTrans.localPosition = position;
         playTween();
     }
 
     /// <summary>
-    /// This undoes the placement math: the 20-unit margin and half a cell are taken off before
+    /// This undoes the placement math: the SIDE_BLANK margin and half a cell are taken off before
     /// dividing by the cell size.
     /// </summary>
     private Vector2 getCellPositionbyViewPos()
@@ -419,7 +419,7 @@ public class MiniMapView : MonoBehaviour {
         Vector3 mapSize = mapCollider.size;
         float cellSizeX = (mapSize.x - 40) / 799.0f;
         float cellSizeY = (mapSize.y - 40) / 799.0f;
-        return new Vector2((viewPosition.x - 20 - cellSizeX * 0.5f) / cellSizeX, (-viewPosition.y - 20 - cellSizeY * 0.5f) / cellSizeY);
+        return new Vector2((viewPosition.x - SIDE_BLANK - cellSizeX * 0.5f) / cellSizeX, (-viewPosition.y - SIDE_BLANK - cellSizeY * 0.5f) / cellSizeY);
     }
 
     private void setResourceView()
