@@ -173,8 +173,8 @@ public class MapMediator : Mediator
         // Center coordinates are wrapped into the 800-tile range with NormalizeIndex before
         // loading. Whether a chunk is requested depends on how this load's grid index compares
         // with the last one.
-        int x = Utils.NormalizeIndex(MapView.hexLayer.center.x, 800);
-        int y = Utils.NormalizeIndex(MapView.hexLayer.center.y, 800);
+        int x = Utils.NormalizeIndex(MapView.hexLayer.center.x, MapConstants.CYCLE_X);
+        int y = Utils.NormalizeIndex(MapView.hexLayer.center.y, MapConstants.CYCLE_Y);
         // ForceRefreshMap calls LoadNewMap directly, without the oldGridIndex check that
         // RequestMapDataHandler makes, so a refresh happens even when the chunk has not changed.
         LoadNewMap(x, y, false);

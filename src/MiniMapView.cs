@@ -381,8 +381,8 @@ public class MiniMapView : MonoBehaviour {
     private void setViewPosition()
     {
         var coord = MainGame.Instance.map.hexLayer.center;
-        int cellX = Utils.NormalizeIndex(coord.x, 800);
-        int cellY = Utils.NormalizeIndex(coord.y, 800);
+        int cellX = Utils.NormalizeIndex(coord.x, MapConstants.CYCLE_X);
+        int cellY = Utils.NormalizeIndex(coord.y, MapConstants.CYCLE_Y);
         if(cellX != preCenterX || cellY != preCenterY)
         {
             setViewPositionbyCell(cellX, cellY);
