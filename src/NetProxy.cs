@@ -778,17 +778,17 @@ public class NetProxy : Proxy
 
 	public void OnSendMessage(int playerid, string content, bool hasToaster, NetIndicatorVO vo = null){
 		Dictionary<string, object> paramters = new Dictionary<string, object>();
-		paramters["to_id"] = (object)playerid;
+		paramters["to_id"] = playerid;
 		// Player messages always carry the fixed title "o".
-		paramters["title"] = (object)"o";
+		paramters["title"] = "o";
 
 		// When the player is in an alliance, its tag is appended to the body after the "{#&tag&#}"
 		// separator, for example "hi" with tag ABC becomes "hi{#&tag&#}ABC".
 		if(AllianceProxy.Instance.alliance != null) {
-			paramters["content"] = (object)(content + "{#&tag&#}" + AllianceProxy.Instance.alliance.tag);
+			paramters["content"] = content + "{#&tag&#}" + AllianceProxy.Instance.alliance.tag;
 		} else {
 
-			paramters["content"] = (object)content;
+			paramters["content"] = content;
 		}
 
 		NetIndicatorManager.Instance.ShowIndicator(13132, vo);
@@ -805,10 +805,10 @@ public class NetProxy : Proxy
 
 	public void OnGetChatList(int Type = 0, int Page = 0, NetIndicatorVO vo = null){
 		Dictionary<string, object> paramters = new Dictionary<string, object>();
-		paramters["chat_type"] = (object)Type;
-		paramters["page"] = (object)Page;
+		paramters["chat_type"] = Type;
+		paramters["page"] = Page;
 		// chat_id is the player's alliance id, 0 when the player has none.
-		paramters["chat_id"] = (object)PlayerProxy.Instance.allianceID;
+		paramters["chat_id"] = PlayerProxy.Instance.allianceID;
 		GKNet.Instance.Send<ChatListVO>(NetAPI.GAME_SERVER, 12010, paramters,
 		                                delegate(ChatListVO receive) {
 			ChatProxy.Instance.SeedKingdomList(receive.world,receive.world_max_count,false);
@@ -824,9 +824,9 @@ public class NetProxy : Proxy
 	/// </summary>
 	public void OnAssignChatCache(){
 		Dictionary<string, object> paramters = new Dictionary<string, object>();
-		paramters["chat_type"] = (object)0;
-		paramters["page"] = (object)0;
-		paramters["chat_id"] = (object)PlayerProxy.Instance.allianceID;
+		paramters["chat_type"] = 0;
+		paramters["page"] = 0;
+		paramters["chat_id"] = PlayerProxy.Instance.allianceID;
 		GKNet.Instance.Send<ChatListVO>(NetAPI.GAME_SERVER, 12010, paramters,
 		                                delegate(ChatListVO receive) {
 			ChatProxy.Instance.SeedKingdomList(receive.world,receive.world_max_count,true);
@@ -837,7 +837,7 @@ public class NetProxy : Proxy
 
 	public void OnSendChatMessage(int cmd, string msg, NetIndicatorVO vo = null){
 		Dictionary<string, object> paramters = new Dictionary<string, object>();
-		paramters["msg"] = (object)msg;
+		paramters["msg"] = msg;
 		// cmd picks the chat channel command. The reply is ignored and errors are not handled.
 		GKNet.Instance.Send<EmptyClassVo>(NetAPI.GAME_SERVER, cmd, paramters,
 		                                delegate(EmptyClassVo receive) {
@@ -847,14 +847,14 @@ public class NetProxy : Proxy
 
 	public void OnTranslation(string msg, string target, string source="", string tag="", int type = 1, NetIndicatorVO vo = null){
 		Dictionary<string, object> paramters = new Dictionary<string, object>();
-		paramters["tolang"] = (object)target;
-		paramters["source"] = (object)source;
-		paramters["msg"] = (object)msg;
-		paramters["type"] = (object)type;
-		paramters["tag"] = (object)tag;
+		paramters["tolang"] = target;
+		paramters["source"] = source;
+		paramters["msg"] = msg;
+		paramters["type"] = type;
+		paramters["tag"] = tag;
 		// v is an MD5 signature over the message text and a fixed salt. The message must stay
 		// identical for the server to accept it.
-		paramters["v"] = (object)Utils.Md5Sum(msg + "YOUR_SIGN_SALT");
+		paramters["v"] = Utils.Md5Sum(msg + "YOUR_SIGN_SALT");
 		GKNet.Instance.Send<TranslationServerVO>(NetAPI.GAME_SERVER, 12100, paramters,
 		                                delegate(TranslationServerVO receive) {
 			SendNotification(new ChatNotification("UPDATE_TRANSLATION_MSG", receive.msg, receive.type, receive.tag));
@@ -1036,7 +1036,7 @@ public class NetProxy : Proxy
 	{
 		Dictionary<string,object> paramters = new Dictionary<string, object>();
 
-		paramters["target_pid"] = (object) playerID;
+		paramters["target_pid"] = playerID;
 		GKNet.Instance.Send<ApiResourceHelpCheck>(NetAPI.GAME_SERVER, 13160, paramters, (receive) => {
 			if(callback != null)
 			{
@@ -1335,7 +1335,7 @@ public class NetProxy : Proxy
 	}
 	public void OnOpenAllianceGift(long id, Action<ReceiveOpenAllianceGiftVO> callBack){
 		Dictionary<string, object> paramters = new Dictionary<string, object>();
-		paramters["id"] = (object)id;
+		paramters["id"] = id;
 		GKNet.Instance.Send<ReceiveOpenAllianceGiftVO>(NetAPI.GAME_SERVER, 16101, paramters,
 		(receive) => {
 			// The caller's callback runs before the inventory update, so it sees the inventory as
@@ -1349,7 +1349,7 @@ public class NetProxy : Proxy
 
 	public void OnClearAllianceGift(long id, Action<object> callBack){
 		Dictionary<string, object> paramters = new Dictionary<string, object>();
-		paramters["id"] = (object)id;
+		paramters["id"] = id;
 		GKNet.Instance.Send<ReceiveClearAllianceGiftVO>(NetAPI.GAME_SERVER, 16102, paramters,
 		(receive) => {
 			callBack(receive.del_list);
@@ -1533,7 +1533,7 @@ public class NetProxy : Proxy
 
 	public void OnOpenLoginChest(int chestType, Action<ApiReceiveRewardsVO> callBack){
 		Dictionary<string, object> parameter = new Dictionary<string, object>();
-		parameter["chest_type"] = (object)chestType;
+		parameter["chest_type"] = chestType;
 		GKNet.Instance.Send<ReceiveOpenChestVO>(NetAPI.GAME_SERVER, 13311, parameter, (receive) =>{
 			GameRewardsProxy.Instance.SeedRewards(receive.rewards);
 			ActivityLoginProxy.Instance.SeedChest(receive.daily_chest);
@@ -1546,8 +1546,8 @@ public class NetProxy : Proxy
 
 	public void OnUnlockLoginChest(int chestType, int itemId, Action callback = null, Action errorCallback = null){
 		Dictionary<string, object> parameter = new Dictionary<string, object>();
-		parameter["chest_type"] = (object)chestType;
-		parameter["item_id"] = (object)itemId;
+		parameter["chest_type"] = chestType;
+		parameter["item_id"] = itemId;
 		GKNet.Instance.Send<ReceiveUnLockChestVO>(NetAPI.GAME_SERVER, 13312, parameter, (receive) =>{
 			ItemProxy.Instance.ChangePlayerItems(receive.inventory);
 			ActivityLoginProxy.Instance.SeedChest(receive.daily_chest);
@@ -1563,7 +1563,7 @@ public class NetProxy : Proxy
 
 	public void OnGetChestRewardsList(int chestId, Action<ReceiveLoginRewardsVO> callBack){
 		Dictionary<string, object> parameter = new Dictionary<string, object>();
-		parameter["chest_id"] = (object)chestId;
+		parameter["chest_id"] = chestId;
 		GKNet.Instance.Send<ReceiveLoginRewardsVO>(NetAPI.GAME_SERVER, 13313, parameter, (receive) =>{
 			if (callBack != null)
 			{
@@ -1619,7 +1619,7 @@ public class NetProxy : Proxy
 
 	public void OnGetMerchantItemList(MapCellVO vo, System.Action callBack){
 		Dictionary<string, object> paramters = new Dictionary<string, object>();
-		paramters["monster_id"] = (object)vo.obj_id;
+		paramters["monster_id"] = vo.obj_id;
 
 		GKNet.Instance.Send<ReceiveMerchantItemListVO>(NetAPI.GAME_SERVER, 13700, paramters, 
 		(receive) => {
@@ -1631,7 +1631,7 @@ public class NetProxy : Proxy
 
 	public void OnRefreshMerchantItemList(long obj_id, System.Action callBack){
 		Dictionary<string, object> paramters = new Dictionary<string, object>();
-		paramters["monster_id"] = (object)obj_id;
+		paramters["monster_id"] = obj_id;
 		
 		GKNet.Instance.Send<ReceiveMerchantItemListVO>(NetAPI.GAME_SERVER, 13700, paramters, 
 		(receive) => {
@@ -1643,8 +1643,8 @@ public class NetProxy : Proxy
 	public void OnExchangeMerchantItem(long monsterId, int id, int itemId, string itemName, int count, Vector3 position)
 	{
 		Dictionary<string, object> paramters = new Dictionary<string, object>();
-		paramters["monster_id"] = (object)monsterId;
-		paramters["merchant_item_id"] = (object)id;
+		paramters["monster_id"] = monsterId;
+		paramters["merchant_item_id"] = id;
 
 		GKNet.Instance.Send<ReceiveExchangeMerchantItemVO>(NetAPI.GAME_SERVER, 13701, paramters, (receive) =>
 		{
@@ -1695,11 +1695,11 @@ public class NetProxy : Proxy
 
 	public void SaveBookMarkInfo(BookMarkVO vo){
 		Dictionary<string, object> paramters = new Dictionary<string, object>();
-		paramters["world_id"] = (object)vo.kingdomId;
-		paramters["x"] = (object)vo.x;
-		paramters["y"] = (object)vo.y;
-		paramters["name"] = (object)vo.name;
-		paramters["type"] = (object)(int)vo.type;
+		paramters["world_id"] = vo.kingdomId;
+		paramters["x"] = vo.x;
+		paramters["y"] = vo.y;
+		paramters["name"] = vo.name;
+		paramters["type"] = (int)vo.type;
 		
 		GKNet.Instance.Send<ReceiveBookmarkVO>(NetAPI.GAME_SERVER, 13404, paramters,
 		(receive) => {
@@ -1709,11 +1709,11 @@ public class NetProxy : Proxy
 
 	public void UpdateBookMarkInfo(BookMarkVO vo){
 		Dictionary<string, object> paramters = new Dictionary<string, object>();
-		paramters["id"] = (object)vo.id;
-		paramters["x"] = (object)vo.x;
-		paramters["y"] = (object)vo.y;
-		paramters["name"] = (object)vo.name;
-		paramters["type"] = (object)(int)vo.type;
+		paramters["id"] = vo.id;
+		paramters["x"] = vo.x;
+		paramters["y"] = vo.y;
+		paramters["name"] = vo.name;
+		paramters["type"] = (int)vo.type;
 
 		GKNet.Instance.Send<ReceiveBookmarkVO>(NetAPI.GAME_SERVER, 13405, paramters,
 		(receive) => {
@@ -1733,7 +1733,7 @@ public class NetProxy : Proxy
 
 	public void DeleteBookMarkInfo(BookMarkVO vo){
 		Dictionary<string, object> paramters = new Dictionary<string, object>();
-		paramters["id"] = (object)vo.id;
+		paramters["id"] = vo.id;
 
 		GKNet.Instance.Send<ServerResponseVO>(NetAPI.GAME_SERVER, 13406, paramters,
 		(receive) => {
@@ -1752,8 +1752,8 @@ public class NetProxy : Proxy
     public void OnGetAllianceCommentList(long allianceid, int Page = 0, NetIndicatorVO vo = null)
     {
         Dictionary<string, object> paramters = new Dictionary<string, object>();
-		paramters["allianceid"] = (object)allianceid;
-		paramters["page"] = (object)Page;
+		paramters["allianceid"] = allianceid;
+		paramters["page"] = Page;
         NetIndicatorManager.Instance.ShowIndicator(16040, vo);
         GKNet.Instance.Send<ApiAllianceCommentVo>(NetAPI.GAME_SERVER, 16040, paramters,
                                         delegate (ApiAllianceCommentVo receive) {
@@ -1765,8 +1765,8 @@ public class NetProxy : Proxy
     public void OnAddAllianceComment(long allianceid, string Content, Action callback = null, NetIndicatorVO vo = null)
     {
         Dictionary<string, object> paramters = new Dictionary<string, object>();
-		paramters["allianceid"] = (object)allianceid;
-        paramters["content"] = (object)Content;
+		paramters["allianceid"] = allianceid;
+        paramters["content"] = Content;
         NetIndicatorManager.Instance.ShowIndicator(16041, vo);
         GKNet.Instance.Send<ApiAllianceCommentVo>(NetAPI.GAME_SERVER, 16041, paramters,
                                         delegate (ApiAllianceCommentVo receive) {
@@ -1781,10 +1781,10 @@ public class NetProxy : Proxy
     public void OnChangeAllianceComment(long allianceid, int number, int Attr, int Page, NetIndicatorVO vo = null)
     {
 		Dictionary<string, object> paramters = new Dictionary<string, object>();
-		paramters["allianceid"] = (object)allianceid;
-		paramters["number"] = (object)number;
-        paramters["attr"] = (object)Attr;
-        paramters["page"] = (object)Page;
+		paramters["allianceid"] = allianceid;
+		paramters["number"] = number;
+        paramters["attr"] = Attr;
+        paramters["page"] = Page;
 		// The indicator uses 16041 while the request is 16042.
 		NetIndicatorManager.Instance.ShowIndicator(16041, vo);
         GKNet.Instance.Send<AllianceCommentVO>(NetAPI.GAME_SERVER, 16042, paramters,
@@ -1796,10 +1796,10 @@ public class NetProxy : Proxy
 	public void OnCreateAlliance(string name, string tag, string lang, string badge, Action callBack)
 	{
 		Dictionary<string, object> paramters = new Dictionary<string, object>();
-		paramters["name"] = (object)name;
-		paramters["tag"] = (object)tag;
-		paramters["lang"] = (object)lang;
-		paramters["icon"] = (object)badge;
+		paramters["name"] = name;
+		paramters["tag"] = tag;
+		paramters["lang"] = lang;
+		paramters["icon"] = badge;
 		GKNet.Instance.Send<CreateAllianceInfoVO>(NetAPI.GAME_SERVER, 16003, paramters, 
 		(CreateAllianceInfoVO receive) => {
 			AllianceProxy.Instance.SeedAllianceVO(receive.alliance, 0, 0);
@@ -1813,7 +1813,7 @@ public class NetProxy : Proxy
 	public void OnGetAllianceInfo(long alliance_id, Action<AllianceVO> callBack = null)
 	{
 		Dictionary<string, object> paramters = new Dictionary<string, object>();
-		paramters["alliance_id"] = (object)alliance_id;
+		paramters["alliance_id"] = alliance_id;
 		GKNet.Instance.Send<AllianceInfoResponseVO>(NetAPI.GAME_SERVER, 16002, paramters, 
 		(AllianceInfoResponseVO receive) => {
 			AllianceVO alliance = null;
@@ -1835,8 +1835,8 @@ public class NetProxy : Proxy
 	public void OnGetAllianceRecommentList(int page, string search, Action<AllianceRecommentResponseVO> callBack, NetIndicatorVO vo = null)
 	{
 		Dictionary<string, object> paramters = new Dictionary<string, object>();
-		paramters["page"] = (object)page;
-		paramters["search"] = (object)search;
+		paramters["page"] = page;
+		paramters["search"] = search;
 
 		if (vo != null) {
 			NetIndicatorManager.Instance.ShowIndicator(16001, vo);
@@ -1869,7 +1869,7 @@ public class NetProxy : Proxy
 	public void OnCancelAllianceApplied(long apply_id, Action<CancelAllianceAppliedResponseVO> callBack)
 	{
 		Dictionary<string, object> paramters = new Dictionary<string, object>();
-		paramters["apply_id"] = (object)apply_id;
+		paramters["apply_id"] = apply_id;
 		GKNet.Instance.Send<CancelAllianceAppliedResponseVO>(NetAPI.GAME_SERVER, 16024, paramters, 
 		(CancelAllianceAppliedResponseVO receive) => {
 			if (callBack != null) {
@@ -1881,7 +1881,7 @@ public class NetProxy : Proxy
 	public void OnGetAllianceMemberList(long alliance_id, Action<AllianceMemberResponseVO> callBack)
 	{
 		Dictionary<string, object> paramters = new Dictionary<string, object>();
-		paramters["alliance_id"] = (object)alliance_id;
+		paramters["alliance_id"] = alliance_id;
 		GKNet.Instance.Send<AllianceMemberResponseVO>(NetAPI.GAME_SERVER, 16010, paramters, 
 		(AllianceMemberResponseVO receive) => {
 			if (callBack != null) {
@@ -1893,8 +1893,8 @@ public class NetProxy : Proxy
 	public void OnKickAllianceMember(long alliance_id, long target_id, Action<AllianceKickMemberResponseVO> callBack)
 	{
 		Dictionary<string, object> paramters = new Dictionary<string, object>();
-		paramters["alliance_id"] = (object)alliance_id;
-		paramters["target_id"] = (object)target_id;
+		paramters["alliance_id"] = alliance_id;
+		paramters["target_id"] = target_id;
 		GKNet.Instance.Send<AllianceKickMemberResponseVO>(NetAPI.GAME_SERVER, 16011, paramters, 
 		(AllianceKickMemberResponseVO receive) => {
 			if (callBack != null) {
@@ -1906,8 +1906,8 @@ public class NetProxy : Proxy
 	public void OnPromoteAllianceMember(long alliance_id, long target_id, Action<AlliancePromoteMemberResponseVO> callBack)
 	{
 		Dictionary<string, object> paramters = new Dictionary<string, object>();
-		paramters["alliance_id"] = (object)alliance_id;
-		paramters["target_id"] = (object)target_id;
+		paramters["alliance_id"] = alliance_id;
+		paramters["target_id"] = target_id;
 		GKNet.Instance.Send<AlliancePromoteMemberResponseVO>(NetAPI.GAME_SERVER, 16012, paramters, 
 		(AlliancePromoteMemberResponseVO receive) => {
 			if (callBack != null) {
@@ -1919,8 +1919,8 @@ public class NetProxy : Proxy
 	public void OnDemoteAllianceMember(long alliance_id, long target_id, Action<AllianceDemoteMemberResponseVO> callBack)
 	{
 		Dictionary<string, object> paramters = new Dictionary<string, object>();
-		paramters["alliance_id"] = (object)alliance_id;
-		paramters["target_id"] = (object)target_id;
+		paramters["alliance_id"] = alliance_id;
+		paramters["target_id"] = target_id;
 		GKNet.Instance.Send<AllianceDemoteMemberResponseVO>(NetAPI.GAME_SERVER, 16013, paramters, 
 		(AllianceDemoteMemberResponseVO receive) => {
 			if (callBack != null) {
@@ -1932,8 +1932,8 @@ public class NetProxy : Proxy
 	public void OnTransferAllianceMember(long alliance_id, long to_id,  Action<AllianceTransferResponseVO> callBack)
 	{
 		Dictionary<string, object> paramters = new Dictionary<string, object>();
-		paramters["alliance_id"] = (object)alliance_id;
-		paramters["to_id"] = (object)to_id;
+		paramters["alliance_id"] = alliance_id;
+		paramters["to_id"] = to_id;
 		 
 		GKNet.Instance.Send<AllianceTransferResponseVO>(NetAPI.GAME_SERVER, 16015, paramters, 
 		(AllianceTransferResponseVO receive) => {
@@ -1946,8 +1946,8 @@ public class NetProxy : Proxy
 	public void OnApplyAllianceMember(long apply_id, int status,  Action<AllianceApplyReplyResponseVO> callBack)
 	{
 		Dictionary<string, object> paramters = new Dictionary<string, object>();
-		paramters["apply_id"] = (object)apply_id;
-		paramters["status"] = (object)status;
+		paramters["apply_id"] = apply_id;
+		paramters["status"] = status;
 		GKNet.Instance.Send<AllianceApplyReplyResponseVO>(NetAPI.GAME_SERVER, 16022, paramters, 
 		(AllianceApplyReplyResponseVO receive) => {
 			if (callBack != null) {
@@ -1959,7 +1959,7 @@ public class NetProxy : Proxy
 	public void OnJoinAlliance(long alliance_id, Action<AllianceJoinResponseVO> callBack)
 	{
 		Dictionary<string, object> paramters = new Dictionary<string, object>();
-		paramters["alliance_id"] = (object)alliance_id;
+		paramters["alliance_id"] = alliance_id;
 		GKNet.Instance.Send<AllianceJoinResponseVO>(NetAPI.GAME_SERVER, 16021, paramters, 
 		(AllianceJoinResponseVO receive) => {
 			if (callBack != null) {
@@ -1971,7 +1971,7 @@ public class NetProxy : Proxy
 	public void OnGetAllianceApplyList(long alliance_id, Action<AllianceApplyResponseVO> callBack)
 	{
 		Dictionary<string, object> paramters = new Dictionary<string, object>();
-		paramters["alliance_id"] = (object)alliance_id;
+		paramters["alliance_id"] = alliance_id;
 		GKNet.Instance.Send<AllianceApplyResponseVO>(NetAPI.GAME_SERVER, 16020, paramters, 
 		(AllianceApplyResponseVO receive) => {
 			if (callBack != null) {
@@ -1983,9 +1983,9 @@ public class NetProxy : Proxy
 	public void OnChangeAllianceName(long alliance_id, int gold, string name)
 	{
 		Dictionary<string, object> paramters = new Dictionary<string, object>();
-		paramters["alliance_id"] = (object)alliance_id;
-		paramters["name"] = (object)name;
-		paramters["gold"] = (object)gold;
+		paramters["alliance_id"] = alliance_id;
+		paramters["name"] = name;
+		paramters["gold"] = gold;
 		
 		if(PlayerProxy.Instance.HasEnoughGold(gold, true))
 		{
@@ -2003,9 +2003,9 @@ public class NetProxy : Proxy
 	public void OnChangeAllianceTag(long alliance_id, int gold, string tag)
 	{
 		Dictionary<string, object> paramters = new Dictionary<string, object>();
-		paramters["alliance_id"] = (object)alliance_id;
-		paramters["tag"] = (object)tag;
-		paramters["gold"] = (object)gold;
+		paramters["alliance_id"] = alliance_id;
+		paramters["tag"] = tag;
+		paramters["gold"] = gold;
 		
 		if(PlayerProxy.Instance.HasEnoughGold(gold, true))
 		{
@@ -2023,9 +2023,9 @@ public class NetProxy : Proxy
 	public void OnChangeAllianceBadge(long alliance_id, int gold, string badge)
 	{
 		Dictionary<string, object> paramters = new Dictionary<string, object>();
-		paramters["alliance_id"] = (object)alliance_id;
-		paramters["icon"] = (object)badge;
-		paramters["gold"] = (object)gold;
+		paramters["alliance_id"] = alliance_id;
+		paramters["icon"] = badge;
+		paramters["gold"] = gold;
 		
 		if(PlayerProxy.Instance.HasEnoughGold(gold, true))
 		{
@@ -2043,8 +2043,8 @@ public class NetProxy : Proxy
 	public void OnChangeAllianceLanguage(long alliance_id, string lan)
 	{
 		Dictionary<string, object> paramters = new Dictionary<string, object>();
-		paramters["alliance_id"] = (object)alliance_id;
-		paramters["lang"] = (object)lan;
+		paramters["alliance_id"] = alliance_id;
+		paramters["lang"] = lan;
 		GKNet.Instance.Send<AllianceChangeVO>(NetAPI.GAME_SERVER, 16009, paramters, 
 		(AllianceChangeVO receive) => {
 			AllianceProxy.Instance.SeedAllianceVO(receive.alliance, 0, 0);
@@ -2057,8 +2057,8 @@ public class NetProxy : Proxy
 	public void OnChangeAllianceRecruitment(long alliance_id, int needCheck)
 	{
 		Dictionary<string, object> paramters = new Dictionary<string, object>();
-		paramters["alliance_id"] = (object)alliance_id;
-		paramters["status"] = (object)needCheck;
+		paramters["alliance_id"] = alliance_id;
+		paramters["status"] = needCheck;
 		GKNet.Instance.Send<AllianceChangeVO>(NetAPI.GAME_SERVER, 16007, paramters, 
 		(AllianceChangeVO receive) => {
 			AllianceProxy.Instance.SeedAllianceVO(receive.alliance, 0, 0);
@@ -2072,8 +2072,8 @@ public class NetProxy : Proxy
 	public void OnChangeAllianceDesc(long alliance_id, string desc, System.Action errCallBack)
 	{
 		Dictionary<string, object> paramters = new Dictionary<string, object>();
-		paramters ["alliance_id"] = (object)alliance_id;
-		paramters ["desc"] = (object)desc;
+		paramters ["alliance_id"] = alliance_id;
+		paramters ["desc"] = desc;
 		GKNet.Instance.Send<AllianceChangeVO> (NetAPI.GAME_SERVER, 16008, paramters, (AllianceChangeVO receive) => {
 			AllianceProxy.Instance.SeedAllianceVO (receive.alliance, 0, 0);
 			PlayerProxy.Instance.SeedResource (receive.player_resource);
@@ -2100,7 +2100,7 @@ public class NetProxy : Proxy
 	public void OnGetRallyTroopList(long job_id, Action callBack = null)
 	{
 		Dictionary<string, object> paramters = new Dictionary<string, object>();
-		paramters["jw_id"] = (object)job_id;
+		paramters["jw_id"] = job_id;
 		GKNet.Instance.Send<ServerResponseVO>(NetAPI.GAME_SERVER, 13037, paramters, 
 		(ServerResponseVO receive) => {
 			Debug.Log ("onGetRally");
@@ -2113,12 +2113,12 @@ public class NetProxy : Proxy
 	public void OnWarRallyUnlockSlot(int item_id, int item_count, long jw_id, long march_id, int self_reserve, int gold, Action<WarRallUnlockSlotResponseVO> callback, Action callback1)
 	{
 		Dictionary<string, object> paramters = new Dictionary<string, object>();
-		paramters["item_id"] = (object)item_id;
-		paramters["item_count"] = (object)item_count;
-		paramters["jw_id"] = (object)jw_id;
-		paramters["march_id"] = (object)march_id;
-		paramters["self_reserve"] = (object)self_reserve;
-		paramters["gold"] = (object)gold;
+		paramters["item_id"] = item_id;
+		paramters["item_count"] = item_count;
+		paramters["jw_id"] = jw_id;
+		paramters["march_id"] = march_id;
+		paramters["self_reserve"] = self_reserve;
+		paramters["gold"] = gold;
 		
 		if(PlayerProxy.Instance.HasEnoughGold(gold, true))
 		{
@@ -2137,8 +2137,8 @@ public class NetProxy : Proxy
 	public void InvitesPlayer(long alliance_id, int playerid, Action callBack)
 	{
 		Dictionary<string, object> paramters = new Dictionary<string, object>();
-		paramters["alliance_id"] = (object)alliance_id;
-		paramters["to_id"] = (object)playerid;
+		paramters["alliance_id"] = alliance_id;
+		paramters["to_id"] = playerid;
 		GKNet.Instance.Send<ServerResponseVO>(NetAPI.GAME_SERVER, 16030, paramters,
 		(ServerResponseVO receive) => {
 			if(callBack != null)
@@ -2150,8 +2150,8 @@ public class NetProxy : Proxy
 	public void SearchPlayer(string playerName, int page, Action<List<PlayerVO>, int> callBack)
 	{
 		Dictionary<string, object> paramters = new Dictionary<string, object>();
-		paramters["s_name"] = (object)playerName;
-		paramters["page"] = (object)page;
+		paramters["s_name"] = playerName;
+		paramters["page"] = page;
 		GKNet.Instance.Send<SearchPlayerVO>(NetAPI.GAME_SERVER, 13103, paramters,
 		(SearchPlayerVO receive) => {
 			List<PlayerVO> list = new List<PlayerVO>();
@@ -2177,7 +2177,7 @@ public class NetProxy : Proxy
 	public void QuitAlliance(int player_id, long alliance_id)
 	{
 		Dictionary<string, object> paramters = new Dictionary<string, object>();
-		paramters["alliance_id"] = (object)alliance_id;
+		paramters["alliance_id"] = alliance_id;
 		GKNet.Instance.Send<AllianceInfoResponseVO>(NetAPI.GAME_SERVER, 16014, paramters, 
 		(receive)=>{
 			// After quitting, the chat cache is reloaded so alliance chat reflects the player's
@@ -2192,8 +2192,8 @@ public class NetProxy : Proxy
 	public void EditNotice(long alliance_id, string notice)
 	{
 		Dictionary<string, object> paramters = new Dictionary<string, object>();
-		paramters["alliance_id"] = (object)alliance_id;
-		paramters["notice"] = (object)notice;
+		paramters["alliance_id"] = alliance_id;
+		paramters["notice"] = notice;
 		GKNet.Instance.Send<AllianceInfoResponseVO>(NetAPI.GAME_SERVER, 16050, paramters, 
 		(receive) => {
 			AllianceProxy.Instance.SeedAllianceVO(receive.alliance, 0, 0);
@@ -2205,9 +2205,9 @@ public class NetProxy : Proxy
 	public void OnSendMessageToAll(long alliance_id, string content)
 	{
 		Dictionary<string, object> paramters = new Dictionary<string, object>();
-		paramters["to_alliance_id"] = (object)alliance_id;
-		paramters["title"] = (object)"";
-		paramters["content"] = (object)content;
+		paramters["to_alliance_id"] = alliance_id;
+		paramters["title"] = "";
+		paramters["content"] = content;
 
 		GKNet.Instance.Send<ReceiveSendMessageVO>(NetAPI.GAME_SERVER, 13133, paramters,
 		delegate(ReceiveSendMessageVO receive) {
@@ -2220,7 +2220,7 @@ public class NetProxy : Proxy
 	public void GetReinforceCapacity(int playerId, Action<EmbassyCapacityVO> callBack)
 	{
 		Dictionary<string, object> parammeter = new Dictionary<string, object>();
-		parammeter["target_player_id"] = (object)playerId;
+		parammeter["target_player_id"] = playerId;
 
 		GKNet.Instance.Send<ServerResponseEmbassyCapacityVO>(NetAPI.GAME_SERVER, 13034, parammeter, 
 		(receive) => {
@@ -2231,8 +2231,8 @@ public class NetProxy : Proxy
 	public void RequestAllianceHelp(long workerId, long allianceId, Action callback = null, Action errorCallback = null)
 	{
 		Dictionary<string, object> parammeter = new Dictionary<string, object>();
-		parammeter["job_id"] = (object)workerId;
-		parammeter["alliance_id"] = (object)allianceId;
+		parammeter["job_id"] = workerId;
+		parammeter["alliance_id"] = allianceId;
 		
 		GKNet.Instance.Send<ReceiveAllianceHelpVO>(NetAPI.GAME_SERVER, 16063, parammeter, 
 		(receive) => {
@@ -2252,7 +2252,7 @@ public class NetProxy : Proxy
 	public void GetAllianceHelpList(long allianceId, Action<ReceiveAllianceHelpListVO> callBack)
 	{
 		Dictionary<string, object> parammeter = new Dictionary<string, object>();
-		parammeter["alliance_id"] = (object)allianceId;
+		parammeter["alliance_id"] = allianceId;
 		
 		GKNet.Instance.Send<ReceiveAllianceHelpListVO>(NetAPI.GAME_SERVER, 16064, parammeter, 
 		(receive) => { 
@@ -2263,7 +2263,7 @@ public class NetProxy : Proxy
 	public void HelpAllianceMembers(long job_id, Action callBack)
 	{
 		Dictionary<string, object> parammeter = new Dictionary<string, object>();
-		parammeter["job_id"] = (object)job_id;
+		parammeter["job_id"] = job_id;
 		GKNet.Instance.Send<ReceiveAllianceHelpListVO>(NetAPI.GAME_SERVER, 16062, parammeter,
 		(receive) => {
 			callBack();
@@ -2273,7 +2273,7 @@ public class NetProxy : Proxy
 	public void HelpAll(long allianceId, Action callBack)
 	{
 		Dictionary<string, object> paramters = new Dictionary<string, object>();
-		paramters["alliance_id"] = (object)allianceId;
+		paramters["alliance_id"] = allianceId;
 		GKNet.Instance.Send<ServerResponseVO>(NetAPI.GAME_SERVER, 16065, paramters, 
 		(receive) => {
 			callBack();
@@ -2283,10 +2283,10 @@ public class NetProxy : Proxy
 	public void BuyCatalogToAllianceShop(long allianceId, int itemId, int count, int point, Action callBack)
 	{
 		Dictionary<string, object> paramters = new Dictionary<string, object>();
-		paramters["alliance_id"] = (object)allianceId;
-		paramters["item"] = (object)itemId;
-		paramters["count"] = (object)count;
-		paramters["point"] = (object)point;
+		paramters["alliance_id"] = allianceId;
+		paramters["item"] = itemId;
+		paramters["count"] = count;
+		paramters["point"] = point;
 		GKNet.Instance.Send<ReceiveAllianceCataLogBuyVO>(NetAPI.GAME_SERVER, 16082, paramters,
 		(receive) => {
 			AllianceProxy.Instance.SeedAllianceVO(receive.alliance, 0, 0);
@@ -2300,10 +2300,10 @@ public class NetProxy : Proxy
 	public void BuyAllianceShopItem(long allianceId, int itemId, int count, int point, Action callBack)
 	{
 		Dictionary<string, object> paramters = new Dictionary<string, object>();
-		paramters["alliance_id"] = (object)allianceId;
-		paramters["item"] = (object)itemId;
-		paramters["count"] = (object)count;
-		paramters["point"] = (object)point;
+		paramters["alliance_id"] = allianceId;
+		paramters["item"] = itemId;
+		paramters["count"] = count;
+		paramters["point"] = point;
 		
 		GKNet.Instance.Send<ReceiveAllianceStoreBuyVO>(NetAPI.GAME_SERVER, 16081, paramters,
 		(receive) => {
@@ -2319,7 +2319,7 @@ public class NetProxy : Proxy
 	public void GetAllianceStoreList(long allianceId, Action<List<ApiShopItemVO>> callBack)
 	{
 		Dictionary<string, object> paramters = new Dictionary<string, object>();
-		paramters["alliance_id"] = (object)allianceId;
+		paramters["alliance_id"] = allianceId;
 		GKNet.Instance.Send<ReceiveAllianceStoreListVO>(NetAPI.GAME_SERVER, 16080, paramters, 
 		(receive) => {
 			if (callBack != null) {
@@ -2331,7 +2331,7 @@ public class NetProxy : Proxy
 	public void GetAllianceStoreTotalHistoryList(long allianceId, Action<List<ApiAllianceShopVO>> callback)
 	{
 		Dictionary<string, object> paramters = new Dictionary<string, object>();
-		paramters["alliance_id"] = (object)allianceId;
+		paramters["alliance_id"] = allianceId;
 		
 		GKNet.Instance.Send<ReceiveAllianceShopPointListVO>(NetAPI.GAME_SERVER, 16083, paramters, 
 		(receive) => {
@@ -2347,7 +2347,7 @@ public class NetProxy : Proxy
 	public void GetAllianceStoreBuyHistoryList(long allianceId, Action<List<ApiAllianceShopBuyVO>> callback)
 	{
 		Dictionary<string, object> paramters = new Dictionary<string, object>();
-		paramters["alliance_id"] = (object)allianceId;
+		paramters["alliance_id"] = allianceId;
 		GKNet.Instance.Send<ReceiveAllianceShopBuyListVO>(NetAPI.GAME_SERVER, 16084, paramters, 
 			(receive) => {
 			callback(receive.list);
@@ -2357,7 +2357,7 @@ public class NetProxy : Proxy
 	public void GetTipList(long allianceId)
 	{
 		Dictionary<string, object> parammeter = new Dictionary<string, object>();
-		parammeter["alliance_id"] = (object)allianceId;
+		parammeter["alliance_id"] = allianceId;
 		GKNet.Instance.Send<AllianceTipListVO>(NetAPI.GAME_SERVER, 16071, parammeter, 
 		(receive) => {
 			AllianceTipProxy.Instance.SeedAllianceTip(receive.tip_list);
@@ -2367,8 +2367,8 @@ public class NetProxy : Proxy
 	public void GetTipByType(long allianceId, int type)
 	{
 		Dictionary<string, object> parammeter = new Dictionary<string, object>();
-		parammeter["alliance_id"] = (object)allianceId;
-		parammeter["type_id"] = (object)type;
+		parammeter["alliance_id"] = allianceId;
+		parammeter["type_id"] = type;
 		
 		GKNet.Instance.Send<Dictionary<string, int>>(NetAPI.GAME_SERVER, 16072, parammeter, 
 		(receive) => {
@@ -2379,8 +2379,8 @@ public class NetProxy : Proxy
 	public void Explore(int localX, int localY)
 	{
 		Dictionary<string, object> paramters = new Dictionary<string, object>();
-		paramters["x"] = (object)localX;
-		paramters["y"] = (object)localY;
+		paramters["x"] = localX;
+		paramters["y"] = localY;
 
 		GKNet.Instance.Send<ExploreInfoVO>(NetAPI.GAME_SERVER, 13401, paramters, 
 		(receive) => {
@@ -2399,7 +2399,7 @@ public class NetProxy : Proxy
 
 	public void ClearNotify(string rallyType){
 		Dictionary<string, object> paramters = new Dictionary<string, object>();
-		paramters["notify_id"] = (object)rallyType;
+		paramters["notify_id"] = rallyType;
 		GKNet.Instance.Send<ServerResponseVO>(NetAPI.GAME_SERVER, 13104, paramters, 
 		(ServerResponseVO receive) => {
 		}, null);
@@ -3069,7 +3069,7 @@ public class NetProxy : Proxy
 
 	public void OnGetKingdomState(int world, Action<bool> callback){
 		Dictionary<string, object> paramters = new Dictionary<string, object>();
-		paramters["world_id"] = (object) world;
+		paramters["world_id"] = world;
 
 		GKNet.Instance.Send<ApiKingdomState>(NetAPI.GAME_SERVER, 15006, paramters, (receive) => {
 			// Only state 2 reports true.
@@ -3090,7 +3090,7 @@ public class NetProxy : Proxy
 			cell["x"] = x;
 			cell["y"] = y;
 		}
-        paramters["cells"] = (object)cells;
+        paramters["cells"] = cells;
 		SendNotification(new DefaultNotication("loadMapStart"));
 		// A map from another kingdom's socket is stored under CurrentKid, not under kid.
 		GKNet.Instance.Send<ReceiveMapVO>(Address, 11007, paramters, (receive)=>{
@@ -3110,7 +3110,7 @@ public class NetProxy : Proxy
 			cell["x"] = x;
 			cell["y"] = y;
 		}
-		paramters["cells"] = (object)cells;
+		paramters["cells"] = cells;
 		SendNotification(new DefaultNotication("loadMapStart"));
 		GKNet.Instance.Send<ReceiveMapVO>(NetAPI.GAME_SERVER, 15001, paramters, (receive)=>{
 			MapProxy.Instance.SeedMap(receive.scene_objs, GKGameVO.kid);
@@ -3204,10 +3204,10 @@ public class NetProxy : Proxy
 	public void OnRandomRelocateCity(long cityid, int itemID, int item_count, int gold, Action callback = null)
 	{
 		Dictionary<string, object> paramters = new Dictionary<string, object>();
-		paramters["city_id"] = (object)cityid;
-		paramters["item_id"] = (object)itemID;
-		paramters["item_count"] = (object)item_count;
-		paramters["gold"] = (object)gold;
+		paramters["city_id"] = cityid;
+		paramters["item_id"] = itemID;
+		paramters["item_count"] = item_count;
+		paramters["gold"] = gold;
 
 		if (PlayerProxy.Instance.HasEnoughGold(gold, true))
 		{
@@ -3231,13 +3231,13 @@ public class NetProxy : Proxy
     public void OnRelocateCity(long cityid, int toX, int toY, int itemID, int item_count, int gold, Action callback = null, int worldid = 0)
     {
         Dictionary<string, object> paramters = new Dictionary<string, object>();
-        paramters["city_id"] = (object)cityid;
-        paramters ["to_x"] = (object)toX;
-        paramters ["to_y"] = (object)toY;
-        paramters["item_id"] = (object)itemID;
-        paramters["item_count"] = (object)item_count;
-		paramters["gold"] = (object)gold;
-        paramters["to_world"] = (object)worldid;
+        paramters["city_id"] = cityid;
+        paramters ["to_x"] = toX;
+        paramters ["to_y"] = toY;
+        paramters["item_id"] = itemID;
+        paramters["item_count"] = item_count;
+		paramters["gold"] = gold;
+        paramters["to_world"] = worldid;
 		
 		if (PlayerProxy.Instance.HasEnoughGold(gold, true))
 		{
@@ -3284,8 +3284,8 @@ public class NetProxy : Proxy
 
 	public void OnGetSceneTileInfo(int x, int y, System.Action callBack){
 		Dictionary<string, object> paramters = new Dictionary<string, object>();
-		paramters["x"] = (object)x;
-		paramters["y"] = (object)y;
+		paramters["x"] = x;
+		paramters["y"] = y;
 		GKNet.Instance.Send<ServerResponseTileInfo>(NetAPI.GAME_SERVER, 15005, paramters, 
 		(receive) => {
 			MapProxy.Instance.SeedSceneExtraInfo(receive);
@@ -3311,8 +3311,8 @@ public class NetProxy : Proxy
 
 	public void OnGetHeroAttackStreakInfo(int x, int y){
 		Dictionary<string, object> paramters = new Dictionary<string, object>();
-		paramters["x"] = (object)x;
-		paramters["y"] = (object)y;
+		paramters["x"] = x;
+		paramters["y"] = y;
 		GKNet.Instance.Send<ServerResponseTileInfo>(NetAPI.GAME_SERVER, 15005, paramters, 
 		(receive) => {
 			MapProxy.Instance.SeedHeroAttackStreakInfo(receive);
