@@ -38,11 +38,11 @@ public class MapTroopInfoContent : MonoBehaviour {
 	public void setData(List<TroopVO> troops, string title, string desc){
 		lblTitle.text = title;
 		lblDesc.text = desc;
-        // The list is rebuilt on each call, and Level is cast to int.
+        // The list is rebuilt on each call.
         list = new List<MapTabVO>();
 		foreach(TroopVO vo in troops){
         	string icoPath=vo.getTroopIcoPath();
-			list.Add( new MapTabVO(icoPath, vo.name, vo.count, (int)vo.Level));
+			list.Add( new MapTabVO(icoPath, vo.name, vo.count, vo.Level));
         }
         
 		listView.ReloadData();

@@ -57,7 +57,7 @@ public class MarchProxy : Proxy
         // treated as one straight leg.
         if (corner_x != 0 && corner_y != 0)
         {
-            if (Settings.ServerTime <= (int)cornerTime)
+            if (Settings.ServerTime <= cornerTime)
             {
                 // The ratio runs from 0 at start_time to 1 at the corner time; a corner time equal
                 // to start_time makes the divisor zero.
@@ -79,7 +79,7 @@ public class MarchProxy : Proxy
         {
             // Once the server time passes end_time on a straight march, nothing is interpolated
             // and Vector3.zero is returned.
-            if (Settings.ServerTime <= (int)end_time)
+            if (Settings.ServerTime <= end_time)
             {
                 float ratio = (Settings.ServerTime - start_time) * 1.0f / (end_time - start_time);
                 UnityEngine.Vector3 v = (end - start) * ratio + start;

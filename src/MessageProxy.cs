@@ -251,7 +251,7 @@ public class MessageProxy : Proxy
 				// The callback loops back through CheckNewMessage with the server's max_id.
 				// Downloading repeats until the stored id reaches that max and HasNewMessage turns
 				// false.
-				NetProxy.Instance.OnRequestMessage( (int)channel, maxid, (System.Action<GKServer.ReceiveMessageVO>)delegate(GKServer.ReceiveMessageVO message) {
+				NetProxy.Instance.OnRequestMessage( (int)channel, maxid, delegate(GKServer.ReceiveMessageVO message) {
 					lastRequestTimestamp = ExtraMethods.ToUnixTime(System.DateTime.Now);
 
 					if(message.list.Count > 0)
@@ -278,7 +278,7 @@ public class MessageProxy : Proxy
 					//长连接模拟，startindex = 返回的数值
                     CheckNewMessage(channel, message.max_id, auto); //游戏开局会发私信，而这时会话框还没开，慎用此函数；
 
-				} , (System.Action<Error>)delegate(Error error) {
+				} , delegate(Error error) {
 					if (lastRequestChannel == channel && lastmaxRequestId == maxid)
 					{
 						lastRequestChannel = MAX_ID.max_id_none;

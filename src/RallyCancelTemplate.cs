@@ -42,7 +42,7 @@ public class RallyCancelTemplate : BaseMessageContentTemplate
 		{
 			item = listView.CreateNewItem (itemTemplate) as RallyCancelListItem;
 		}
-		(item as RallyCancelListItem).SetData( (object)contents[index] as RallyDismissContent);
+		(item as RallyCancelListItem).SetData( contents[index] as RallyDismissContent);
 		return item;
 	}
 	int GetTotal(GKListView listView)

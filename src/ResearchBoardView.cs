@@ -121,7 +121,7 @@ public class ResearchBoardView : GKContent
     {
         String id = worker.researchWorker.t_id.ToString();
         // to_level is the level being researched, so minus one gives the level already reached.
-        int afterLv = (int)(worker.researchWorker.to_level - 1);
+        int afterLv = worker.researchWorker.to_level - 1;
         int tp = ResearchProxy.Instance.getResearchType(id);
 
         ResearchNode itemVo = new ResearchNode();
@@ -177,7 +177,7 @@ public class ResearchBoardView : GKContent
             string id = worker.researchWorker.t_id.ToString();
 
             // Effect children are named by research type number; only the matching one is shown.
-            string tp = ((int)ResearchProxy.Instance.getResearchType(id)).ToString();
+            string tp = ResearchProxy.Instance.getResearchType(id).ToString();
 
             int count = effects.childCount;
             for (int i = 0; i < count; i++)
