@@ -51,20 +51,20 @@ public class MapWaterManager : MonoBehaviour
 		Vector3 position = this.curCamera.transform.position;
 		position.y = -8f;
 		base.transform.position = position;
-		float x = (float)(-(float)this.WIDTH);
-		float z = (float)this.HEIGHT;
+		float x = -this.WIDTH;
+		float z = this.HEIGHT;
 		for (int i = 0; i < 3; i++)
 		{
-			x = (float)(-(float)this.WIDTH);
+			x = -this.WIDTH;
 			for (int j = 0; j < 3; j++)
 			{
 				Vector3 localPosition = this.waterTransforms[i, j].localPosition;
 				localPosition.x = x;
 				localPosition.z = z;
 				this.waterTransforms[i, j].localPosition = localPosition;
-				x += (float)this.WIDTH;
+				x += this.WIDTH;
 			}
-			z -= (float)this.HEIGHT;
+			z -= this.HEIGHT;
 		}
 	}
 
@@ -172,36 +172,36 @@ public class MapWaterManager : MonoBehaviour
 	{
 		Vector3 position = this.waterTransforms[0, 0].position;
 		// WIDTH >> 1 is integer halving, so a width of 101 gives an offset of 50.
-		position.x -= (float)(this.WIDTH >> 1);
+		position.x -= (this.WIDTH >> 1);
 		position.y = 0f;
-		position.z += (float)(this.HEIGHT >> 1);
+		position.z += (this.HEIGHT >> 1);
 		return position;
 	}
 
 	private Vector3 rightTopPosition()
 	{
 		Vector3 position = this.waterTransforms[0, 2].position;
-		position.x += (float)(this.WIDTH >> 1);
+		position.x += (this.WIDTH >> 1);
 		position.y = 0f;
-		position.z += (float)(this.HEIGHT >> 1);
+		position.z += (this.HEIGHT >> 1);
 		return position;
 	}
 
 	private Vector3 leftBottomPosition()
 	{
 		Vector3 position = this.waterTransforms[2, 0].position;
-		position.x -= (float)(this.WIDTH >> 1);
+		position.x -= (this.WIDTH >> 1);
 		position.y = 0f;
-		position.z -= (float)(this.HEIGHT >> 1);
+		position.z -= (this.HEIGHT >> 1);
 		return position;
 	}
 
 	private Vector3 rightBottomPosition()
 	{
 		Vector3 position = this.waterTransforms[2, 2].position;
-		position.x += (float)(this.WIDTH >> 1);
+		position.x += (this.WIDTH >> 1);
 		position.y = 0f;
-		position.z -= (float)(this.HEIGHT >> 1);
+		position.z -= (this.HEIGHT >> 1);
 		return position;
 	}
 
@@ -225,21 +225,21 @@ public class MapWaterManager : MonoBehaviour
 		this.waterTransforms[1, 0] = this.waterTransforms[0, 0];
 		this.waterTransforms[0, 0] = transform;
 		Vector3 position = this.waterTransforms[0, 0].position;
-		position.z += (float)(this.HEIGHT * 3);
+		position.z += this.HEIGHT * 3;
 		this.waterTransforms[0, 0].position = position;
 		transform = this.waterTransforms[2, 1];
 		this.waterTransforms[2, 1] = this.waterTransforms[1, 1];
 		this.waterTransforms[1, 1] = this.waterTransforms[0, 1];
 		this.waterTransforms[0, 1] = transform;
 		position = this.waterTransforms[0, 1].position;
-		position.z += (float)(this.HEIGHT * 3);
+		position.z += this.HEIGHT * 3;
 		this.waterTransforms[0, 1].position = position;
 		transform = this.waterTransforms[2, 2];
 		this.waterTransforms[2, 2] = this.waterTransforms[1, 2];
 		this.waterTransforms[1, 2] = this.waterTransforms[0, 2];
 		this.waterTransforms[0, 2] = transform;
 		position = this.waterTransforms[0, 2].position;
-		position.z += (float)(this.HEIGHT * 3);
+		position.z += this.HEIGHT * 3;
 		this.waterTransforms[0, 2].position = position;
 	}
 
@@ -253,21 +253,21 @@ public class MapWaterManager : MonoBehaviour
 		this.waterTransforms[1, 0] = this.waterTransforms[2, 0];
 		this.waterTransforms[2, 0] = transform;
 		Vector3 position = this.waterTransforms[2, 0].position;
-		position.z -= (float)(this.HEIGHT * 3);
+		position.z -= this.HEIGHT * 3;
 		this.waterTransforms[2, 0].position = position;
 		transform = this.waterTransforms[0, 1];
 		this.waterTransforms[0, 1] = this.waterTransforms[1, 1];
 		this.waterTransforms[1, 1] = this.waterTransforms[2, 1];
 		this.waterTransforms[2, 1] = transform;
 		position = this.waterTransforms[2, 1].position;
-		position.z -= (float)(this.HEIGHT * 3);
+		position.z -= this.HEIGHT * 3;
 		this.waterTransforms[2, 1].position = position;
 		transform = this.waterTransforms[0, 2];
 		this.waterTransforms[0, 2] = this.waterTransforms[1, 2];
 		this.waterTransforms[1, 2] = this.waterTransforms[2, 2];
 		this.waterTransforms[2, 2] = transform;
 		position = this.waterTransforms[2, 2].position;
-		position.z -= (float)(this.HEIGHT * 3);
+		position.z -= this.HEIGHT * 3;
 		this.waterTransforms[2, 2].position = position;
 	}
 
@@ -281,21 +281,21 @@ public class MapWaterManager : MonoBehaviour
 		this.waterTransforms[0, 1] = this.waterTransforms[0, 0];
 		this.waterTransforms[0, 0] = transform;
 		Vector3 position = this.waterTransforms[0, 0].position;
-		position.x -= (float)(this.WIDTH * 3);
+		position.x -= this.WIDTH * 3;
 		this.waterTransforms[0, 0].position = position;
 		transform = this.waterTransforms[1, 2];
 		this.waterTransforms[1, 2] = this.waterTransforms[1, 1];
 		this.waterTransforms[1, 1] = this.waterTransforms[1, 0];
 		this.waterTransforms[1, 0] = transform;
 		position = this.waterTransforms[1, 0].position;
-		position.x -= (float)(this.WIDTH * 3);
+		position.x -= this.WIDTH * 3;
 		this.waterTransforms[1, 0].position = position;
 		transform = this.waterTransforms[2, 2];
 		this.waterTransforms[2, 2] = this.waterTransforms[2, 1];
 		this.waterTransforms[2, 1] = this.waterTransforms[2, 0];
 		this.waterTransforms[2, 0] = transform;
 		position = this.waterTransforms[2, 0].position;
-		position.x -= (float)(this.WIDTH * 3);
+		position.x -= this.WIDTH * 3;
 		this.waterTransforms[2, 0].position = position;
 	}
 
@@ -309,21 +309,21 @@ public class MapWaterManager : MonoBehaviour
 		this.waterTransforms[0, 1] = this.waterTransforms[0, 2];
 		this.waterTransforms[0, 2] = transform;
 		Vector3 position = this.waterTransforms[0, 2].position;
-		position.x += (float)(this.WIDTH * 3);
+		position.x += this.WIDTH * 3;
 		this.waterTransforms[0, 2].position = position;
 		transform = this.waterTransforms[1, 0];
 		this.waterTransforms[1, 0] = this.waterTransforms[1, 1];
 		this.waterTransforms[1, 1] = this.waterTransforms[1, 2];
 		this.waterTransforms[1, 2] = transform;
 		position = this.waterTransforms[1, 2].position;
-		position.x += (float)(this.WIDTH * 3);
+		position.x += this.WIDTH * 3;
 		this.waterTransforms[1, 2].position = position;
 		transform = this.waterTransforms[2, 0];
 		this.waterTransforms[2, 0] = this.waterTransforms[2, 1];
 		this.waterTransforms[2, 1] = this.waterTransforms[2, 2];
 		this.waterTransforms[2, 2] = transform;
 		position = this.waterTransforms[2, 2].position;
-		position.x += (float)(this.WIDTH * 3);
+		position.x += this.WIDTH * 3;
 		this.waterTransforms[2, 2].position = position;
 	}
 }
