@@ -220,24 +220,24 @@ public class MapWaterManager : MonoBehaviour
 	/// </summary>
 	private void bottomToTop()
 	{
-		Transform transform = this.waterTransforms[2, 0];
+		Transform wrapped = this.waterTransforms[2, 0];
 		this.waterTransforms[2, 0] = this.waterTransforms[1, 0];
 		this.waterTransforms[1, 0] = this.waterTransforms[0, 0];
-		this.waterTransforms[0, 0] = transform;
+		this.waterTransforms[0, 0] = wrapped;
 		Vector3 position = this.waterTransforms[0, 0].position;
 		position.z += this.HEIGHT * 3;
 		this.waterTransforms[0, 0].position = position;
-		transform = this.waterTransforms[2, 1];
+		wrapped = this.waterTransforms[2, 1];
 		this.waterTransforms[2, 1] = this.waterTransforms[1, 1];
 		this.waterTransforms[1, 1] = this.waterTransforms[0, 1];
-		this.waterTransforms[0, 1] = transform;
+		this.waterTransforms[0, 1] = wrapped;
 		position = this.waterTransforms[0, 1].position;
 		position.z += this.HEIGHT * 3;
 		this.waterTransforms[0, 1].position = position;
-		transform = this.waterTransforms[2, 2];
+		wrapped = this.waterTransforms[2, 2];
 		this.waterTransforms[2, 2] = this.waterTransforms[1, 2];
 		this.waterTransforms[1, 2] = this.waterTransforms[0, 2];
-		this.waterTransforms[0, 2] = transform;
+		this.waterTransforms[0, 2] = wrapped;
 		position = this.waterTransforms[0, 2].position;
 		position.z += this.HEIGHT * 3;
 		this.waterTransforms[0, 2].position = position;
@@ -248,24 +248,24 @@ public class MapWaterManager : MonoBehaviour
 	/// </summary>
 	private void topToBottom()
 	{
-		Transform transform = this.waterTransforms[0, 0];
+		Transform wrapped = this.waterTransforms[0, 0];
 		this.waterTransforms[0, 0] = this.waterTransforms[1, 0];
 		this.waterTransforms[1, 0] = this.waterTransforms[2, 0];
-		this.waterTransforms[2, 0] = transform;
+		this.waterTransforms[2, 0] = wrapped;
 		Vector3 position = this.waterTransforms[2, 0].position;
 		position.z -= this.HEIGHT * 3;
 		this.waterTransforms[2, 0].position = position;
-		transform = this.waterTransforms[0, 1];
+		wrapped = this.waterTransforms[0, 1];
 		this.waterTransforms[0, 1] = this.waterTransforms[1, 1];
 		this.waterTransforms[1, 1] = this.waterTransforms[2, 1];
-		this.waterTransforms[2, 1] = transform;
+		this.waterTransforms[2, 1] = wrapped;
 		position = this.waterTransforms[2, 1].position;
 		position.z -= this.HEIGHT * 3;
 		this.waterTransforms[2, 1].position = position;
-		transform = this.waterTransforms[0, 2];
+		wrapped = this.waterTransforms[0, 2];
 		this.waterTransforms[0, 2] = this.waterTransforms[1, 2];
 		this.waterTransforms[1, 2] = this.waterTransforms[2, 2];
-		this.waterTransforms[2, 2] = transform;
+		this.waterTransforms[2, 2] = wrapped;
 		position = this.waterTransforms[2, 2].position;
 		position.z -= this.HEIGHT * 3;
 		this.waterTransforms[2, 2].position = position;
@@ -276,24 +276,24 @@ public class MapWaterManager : MonoBehaviour
 	/// </summary>
 	private void rightToLeft()
 	{
-		Transform transform = this.waterTransforms[0, 2];
+		Transform wrapped = this.waterTransforms[0, 2];
 		this.waterTransforms[0, 2] = this.waterTransforms[0, 1];
 		this.waterTransforms[0, 1] = this.waterTransforms[0, 0];
-		this.waterTransforms[0, 0] = transform;
+		this.waterTransforms[0, 0] = wrapped;
 		Vector3 position = this.waterTransforms[0, 0].position;
 		position.x -= this.WIDTH * 3;
 		this.waterTransforms[0, 0].position = position;
-		transform = this.waterTransforms[1, 2];
+		wrapped = this.waterTransforms[1, 2];
 		this.waterTransforms[1, 2] = this.waterTransforms[1, 1];
 		this.waterTransforms[1, 1] = this.waterTransforms[1, 0];
-		this.waterTransforms[1, 0] = transform;
+		this.waterTransforms[1, 0] = wrapped;
 		position = this.waterTransforms[1, 0].position;
 		position.x -= this.WIDTH * 3;
 		this.waterTransforms[1, 0].position = position;
-		transform = this.waterTransforms[2, 2];
+		wrapped = this.waterTransforms[2, 2];
 		this.waterTransforms[2, 2] = this.waterTransforms[2, 1];
 		this.waterTransforms[2, 1] = this.waterTransforms[2, 0];
-		this.waterTransforms[2, 0] = transform;
+		this.waterTransforms[2, 0] = wrapped;
 		position = this.waterTransforms[2, 0].position;
 		position.x -= this.WIDTH * 3;
 		this.waterTransforms[2, 0].position = position;
@@ -304,24 +304,24 @@ public class MapWaterManager : MonoBehaviour
 	/// </summary>
 	private void leftToRight()
 	{
-		Transform transform = this.waterTransforms[0, 0];
+		Transform wrapped = this.waterTransforms[0, 0];
 		this.waterTransforms[0, 0] = this.waterTransforms[0, 1];
 		this.waterTransforms[0, 1] = this.waterTransforms[0, 2];
-		this.waterTransforms[0, 2] = transform;
+		this.waterTransforms[0, 2] = wrapped;
 		Vector3 position = this.waterTransforms[0, 2].position;
 		position.x += this.WIDTH * 3;
 		this.waterTransforms[0, 2].position = position;
-		transform = this.waterTransforms[1, 0];
+		wrapped = this.waterTransforms[1, 0];
 		this.waterTransforms[1, 0] = this.waterTransforms[1, 1];
 		this.waterTransforms[1, 1] = this.waterTransforms[1, 2];
-		this.waterTransforms[1, 2] = transform;
+		this.waterTransforms[1, 2] = wrapped;
 		position = this.waterTransforms[1, 2].position;
 		position.x += this.WIDTH * 3;
 		this.waterTransforms[1, 2].position = position;
-		transform = this.waterTransforms[2, 0];
+		wrapped = this.waterTransforms[2, 0];
 		this.waterTransforms[2, 0] = this.waterTransforms[2, 1];
 		this.waterTransforms[2, 1] = this.waterTransforms[2, 2];
-		this.waterTransforms[2, 2] = transform;
+		this.waterTransforms[2, 2] = wrapped;
 		position = this.waterTransforms[2, 2].position;
 		position.x += this.WIDTH * 3;
 		this.waterTransforms[2, 2].position = position;
