@@ -580,7 +580,7 @@ public class MapMediator : Mediator
         bool isSelf = m.marchline.player_id == PlayerProxy.Instance.playerId;
         if (isSelf || MarchProxy.Instance.InRallyWar(m.marchline))
         {
-            MarchSubType marchType0 = (MarchSubType)m.marchline.march_type;
+            MarchSubType rawMarchType = (MarchSubType)m.marchline.march_type;
             MarchSubType marchType = (MarchSubType)m.marchline.march_type;
             // For a returning march, the menu is decided by the march type it had before
             // returning.
@@ -596,9 +596,9 @@ public class MapMediator : Mediator
                     mapcell.extraInfo.troops = m.marchline.troops;
                     mapcell.playerName = PlayerProxy.Instance.Name;
 
-                    // marchType0 keeps the raw type. Rally troop lists are fetched only for
-                    // outbound rallies, not for a rally that is returning.
-                    if (marchType0 != MarchSubType.BACK && (marchType == MarchSubType.RALLY_ATTACK_SLAVE || marchType == MarchSubType.RALLY_ATTACK_MASTER || marchType == MarchSubType.RALLY_ATTACK_DONE))
+                    // rawMarchType is the type before BACK is swapped. Rally troop lists are fetched
+                    // only for outbound rallies, not for a rally that is returning.
+                    if (rawMarchType != MarchSubType.BACK && (marchType == MarchSubType.RALLY_ATTACK_SLAVE || marchType == MarchSubType.RALLY_ATTACK_MASTER || marchType == MarchSubType.RALLY_ATTACK_DONE))
                     {
 
                         NetProxy.Instance.OnGetRallyTroopList(m.marchline.job_id, () =>
@@ -1132,29 +1132,29 @@ public class MapMediator : Mediator
     {
         // Only stone, ore and gold are gated. Food and wood always return true. Gold passes no
         // unlock level into the message.
-        bool urgency = true;
+        bool unlocked = true;
         MapTypeConstants type = (MapTypeConstants)mapcell.obj_type;
         Dictionary<string, object> dic = new Dictionary<string, object>();
         if (type == MapTypeConstants.STONE)
         {
-            urgency = CityProxy.Instance.IsResDisplay(ResourceConstants.STONE);
+            unlocked = CityProxy.Instance.IsResDisplay(ResourceConstants.STONE);
             dic["level"] = GDSManager.Instance.gatheringResource[ResourceConstants.STONE].UNLOCK_LEVEL;
         }
         if (type == MapTypeConstants.ORE)
         {
-            urgency = CityProxy.Instance.IsResDisplay(ResourceConstants.ORE);
+            unlocked = CityProxy.Instance.IsResDisplay(ResourceConstants.ORE);
             dic["level"] = GDSManager.Instance.gatheringResource[ResourceConstants.ORE].UNLOCK_LEVEL;
         }
         if (type == MapTypeConstants.GOLD)
         {
-            urgency = CityProxy.Instance.IsResDisplay(ResourceConstants.GOLD);
+            unlocked = CityProxy.Instance.IsResDisplay(ResourceConstants.GOLD);
         }
-        if (!urgency)
+        if (!unlocked)
         {
             GKAlert.Show(I18n.T("alert.notice.mapres.unlock", dic), string.Empty, ALERT_LEVEL.NOTICE, 2);
         }
 
-        return urgency;
+        return unlocked;
     }
 
     void ShowFog(MapCellVO mapcell, MenuListItemVO itemvo)
@@ -1285,8 +1285,8 @@ public class MapMediator : Mediator
                 {
                     itemvo.Add(new MenuItemVO(I18n.T("common.declarewar"), string.Empty, "ico_declare_war", () =>
                     {
-                        bool findHowow = CityProxy.Instance.City.FindBuildingByType((int)BuildingConstants.HALLOFWAR);
-                        if (findHowow)
+                        bool findHallOfWar = CityProxy.Instance.City.FindBuildingByType((int)BuildingConstants.HALLOFWAR);
+                        if (findHallOfWar)
                         {
                             // Declaring war needs the hall of war building, and the target must
                             // be in an alliance or be level 15 or higher.
