@@ -56,13 +56,13 @@ public class NetRTSCommand : SimpleCommand
 		{
 			// The server's error_type is cast straight to ALERT_LEVEL. Levels other than NOTICE
 			// and FORCE_UPGRADE produce no alert.
-			WelveLia.ALERT_LEVEL aLERT_LEVEL = (WelveLia.ALERT_LEVEL)noti.error.error_type;
+			WelveLia.ALERT_LEVEL alertLevel = (WelveLia.ALERT_LEVEL)noti.error.error_type;
 			if (InGame)
 			{
 				// Closes any open "alert" frame first, so the new one does not stack on an older
 				// one.
 				GKFrameManager.Instance.Hide("alert");
-				switch (aLERT_LEVEL)
+				switch (alertLevel)
 				{
 				case WelveLia.ALERT_LEVEL.NOTICE:
 					NetRTS.HandleSvrCode(noti.error.error_no, noti.error.errStr);
@@ -79,7 +79,7 @@ public class NetRTSCommand : SimpleCommand
 			}
 			else
 			{
-				switch (aLERT_LEVEL)
+				switch (alertLevel)
 				{
 				case WelveLia.ALERT_LEVEL.FORCE_UPGRADE:
 					NetRTS.ShowLoadingAlert(I18n.T("common.warning"), I18n.T("alert.warning.forceupgrade"), 2, I18n.T("common.upgrade"), delegate

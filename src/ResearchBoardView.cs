@@ -42,14 +42,14 @@ public class ResearchBoardView : GKContent
     /// <summary>
     /// Finds the research worker that is busy; only the first match is shown.
     /// </summary>
-    private static Predicate<WelveLia.Worker> bll = (WelveLia.Worker w) =>
+    private static Predicate<WelveLia.Worker> isBusy = (WelveLia.Worker w) =>
     {
         return w.status == WorkerStatus.BUSY;
     };
     public void initData()
     {
         List<WelveLia.Worker> workers = CityProxy.Instance.GetWorkers(WorkerType.RESEARCH);
-        worker = workers.Find(bll);
+        worker = workers.Find(isBusy);
 
         // A reopened board would otherwise run a second per-second timer.
         if (IsInvoking("UpdateTimeLeft"))
