@@ -91,7 +91,7 @@ public class QuestTutorialMonitor : MonoBehaviour
 		// Pressing the 3 key sets task 1010012 as the recommended task override.
 		if (Input.GetKeyDown (KeyCode.Alpha3)) {
 			WelveLia.TaskVO task = new WelveLia.TaskVO (new GKServer.ApiTaskVO { id = 1010012 });
-			TaskProxy.Instance.RecommencedTaskOverride = task;
+			TaskProxy.Instance.RecommendedTaskOverride = task;
 		}
     }
 }

@@ -18,7 +18,7 @@ public class TaskProxy : Proxy {
     private int baseRefreshMissionQuest;
 
     // Useful if we need to show a very specific task recommended.
-    public TaskVO RecommencedTaskOverride;
+    public TaskVO RecommendedTaskOverride;
 
     // By slot, town type and index
     private static readonly List<Dictionary<string, List<int>>> m_SlotsMap = new List<Dictionary<string, List<int>>>()
@@ -153,8 +153,8 @@ public class TaskProxy : Proxy {
     /// </summary>
     public TaskVO getPlayerRecommendedTask()
     {
-        if (RecommencedTaskOverride != null)
-            return RecommencedTaskOverride;
+        if (RecommendedTaskOverride != null)
+            return RecommendedTaskOverride;
 
         TaskVO recommended = null;
         List<TaskVO> taskList = getPlayerTasks().FindAll(t => isRecommend(t.TaskGDS));
