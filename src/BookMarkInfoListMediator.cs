@@ -74,8 +74,7 @@ public class BookMarkInfoListMediator : GKContentMediator
 
     private void GotoMapHandler(BookMarkVO vo)
     {
-        SearchMapNotification sme = new SearchMapNotification(vo.x, vo.y, vo.kingdomId, true, false);
-        this.SendNotification(sme);
+        this.SendNotification(new SearchMapNotification(vo.x, vo.y, vo.kingdomId, true, false));
         // Closes the bookmark dialog once the map jump has been requested.
         GKFrameManager.Instance.Hide("bookmark_dialog");
     }

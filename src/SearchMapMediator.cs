@@ -45,8 +45,7 @@ public class SearchMapMediator : GKContentMediator
 
     void SearchMapHandler(int x, int y, int kid)
     {
-        SearchMapNotification sme = new SearchMapNotification(x, y, kid, true, false);
-        this.SendNotification(sme);
+        this.SendNotification(new SearchMapNotification(x, y, kid, true, false));
         GKFrameManager.Instance.Hide("searchmapdialog");
     }
 
