@@ -239,7 +239,7 @@ using SELSAVIO;
 	}
 	
 	public void onAdd () {
-		GetAndUseItemData data = new GetAndUseItemData(new int[] {30201}, null);
+		GetAndUseItemData data = new GetAndUseItemData(new int[] {ItemProxy.ID_ADD_MARCH_MAX_25P_4H}, null);
 		QuickWindow.instance.Show("getanduse_item_content", data);
 	}
 	

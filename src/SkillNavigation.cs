@@ -215,8 +215,8 @@ public class SkillNavigation : GKContent
 	
 	public void showResetSkillPointWindow()
 	{
-		// Item 20401 is used on the development tab and 20402 on the monster tab.
-		int id = currentIndex == 0 ? 20401 : 20402;
+		// The skill reset item is used on the development tab and the monster skill reset item on the monster tab.
+		int id = currentIndex == 0 ? ItemProxy.ID_SKILL_RESET : ItemProxy.ID_MONSTER_SKILL_RESET;
 
         //貌似策划需要用获取并使用物品的窗口
         GetAndUseItemData data = new GetAndUseItemData(new int[] { id }, null, string.Empty, null, null, null, true);

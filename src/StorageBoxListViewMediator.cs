@@ -50,7 +50,7 @@ public class StorageBoxListViewMediator : GKContentMediator
     void OnClickLock()
     {
         // Locked slots open a batch-use purchase of that item.
-        GetAndUseItemData data = new GetAndUseItemData(new int[] { 40501 }, batchUse: true);
+        GetAndUseItemData data = new GetAndUseItemData(new int[] { ItemProxy.ID_UNLOCK_STORAGEBOX_SLOT }, batchUse: true);
         QuickWindow.instance.Show("getanduse_item_content", data);
     }
 

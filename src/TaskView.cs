@@ -558,15 +558,15 @@ public class TaskView : GKContent
     {
         // Not clamped here. Any value of 0 or below means the refresh is free.
         int deltaTime = TaskProxy.Instance.allianceTaskRefreshTime - Settings.ServerTime;
-        int gold = deltaTime > 0 ? StoreProxy.Instance.getStorePrice(41102) : 0;
+        int gold = deltaTime > 0 ? StoreProxy.Instance.getStorePrice(ItemProxy.ID_ALLIANCE_TASK_REFRESH) : 0;
         if (gold > 0)
         {
-            GetAndUseItemData itemData = new GetAndUseItemData(new int[] { 41102 }, null, string.Empty,
+            GetAndUseItemData itemData = new GetAndUseItemData(new int[] { ItemProxy.ID_ALLIANCE_TASK_REFRESH }, null, string.Empty,
                 delegate ()
                 {
-                    // If the player holds item 41102 after the purchase or use dialog, the refresh
+                    // If the player holds the refresh item after the purchase or use dialog, the refresh
                     // is sent with 0 gold.
-                    if (ItemProxy.Instance.isPlayerItem(41102))
+                    if (ItemProxy.Instance.isPlayerItem(ItemProxy.ID_ALLIANCE_TASK_REFRESH))
                     {
                         gold = 0;
                     }

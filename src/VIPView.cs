@@ -147,15 +147,15 @@ public class VIPItem : ViewListItem
 			item.icon.mainTexture = tex; 
 
 			item.lblName.text = Utils.getPropertyName (nextPropertyType);
-			// Free-speed values are formatted as time with 300 added, e.g. 60 becomes
+			// Free-speed values are formatted as time with the building free time added, e.g. 60 becomes
 			// FormatTime1(360).
 			item.currNumber.text = nextPropertyType == PropertyConstants.BUILDING_FREESPEED ?
-            Formatter.FormatTime1 (300 + currNumber, false) : currNumber.FormatWithComma ();
+            Formatter.FormatTime1 (ItemProxy.BUILDING_FREE_TIME + currNumber, false) : currNumber.FormatWithComma ();
 			// Even privilege IDs are percentages. Both columns take their unit from the next
 			// level's ID.
 			item.currUnit.text = (nextID % 2 == 0) ? "%" : string.Empty;
 			item.nextNumber.text = nextPropertyType == PropertyConstants.BUILDING_FREESPEED ?
-					Formatter.FormatTime1 (300 + nextNumber, false) : nextNumber.FormatWithComma ();
+					Formatter.FormatTime1 (ItemProxy.BUILDING_FREE_TIME + nextNumber, false) : nextNumber.FormatWithComma ();
 			item.nextUnit.text = item.currUnit.text;
 			// "Up" marks a strict increase. "New" replaces it when the current level lacks the
 			// privilege.
