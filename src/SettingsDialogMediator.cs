@@ -79,10 +79,10 @@ public class SettingsDialogMediator : GKContentMediator
 	
 	private void ClickLeaderboard()
 	{
-        // Game config entry 104010 sets the minimum castle level for the leaderboard; without that
+        // This game config entry sets the minimum castle level for the leaderboard; without that
         // entry there is no gate. For example, with a value of 10 a level-9 castle gets the
         // warning and the rank page does not open.
-        if (GDSManager.Instance.gameconfigGDS.ContainsKey(104010) && CityProxy.Instance.City.getCastleBuilding().level < Convert.ToInt32(GDSManager.Instance.gameconfigGDS[104010]))
+        if (GDSManager.Instance.gameconfigGDS.ContainsKey(GameConfigGDS.LEADER_BORDER_LIMIT_LEVEL) && CityProxy.Instance.City.getCastleBuilding().level < Convert.ToInt32(GDSManager.Instance.gameconfigGDS[GameConfigGDS.LEADER_BORDER_LIMIT_LEVEL]))
         {
             // The alert has no title, no button text and no callbacks.
             GKAlert.Show(SELSAVIO.I18N.I18n.T("alert.warning.rank.limitlevel", null), string.Empty, WelveLia.ALERT_LEVEL.NOTICE, WelveLia.ALERT_ICOM.Exclamation, string.Empty, null, null, string.Empty, NGUIText.Alignment.Center);

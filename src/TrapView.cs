@@ -104,8 +104,8 @@ public class TrapView : GKContent
         }
         else
         {
-            // Adds a fixed increment from game config entry 102001 to the displayed value only.
-            currentCount = currentCount + Convert.ToInt32(GDSManager.Instance.gameconfigGDS[102001]);
+            // Adds a fixed increment from the city defense repair config entry to the displayed value only.
+            currentCount = currentCount + Convert.ToInt32(GDSManager.Instance.gameconfigGDS[GameConfigGDS.CITYDEFENSE_REPAIR]);
             lblDefense.text = string.Format(I18N.I18n.T("wall.defense.value"), currentCount.FormatWithComma(), ((int)CityProxy.Instance.getTotalCityDefenseCapacity()).FormatWithComma());
         }
         Utils.disabledButton(repairButton);

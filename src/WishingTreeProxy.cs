@@ -60,13 +60,13 @@ public class WishingTreeProxy : Proxy
     }
 
     /// <summary>
-    /// Reads config key 104009, falling back to 4 when the key is absent.
+    /// Reads the wishing tree unlock level config key, falling back to 4 when the key is absent.
     /// </summary>
     public static int UnlockLevel()
     {
-        if (GDSManager.Instance.gameconfigGDS.ContainsKey(104009))
+        if (GDSManager.Instance.gameconfigGDS.ContainsKey(GameConfigGDS.WISHTREE_LIMIT_LEVEL))
         {
-            return Convert.ToInt32(GDSManager.Instance.gameconfigGDS[104009]);
+            return Convert.ToInt32(GDSManager.Instance.gameconfigGDS[GameConfigGDS.WISHTREE_LIMIT_LEVEL]);
         }
         return 4;
     }
