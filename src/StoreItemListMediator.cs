@@ -46,7 +46,7 @@ public class StoreItemListMediator : GKContentMediator
         if(StoreItemList != null && StoreItemList.gameObject.activeSelf && obj != null)
         {
             UpdateBuildingNotication ubn = (UpdateBuildingNotication)obj;
-            if(ubn.BuildingVO != null && ubn.BuildingVO.type_id == 1)
+            if(ubn.BuildingVO != null && ubn.BuildingVO.type_id == (int)BuildingConstants.CASTLE)
             {
                 List<WelveLia.StoreVO> storeList = StoreProxy.Instance.storeMap[StoreItemList.tab];
         StoreItemList.clearData();

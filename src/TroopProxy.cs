@@ -34,11 +34,11 @@ public class TroopProxy : Proxy
 	/// </summary>
 	private Dictionary<int , TroopTypeConstants> troopMap = new Dictionary<int , TroopTypeConstants>()
 	{
-		{5 , TroopTypeConstants.BARRACKS},
-		{7 , TroopTypeConstants.RANGE},
-		{6 , TroopTypeConstants.STABLES},
-		{8 , TroopTypeConstants.CHARIOT},
-		{2 , TroopTypeConstants.TRAP}
+		{(int)BuildingConstants.BARRACKS , TroopTypeConstants.BARRACKS},
+		{(int)BuildingConstants.RANGE , TroopTypeConstants.RANGE},
+		{(int)BuildingConstants.STABLES , TroopTypeConstants.STABLES},
+		{(int)BuildingConstants.CHARIOT , TroopTypeConstants.CHARIOT},
+		{(int)BuildingConstants.WALLS , TroopTypeConstants.TRAP}
 	};
 	
 	/// <summary>

@@ -79,8 +79,8 @@ public class WatcherTowerProxy : Proxy
         get 
         { 
            
-            // Building type 3 is read as the watchtower; throws if the city has none.
-            List<BuildingVO> data = CityProxy.Instance.City.FindBuildingsByType(3);
+            // Reads the first watchtower; throws if the city has none.
+            List<BuildingVO> data = CityProxy.Instance.City.FindBuildingsByType((int)BuildingConstants.WATCHTOWER);
             return data[0].level;
         }
     }
