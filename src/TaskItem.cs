@@ -45,8 +45,8 @@ public class TaskItem : ViewListItem
     private int frameHeight;
 
     /// <summary>
-    /// 0 means collapsed, 1 means expanded or expanding, and 2 means collapsing. The reward tween
-    /// finishing in reverse sets it back to 0.
+    /// Closed means collapsed, Opening means expanded or expanding, and Closing means collapsing. The
+    /// reward tween finishing in reverse sets it back to Closed.
     /// </summary>
     private int ExtendStatus;
 
@@ -91,7 +91,7 @@ public class TaskItem : ViewListItem
         // collapse the reward part when completed
         if (taskVO.isTaskCompleted()) 
 		{
-            ExtendStatus = 0;
+            ExtendStatus = (int)ExtendStatusEnum.Closed;
             frame.height = frameHeight;
         }
 
@@ -137,14 +137,14 @@ public class TaskItem : ViewListItem
         }
         else
         {
-            if (ExtendStatus == 0)
+            if (ExtendStatus == (int)ExtendStatusEnum.Closed)
             {
-                ExtendStatus = 1;
+                ExtendStatus = (int)ExtendStatusEnum.Opening;
                 this.sendUpwardsRefreshTransform();
             }
-            else if (ExtendStatus == 1)
+            else if (ExtendStatus == (int)ExtendStatusEnum.Opening)
             {
-                ExtendStatus = 2;
+                ExtendStatus = (int)ExtendStatusEnum.Closing;
             }
 
             setExtendStatus();
@@ -173,7 +173,7 @@ public class TaskItem : ViewListItem
     {
         if (reward.GetComponent<TweenScale>().direction == AnimationOrTween.Direction.Reverse)
 		{
-			this.ExtendStatus = 0;
+			this.ExtendStatus = (int)ExtendStatusEnum.Closed;
 			this.frame.height = frameHeight;
             this.closedExtend();
             this.sendUpwardsRefreshTransform();
@@ -221,8 +221,8 @@ public class TaskItem : ViewListItem
         }
         else
         {
-            // Quests with MISSION_TYPE 8 show no progress count.
-            if (taskGDS.MISSION_TYPE == 8)
+            // Join-alliance quests show no progress count.
+            if (taskGDS.MISSION_TYPE == TaskConstRef.MISSION_JOIN_ALLIANCE)
             {
                 number.text = string.Empty;
             }
@@ -254,8 +254,8 @@ public class TaskItem : ViewListItem
         } 
 		else 
 		{
-            // Unfinished quests with MISSION_TYPE 5 have no go-to button.
-            button.gameObject.SetActive(taskVO.TaskGDS.MISSION_TYPE != 5);
+            // Unfinished hero-level quests have no go-to button.
+            button.gameObject.SetActive(taskVO.TaskGDS.MISSION_TYPE != TaskConstRef.MISSION_HERO_LEVEL);
 
             if (button.gameObject.activeSelf)
             {
@@ -288,15 +288,15 @@ public class TaskItem : ViewListItem
     /// </summary>
     private void setExtendStatus()
     {
-        if (ExtendStatus == 1)
+        if (ExtendStatus == (int)ExtendStatusEnum.Opening)
         {
             this.openExtend();
         }
-        else if (ExtendStatus == 2)
+        else if (ExtendStatus == (int)ExtendStatusEnum.Closing)
         {
             this.closeExtend();
         }
-        else if (ExtendStatus == 0)
+        else if (ExtendStatus == (int)ExtendStatusEnum.Closed)
         {
             this.closedExtend();
         }
@@ -407,7 +407,7 @@ public class TaskItem : ViewListItem
         float height = bodyHeight;
 
         // State 2 counts as expanded because the panel is still visible while it shrinks.
-        if (ExtendStatus == 1 || ExtendStatus == 2)
+        if (ExtendStatus == (int)ExtendStatusEnum.Opening || ExtendStatus == (int)ExtendStatusEnum.Closing)
         {
             height = getExtendedHeight();
         }
@@ -434,7 +434,7 @@ public class TaskItem : ViewListItem
 	{
 	    float height = bodyHeight;
 
-	    if (ExtendStatus == 1)
+	    if (ExtendStatus == (int)ExtendStatusEnum.Opening)
 	    {
 			height = getExtendedHeight();
 	    }
@@ -487,7 +487,7 @@ public class TaskItem : ViewListItem
         // Opening the rewards, even when the quest was collapsed, starts the chain:
         // onRewardTweenFinish, then acceptAniStartJump, then taskItemAnimationFinished, then
         // closeExtend, then rotateBodytoChange, then onBodyTweenFinish.
-        ExtendStatus = 1;
+        ExtendStatus = (int)ExtendStatusEnum.Opening;
         
         this.sendUpwardsRefreshTransform();
 
