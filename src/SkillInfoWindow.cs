@@ -176,12 +176,12 @@ public class SkillInfoWindow : GKContent
 				maxlevelLabel.gameObject.SetActive(false);
 			}
 			
-			// The learn button only appears below max level. Type 1 spends normal points and type
-			// 2 monster points; other types leave the enabled flag as it is.
+			// The learn button only appears below max level. Normal skills spend normal points and
+			// monster skills monster points; other types leave the enabled flag as it is.
 			if (researchButton.gameObject.activeSelf) {
-				if (mainSkill.Type == 1) {
+				if (mainSkill.Type == SkillProxy.SKILLTYPE_NORMAL) {
 					researchButton.enabled = PlayerProxy.Instance.skillPointNormal > 0;
-				} else if (mainSkill.Type == 2) {
+				} else if (mainSkill.Type == SkillProxy.SKILLTYPE_MONSTER) {
 					researchButton.enabled = PlayerProxy.Instance.skillPointMonster > 0;
 				}
 

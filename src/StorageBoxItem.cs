@@ -135,8 +135,8 @@ public class StorageBoxItem : GridItem
             SendMessageUpwards("buyUnlockItem");
             return;
         }
-        // Quality 6 is the top, so such materials cannot be combined further.
-        if (isMaterial && materialVO.quality == 6) {
+        // MAX is the top quality, so such materials cannot be combined further.
+        if (isMaterial && materialVO.quality == (int)ItemQualityConstants.MAX) {
             ToasterProxy.Instance.ShowToaster(I18N.I18n.T("toaster.material.combine.maxquality"), "common_tanhao");
             return;
         }
@@ -147,7 +147,7 @@ public class StorageBoxItem : GridItem
     {
         mark_e.gameObject.SetActive(false);
         // The combine mark needs at least four items below the top quality.
-        if( materialVO.count < 4 || materialVO.quality >= 6)
+        if( materialVO.count < 4 || materialVO.quality >= (int)ItemQualityConstants.MAX)
         {
             mark_m.gameObject.SetActive(false);
         }

@@ -63,7 +63,7 @@ public class StorageBoxListView : GridItemListView
         // picked.
         if(CurrentTab == StorageTAB.NONE)
         {
-            if(storageTab == -1)
+            if(storageTab == (int)StorageTAB.NONE)
             {
                 storageTab = (int)StorageTAB.EQUIPMENT;
             }

@@ -34,12 +34,12 @@ public class StoreNavigation : GKContent
 
                     storeItems.tab = id;
                     tabPage.AddPage(id.ToString(), StoreProxy.Instance.getTabName(id), storeItems.gameObject);
-                    if (id == 0)
+                    if (id == StoreProxy.HOT_TAB)
                         isHotSale = true;
                 }
                  storeItems.gameObject.transform.Reset();
                 storeItems.gameObject.SetActive(false);
-                storeItems.tab = isHotSale ? 0 : 1;                
+                storeItems.tab = isHotSale ? StoreProxy.HOT_TAB : 1;                
             }
      
             tabPage.tab.setButtonToggleGroup(2);

@@ -106,8 +106,8 @@ public class TrapViewMediator : GKContentMediator
 
 	public void verifyData() 
 	{
-		// Type 10 selects the trap unit definitions.
-		List<UnitsGDS> listUnitGDS = GDSManager.Instance.unitsGDS.FindAll((UnitsGDS gds) => gds.TYPE == 10);
+		// Selects the trap unit definitions.
+		List<UnitsGDS> listUnitGDS = GDSManager.Instance.unitsGDS.FindAll((UnitsGDS gds) => gds.TYPE == (int)TroopTypeConstants.TRAP);
 		List<TroopVO> trapTroops = CityProxy.Instance.City.traps;
 
 		TroopVO tempTV = null;

@@ -310,7 +310,7 @@ public static class Utils
 
 	private static string ResourceSprite(int id)
 	{
-		return "ico_" + (id == 5 ? "gold" : id > 0 && id < resourceNames.Length ? resourceNames[id] : "food");
+		return "ico_" + (id == (int)ResourceConstants.SLIVER ? "gold" : id > 0 && id < resourceNames.Length ? resourceNames[id] : "food");
 	}
 
 	public static string getResourceSpriteName(MapTypeConstants type)

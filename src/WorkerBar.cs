@@ -41,13 +41,13 @@ public class WorkerBar : MonoBehaviour
     }
 
     /// <summary>
-    /// Gathering marches are identified by sub_type 6.
+    /// Gathering marches are identified by sub_type GATHER.
     /// </summary>
     private bool IsGatheringWorker
     {
         get
         {
-            return this.worker.sub_type == 6;
+            return this.worker.sub_type == (int)MarchSubType.GATHER;
         }
     }
 
