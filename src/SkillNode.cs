@@ -79,13 +79,13 @@ public class SkillNode : MonoBehaviour
 				bool isOwn = false;
 				
 				string req1 = nextSkillVO.reqSkill1.ToString();
-				int req1Num = Convert.ToInt32(req1);
+				int req1Num = nextSkillVO.reqSkill1;
 				if (req1Num != 0) {
 					isOwn = setLine(req1, nextSkillVO.reqSkill1Lv);
 				}
 				
 				string req2 = nextSkillVO.reqSkill2.ToString();
-				int req2Num = Convert.ToInt32(req2);
+				int req2Num = nextSkillVO.reqSkill2;
 				if (req2Num != 0) {
 					// When both prerequisites exist, both must be met for isOwn.
 					isOwn = setLine(req2, nextSkillVO.reqSkill2Lv) && (req1Num == 0 || isOwn);
