@@ -197,7 +197,7 @@ using SELSAVIO;
 			item.rightItem.UpdateSelectTotal = UpdateSelectTotal;
 		}
 		item.Visible = true;
-		int num = (int)Mathf.CeilToInt((float) troops.Count / 2f);
+		int num = Mathf.CeilToInt((float) troops.Count / 2f);
 		if(index < num) {
 			int leftIndex = index * 2;
 			item.leftItem.SetData (troops[leftIndex], troopNum[troops[leftIndex].type_id]);
@@ -212,7 +212,7 @@ using SELSAVIO;
 	}
 
 	private int GetTotalNum(GKListView listView) {
-		return troops == null ? 0 : (int) Mathf.CeilToInt ((float) troops.Count / 2f);
+		return troops == null ? 0 : Mathf.CeilToInt ((float) troops.Count / 2f);
 	}
 
 	/// <summary>

@@ -14,7 +14,7 @@ public class SimpleListView : BaseListView
 	{
 		// Returns a copy, so callers cannot add or remove entries behind the view's back; the
 		// items themselves are shared.
-		get{return new List<object>(listData) as IList;}
+		get{return new List<object>(listData);}
 	}
 
 	private List<object> listData = new List<object>();

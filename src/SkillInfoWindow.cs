@@ -141,7 +141,7 @@ public class SkillInfoWindow : GKContent
 					thisRankProgress.gameObject.SetActive(true);
 					// Percent values are read as 0–100 and mapped to the bar's 0–1 range, so 35%
 					// fills 0.35.
-					thisRankProgress.value = (float)currentValue / 100f;
+					thisRankProgress.value = currentValue / 100f;
 				} else {
 					thisRankProgress.gameObject.SetActive(false);
 				}
@@ -157,7 +157,7 @@ public class SkillInfoWindow : GKContent
 				thisRankLabel.text = I18n.T(KEY_THISRANK) + ": " + currentValue + unit;
 				if (unit == "%") {
 					thisRankProgress.gameObject.SetActive(true);
-					thisRankProgress.value = (float)currentValue / 100f;
+					thisRankProgress.value = currentValue / 100f;
 				} else {
 					thisRankProgress.gameObject.SetActive(false);
 				}
@@ -166,7 +166,7 @@ public class SkillInfoWindow : GKContent
 				nextRankLabel.text = I18n.T(KEY_NEXTRANK) + ": " + nextValue + unit;
 				if (unit == "%") {
 					nextRankProgress.gameObject.SetActive(true);
-					nextRankProgress.value = (float)nextValue / 100f ;
+					nextRankProgress.value = nextValue / 100f ;
 				} else {
 					nextRankProgress.gameObject.SetActive(false);
 				}

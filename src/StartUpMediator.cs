@@ -48,7 +48,7 @@ public class StartUpMediator : Mediator
     void InitializeController()
     {
         Facade.RegisterCommand("startUpNotification", typeof(StartUpCommand));
-        ((INotifier)Facade).SendNotification(new DefaultNotication("startUpNotification"));
+        Facade.SendNotification(new DefaultNotication("startUpNotification"));
         StartUp.progress.StartDummyPercent();
     }
 

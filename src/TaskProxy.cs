@@ -689,7 +689,7 @@ public class TaskProxy : Proxy {
         var buildingName = BuildingQuestTutorialTask.GetBuildingNameFromGDS(buildingType);
         // Without isUpgrade the search looks for empty slots where the building could go; with it,
         // the search looks for a slot already holding this building type.
-        var buildingTypeToSearch = isUpgrade == false ? (int)eBuildingType.EMPTY_SLOT : buildingType;
+        var buildingTypeToSearch = isUpgrade == false ? eBuildingType.EMPTY_SLOT : buildingType;
 
         // Throws InvalidOperationException when no group of m_SlotsMap lists the building name, so
         // every building type reaching here needs an entry. A null name also throws here, so the

@@ -84,7 +84,7 @@ public class TrapInfoViewMediator : GKContentMediator
                     dictionary.Add("wood", vo.DiffWood);
                     dictionary.Add("stone", vo.DiffStore);
                     dictionary.Add("ore", vo.DiffOre);
-                    dictionary.Add("gold", (int)gold);
+                    dictionary.Add("gold", gold);
                     NetProxy.Instance.OnTrain(worker.id, trainNum, obj, dictionary);
                 }
             });

@@ -239,7 +239,7 @@ public class WatchtowerDetails : GKContent
             rallyClose.gameObject.SetActive(false);
         }
 
-        lordIco.mainTexture = (Texture)Resources.Load<Texture2D>(vo.attacker_ico);
+        lordIco.mainTexture = Resources.Load<Texture2D>(vo.attacker_ico);
 
         // Non-castle targets show the map resource icon. Castle targets show the player's own
         // castle level in the slot.

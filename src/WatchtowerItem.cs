@@ -45,7 +45,7 @@ public class WatchtowerItem : ViewListItem
     void SetData(GKView.WatchTowerVO vo)
     {
         this.vo = vo;
-        lordIco.mainTexture = (Texture)Resources.Load<Texture2D>(vo.attacker_ico);
+        lordIco.mainTexture = Resources.Load<Texture2D>(vo.attacker_ico);
         lblLordName.text = vo.lorder_name;
 
         Color color = Color.white;

@@ -5,7 +5,7 @@ public class WindmillBuilding : BaseBuilding {
 	protected override void Awake(){
 		base.Awake ();
 		// Windmill texture is set once at Awake.
-		material.mainTexture = (Texture2D)Resources.Load<Texture2D> ("Textures/Building/windmill/windmill");
+		material.mainTexture = Resources.Load<Texture2D> ("Textures/Building/windmill/windmill");
 	}
 
 	/// <summary>
