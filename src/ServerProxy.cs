@@ -218,28 +218,25 @@ public class ServerProxy : Proxy
 
     public ServerVO GetCurrentServerVO()
     {
-        ServerVO currentServer = servers.Find((ServerVO s) =>
+        return servers.Find((ServerVO s) =>
         {
             return s.world_id == GKGameVO.CurrentKid;
         });
-        return currentServer;
     }
 
     public ServerVO GetSelfServerVO()
     {
-        ServerVO self = servers.Find((ServerVO s) =>
+        return servers.Find((ServerVO s) =>
         {
             return s.world_id == GKGameVO.kid;
         });
-        return self;
     }
     public string GetAddressByKid(int serverid)
     {
        // Throws on an unknown id, because Find returns null before Address is read.
-       string address =  servers.Find((ServerVO s) =>
+       return servers.Find((ServerVO s) =>
         {
             return s.world_id == serverid;
         }).Address;
-        return address;
     }
 }

@@ -14,8 +14,7 @@ public class UDIDManager
 		if (Application.platform == RuntimePlatform.IPhonePlayer)
 		{
 #if UNITY_IPHONE
-			string UDID = SUDID();
-            return UDID;
+			return SUDID();
 #else
 	            return string.Empty;
 #endif

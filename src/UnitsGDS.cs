@@ -144,8 +144,7 @@ public class UnitsGDS
 		List<int> _adv = null;
 		if (ADVANTAGE_TYPE_1[0] == '[')
 		{
-			int[] _tmp = JsonFx.Json.JsonReader.Deserialize<int[]>(ADVANTAGE_TYPE_1);
-			_adv = new List<int>(_tmp);
+			_adv = new List<int>(JsonFx.Json.JsonReader.Deserialize<int[]>(ADVANTAGE_TYPE_1));
 		}
 		else
 		{
@@ -157,8 +156,7 @@ public class UnitsGDS
 		
 		if (ADV_SECONDTYPE_2[0] == '[')
 		{
-			int[] _tmp = JsonFx.Json.JsonReader.Deserialize<int[]>(ADV_SECONDTYPE_2);
-			_adv = new List<int>(_tmp);
+			_adv = new List<int>(JsonFx.Json.JsonReader.Deserialize<int[]>(ADV_SECONDTYPE_2));
 		}
 		else
 		{
@@ -168,8 +166,7 @@ public class UnitsGDS
 		
 		if (ADV_SECONDTYPE_3[0] == '[')
 		{
-			int[] _tmp = JsonFx.Json.JsonReader.Deserialize<int[]>(ADV_SECONDTYPE_3);
-			_adv = new List<int>(_tmp);
+			_adv = new List<int>(JsonFx.Json.JsonReader.Deserialize<int[]>(ADV_SECONDTYPE_3));
 		}
 		else
 		{

@@ -38,8 +38,7 @@ public class VIPProxy : Proxy
     {
         get
         {
-            Worker vipWorker = CityProxy.Instance.GetVIPWorker();
-            return vipWorker;
+            return CityProxy.Instance.GetVIPWorker();
         }
     }
 
