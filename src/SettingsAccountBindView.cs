@@ -47,9 +47,6 @@ public class SettingsAccountBindView : GKContent
     /// </summary>
     public void UpdateUI()
     {
-        bool isBind = false;
-        isBind = AccountProxy.isBindGP() || AccountProxy.isBindFB();
-
         lblGoogle.text = AccountProxy.isBindGP() ? SELSAVIO.I18N.I18n.T("settings.account.unbind.google") : SELSAVIO.I18N.I18n.T("settings.account.bind.google");
         // A red button marks an unbind action and a yellow one a bind action, matching the label
         // text.

@@ -53,8 +53,7 @@ public class SettingsAccountView : GKContent
 
     public void UpdateUI()
     {
-        bool isBind = false;
-        isBind = AccountProxy.isBindGP() || AccountProxy.isBindFB();
+        bool isBind = AccountProxy.isBindGP() || AccountProxy.isBindFB();
 
         // The leading bracketed hex codes are NGUI colour tags: green for bound, red for unbound.
         lblState.text = isBind ? "[2A5E2F]" + SELSAVIO.I18N.I18n.T("settings.account.bind.success") : "[9D1E0C]" + SELSAVIO.I18N.I18n.T("settings.account.unbind");

@@ -63,11 +63,9 @@ public class SettingsAccountViewMediator : GKContentMediator
     {
         UIButton newGameBtn = View.lblNewGame.GetComponentInParent<UIButton>();
         Utils.disabledButton(newGameBtn); 
-            bool isBind = false;
-        isBind = AccountProxy.isBindGP() || AccountProxy.isBindFB();
-        string notice = "";
+        bool isBind = AccountProxy.isBindGP() || AccountProxy.isBindFB();
         // A bound player sees different warning text from an unbound one.
-        notice = SELSAVIO.I18N.I18n.T(isBind ? "settings.account.newgame.bind.notice" : "settings.account.newgame.unbind.notice");
+        string notice = SELSAVIO.I18N.I18n.T(isBind ? "settings.account.newgame.bind.notice" : "settings.account.newgame.unbind.notice");
 
         GKAlert.Show(notice,
           SELSAVIO.I18N.I18n.T("common.notice"), WelveLia.ALERT_LEVEL.NOTICE,

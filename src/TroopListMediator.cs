@@ -49,10 +49,6 @@ public class TroopListMediator : GKContentMediator {
 		// full amounts; its callback sends the shortfall and gold as extra, and trains only if the
 		// player holds that gold.
 		if (TroopList.IsResourceEnough) {
-			Vector3 pos = TroopList.btnTrain.transform.position;
-			float offset = 30;
-			pos.y -= UITools.OffsetInUIRoot(offset);
-
 			//进行训练
 			Worker worker = CityProxy.Instance.FindIdleWorkers(obj, trainNum);
 			NetProxy.Instance.OnTrain(worker.id, trainNum, obj);
