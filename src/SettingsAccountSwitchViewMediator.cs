@@ -102,7 +102,7 @@ public class SettingsAccountSwitchViewMediator : GKContentMediator
     private void SwitchGoogle()
     {
         // Signs out of Play Games first so authentication can pick another Google account.
-        System.Action CallGC = () =>
+        System.Action CallGP = () =>
         {
             GooglePlayGames.PlayGamesPlatform.Instance.SignOut();
 
@@ -123,7 +123,7 @@ public class SettingsAccountSwitchViewMediator : GKContentMediator
               WelveLia.ALERT_ICOM.Exclamation, SELSAVIO.I18N.I18n.T("common.confirm"),
               () =>
               {
-                  CallGC();
+                  CallGP();
               },
               () =>
               {
@@ -140,7 +140,7 @@ public class SettingsAccountSwitchViewMediator : GKContentMediator
               WelveLia.ALERT_ICOM.Exclamation, SELSAVIO.I18N.I18n.T("common.confirm"),
               () =>
               {
-                  CallGC();
+                  CallGP();
               },
               () =>
               {

@@ -35,10 +35,10 @@ public class SimpleTimerInvokeProxy : Proxy, IHeartbeat
 
 	public void OnHeartbeatUpdate(TimeSpan diff)
 	{
-		float diffTime = Time.time;
+		float now = Time.time;
 		// Ticks within one second of the last processed tick are skipped, so m_count counts
 		// roughly seconds, not frames.
-		if (Mathf.Abs(diffTime - m_lastHeartBeat) <= 1)
+		if (Mathf.Abs(now - m_lastHeartBeat) <= 1)
 		{
 			return;
 		}
@@ -46,7 +46,7 @@ public class SimpleTimerInvokeProxy : Proxy, IHeartbeat
 		// RemoveAll drops every task whose callback has fired; a task added with time 3 fires on
 		// the fourth processed tick.
 		m_timerList.RemoveAll((TimerTask i) => { return ExecuteCountDown(i); });
-		m_lastHeartBeat = diffTime;
+		m_lastHeartBeat = now;
 	}
 
 	public void AddTimerTask(int time, Action callback)

@@ -50,12 +50,12 @@ public class SkillNavigation : GKContent
 
 		attackSkillView = UnityEngine.Object.Instantiate(attackMonsterSkillPrefab) as SkillTreeViewMonster;
 		if (attackSkillView != null) {
-			string developID = 2.ToString();
-			tabPage.AddPage(developID ,getMonsterSkillTitle() ,attackSkillView.gameObject);
+			string monsterID = 2.ToString();
+			tabPage.AddPage(monsterID ,getMonsterSkillTitle() ,attackSkillView.gameObject);
 			attackSkillView.gameObject.transform.Reset();
 			// The monster page starts hidden because tab index 0 is selected first.
 			attackSkillView.gameObject.SetActive(false);
-			TabButton button = tabPage.tab.GetTabById(developID);
+			TabButton button = tabPage.tab.GetTabById(monsterID);
 			monsterMorePoints = button.transform.FindChild("more_points").gameObject;
 			setMonsterSkillTitle();
 		}

@@ -408,24 +408,24 @@ public class SkillProxy : Proxy
 		int result = 0;
 		// Matching is case-insensitive; the longest numeral is tested first so ".III" is not taken
 		// as ".I". ".ADVANCE" anywhere ranks like ".II".
-		string lowName = name.ToUpper();
-		if (lowName.EndsWith(".V"))
+		string upperName = name.ToUpper();
+		if (upperName.EndsWith(".V"))
 		{
 			result = 5;
 		}
-		else if (lowName.EndsWith(".IV"))
+		else if (upperName.EndsWith(".IV"))
 		{
 			result = 4;
 		}
-		else if (lowName.EndsWith(".III"))
+		else if (upperName.EndsWith(".III"))
 		{
 			result = 3;
 		}
-		else if (lowName.EndsWith(".II") || lowName.Contains(".ADVANCE"))
+		else if (upperName.EndsWith(".II") || upperName.Contains(".ADVANCE"))
 		{
 			result = 2;
 		}
-		else if (lowName.EndsWith(".I"))
+		else if (upperName.EndsWith(".I"))
 		{
 			result = 1;
 		}
