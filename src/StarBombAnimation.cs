@@ -16,8 +16,7 @@ public class StarBombAnimation : MonoBehaviour
             AnimatorClipInfo[] info = animatorCircle.GetCurrentAnimatorClipInfo(0);
 
             AnimationClip clip = info[0].clip;
-            // The object stays visible for 1.75 clip lengths, e.g. 0.8 s for a 1.4 s clip...
-            // correction: 2.45 s for a 1.4 s clip.
+            // The object stays visible for 1.75 clip lengths, e.g. 2.45 s for a 1.4 s clip.
             length = clip.length * 1.75f;
         }
         Invoke("onStarBombFinished", length);

@@ -189,7 +189,7 @@ public class SwapPage : GKPageViewContainer
     /// <summary>
     /// Gets the current UIPage content.
     /// </summary>
-    /// <value>The current UIP age content.</value>
+    /// <value>The current UIPage content.</value>
     GKContent CurrentUIPageContent {
         get { return currentContent.GetComponent<GKContent>(); }
     }
