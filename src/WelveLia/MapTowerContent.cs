@@ -40,10 +40,7 @@ namespace WelveLia
 		{
 			get
 			{
-				// The literal 16 is the only test here for the attacked case; desc and
-				// ParseContent compare against MESSAGE.MSG_TOWER_ATTACKED instead, so the two must
-				// stay equal or the wrong payload is read.
-				if (msgType == 16)
+				if (msgType == (long)MESSAGE.MSG_TOWER_ATTACKED)
 				{
 					return attackJson.x;
 				}
@@ -58,7 +55,7 @@ namespace WelveLia
 		{
 			get
 			{
-				if (msgType == 16)
+				if (msgType == (long)MESSAGE.MSG_TOWER_ATTACKED)
 				{
 					return attackJson.y;
 				}
@@ -81,7 +78,7 @@ namespace WelveLia
 		{
 			get
 			{
-				if (msgType == 16)
+				if (msgType == (long)MESSAGE.MSG_TOWER_ATTACKED)
 				{
 					return I18n.T ("common.viewtowerattacked");
 				}
@@ -101,7 +98,7 @@ namespace WelveLia
 		{
 			get
 			{
-				if (msgType == 16)
+				if (msgType == (long)MESSAGE.MSG_TOWER_ATTACKED)
 				{
 					if (attackJson.destroyed == 1)
 					{

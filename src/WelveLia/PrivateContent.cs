@@ -4,7 +4,7 @@ using SELSAVIO.I18N;
 namespace WelveLia
 {
     /// <summary>
-    /// Private chat, also used for alliance announcements (category 7).
+    /// Private chat, also used for alliance announcements (category MC_ALLIANCE).
     /// </summary>
     public class PrivateContent : MessageContentVO, ITranslator
     {
@@ -18,8 +18,8 @@ namespace WelveLia
         {
             get
             {
-                // For category 7 the local player's own avatar is shown.
-                if (category == 7)
+                // For the alliance category the local player's own avatar is shown.
+                if (category == (int)MessageCategory.MC_ALLIANCE)
                 {
                      return PlayerProxy.Instance.getIcoPath(PlayerProxy.Instance.playerVO.avatar); 
                 }
@@ -40,7 +40,7 @@ namespace WelveLia
 		{
 			get
 			{
-				if (category == 7)
+				if (category == (int)MessageCategory.MC_ALLIANCE)
 				{
 					return I18n.T ("common.alliancetoall");
 				}
@@ -59,7 +59,7 @@ namespace WelveLia
         {
             get
             {
-				if (category == 7)
+				if (category == (int)MessageCategory.MC_ALLIANCE)
 				{
 					return I18n.T ("common.broadcastmessage");
 				}
@@ -129,10 +129,10 @@ namespace WelveLia
 
         protected override void ParseContent(string content)
         {
-            // The vip marker is dropped for category 7 and replaced with localized text otherwise.
+            // The vip marker is dropped for the alliance category and replaced with localized text otherwise.
             if (content.Contains("{#&vip&#}"))
             {
-				if (category == 7)
+				if (category == (int)MessageCategory.MC_ALLIANCE)
 				{
 					_content = content.Replace ("{#&vip&#}", string.Empty);
 				}

@@ -76,9 +76,9 @@ namespace WelveLia
         public int woodheld { get { return details.info.wood; } }
 
         /// <summary>
-        /// Target object type 2 is treated as a city.
+        /// True when the target object type is MapTypeConstants.CITY.
         /// </summary>
-        public bool isCity { get { return details.info.target_objtype == 2; } }
+        public bool isCity { get { return details.info.target_objtype == (int)MapTypeConstants.CITY; } }
 
         /// <summary>
         /// The server sends only rough figures, so these are shown prefixed with "~", e.g.
