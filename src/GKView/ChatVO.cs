@@ -146,14 +146,14 @@ namespace GKView {
 				}
 
                 /// <summary>
-                /// Only chat type 2 is checked; the link counts only when splitting on '*' gives at
+                /// Only alliance chat is checked; the link counts only when splitting on '*' gives at
                 /// least two parts.
                 /// </summary>
                 public bool isUrl
                 {
                     get
                     {
-                        if (chatType == 2)
+                        if (chatType == (int)CHAT_TYPE.ALLIANCE)
                         {
                             string url = Utils.GetUrlFromText(escape_msg);
                             if (!string.IsNullOrEmpty(url))

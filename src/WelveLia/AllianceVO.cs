@@ -112,9 +112,9 @@ namespace WelveLia
             this.gift_exp = seedVO.gift_exp;
             this.gift_level = seedVO.gift_level;
 
-			// If the player leads this alliance their position is forced to 5, the leader rank.
+			// If the player leads this alliance their position is forced to R5, the leader rank.
 			if (leaderId == PlayerProxy.Instance.playerId) {
-				PlayerProxy.Instance.playerVO.alliancePos = 5;
+				PlayerProxy.Instance.playerVO.alliancePos = (int)AlliancePosition.R5;
 			}
 		}
 		#endregion

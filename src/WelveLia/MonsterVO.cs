@@ -94,9 +94,9 @@ namespace WelveLia
 		}
 
 		/// <summary>
-		/// Monster type 2 counts as a fog tower and type 3 as a merchant.
+		/// Fog towers and merchants are told apart by their MonsterType.
 		/// </summary>
-		public bool isFogTower { get { return type == 2; } }
-		public bool isMerchant { get { return type == 3; } }
+		public bool isFogTower { get { return type == (int)MonsterType.FOG_TOWER; } }
+		public bool isMerchant { get { return type == (int)MonsterType.MERCHANT; } }
     }
 }

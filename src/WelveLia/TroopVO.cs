@@ -62,9 +62,9 @@ namespace WelveLia
         {
             get
             {
-                // Building effects are queried with the fixed argument 20 for the training volume
-                // property, then passed through the property calculation.
-                float effect = BuildingProxy.Instance.GetBuildingsEffects(20, PropertyConstants.TRAINING_VOLUME);
+                // Building effects are queried for the military tent's training volume property,
+                // then passed through the property calculation.
+                float effect = BuildingProxy.Instance.GetBuildingsEffects((int)BuildingConstants.MILITARYTENT, PropertyConstants.TRAINING_VOLUME);
                 return (int)PropertyProxy.Instance.GetProperty1(PropertyConstants.TRAINING_VOLUME, effect);
             }
         }

@@ -214,9 +214,9 @@ namespace WelveLia
                 {
                     switch (sub_type)
                     {
-                        // Building sub type 2 uses its own icon. Any other sub type uses the
+                        // A building level-up uses its own icon. Any other sub type uses the
                         // default building icon.
-                        case 2:
+                        case (int)BuildingSubType.LEVELUP:
                             return "ico_upgrading";
                         default:
                             return picLib[type];
