@@ -25,8 +25,8 @@ namespace WelveLia
 			//检测localx和y值
 			int kid = ServerProxy.Instance.GetKingDomByWorldCoord(new MapCoord(worldX, worldY));
 			// Wraps into 0..799; this assumes the kingdom offset is a multiple of 800.
-			int localX = Utils.NormalizeIndex(worldX, 800);
-			int localY = Utils.NormalizeIndex(worldY, 800);
+			int localX = Utils.NormalizeIndex(worldX, MapConstants.CYCLE_X);
+			int localY = Utils.NormalizeIndex(worldY, MapConstants.CYCLE_Y);
 
 			// Cells whose local coordinates differ by 30 share a slot, for example local x 5 and
 			// 35.
@@ -57,8 +57,8 @@ namespace WelveLia
 			
 		public void	SetCell(int worldX, int worldY, MapCellVO vo)
 		{
-			int localX = Utils.NormalizeIndex(worldX, 800);
-			int localY = Utils.NormalizeIndex(worldY, 800);
+			int localX = Utils.NormalizeIndex(worldX, MapConstants.CYCLE_X);
+			int localY = Utils.NormalizeIndex(worldY, MapConstants.CYCLE_Y);
 
 			int q = GetBufferQ (localX);
 			int r = GetBufferR (localY);
@@ -68,8 +68,8 @@ namespace WelveLia
 
 		public int GetDecType(int worldX, int worldY)
 		{
-			int localX = Utils.NormalizeIndex(worldX, 800);
-			int localY = Utils.NormalizeIndex(worldY, 800);
+			int localX = Utils.NormalizeIndex(worldX, MapConstants.CYCLE_X);
+			int localY = Utils.NormalizeIndex(worldY, MapConstants.CYCLE_Y);
 
 			return GetTypeFromRawData(localX, localY, lib.rawDecData);
 		}
@@ -81,8 +81,8 @@ namespace WelveLia
 				LoadMapLib ();
 			}
 
-			x = Utils.NormalizeIndex (x, 800);
-			y = Utils.NormalizeIndex (y, 800);
+			x = Utils.NormalizeIndex (x, MapConstants.CYCLE_X);
+			y = Utils.NormalizeIndex (y, MapConstants.CYCLE_Y);
 
 			mapCell.type = GetTypeFromRawData (x, y, lib.rawData);
 		}
@@ -96,7 +96,7 @@ namespace WelveLia
 		{
 			// Terrain repeats in 80x80 chunks of 6400 entries each. For example (85, 3) gives
 			// index 5 + 3*80 = 245.
-			int index = x % 80 + y % 80 * 80;
+			int index = x % MapConstants.CHUNK_X + y % MapConstants.CHUNK_Y * MapConstants.CHUNK_X;
 
 			int server_coord = x + y * 800;
 			int type = 0;
