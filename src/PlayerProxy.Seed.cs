@@ -46,7 +46,6 @@ public partial class PlayerProxy : SELSAVIO.MVC.Proxy {
         diffGold = obj.gold - playerVO.gold;
         diffExp = obj.exp - playerVO.totalExp;
         diffSilver = obj.silver - playerVO.silver;
-        int stepNow = playerVO.fte_step;
         int staminaNow = playerVO.stamina;
         int levelNow = playerVO.level;
         
@@ -157,7 +156,6 @@ public partial class PlayerProxy : SELSAVIO.MVC.Proxy {
         diffPower = player_config.power - playerVO.power;
         diffExp = player_config.exp - playerVO.totalExp;
         int vipLevelNow = playerVO.vip;
-        int stepNow = playerVO.fte_step;
         int staminaNow = playerVO.stamina;
         int levelNow = playerVO.level;
         

@@ -422,7 +422,7 @@ namespace WelveLia
                     }
                     // A requirement is met when at least one building of that type is at or above
                     // the required level.
-                    buildings = buildings.FindAll(b => b.level >= (int)buildingLevel);
+                    buildings = buildings.FindAll(b => b.level >= buildingLevel);
                     if (buildings == null || buildings.Count == 0)
                     {
                         isEnoughBuildingRequire = true;
