@@ -184,14 +184,11 @@ namespace WelveLia
 		public void Clear() 
 		{
 			MapCellVO tempMapCell;
-			MapCellVO[,] array = mapCells;
-			int arrayLen0 = array.GetLength(0);
-			int arrayLen1 = array.GetLength(1);
-			for (int j = 0; j < arrayLen0; j++) 
+			for (int j = 0; j < mapCells.GetLength(0); j++) 
 			{
-				for (int k = 0; k < arrayLen1; k++) 
+				for (int k = 0; k < mapCells.GetLength(1); k++) 
 				{
-					tempMapCell = array[j, k];
+					tempMapCell = mapCells[j, k];
 					if(tempMapCell != null)
 					{
 						tempMapCell.Clear();

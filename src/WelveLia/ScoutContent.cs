@@ -288,8 +288,7 @@ namespace WelveLia
             {
                 for (int i = 0; i < this.details.info.reinforce_players.Count; i++)
                 {
-                    object obj2 = this.details.info.reinforce_players[i];
-                    Dictionary<string, object> dictionary = obj2 as Dictionary<string, object>;
+                    Dictionary<string, object> dictionary = this.details.info.reinforce_players[i] as Dictionary<string, object>;
                     // Each entry wraps the player data under a "reinforce_player" key.
                     dictionary = dictionary["reinforce_player"] as Dictionary<string, object>;
                     ReinforcePlayer item = new ReinforcePlayer();
@@ -316,10 +315,10 @@ namespace WelveLia
                 int index = player_index;
                 if (index < this.details.info.reinforce_troops_list.Count)
                 {
-                    object obj2 = this.details.info.reinforce_troops_list[index];
-                    if (obj2 != null)
+                    object reinforceTroops = this.details.info.reinforce_troops_list[index];
+                    if (reinforceTroops != null)
                     {
-                        Dictionary<string, object> dictionary = obj2 as Dictionary<string, object>;
+                        Dictionary<string, object> dictionary = reinforceTroops as Dictionary<string, object>;
                         foreach (KeyValuePair<string, object> pair in dictionary)
                         {
                             if (pair.Key != "0")
