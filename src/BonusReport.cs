@@ -29,6 +29,11 @@ public class BonusReport : MonoBehaviour
     {
         lblTitle.text = I18n.T("dialogs.report.bonusdetails.title");
         list = report.GetScoutBonus;
+        // Lines of an earlier report are removed first, so a reused row shows only its own bonuses.
+        while (content.transform.childCount > 0)
+        {
+            DestroyImmediate(content.transform.GetChild(0).gameObject);
+        }
 
         foreach (ReportBonus var in list)
         {
@@ -64,6 +69,11 @@ public class BonusReport : MonoBehaviour
         pos.y = troopsItem.transform.localPosition.y - troopsItem.border.height - 10;
         transform.localPosition = pos;
         list = report.GetReportBonus(isAttacker);
+        // Lines of an earlier report are removed first, so a reused row shows only its own bonuses.
+        while (content.transform.childCount > 0)
+        {
+            DestroyImmediate(content.transform.GetChild(0).gameObject);
+        }
 
         foreach (ReportBonus var in list)
         {

@@ -69,8 +69,8 @@ public class PlayerInfoReport : MonoBehaviour
             playerIco.mainTexture = Resources.Load<Texture2D>(report.attackerico);
             lblName.text = report.attackername;
             linkCoord.SetLinkText(string.Format("x:{0} y:{1}", report.aCityX, report.aCityY), report.aCityX, report.aCityY);
-            // Adds a handler on every call, so calling SetData again links to the map several
-            // times per click.
+            // The handler is removed first, so a reused row links to the map once per click.
+            linkCoord.OnLinkHandler -= LinkHandler;
             linkCoord.OnLinkHandler += LinkHandler;
             lblPower.text = I18n.T("common.power") + ": " + ExtraMethods.FormatWithComma(report.aLostPower);
             lblTroopsNumber.text = ExtraMethods.FormatWithComma(report.totalATroops);
@@ -98,6 +98,7 @@ public class PlayerInfoReport : MonoBehaviour
             playerIco.mainTexture = Resources.Load<Texture2D>(report.defenderico);
             lblName.text = report.defendername;
             linkCoord.SetLinkText(string.Format("x:{0} y:{1}", report.dCityX, report.dCityY), report.dCityX, report.dCityY);
+            linkCoord.OnLinkHandler -= LinkHandler;
             linkCoord.OnLinkHandler += LinkHandler;
             lblPower.text = I18n.T("common.power") + ": " + ExtraMethods.FormatWithComma(report.dLostPower);
             lblTroopsNumber.text = ExtraMethods.FormatWithComma(report.totalDTroops);

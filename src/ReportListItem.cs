@@ -74,7 +74,12 @@ public class ReportListItem : ViewListItem {
 
     public void SetData(ReportContent reportContent,bool isAttacker)
     {
+        // A reused row that already shows this report is left as it is, so open details stay open.
+        if (content == reportContent)
+            return;
         content = reportContent;
+        isOpen = false;
+        icoArrow.transform.localScale = Vector3.one;
         lblTitle.text = reportContent.subTitle;
         this.isAttacker = isAttacker;
 
@@ -88,8 +93,8 @@ public class ReportListItem : ViewListItem {
         {
             linkCoord.gameObject.SetActive(true);
             linkCoord.SetLinkText(string.Format("x:{0} y:{1}", reportContent.x, reportContent.y), reportContent.x, reportContent.y);
-            // Subscribes on every SetData call, which adds one more map jump per call when the row
-            // is reused.
+            // The handler is removed first, so a reused row jumps to the map once.
+            linkCoord.OnLinkHandler -= OnLinkHandler;
             linkCoord.OnLinkHandler += OnLinkHandler;
             Vector3 pos = linkCoord.transform.localPosition;
             pos.x = lblTitle.transform.localPosition.x + lblTitle.width + 2;

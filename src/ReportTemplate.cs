@@ -63,14 +63,13 @@ public class ReportTemplate : BaseMessageContentTemplate
 			item = listView.DequeueReusableItem(ReportListItem.TypeName) as ReportListItem;
 			if (item == null)
 			{
-				// Data and the height handler are set only on creation; a reused row keeps its
-				// earlier report.
+				// The height handler is set only on creation; the data is set on reuse too.
 				item = listView.CreateNewItem (itemTemplate) as ReportListItem;
 				
 				(item as ReportListItem).OnHeightChange += ChangeHeight;
-				
-				(item as ReportListItem).SetData((reportList[index - 1] as ReportContent),(reportList[index - 1] as ReportContent).isAttacker);
 			}
+			
+			(item as ReportListItem).SetData((reportList[index - 1] as ReportContent),(reportList[index - 1] as ReportContent).isAttacker);
 		}
 		return item;
 	}

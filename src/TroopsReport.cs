@@ -32,6 +32,15 @@ public class TroopsReport : MonoBehaviour
     {
         lblTitle.text = I18n.T("dialogs.pvpreport.troopdetails");
         troopDic = report.GetReportTroops(isAttacker);
+        // Rows of an earlier report are removed first, so a reused report row shows only its own troops.
+        while (grid.transform.childCount > 0)
+        {
+            DestroyImmediate(grid.transform.GetChild(0).gameObject);
+        }
+        while (rallys.transform.childCount > 0)
+        {
+            DestroyImmediate(rallys.transform.GetChild(0).gameObject);
+        }
 
         var playerIds = report.GetPlayerIds(isAttacker);
         var playerNames = report.GetPlayerNames(isAttacker);
