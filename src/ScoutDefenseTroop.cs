@@ -62,6 +62,11 @@ public class ScoutDefenseTroop : MonoBehaviour
         body.SetActive(true);
 
         troopList = content.defenseTroops;
+        // Rows of an earlier report are removed first, so a reused row shows only its own troops.
+        while (grid.transform.childCount > 0)
+        {
+            DestroyImmediate(grid.transform.GetChild(0).gameObject);
+        }
         // Two troops per row, rounded up: 3 troops give 2 rows.
         int rowCount = Mathf.CeilToInt(troopList.Count / 2.0f);
         for (int i = 0; i < rowCount; i++)

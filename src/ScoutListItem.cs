@@ -43,11 +43,13 @@ public class ScoutListItem : ViewListItem {
 
     public void SetData(ScoutContent content)
     {
+        // A reused row that already shows this report is left as it is.
+        if (this.content == content)
+            return;
         this.content = content;
         player.SetData(content);
-        // Adds to itemHeight rather than resetting it, so each instance expects SetData to be
-        // called once.
-        itemHeight += player.height;
+        // The sections below add to this height as they are stacked.
+        itemHeight = player.height;
         // Every optional section starts hidden, so a failed scout shows only the player header.
         resource.gameObject.SetActive(false);
         city.gameObject.SetActive(false);

@@ -34,8 +34,8 @@ public class ScoutPlayer : MonoBehaviour
             lblLevel.text = I18n.T("common.lv") + " " + content.level;
             
             linkCoord.SetLinkText("X: " + content.x.ToString() + " Y: " + content.y.ToString(), content.x, content.y);
-            // A handler is added on every call; calling this twice on the same object links it
-            // twice.
+            // The handler is removed first, so a reused row links to the map once.
+            linkCoord.OnLinkHandler -= new System.Action<int, int>(OnLinkHandler);
             linkCoord.OnLinkHandler += new System.Action<int, int>(OnLinkHandler);
         }
         else

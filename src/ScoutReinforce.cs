@@ -52,6 +52,11 @@ public class ScoutReinforce : MonoBehaviour
     {
         ShowHeader(content, isRough);
         List<ReinforcePlayer> reinforcePlayers = content.GetReinforcePlayers();
+        // Players of an earlier report are removed first, so a reused row shows only its own.
+        while (this.content.transform.childCount > 0)
+        {
+            DestroyImmediate(this.content.transform.GetChild(0).gameObject);
+        }
         // With no reinforcing players the section keeps whatever height ShowHeader left.
         if (reinforcePlayers.Count > 0)
         {

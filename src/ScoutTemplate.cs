@@ -25,6 +25,11 @@ public class ScoutTemplate : BaseMessageContentTemplate
 	/// </summary>
 	private int itemHeight = 1456;
 	
+	/// <summary>
+	/// Measured height of each scout row by its index.
+	/// </summary>
+	private Dictionary<int, int> itemHeights = new Dictionary<int, int>();
+	
 	public void Awake()
 	{
 		listView.itemForRowAtIndexPath = GetItems;
@@ -63,14 +68,13 @@ public class ScoutTemplate : BaseMessageContentTemplate
 			item = listView.DequeueReusableItem(ScoutListItem.TypeName) as ScoutListItem;
 			if (item == null)
 			{
-				// Data and the height handler are bound only on creation, so a reused row keeps
-				// its old content.
+				// The height handler is bound only on creation; the data is set on reuse too.
 				item = listView.CreateNewItem (itemTemplate) as ScoutListItem;
 				
-				(item as ScoutListItem).OnHeightChange += ChangeHeight;
-				
-				(item as ScoutListItem).SetData((scoutList[index - 1] as ScoutContent));
+				(item as ScoutListItem).OnHeightChange += height => ChangeHeight(item.ItemIndex, height);
 			}
+			
+			(item as ScoutListItem).SetData((scoutList[index - 1] as ScoutContent));
 		}
 		return item;
 	}
@@ -80,13 +84,13 @@ public class ScoutTemplate : BaseMessageContentTemplate
 		return scoutList == null ? 1 : scoutList.Count + 1;
 	}
 	
-	void ChangeHeight(int height)
+	void ChangeHeight(int index, int height)
 	{
-		itemHeight = height;
+		itemHeights[index] = height;
 		listView.ReloadData();
 	}
 	/// <summary>
-	/// Measured height plus 100 of spacing for every scout row; the header uses its own fixed
+	/// Each scout row's measured height plus 100 of spacing; the header uses its own fixed
 	/// height.
 	/// </summary>
 	float GetHeight(GKListView listView, int index)
@@ -94,6 +98,7 @@ public class ScoutTemplate : BaseMessageContentTemplate
 		if(index == 0)
 			return MessageHeadItem.height;
 		
-		return itemHeight + 100;
+		int height;
+		return (itemHeights.TryGetValue(index, out height) ? height : itemHeight) + 100;
 	}
 }

@@ -56,6 +56,11 @@ public class ScoutTrap : MonoBehaviour {
 		this.decbar.gameObject.SetActive(false);
 		this.body.SetActive(true);
 		this.trapList = content.defenseTraps;
+		// Rows of an earlier report are removed first, so a reused row shows only its own traps.
+		while (this.grid.transform.childCount > 0)
+		{
+			UnityEngine.Object.DestroyImmediate(this.grid.transform.GetChild(0).gameObject);
+		}
 		// Two traps share one row, so the row count rounds up: 5 traps give 3 rows, the last row
 		// showing only its left half.
 		var len = Mathf.CeilToInt((float)this.trapList.Count / 2);
