@@ -21,9 +21,14 @@ public class ResideTemplate : BaseMessageContentTemplate
 	List<MessageContentVO> resideList;
 	
 	/// <summary>
-	/// Starting row height, replaced by the first height reported by a row.
+	/// Starting row height, used until a row reports its own height.
 	/// </summary>
 	private int itemHeight = 310;
+	
+	/// <summary>
+	/// Measured height of each relocation row by its index.
+	/// </summary>
+	private Dictionary<int, int> itemHeights = new Dictionary<int, int>();
 	
 	public void Awake()
 	{
@@ -64,7 +69,7 @@ public class ResideTemplate : BaseMessageContentTemplate
 				// Height handler is set only when a row is created, not on reuse.
 				item = listView.CreateNewItem (itemTemplate) as ResideListItem;
 				
-				(item as ResideListItem).OnHeightChange += ChangeHeight;
+				(item as ResideListItem).OnHeightChange += height => ChangeHeight(item.ItemIndex, height);
 			}
 			
 			(item as ResideListItem).SetData(resideList[index - 1] as ResideContent);
@@ -78,13 +83,14 @@ public class ResideTemplate : BaseMessageContentTemplate
 	}
 	
 	/// <summary>
-	/// One height applies to every relocation row; the reload picks it up.
+	/// Each relocation row keeps the height it reported; the reload picks it up.
 	/// </summary>
-	void ChangeHeight(int height)
+	void ChangeHeight(int index, int height)
 	{
-		if (itemHeight == height)
+		int oldHeight;
+		if (itemHeights.TryGetValue(index, out oldHeight) && oldHeight == height)
 			return;
-		itemHeight = height;
+		itemHeights[index] = height;
 		listView.ReloadData();
 	}
 	
@@ -93,6 +99,7 @@ public class ResideTemplate : BaseMessageContentTemplate
 		if(index == 0)
 			return MessageHeadItem.height;
 		
-		return itemHeight;
+		int height;
+		return itemHeights.TryGetValue(index, out height) ? height : itemHeight;
 	}
 }
