@@ -108,8 +108,7 @@ namespace WelveLia
 		}
 
 		/// <summary>
-		/// When the viewer is the sender this returns the sender's own avatar, not the other
-		/// party's.
+		/// The other party's avatar, as in the summary: the sender sees the receiver's.
 		/// </summary>
 		public string playerIco
 		{
@@ -117,11 +116,11 @@ namespace WelveLia
 			{
 				if(details.sender_id == PlayerProxy.Instance.playerId)
 				{
-					return PlayerProxy.Instance.getIcoPath(details.s_avatar);
+					return PlayerProxy.Instance.getIcoPath(details.r_avatar);
 				}
 				else
 				{
-					return PlayerProxy.Instance.getIcoPath(details.r_avatar);
+					return PlayerProxy.Instance.getIcoPath(details.s_avatar);
 				}
 			}
 		}
@@ -131,11 +130,11 @@ namespace WelveLia
 			{
 				if(details.sender_id == PlayerProxy.Instance.playerId)
 				{
-					return Utils.AddBrackets(details.s_alliance_tag,details.s_name);
+					return Utils.AddBrackets(details.r_alliance_tag,details.r_name);
 				}
 				else
 				{
-					return Utils.AddBrackets(details.r_alliance_tag,details.r_name);
+					return Utils.AddBrackets(details.s_alliance_tag,details.s_name);
 				}
 			}
 		}
