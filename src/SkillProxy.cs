@@ -180,6 +180,11 @@ public class SkillProxy : Proxy
 		{
 			this.SeedPlayerSkill(id, 0);
 		}
+		// Skills the player did not have yet are added; the ones already set above are unchanged.
+		foreach (KeyValuePair<string, int> item in skills)
+		{
+			this.SeedPlayerSkill(item.Key, item.Value);
+		}
 
 		this.normalSkillPoints = 0;
 		this.monsterSkillPoints = 0;
