@@ -38,12 +38,12 @@ public class PlayerAvatarItem : ViewListItem
 	}
 
 	/// <summary>
-	/// The playerAvatar argument is ignored; it always shows the local player's current avatar.
+	/// Shows the avatar of the given entry.
 	/// </summary>
 	public void initData(WelveLia.PlayerAvatarVO playerAvatar)
 	{
-		avatar = PlayerProxy.Instance.Avatar;
-		PlayerProxy.Instance.loadHeroAvatar (PlayerProxy.Instance.Avatar,this,null,_ico,
+		avatar = playerAvatar.avatar;
+		PlayerProxy.Instance.loadHeroAvatar (avatar,this,null,_ico,
 		                                     null,"hero_avatar");
 	}
 
